@@ -1,0 +1,13 @@
+using System.Windows.Forms;
+
+namespace Semantics.Base
+{
+	public interface ISemantics
+	{
+		/// <summary>
+		/// Opens a node dialog owned by the given control.
+		/// </summary>
+		void ShowSemanticNodeDialog(SemanticNode semanticnode, Control owner);
+        System.Windows.Forms.Form ShowSemanticPattners();
+	}
+}

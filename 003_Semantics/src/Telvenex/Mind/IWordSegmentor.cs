@@ -1,0 +1,16 @@
+using System.Windows.Forms;
+using Pyramid;
+
+namespace Telvenex.Mind
+{
+	/// <summary>
+	/// WordSegmentor 中心词语切割器
+	/// </summary>
+	public interface IWordSegmentor
+	{
+		 /// <summary>
+		 /// Splits a sentence into word positions.
+		 /// </summary>
+		 Position[] Segment2(string sentence);
+	}
+	}

@@ -1,0 +1,14 @@
+using Semantics.Graphs;
+using Semantics.Base;
+
+namespace Semantics.IR {
+    /// <summary>
+    /// One separated clause with its text, separator, graph and entry concept.
+    /// </summary>
+    public sealed class Clause {
+        public Graph SN;
+        public char Separator;
+        public Conception Entrance;
+        public string Text;
+    }
+}
