@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Telvenex.Mind;
 using Semantics;
+using MindObject = Semantics.Base.MindObject;
 namespace Pyramid
 {
 	// a grap is just the description of a networked directed graph.

@@ -1,3 +1,5 @@
+using Pyramid;
+
 namespace Semantics
 {
     /// <summary>

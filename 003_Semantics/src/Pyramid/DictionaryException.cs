@@ -1,0 +1,11 @@
+using System;
+
+namespace Pyramid
+{
+	public class DictionaryException : Exception
+	{
+		public DictionaryException(string message) : base(message)
+		{
+		}
+	}
+}
