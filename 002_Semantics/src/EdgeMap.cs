@@ -1,14 +1,15 @@
+using Pyramid;
 namespace Semantics
 {
     public class EdgeMap : Edge
     {
         private Edge Left {
-            get { return Outgoing; }
+            get { return (Edge)Outgoing; }
             set { Outgoing = value; }
         }
         private Edge Right
         {
-            get { return Incoming; }
+            get { return (Edge)Incoming; }
             set { Incoming = value; }
         }
 

@@ -1,5 +1,7 @@
 using System;
 using System.Message;
+using Warning = Semantics.Base.MindObject.Warning;
+using WarningException = Semantics.Base.MindObject.WarningException;
 
 namespace Semantics
 {

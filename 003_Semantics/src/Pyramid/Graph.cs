@@ -93,6 +93,13 @@ namespace Pyramid
 			Remove,
 			Changed
 		}
+		public delegate void EdgeEventHandler(Graph sender, GraphEdgeEventType eventtype, Edge edge);
+		public enum GraphEdgeEventType
+		{
+			Add,
+			Remove
+		}
+		public event EdgeEventHandler EdgeEvent;
 		private NodeEventHandler t;
 		public event NodeEventHandler NodeEvent
 		{
@@ -272,7 +279,18 @@ namespace Pyramid
 
 			List<Edge> outlist=GetEdges(edge.Outgoing,edge.Ego,Edge.EdgeDirection.Outgoing,true);
 			outlist.Add(edge);
+			if(EdgeEvent!=null)
+				EdgeEvent(this, GraphEdgeEventType.Add, edge);
 			return true;
+		}
+		/// <summary>
+		/// Connects the two nodes through the relation and enrolls the new edge.
+		/// </summary>
+		public Edge ConnectNode(Node outgoing,Node relation,Node incoming)
+		{
+			Edge edge=Edge.ConnectNode(outgoing,relation,incoming);
+			EnrollEdge(edge);
+			return edge;
 		}
 		public void HashEdge(Edge e)
 		{
@@ -695,6 +713,8 @@ namespace Pyramid
 						InEdgeIndexs.Remove(edge.Incoming.Id);
 				}
 			}
+			if(EdgeEvent!=null)
+				EdgeEvent(this, GraphEdgeEventType.Remove, edge);
 		}
 
 		#region resolve edge

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Semantics.Base;
+using Pyramid;
 
 namespace Semantics
 {

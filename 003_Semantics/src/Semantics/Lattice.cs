@@ -13,7 +13,7 @@ namespace Semantics
     /// through the private hashtable and listed in Nodes.
     /// </summary>
     [Serializable]
-	public class Lattice : MindObject
+	public class Lattice : Base.MindObject
 	{
 		/// <summary>
 		/// A node stays in TopNodes until InsertConnection gives it a parent.
@@ -108,7 +108,7 @@ namespace Semantics
 			return node;
 		}
 
-		public class RedundantPathWarning: MindObject.Warning
+		public class RedundantPathWarning: Base.MindObject.Warning
 		{
 			public RedundantPathWarning(string msg): base(msg)
 			{

@@ -1,4 +1,5 @@
 using System;
+using Pyramid;
 
 namespace Semantics.Base
 {

@@ -1,3 +1,4 @@
+using System.Message;
 namespace Semantics.Base
 {
 	/// <summary>
@@ -8,6 +9,6 @@ namespace Semantics.Base
 		/// <summary>
 		/// One result per reading of the input.
 		/// </summary>
-		System.Collections.Generic.List<SemanticNode> SemanticParse(string words);
+		System.Collections.Generic.List<Telvenex.Mind.SemanticNode> SemanticParse(string words);
 	}
 }

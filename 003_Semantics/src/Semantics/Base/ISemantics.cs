@@ -7,7 +7,7 @@ namespace Semantics.Base
 		/// <summary>
 		/// Opens a node dialog owned by the given control.
 		/// </summary>
-		void ShowSemanticNodeDialog(SemanticNode semanticnode, Control owner);
+		void ShowSemanticNodeDialog(Telvenex.Mind.SemanticNode semanticnode, Control owner);
         System.Windows.Forms.Form ShowSemanticPattners();
 	}
 }

@@ -1,3 +1,4 @@
+using Pyramid;
 namespace Semantics.Base
 {
 	public interface ISemantizer
@@ -5,6 +6,6 @@ namespace Semantics.Base
 		/// <summary>
 		/// Turns a parse node into a graph.
 		/// </summary>
-		Graph Semantize(SemanticNode semanticnode);
+		Graph Semantize(Telvenex.Mind.SemanticNode semanticnode);
 	}
 }

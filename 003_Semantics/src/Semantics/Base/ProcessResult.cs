@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Telvenex.Mind;
 
 namespace Semantics.Base
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Telvenex.Mind;
 
 namespace Semantics.Base
 {

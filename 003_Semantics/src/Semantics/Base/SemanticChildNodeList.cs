@@ -1,3 +1,4 @@
+using Pyramid;
 namespace Semantics.Base
 {
 	/// <summary>
@@ -5,9 +6,9 @@ namespace Semantics.Base
 	/// </summary>
 	public class SemanticChildNodeList : INodeList
 	{
-		private SemanticNode ParentSemanticNode;
+		private Telvenex.Mind.SemanticNode ParentSemanticNode;
 
-		public SemanticChildNodeList(SemanticNode parentnode)
+		public SemanticChildNodeList(Telvenex.Mind.SemanticNode parentnode)
 		{
 			ParentSemanticNode = parentnode;
 		}

@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 
 using Semantics.Base.Common;
+using Pyramid;
+using Telvenex.Mind;
 
 namespace Semantics.Base
 {
@@ -145,7 +147,7 @@ namespace Semantics.Base
                 if (CoreBranch == null)
                     return null;
 
-                return CoreBranch.Child.CoreLeafNode;
+                return ((SemanticNode)(Node)CoreBranch.Child).CoreLeafNode;
             }
         }
 
@@ -165,7 +167,7 @@ namespace Semantics.Base
                                     // A subsuming pattern takes its centre from a phrase-level
                                     // core child. When the core is a word, the node's own star is
                                     // used.
-                                    SemanticNode node = Children[Pattern.CoreRole].Child;
+                                    SemanticNode node = (SemanticNode)(Node)Children[Pattern.CoreRole].Child;
 
                                     if (node.Type == SliceType.Phrase)
                                         return node.Center;
@@ -274,7 +276,7 @@ namespace Semantics.Base
                 // Unlike CoreBranch, this does not guard against a missing pattern or a short
                 // child list.
                 if (Pattern.CoreRole != -1)
-                    return Children[Pattern.CoreRole].Child.SenseLeafNode;
+                    return ((SemanticNode)(Node)Children[Pattern.CoreRole].Child).SenseLeafNode;
 
                 if (Pattern.Type == SemanticPattern.PatternType.Collective)
                 {
@@ -283,7 +285,7 @@ namespace Semantics.Base
                     for (int i = 0; i < Children.Count; i++)
                     {
                         if (Pattern.Roles[i].RoleType == SemanticRole.SemanticRoleType.Member)
-                            return Children[i].Child;
+                            return (SemanticNode)(Node)Children[i].Child;
                     }
                 }
 
@@ -321,7 +323,7 @@ namespace Semantics.Base
                 // core-role routes.
                 if (Pattern.EntityRole != null)
                 {
-                    SemanticNode node = Children[Pattern.EntityRole.RoleIndex].Child;
+                    SemanticNode node = (SemanticNode)(Node)Children[Pattern.EntityRole.RoleIndex].Child;
                     if (node.Pattern == null)
                         return node.GrammarNode;
                     else
@@ -335,7 +337,7 @@ namespace Semantics.Base
 
                 if (Pattern.CoreRole != -1)
                 {
-                    SemanticNode node = Children[Pattern.CoreRole].Child;
+                    SemanticNode node = (SemanticNode)(Node)Children[Pattern.CoreRole].Child;
                     if (node.Pattern == null)
                         return node.GrammarNode;
                     else
@@ -359,7 +361,7 @@ namespace Semantics.Base
                 if (Children.Count == 0)
                     return null;
 
-                return Children[0].Child;
+                return (SemanticNode)(Node)Children[0].Child;
             }
         }
 
@@ -369,7 +371,7 @@ namespace Semantics.Base
             {
                 if (Children.Count == 0)
                     return null;
-                return Children[Children.Count - 1].Child;
+                return (SemanticNode)(Node)Children[Children.Count - 1].Child;
             }
         }
 
@@ -487,11 +489,11 @@ namespace Semantics.Base
                 if (Parents.Count == 0)
                     return 0;
 
-                SemanticNode parent = Parents[0].Parent;
+                SemanticNode parent = (SemanticNode)(Node)Parents[0].Parent;
                 int pos = parent.StartPos;
                 for (int i = 0; i < parent.Children.Count; i++)
                 {
-                    SemanticNode child = parent.Children[i].Child;
+                    SemanticNode child = (SemanticNode)(Node)parent.Children[i].Child;
                     if (child == this)
                         break;
 
@@ -529,7 +531,7 @@ namespace Semantics.Base
         {
             foreach (SemanticConnection pconn in Parents)
             {
-                if (pconn.Parent == parent)
+                if ((Node)pconn.Parent == parent)
                     return true;
             }
             return false;
@@ -572,7 +574,7 @@ namespace Semantics.Base
                 {
                     // Descends into the first child whose span passes start. If no exact match
                     // exists below, the deeper call throws.
-                    return Children[i].Child.GetSubNode(start, length);
+                    return ((SemanticNode)(Node)Children[i].Child).GetSubNode(start, length);
                 }
             }
             throw new ArgumentOutOfRangeException("找不到指定的子节点");
@@ -596,9 +598,9 @@ namespace Semantics.Base
 
             // The last digit resolves here, which ends the recursion.
             if (deepth == treepath.Length - 2)
-                return Children[childindex].Child;
+                return (SemanticNode)(Node)Children[childindex].Child;
 
-            return Children[childindex].Child.GetTreePathNode(treepath, deepth + 1);
+            return ((SemanticNode)(Node)Children[childindex].Child).GetTreePathNode(treepath, deepth + 1);
         }
 
         public bool IsValidNode()
@@ -636,7 +638,7 @@ namespace Semantics.Base
             if (Pattern.CoreRole == -1)
                 return;
 
-            SemanticNode core = Children[Pattern.CoreRole].Child;
+            SemanticNode core = (SemanticNode)(Node)Children[Pattern.CoreRole].Child;
 
             // Edges are gathered down the chain of core children only while each core uses a
             // subsuming pattern.
@@ -678,7 +680,7 @@ namespace Semantics.Base
                 connection.Attribute = Children[i].Attribute;
                 // Roles are renumbered by position, not copied from the source connection.
                 connection.Role = i;
-                connection.Parent = semanticnode;
+                connection.Parent = (Telvenex.Mind.SemanticNode)(Node)semanticnode;
                 connection.Conception = Children[i].Conception;
                 connection.Node = Children[i].Node;
                 // Deep copy of the subtree. Star, links such as DefeatedBy and Position, and
@@ -810,8 +812,8 @@ namespace Semantics.Base
             // on. RemoveChildNode does not undo this.
             Value += child.Value;
             SemanticConnection connection = new SemanticConnection();
-            connection.Parent = this;
-            connection.Child = child;
+            connection.Parent = (Telvenex.Mind.SemanticNode)(Node)this;
+            connection.Child = (Telvenex.Mind.SemanticNode)(Node)child;
             connection.Role = Children.Count;
             Children.Add(connection);
             child.Parents.Add(connection);
@@ -824,7 +826,7 @@ namespace Semantics.Base
             {
                 // Only the first matching connection is removed. The child's Parents list and the
                 // remaining Role indexes are left as they are.
-                if (connection.Child == child)
+                if ((Node)connection.Child == child)
                 {
                     Children.Remove(connection);
                     break;
@@ -835,7 +837,7 @@ namespace Semantics.Base
         public LanguageNode ToLangNode()
         {
             LanguageNode languagenode = new LanguageNode();
-            ((Node)languagenode).Value = Value;
+            languagenode.Value = Value;
 
             foreach (SemanticConnection connection in Children)
             {
@@ -871,7 +873,7 @@ namespace Semantics.Base
                 }
 
                 foreach (SemanticConnection connection in Children)
-                    connection.Child.GetLeafNodes(leafnodes);
+                    ((SemanticNode)(Node)connection.Child).GetLeafNodes(leafnodes);
             }
         }
 

@@ -1,6 +1,8 @@
 using System;
 using System.Runtime.Serialization.Formatters.Soap;
 using System.IO;
+using Pyramid;
+using Telvenex.Mind;
 
 
 namespace Semantics.Base

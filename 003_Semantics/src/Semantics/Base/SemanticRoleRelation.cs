@@ -1,3 +1,4 @@
+using Pyramid;
 namespace Semantics.Base
 {
 	/// <summary>

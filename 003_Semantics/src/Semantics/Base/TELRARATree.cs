@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Telvenex.Mind;
 
 namespace Semantics.Base
 {
@@ -131,7 +132,7 @@ namespace Semantics.Base
 					SemanticPosition current = this[i, j];
 					if(current.SemanticNodes.Count == 0)
 						continue;
-					foreach(SemanticNode node in current.SemanticNodes)
+					foreach(Telvenex.Mind.SemanticNode node in current.SemanticNodes)
 					{
 						foreach(SemanticConnection currentparentconn in node.Parents)
 						{
@@ -250,7 +251,7 @@ namespace Semantics.Base
 		/// Builds ridges and every wider bound from a chain of nodes; empty values throw, and
 		/// overlapping start/length pairs throw.
 		/// </summary>
-		public TELRARATree(List<SemanticNode> nodes)
+		public TELRARATree(List<Telvenex.Mind.SemanticNode> nodes)
 		{
 			Dimension = nodes.Count;
 			int currentabspos = 0;
@@ -373,13 +374,13 @@ namespace Semantics.Base
 			throw new Exception("Unexpected!");
 		}
 
-		public SemanticNode GetParsingResult()
+		public Telvenex.Mind.SemanticNode GetParsingResult()
 		{
 			SemanticPosition pos = this[0, Dimension - 1];
 			if(pos == null) return null;
 			
-			List<SemanticNode> validnodes = new List<SemanticNode>();
-			foreach(SemanticNode node in pos.SemanticNodes)
+			List<Telvenex.Mind.SemanticNode> validnodes = new List<Telvenex.Mind.SemanticNode>();
+			foreach(Telvenex.Mind.SemanticNode node in pos.SemanticNodes)
 			{
 				if(node.IsValidNode())
 				{
@@ -396,11 +397,11 @@ namespace Semantics.Base
 				return null;
 		}
 		
-		public static TELRARATree MakeTELRARATreeFromLeafHead(SemanticNode head)
+		public static TELRARATree MakeTELRARATreeFromLeafHead(Telvenex.Mind.SemanticNode head)
 		{
-			List<SemanticNode> nodes = new List<SemanticNode>();
+			List<Telvenex.Mind.SemanticNode> nodes = new List<Telvenex.Mind.SemanticNode>();
 
-			SemanticNode current = head;
+			Telvenex.Mind.SemanticNode current = head;
 			// Absolute positions here count nodes, not characters.
 			int abspos = 0;
 			while(current != null)
@@ -420,7 +421,7 @@ namespace Semantics.Base
 			return tree;
 		}
 
-		private void EnrollSemanticNode(SemanticNode semanticnode)
+		private void EnrollSemanticNode(Telvenex.Mind.SemanticNode semanticnode)
 		{
 			int start = semanticnode.LeafHead.AbsolutePos;
 			int end = semanticnode.LeafTail.AbsolutePos;
@@ -433,7 +434,7 @@ namespace Semantics.Base
 		/// Nodes linked by split connections are also enrolled at the span from their leaf head to
 		/// leaf tail.
 		/// </summary>
-		private void EnrollSemanticNode(SemanticPosition position, SemanticNode semanticnode)
+		private void EnrollSemanticNode(SemanticPosition position, Telvenex.Mind.SemanticNode semanticnode)
 		{
 			position.AddSemanticNode(semanticnode);
 			foreach(SemanticConnection conn in semanticnode.Parents)

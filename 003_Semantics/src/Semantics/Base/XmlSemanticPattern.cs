@@ -1,5 +1,6 @@
 using System;
 using System.Xml;
+using Telvenex.Mind;
 
 namespace Semantics.Base
 {

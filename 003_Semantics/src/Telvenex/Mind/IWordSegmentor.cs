@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using Pyramid;
+using Semantics.Base;
 
 namespace Telvenex.Mind
 {

@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Pyramid;
+using Semantics;
+using Semantics.Base;
 
 namespace Telvenex.Mind
 {

@@ -6,6 +6,8 @@ using System.Text;
 using System.Windows.Forms;
 using Pyramid;
 using System.Runtime.Serialization.Formatters.Soap;
+using Semantics;
+using Semantics.Base;
 
 namespace Telvenex.Mind
 {

@@ -1,5 +1,6 @@
 #define TraceParse
 using System.Collections.Generic;
+using Semantics.Base;
 
 namespace Telvenex.Mind
 {

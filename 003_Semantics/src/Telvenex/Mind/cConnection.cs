@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using Reference;
+using static Semantics.Base.Reference;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Drawing.Design;
 

@@ -1,4 +1,5 @@
 using System;
+using Telvenex.Mind;
 
 namespace Semantics.Base.SemanticWeb
 {

@@ -1,3 +1,4 @@
+using Pyramid;
 namespace Telvenex.Mind.SemanticWeb
 {
     public class Entity : Molecule

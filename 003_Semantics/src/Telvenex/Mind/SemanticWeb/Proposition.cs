@@ -4,6 +4,7 @@ using Telvenex.Mind;
 using Telvenex.Mind.SemanticWeb;
 using Pyramid;
 using System.Xml.Serialization;
+using Semantics.Base;
 
 namespace Telvenex.Mind.SemanticWeb
 {

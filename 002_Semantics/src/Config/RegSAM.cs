@@ -1,0 +1,23 @@
+using System;
+
+namespace Semantics.Config
+{
+    /// <summary>
+    /// The access rights of a registry key (the Win32 REGSAM values).
+    /// </summary>
+    [Flags]
+    public enum RegSAM
+    {
+        QueryValue = 0x0001,
+        SetValue = 0x0002,
+        CreateSubKey = 0x0004,
+        EnumerateSubKeys = 0x0008,
+        Notify = 0x0010,
+        CreateLink = 0x0020,
+        WOW64_64Key = 0x0100,
+        WOW64_32Key = 0x0200,
+        Read = 0x00020019,
+        Write = 0x00020006,
+        AllAccess = 0x000f003f
+    }
+}

@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using Semantics;
+using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
+using Semantics.Serialization;
+using Telvenex.Mind;
+using Xunit;
+
+namespace Pyramid.Tests
+{
+    public class ModelTests
+    {
+        [Fact]
+        public void SemanticNodeTreeGoesToXmlAndBack()
+        {
+            SemanticNode root = new SemanticNode();
+            root.Type = SliceType.Phrase;
+            root.Pattern = new SemanticPattern();
+            root.Pattern.PatternId = 7;
+            root.SentenceId = 3;
+            foreach (string word in new[] { "我", "爱" })
+            {
+                SemanticNode leaf = new SemanticNode();
+                leaf.Value = word;
+                leaf.Type = SliceType.Words;
+                ((Node)leaf).Ego = new Node(40 + root.Children.Count, word);
+                root.AddChildNode(leaf).Attribute = "施事";
+            }
+
+            SemanticNode back = XmlSemanticNode.FromXml(new XmlSemanticNode(root).ToXml());
+
+            Assert.Equal("我爱", back.Value);
+            Assert.Equal(SliceType.Phrase, back.Type);
+            Assert.Equal(7, back.Pattern.PatternId);
+            Assert.Equal(3, back.SentenceId);
+            Assert.Equal(2, back.Children.Count);
+            Assert.Equal(1, back.Children[1].Role);
+            Assert.Equal("施事", back.Children[0].Attribute);
+            Assert.Same(back, back.Children[1].Child.Parents[0].Parent);
+            Assert.Equal(41, ((Node)back.Children[1].Child).Ego.Id);
+            Assert.Null(((Node)back.Children[1].Child).Ego.Value);
+            Assert.True(back.IsEqual(root));
+        }
+
+        [Fact]
+        public void SemanticTreeGoesToXmlAndBack()
+        {
+            SemanticTree tree = new SemanticTree();
+            SemanticTreeNode ip = new SemanticTreeNode("IP");
+            tree.Nodes.Add(ip);
+            foreach (string[] w in new[] { new[] { "NP", "我" }, new[] { "VP", "爱" } })
+            {
+                SemanticTreeNode phrase = new SemanticTreeNode(w[0]);
+                SemanticTreeNode word = new SemanticTreeNode(w[1]);
+                word.Value = w[1];
+                phrase.ChildNodes.Add(word);
+                ip.ChildNodes.Add(phrase);
+            }
+
+            SemanticTree back = new SemanticTree(tree.WriteToXmlString());
+
+            SemanticTreeNode np = back.Nodes[0].ChildNodes[0];
+            Assert.Equal("VP", np.NextSibling.Type);
+            Assert.Null(np.NextSibling.NextSibling);
+            Assert.Equal("爱", np.NextSibling.ChildNodes[0].Value);
+            Assert.Same(np, np.ChildNodes[0].ParentNode);
+            Assert.Equal(new[] { "我", "爱" }, Array.ConvertAll(back.GetWords(), w => w.Text));
+            Assert.Equal("NP", back.GetWords()[0].Conception);
+        }
+
+        [Fact]
+        public void SemanticPatternStarGoesToXmlAndBack()
+        {
+            SemanticPattern pattern = new SemanticPattern();
+            pattern.CenterRole = 1;
+            pattern.Roles = new[] { new SemanticRole(), new SemanticRole() };
+            pattern.Roles[1].RoleIndex = 1;
+            SemanticPattern.AttributePattern ap = new SemanticPattern.AttributePattern();
+            ap.OutgoingRole = new GraphGrammar.Element(pattern.Roles[1]);
+            ap.RelationRole = new GraphGrammar.Element();
+            ap.IncomingRole = new GraphGrammar.Element(pattern.Roles[0]);
+            pattern.AttributePatterns.Add(ap);
+
+            SemanticPattern back = new SemanticPattern();
+            back.Roles = pattern.Roles;
+            XmlSemanticPattern.XmlToSemanticPattern(back, XmlSemanticPattern.SemanticPatternToXml(pattern));
+
+            Assert.Equal(1, back.CenterRole);
+            Assert.Single(back.AttributePatterns);
+            Assert.Same(pattern.Roles[1], back.AttributePatterns[0].OutgoingRole.ExplicitRole);
+            Assert.Equal(GraphGrammar.Element.ElementType.Subsuming, back.AttributePatterns[0].RelationRole.Type);
+        }
+
+        public class Sample
+        {
+            public string Name;
+            public int Count;
+            public bool Flag { get; set; }
+            public List<string> Tags = new List<string>();
+        }
+
+        [Fact]
+        public void XmlSerialRoundTripsFieldsPropertiesAndLists()
+        {
+            Sample s = new Sample { Name = "甲", Count = 3, Flag = true };
+            s.Tags.Add("乙");
+            XMLSerial writer = new XMLSerial();
+            string xml = writer.ToXML(s);
+            XMLSerial reader = new XMLSerial();
+            reader.RegisterClass(typeof(Sample));
+            Sample back = (Sample)reader.FromXML(xml);
+            Assert.Equal("甲", back.Name);
+            Assert.Equal(3, back.Count);
+            Assert.True(back.Flag);
+            Assert.Equal(new[] { "乙" }, back.Tags);
+        }
+
+        [Fact]
+        public void LatticeKeepsPathsAndWarnsOfARedundantOne()
+        {
+            Lattice lattice = new Lattice();
+            foreach (string k in new[] { "a", "b", "c" })
+                lattice.InsertNode(k, k);
+            Assert.True(lattice.InsertConnection("a", "b"));
+            Assert.True(lattice.InsertConnection("b", "c"));
+            Assert.Single(lattice.SearchAllPaths());
+            Assert.Equal(3, lattice.SearchAllPaths()[0].Count);
+            Assert.True(lattice.IsChildOf("c", "a"));
+
+            List<string> warnings = new List<string>();
+            lattice.WarnEvent += (sender, warning) => { warnings.Add(warning.Message); warning.Cancel = true; };
+            Assert.False(lattice.InsertConnection("a", "c"));
+            Assert.Single(warnings);
+            Assert.Throws<Exception>(() => lattice.InsertConnection("c", "a"));
+        }
+    }
+}
