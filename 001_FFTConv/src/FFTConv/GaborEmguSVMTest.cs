@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Emgu.CV.Util;
 using Emgu.CV;
 using Emgu.CV.Structure;
-using Emgu.CV.CvEnum;
 using System.IO;
 
 namespace FFTConv
@@ -25,13 +23,13 @@ namespace FFTConv
             System.Reflection.Assembly asm = System.Reflection.Assembly.GetCallingAssembly();
             // Example: an assembly at X\bin\a.dll gives path X\bin, path2 X and path3
             // X\GaborRec\Training; X\bin\training is the fallback.
-            int index = asm.Location.LastIndexOf('\\');
+            int index = asm.Location.LastIndexOf(Path.DirectorySeparatorChar);
             string path = asm.Location.Substring(0, index);
-            string path2 = path.Substring(0, path.LastIndexOf('\\'));
-            string path3 = path2 + @"\GaborRec\Training";
+            string path2 = path.Substring(0, path.LastIndexOf(Path.DirectorySeparatorChar));
+            string path3 = Path.Combine(path2, "GaborRec", "Training");
             if (!Directory.Exists(path3))
             {
-                string p4 = path + @"\training";
+                string p4 = Path.Combine(path, "training");
                 if (!Directory.Exists(p4))
                 {
                     throw new Exception("找不到目录‘" + path3 + "’或目录‘" + p4 + "’！");
