@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows;
 
 using Pyramid;
-using Reference;
 
 using KnowledgeBase.Corpus;
 using KnowledgeBase.ConceptionLattice;
@@ -12,7 +11,6 @@ using KnowledgeBase.Pattern;
 using Telvenex.Mind;
 using Telvenex.Mind.Dictionary;
 using Telvenex.Mind.Pattern;
-using Telvenex.Mind.Tool;
 
 namespace KnowledgeBase
 {

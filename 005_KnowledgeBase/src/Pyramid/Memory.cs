@@ -93,7 +93,7 @@ namespace Pyramid
 					N.Tag = dr["Tag"];
 				if(N.IsWord)
 				{
-					Word W = Pyramid.KnowledgeBase.Reference.Dictionary.InsertWord(N.Text, N.Value, null, 0,  0, null);
+					Word W = KnowledgeBase.Reference.Dictionary.InsertWord(N.Text, N.Value, null, 0,  0, null);
 					W.Node = N;
 				}
 			}
@@ -159,7 +159,7 @@ namespace Pyramid
 				}
 			}
 
-			Word[] words = Pyramid.KnowledgeBase.Reference.Dictionary.GetWords(instance.Text);
+			Word[] words = KnowledgeBase.Reference.Dictionary.GetWords(instance.Text);
 			if(words.Length == 0)
 				return;
 			// Picks the dictionary word whose conception lies closest below a common ancestor with
@@ -171,7 +171,7 @@ namespace Pyramid
 			{
 				Conception c = new Conception(words[i].Conception);
 				KnowledgeSet.MakeConceptionHierarchy(c);
-				Conception common = Pyramid.KnowledgeBase.Reference.ConceptionHierarchy.FindCommonAncestor(category, c);
+				Conception common = KnowledgeBase.Reference.ConceptionHierarchy.FindCommonAncestor(category, c);
 				if(common == null)
 					continue;
 				int distance = c.Generation-common.Generation;
@@ -195,7 +195,7 @@ namespace Pyramid
 				// existing entry by its previous key.
 				string conception = words[index].Conception;
 				words[index].Conception = instance.Text;
-				Pyramid.KnowledgeBase.Reference.Dictionary.ModifyWord(words[index].Text, conception, words[index]);
+				KnowledgeBase.Reference.Dictionary.ModifyWord(words[index].Text, conception, words[index]);
 			}
 		}
 		public int StoreRelation(Edge connection, int wordsid)

@@ -3,7 +3,6 @@ using System.Data;
 using System.Collections;
 using System.Collections.Generic;
 using Telvenex.Mind;
-using Telvenex.Mind.DAObject;
 using Telvenex.Mind.DataAccess;
 using Telvenex.Mind.Pattern;
 

@@ -3,6 +3,8 @@ using KnowledgeBase;
 using KnowledgeBase.Pattern;
 using Pyramid;
 using Telvenex.Mind;
+using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
 
 namespace KnowledgeBase.Pattern
 {

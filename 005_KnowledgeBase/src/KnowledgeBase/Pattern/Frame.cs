@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Pyramid;
 using Telvenex.Mind;
 using Telvenex.Mind.Pattern;
+using Semantics.Base;
 
 namespace KnowledgeBase.Pattern
 {

@@ -3,10 +3,12 @@ using System.Collections;
 using Pyramid;
 using Telvenex.Mind;
 using Telvenex.Mind.Pattern;
+using Semantics;
+using MindObject = Semantics.Base.MindObject;
 
 namespace KnowledgeBase.Pattern {
 
-  public class PatternClusterLattice : Pyramid.Lattice {
+  public class PatternClusterLattice : Semantics.Lattice {
     private SemanticPatternSet PatternSet;
     public PatternClusterLattice( SemanticPatternSet patternset )  {
       this.PatternSet = patternset;

@@ -2,7 +2,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Collections;
 using Telvenex.Mind;
-using Telvenex.Mind.SemanticPattern;
+using static Telvenex.Mind.SemanticPattern;
 using Telvenex.Mind.DataAccess;
 
 namespace KnowledgeBase.Pattern

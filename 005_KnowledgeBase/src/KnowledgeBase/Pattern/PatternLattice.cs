@@ -3,6 +3,8 @@ using Telvenex.Mind;
 using Telvenex.Mind.DataAccess;
 using Telvenex.Mind.Pattern;
 using Pyramid;
+using Semantics;
+using MindObject = Semantics.Base.MindObject;
 
 namespace KnowledgeBase.Pattern
 {

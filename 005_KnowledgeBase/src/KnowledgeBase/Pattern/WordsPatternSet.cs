@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Telvenex.Mind;
+using Semantics.Base;
 
 namespace KnowledgeBase.Pattern
 {

@@ -28,7 +28,7 @@ namespace Telvenex.Mind.Dictionary
                 return pos;
             else
             {
-                foreach (Context c in node.Parents)
+                foreach (Edge c in node.Parents)
                 {
                     pos = GetPOS(c.Incoming);
                     if (pos != null)

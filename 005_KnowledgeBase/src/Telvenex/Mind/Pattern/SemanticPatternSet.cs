@@ -11,7 +11,9 @@ using KnowledgeBase;
 using Pyramid;
 using KnowledgeBase.Corpus;
 using KnowledgeBase.Pattern;
-using KnowledgeBase.Reference;
+using Semantics.Base;
+using Semantics;
+using MindObject = Semantics.Base.MindObject;
 
 namespace Telvenex.Mind.Pattern
 {
