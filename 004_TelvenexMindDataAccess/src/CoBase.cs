@@ -38,7 +38,7 @@ namespace Telvenex.Mind.DataAccess
         public CoBase()
         {
             InitializeComponent();
-            m_SqlConnection = new SqlConnection(Telvenex.Mind.Config.EOSConfiguration.ConnectionString);
+            m_SqlConnection = new SqlConnection(Semantics.Base.Config.EOSConfiguration.ConnectionString);
         }
 		/// <summary>
 		/// Creates a new instance of CoBase class with specified configuration parameters.

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using Microsoft.Win32;
+using Telvenex.Mind.Config;
 
 namespace Semantics.Base.Config
 {

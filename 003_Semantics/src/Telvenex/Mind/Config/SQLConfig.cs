@@ -4,6 +4,7 @@ using System.Windows.Forms;
 
 using Microsoft.Win32;
 using System.Data.SqlClient;
+using EOSConfiguration = Semantics.Base.Config.EOSConfiguration;
 
 namespace Telvenex.Mind.Config
 {
@@ -211,9 +212,9 @@ namespace Telvenex.Mind.Config
             }
             else
             {
-                // SQL-login form, e.g. server=S;User ID=U;Password=P;Connection
-                // Reset=FALSE;database=D.
-                m_ConnectionString = "server=" + server + ";User ID=" + user + ";Password=" + password + ";Connection Reset=FALSE;";
+                // SQL-login form, e.g. server=S;User ID=U;Password=P;database=D. No "Connection
+                // Reset=FALSE": Mono's SqlClient refuses that keyword (not supported on this platform).
+                m_ConnectionString = "server=" + server + ";User ID=" + user + ";Password=" + password + ";";
                 m_ConnectionString += "database=" + database;
             }
             // -1 is the marker for no explicit timeout, leaving the client default.
