@@ -6,10 +6,10 @@ namespace Telvenex.Mind.DataAccess
 	using System.Data.OleDb;
 	using System.ComponentModel;
 
-	using Telvenex.Mind.Errors;
 	using Telvenex.Mind;
 	using Telvenex.Mind.Config;
-	using Telvenex.Language.Semantics;
+	using XmlSemanticPattern = Semantics.Base.XmlSemanticPattern;
+	using EOSConfiguration = Semantics.Base.Config.EOSConfiguration;
 
 	/// <summary>
 	/// Uniform access to semantic pattern data in the database

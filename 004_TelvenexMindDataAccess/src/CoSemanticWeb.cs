@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using Telvenex.Mind.Config;
+using EOSConfiguration = Semantics.Base.Config.EOSConfiguration;
 
 namespace Telvenex.Mind.DataAccess
 {

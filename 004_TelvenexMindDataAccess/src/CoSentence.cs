@@ -36,7 +36,7 @@ namespace Telvenex.Mind.DataAccess
 		public CoSentence()
 		{
 			InitializeComponent();
-            sqlConnection1.ConnectionString = Mind.Config.EOSConfiguration.ConnectionString;
+            sqlConnection1.ConnectionString = Semantics.Base.Config.EOSConfiguration.ConnectionString;
 		}
 
 		public CoSentence(System.ComponentModel.IContainer container)

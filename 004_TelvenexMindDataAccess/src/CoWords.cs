@@ -25,7 +25,7 @@ namespace Telvenex.Mind.DataAccess
 		{
 			InitializeComponent();
 			
-			this.sqlConnection1.ConnectionString = Telvenex.Mind.Config.EOSConfiguration.ConnectionString;
+			this.sqlConnection1.ConnectionString = Semantics.Base.Config.EOSConfiguration.ConnectionString;
 		}
 
 		public override System.Data.SqlClient.SqlConnection Connection

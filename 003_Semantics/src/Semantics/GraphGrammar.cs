@@ -49,7 +49,8 @@ namespace Semantics
 			{
 				Subsuming,
 				Explicit,
-				Implicit
+				Implicit,
+				Rrole
 			}
 		}
 	}

@@ -11,6 +11,10 @@ using KnowledgeBase.Pattern;
 using Telvenex.Mind;
 using Telvenex.Mind.Dictionary;
 using Telvenex.Mind.Pattern;
+using static KnowledgeBase.Reference;
+using Semantics;
+using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
 
 namespace KnowledgeBase
 {
@@ -294,7 +298,7 @@ namespace KnowledgeBase
   {
    // Each edge is removed from memory, detached from its incoming node and dropped from the edge
    // hash before the node itself goes.
-   IEnumerator<Edge> e = new NodeEdgeEnumerator(node);
+   IEnumerator<Edge> e = new GraphNodeEdgesEnumerator(Ontology, node);
    while (e.MoveNext())
    {
     if (Memory != null) Memory.RemoveEdge(e.Current.Id);

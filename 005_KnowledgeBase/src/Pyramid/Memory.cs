@@ -198,6 +198,13 @@ namespace Pyramid
 				KnowledgeBase.Reference.Dictionary.ModifyWord(words[index].Text, conception, words[index]);
 			}
 		}
+		/// <summary>
+		/// Stores the relation with wordsid -1, as StoreNode(Node) does for nodes.
+		/// </summary>
+		public int StoreRelation(Edge connection)
+		{
+			return StoreRelation(connection, -1);
+		}
 		public int StoreRelation(Edge connection, int wordsid)
 		{
 			// The new id is written back onto the edge so later calls such as AcceptEdge and

@@ -72,7 +72,8 @@ namespace Semantics.Base
 			AttributeValue,
 			AttributeName,
 			Member,
-			Functor
+			Functor,
+			SlotFiller
 		}
 
 		public static SemanticRoleType StringToRoleType(string roletypestring)

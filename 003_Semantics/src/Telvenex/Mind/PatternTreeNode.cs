@@ -49,7 +49,9 @@ namespace Telvenex.Mind
 		{
 			Created,
 			Removed,
-			Changed
+			Changed,
+			Insert,
+			Remove
 		}
 		public class PatternTreeNodeEventArgs : EventArgs
 		{

@@ -15,7 +15,7 @@ namespace Telvenex.Mind
 	public sealed class SemanticPattern: Node
 	{
 		public SemanticRole[] Roles;
-		public enum PatternType{None, Combinatory, Subsuming, Absorbing, Relational, Collective, Clause, Complicated}
+		public enum PatternType{None, Combinatory, Subsuming, Absorbing, Relational, Collective, Clause, Complicated, Relation, Frame, Reference, Syntax}
 		public PatternType Type = PatternType.None;
 		public int CenterRole = -1;
 		public int CoreRole = -1;
@@ -95,7 +95,7 @@ namespace Telvenex.Mind
 		}
 
 		public int InstanceNumber;
-		public enum PKResult{Undetermined, Win, Lost};
+		public enum PKResult{Undetermined, Win, Lost, Left, Right, Equal, Bigger, Smaller, NoRelation, Over, Under};
 
 		public PragmaticType PragmaticType = PragmaticType.None;
 		public double Possibility;

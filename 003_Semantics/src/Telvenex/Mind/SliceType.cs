@@ -27,6 +27,12 @@ namespace Telvenex.Mind
 		Phrase,
         Japanese,
 		Invalid,
+		Default,
+		Pattern,
+		English,
+		Numeral,
+		SholllkLatin,
+		NoneAlphabetNucleicAcidSymbols,
 		EnumEnd
      }
 }

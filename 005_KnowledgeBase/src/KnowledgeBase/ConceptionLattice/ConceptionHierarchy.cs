@@ -31,7 +31,7 @@ namespace KnowledgeBase.ConceptionLattice
 
 		public ConceptionHierarchy()
 		{
-			Reference.RegisterLabelMatcher(this);
+			Semantics.Base.Reference.RegisterLabelMatcher(this);
 		}
 
 		#region IConceptionHierarchy 成员

@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using Telvenex.Mind.Config;
 using Telvenex.Mind;
+using EOSConfiguration = Semantics.Base.Config.EOSConfiguration;
 
 namespace KnowledgeBase.ConceptionLattice
 {

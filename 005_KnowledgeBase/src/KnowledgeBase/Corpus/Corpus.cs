@@ -7,6 +7,7 @@ using System.Xml;
 using System.Data.SqlClient;
 
 using Pyramid;
+using Semantics;
 
 namespace KnowledgeBase.Corpus
 {
@@ -145,7 +146,7 @@ namespace KnowledgeBase.Corpus
                                 if (node_connection.Name == "WinnerConnection")
                                 {
                                     int winnerroleindex = System.Convert.ToInt32(node_connection.Attributes["Role"].Value);
-                                    Telvenex.Mind.SemanticRole winnerrole = winnerpattern.Roles[winnerroleindex];
+                                    Semantics.Base.SemanticRole winnerrole = winnerpattern.Roles[winnerroleindex];
 
                                     for (int k2 = 0; k2 < node_connection.ChildNodes.Count; k2++) // foreach (loserconnection)
                                     {
@@ -184,7 +185,7 @@ namespace KnowledgeBase.Corpus
                             int patternid = System.Convert.ToInt32(node.Attributes["PatternId"].Value);
                             Telvenex.Mind.SemanticPattern pattern = this.KnowledgeSet.PatternSet.GetPatternById(patternid);
                             int roleindex = System.Convert.ToInt32(node.Attributes["Role"].Value);
-                            Telvenex.Mind.SemanticRole role = pattern.Roles[roleindex];
+                            Semantics.Base.SemanticRole role = pattern.Roles[roleindex];
 
                             // The disambiguation edge from role to sense is added only once, so
                             // reapplying the same records does not duplicate it.
@@ -223,7 +224,7 @@ namespace KnowledgeBase.Corpus
         {
             Telvenex.Mind.SemanticConnection connection = semanticnode.Parents[0];
             Telvenex.Mind.SemanticPattern parent = connection.Parent.Pattern;
-            Telvenex.Mind.SemanticRole role = parent.Roles[connection.Role];
+            Semantics.Base.SemanticRole role = parent.Roles[connection.Role];
             if (semanticnode.Pattern.GetEdge(Context.SpecialNodes.RelationNodeConstrain, Edge.EdgeDirection.Out, role) == null)
                 Edge.ConnectNode(semanticnode.Pattern, Context.SpecialNodes.RelationNodeConstrain, role);
         }
@@ -283,7 +284,7 @@ namespace KnowledgeBase.Corpus
                 Node element1 = null;
                 Node element2 = null;
 
-                Pyramid.GraphGrammar.EdgeConstructor ec = instance.Pattern.GraphGrammar.Edges[i];
+                Semantics.GraphGrammar.EdgeConstructor ec = instance.Pattern.GraphGrammar.Edges[i];
 
                 try
                 {
@@ -304,7 +305,7 @@ namespace KnowledgeBase.Corpus
                 if ((element1 == null) || (element2 == null))
                     continue;
 
-                if (ec.Relation.Type == Pyramid.GraphGrammar.Element.ElementType.Rrole)
+                if (ec.Relation.Type == Semantics.GraphGrammar.Element.ElementType.Rrole)
                 {
                     Node constrainingsemantic = instance.Children[ec.Incoming.ExplicitRole.RoleIndex].Child.GrammarNode;
                 }

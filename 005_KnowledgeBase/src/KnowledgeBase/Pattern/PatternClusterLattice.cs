@@ -5,6 +5,7 @@ using Telvenex.Mind;
 using Telvenex.Mind.Pattern;
 using Semantics;
 using MindObject = Semantics.Base.MindObject;
+using Semantics.Base;
 
 namespace KnowledgeBase.Pattern {
 
@@ -17,7 +18,7 @@ namespace KnowledgeBase.Pattern {
     private void PatternClusterLattice_WarnEvent(MindObject sender, MindObject.Warning warning) {
       // A redundant-path warning is cancelled, so that connection is skipped and clustering
       // continues. Any other warning throws and stops processing.
-      if ( warning is Pyramid.Lattice.RedundantPathWarning )
+      if ( warning is Semantics.Lattice.RedundantPathWarning )
         warning.Cancel = true;
       else
         throw(new NotImplementedException());

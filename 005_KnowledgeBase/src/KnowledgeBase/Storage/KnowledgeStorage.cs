@@ -11,6 +11,7 @@ using Pyramid;
 using GTreeNode = Pyramid.Node;
 
 using KnowledgeBase;
+using Semantics;
 
 namespace KnowledgeBase.Storage
 {

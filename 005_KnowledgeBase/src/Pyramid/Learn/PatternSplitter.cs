@@ -1,3 +1,4 @@
+using Semantics;
 namespace Pyramid.Learn
 {
     public class PatternSplitter
@@ -290,7 +291,7 @@ namespace Pyramid.Learn
                         string[] cc = st.Split(aa);
                         pc.Role = cc.Length;
                     }
-                    System.Collections.Generic.List<Telvenex.Mind.SemanticRole> sr = new System.Collections.Generic.List<Telvenex.Mind.SemanticRole>();
+                    System.Collections.Generic.List<Semantics.Base.SemanticRole> sr = new System.Collections.Generic.List<Semantics.Base.SemanticRole>();
                     sr.AddRange(original.Roles);
                     // Roles are removed from the highest index down so each RemoveAt hits the
                     // intended role.
@@ -300,7 +301,7 @@ namespace Pyramid.Learn
                     }
                     // The covered roles collapse into one role whose attribute and conception are
                     // both the core pattern's conception.
-                    Telvenex.Mind.SemanticRole sr2 = new Telvenex.Mind.SemanticRole();
+                    Semantics.Base.SemanticRole sr2 = new Semantics.Base.SemanticRole();
                     sr2.Conception = CorePatterns[i].Conception;
                     sr2.Attribute = CorePatterns[i].Conception;
                     sr.Insert(pc.Role, sr2);

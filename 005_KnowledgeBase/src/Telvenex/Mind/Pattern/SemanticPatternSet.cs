@@ -11,6 +11,7 @@ using KnowledgeBase;
 using Pyramid;
 using KnowledgeBase.Corpus;
 using KnowledgeBase.Pattern;
+using static KnowledgeBase.Reference;
 using Semantics.Base;
 using Semantics;
 using MindObject = Semantics.Base.MindObject;
@@ -1074,7 +1075,7 @@ namespace Telvenex.Mind.Pattern
 			int i = coSemanticPattern.FillDataSet("SemanticPatternPK", ds);
 			BuildRulePKTable(ds);
 			//使用优先级构造规则集的格
-			PatternLattice pl = new PatternLattice(PatternManager.AllSemanticPatternSet);
+			PatternLattice pl = new PatternLattice(KnowledgeBase.Reference.PatternManager.AllSemanticPatternSet);
 			try
 			{
 				pl.LoadDatabase();
@@ -1225,15 +1226,15 @@ namespace Telvenex.Mind.Pattern
 			{
 				case SemanticPattern.PatternType.Relation:
 					SemanticPattern.AttributePattern attributepattern = new SemanticPattern.AttributePattern();
-					attributepattern.RelationRole = new Pyramid.GraphGrammar.Element(pattern.GetSemanticRole("[关系]"));
+					attributepattern.RelationRole = new Semantics.GraphGrammar.Element(pattern.GetSemanticRole("[关系]"));
 					SemanticRole outgoingrole = pattern.GetSemanticRole("[A]");
 					if (outgoingrole == null)
 						outgoingrole = pattern.GetSemanticRole("[主体]");
-					attributepattern.OutgoingRole = new Pyramid.GraphGrammar.Element(outgoingrole);
+					attributepattern.OutgoingRole = new Semantics.GraphGrammar.Element(outgoingrole);
 					SemanticRole incomingrole = pattern.GetSemanticRole("[B]");
 					if (incomingrole == null)
 						incomingrole = pattern.GetSemanticRole("[客体]");
-					attributepattern.IncomingRole = new Pyramid.GraphGrammar.Element(incomingrole);
+					attributepattern.IncomingRole = new Semantics.GraphGrammar.Element(incomingrole);
 					if (attributepattern.OutgoingRole.ExplicitRole == null || attributepattern.OutgoingRole.ExplicitRole.Node == null
 						|| attributepattern.IncomingRole.ExplicitRole == null || attributepattern.IncomingRole.ExplicitRole.Node == null
 						|| attributepattern.RelationRole.ExplicitRole == null || attributepattern.RelationRole.ExplicitRole.Node == null)
@@ -1252,19 +1253,19 @@ namespace Telvenex.Mind.Pattern
 					pattern.StarCenter = outgoing;
 					break;
 				case SemanticPattern.PatternType.Frame:
-					pattern.GraphGrammar = new Pyramid.GraphGrammar();
+					pattern.GraphGrammar = new Semantics.GraphGrammar();
 					for (int i = 0; i < pattern.Roles.Length; i++)
 					{
 						SemanticRole role = pattern.Roles[i];
 						if (role.RoleType == SemanticRole.SemanticRoleType.SlotFiller)
 						{
-							Pyramid.GraphGrammar.EdgeConstructor constructor = new Pyramid.GraphGrammar.EdgeConstructor();
+							Semantics.GraphGrammar.EdgeConstructor constructor = new Semantics.GraphGrammar.EdgeConstructor();
 							constructor.Outgoing.ExplicitRole = pattern.Roles[pattern.CoreRole];
-							constructor.Outgoing.Type = Pyramid.GraphGrammar.Element.ElementType.Explicit;
+							constructor.Outgoing.Type = Semantics.GraphGrammar.Element.ElementType.Explicit;
 							constructor.Incoming.ExplicitRole = role;
-							constructor.Incoming.Type = Pyramid.GraphGrammar.Element.ElementType.Explicit;
+							constructor.Incoming.Type = Semantics.GraphGrammar.Element.ElementType.Explicit;
 							if (pattern.GraphGrammar.Edges == null)
-								pattern.GraphGrammar.Edges = new List<Pyramid.GraphGrammar.EdgeConstructor>();
+								pattern.GraphGrammar.Edges = new List<Semantics.GraphGrammar.EdgeConstructor>();
 							pattern.GraphGrammar.Edges.Add(constructor);
 						}
 					}
