@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Pyramid.Tests
 {
+    [Collection("Windows")]
     public class StartTests
     {
         [Fact]

@@ -44,6 +44,15 @@ namespace Pyramid
 			Outgoing = outgoing;
 			Incoming = incoming;
 		}
+		/// <summary>
+		/// An edge labelled by a name alone, with no relation node.
+		/// </summary>
+		public Edge(string label, Node outgoing, Node incoming)
+		{
+			Value = label;
+			Outgoing = outgoing;
+			Incoming = incoming;
+		}
 
 		/// <summary>
 		/// An edge without a label of its own is labelled by its relation.

@@ -31,13 +31,16 @@ namespace Pyramid
             this.menuStrip1 = new System.Windows.Forms.MenuStrip();
             this.toolStripMenuItemFile = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemExit = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemSN = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemSemanticNetwork = new System.Windows.Forms.ToolStripMenuItem();
             this.menuStrip1.SuspendLayout();
             this.SuspendLayout();
             // 
             // menuStrip1
             // 
             this.menuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.toolStripMenuItemFile});
+            this.toolStripMenuItemFile,
+            this.toolStripMenuItemSN});
             this.menuStrip1.Location = new System.Drawing.Point(0, 0);
             this.menuStrip1.Name = "menuStrip1";
             this.menuStrip1.Size = new System.Drawing.Size(800, 24);
@@ -58,6 +61,21 @@ namespace Pyramid
             this.toolStripMenuItemExit.Size = new System.Drawing.Size(152, 22);
             this.toolStripMenuItemExit.Text = "退出";
             this.toolStripMenuItemExit.Click += new System.EventHandler(this.toolStripMenuItemExit_Click);
+            // 
+            // toolStripMenuItemSN
+            // 
+            this.toolStripMenuItemSN.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.toolStripMenuItemSemanticNetwork});
+            this.toolStripMenuItemSN.Name = "toolStripMenuItemSN";
+            this.toolStripMenuItemSN.Size = new System.Drawing.Size(68, 20);
+            this.toolStripMenuItemSN.Text = "语义网络";
+            // 
+            // toolStripMenuItemSemanticNetwork
+            // 
+            this.toolStripMenuItemSemanticNetwork.Name = "toolStripMenuItemSemanticNetwork";
+            this.toolStripMenuItemSemanticNetwork.Size = new System.Drawing.Size(152, 22);
+            this.toolStripMenuItemSemanticNetwork.Text = "编辑语义网络";
+            this.toolStripMenuItemSemanticNetwork.Click += new System.EventHandler(this.toolStripMenuItemSemanticNetwork_Click);
             // 
             // MainFrame
             // 
@@ -80,5 +98,7 @@ namespace Pyramid
         private System.Windows.Forms.MenuStrip menuStrip1;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemFile;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemExit;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSN;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSemanticNetwork;
     }
 }

@@ -17,5 +17,22 @@ namespace Pyramid
         {
             Close();
         }
+
+        /// <summary>
+        /// Opens the network window on the loaded knowledge set's ontology, with the set's store
+        /// when it has one, or on a new network when no set is loaded.
+        /// </summary>
+        private void toolStripMenuItemSemanticNetwork_Click(object sender, EventArgs e)
+        {
+            KnowledgeBase.KnowledgeSet set = KnowledgeBase.Reference.KnowledgeSet;
+            SN.SemanticNetworkForm form;
+            if (set == null || set.Ontology == null)
+                form = new SN.SemanticNetworkForm(new Graph());
+            else if (set.Memory == null)
+                form = new SN.SemanticNetworkForm(set.Ontology);
+            else
+                form = new SN.SemanticNetworkForm(set.Ontology, set.Memory);
+            form.Show(this);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Semantics;
 
 namespace Pyramid.Graphs
 {
@@ -7,7 +8,7 @@ namespace Pyramid.Graphs
     /// backtracking through PatternCorrespondents and skipping nodes and edges the configured
     /// source may not see.
     /// </summary>
-    class GraphExplorer : Telvenex.Mind.MindObject,IGraphMatcher
+    class GraphExplorer : Semantics.Base.MindObject,IGraphMatcher
     {
         ISourceControl SourceControl;
 
@@ -245,7 +246,7 @@ namespace Pyramid.Graphs
             }
             else stepBeginNode = parentBranch.Node;
 
-            List<Edge> StepEdges = this.Matcher.FindMatchedEdges(stepBeginNode, step.StepEdge, stepDirection, step.NextNode,false);
+            List<Edge> StepEdges = this.Matcher.FindMatchedEdges(stepBeginNode, step.StepEdge.Ego, stepDirection, step.NextNode,false);
 
             #region k.d节点支持
 

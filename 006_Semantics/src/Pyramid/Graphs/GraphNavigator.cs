@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections;
 using Telvenex.Mind;
+using MindObject = Semantics.Base.MindObject;
 
 namespace Pyramid.Graphs
 {
@@ -45,8 +46,6 @@ namespace Pyramid.Graphs
 				if(searchPath.Count>0)
 				{
 					step=searchPath[searchPath.Count-1];
-					// The loop in GetEdgeEnrolledStep never moves step forward, so a non-matching
-					// edge keeps it spinning.
 					SearchStep enrolledStep=GetEdgeEnrolledStep(step,edges.Current);
 					if(enrolledStep!=null)
 					{
@@ -78,6 +77,7 @@ namespace Pyramid.Graphs
 				{
 					return step;
 				}
+				step=step.ParentStep;
 			}
 			return null;
 		}

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Telvenex.Mind;
+using Semantics;
 
 namespace Pyramid.SNLG
 {
@@ -37,7 +38,7 @@ namespace Pyramid.SNLG
 
     class PatterndStarLink : Edge
     {
-        public Telvenex.Mind.SemanticRole SemanticRole;
+        public Semantics.Base.SemanticRole SemanticRole;
 
         public Telvenex.Mind.SemanticStar Lower
         {
@@ -51,7 +52,7 @@ namespace Pyramid.SNLG
             set { this.Incoming = value; }
         }
 
-        public PatterndStarLink(Telvenex.Mind.SemanticStar outgoing, Telvenex.Mind.SemanticRole semanticrole, Telvenex.Mind.SemanticStar incoming)
+        public PatterndStarLink(Telvenex.Mind.SemanticStar outgoing, Semantics.Base.SemanticRole semanticrole, Telvenex.Mind.SemanticStar incoming)
         {
             this.Ego = Context.SpecialNodes.RelationNodeConstrain;
             this.Lower = outgoing;
@@ -139,7 +140,7 @@ namespace Pyramid.SNLG
 
             for (int idn = 0; idn < nextnodes.Count; idn++)
             {
-                Telvenex.Mind.SemanticRole semanticrole = (Telvenex.Mind.SemanticRole)nextnodes[idn].Incoming;
+                Semantics.Base.SemanticRole semanticrole = (Semantics.Base.SemanticRole)nextnodes[idn].Incoming;
 
                 // The first matching role wins; later edges are not examined once a path is found.
                 if (semanticrole.OnwerPattern == dest.Pattern)

@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Semantics;
 using KnowledgeBase;
+using Pyramid;
+using Telvenex.Mind;
 
 namespace SemanticComputing.Shell
 {

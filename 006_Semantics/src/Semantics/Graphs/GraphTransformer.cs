@@ -4,7 +4,9 @@ namespace Semantics.Graphs
 	using System.Collections.Generic;
 	using System.Windows.Forms;
 
-	using KnowledgeBase.Reference;
+	using static KnowledgeBase.Reference;
+	using Pyramid;
+	using Pyramid.Graphs;
 
 	/// <summary>
 	/// 将图转换为另一个图，

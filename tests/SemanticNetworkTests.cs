@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using KnowledgeBase;
+using Pyramid.Graphs;
+using Pyramid.SN;
+using Semantics;
+using Semantics.Graphs;
+using SemanticComputing.Shell;
+using Xunit;
+
+namespace Pyramid.Tests
+{
+    [Collection("Windows")]
+    public class SemanticNetworkTests
+    {
+        // An ontology of concepts (with explicit ids) and relations, loaded as the knowledge set.
+        static Graph Load(params string[] values)
+        {
+            Graph ontology = new Graph("Knowledge");
+            for (int i = 0; i < values.Length; i++)
+                ontology.EnrollNode(new Node(100 + i, values[i]));
+            ontology.ResolveSpecialNodes();
+            ontology.Matcher = new Matcher(ontology);
+            Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = ontology };
+            Context.SpecialNodes.RelationNodeConstrain = ontology.ResolveNode("[共现]");
+            return ontology;
+        }
+
+        static Edge Connect(Graph graph, Node outgoing, string relation, Node incoming)
+        {
+            Edge edge = Edge.ConnectNode(outgoing, Reference.KnowledgeSet.Ontology.ResolveNode(relation), incoming);
+            graph.EnrollEdge(edge);
+            return edge;
+        }
+
+        // Runs the steps on a window thread; each dialog the steps open gets its text boxes filled
+        // from the queue and is confirmed, any other window (a message box) fails the test.
+        static void RunWindow(Func<Form> open, Queue<string[]> dialogInputs, Action<Form> steps)
+        {
+            Display.Ensure();
+            Exception failure = null;
+            Thread ui = new Thread(() =>
+            {
+                Application.Idle += delegate
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+                    {
+                        if (f is SNNodeForm || f is SNEdgeForm)
+                        {
+                            string[] input = dialogInputs.Dequeue();
+                            TextBox[] boxes = f.Controls.OfType<TextBox>().ToArray();
+                            for (int i = 0; i < input.Length; i++)
+                                boxes[i].Text = input[i];
+                            ((Button)f.AcceptButton).PerformClick();
+                        }
+                        else if (!(f is SemanticNetworkForm || f is MainFrame))
+                        {
+                            failure = failure ?? new Exception("unexpected window: " + f.Text + " " + string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)));
+                            f.Close();
+                        }
+                    }
+                };
+                try
+                {
+                    using (Form form = open())
+                    {
+                        form.Show();
+                        Application.DoEvents();
+                        steps(form);
+                    }
+                }
+                catch (Exception e) { failure = failure ?? e; }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(ui.Join(TimeSpan.FromSeconds(60)), "the window did not finish");
+            Assert.Null(failure);
+        }
+
+        static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        [Fact]
+        public void TheMenuOpensTheOntologysNetworkWhichAddsANodeAndAnEdgeAndExplainsANodeInPathOrder()
+        {
+            Graph network = Load("[共现]", "吃", "狗", "猫", "鱼");
+            Node dog = network.ResolveNode("狗");
+            Connect(network, dog, "[共现]", network.ResolveNode("猫"));
+            Connect(network, network.ResolveNode("猫"), "[共现]", network.ResolveNode("鱼"));
+
+            string text = null;
+            Queue<string[]> inputs = new Queue<string[]>(new[] { new[] { "骨头", "肉骨头" }, new[] { "吃" } });
+            RunWindow(() =>
+            {
+                MainFrame main = new MainFrame();
+                main.Show();
+                ((ToolStripMenuItem)main.MainMenuStrip.Items["toolStripMenuItemSN"]).DropDownItems["toolStripMenuItemSemanticNetwork"].PerformClick();
+                return main;
+            }, inputs, main =>
+            {
+                Form form = main.OwnedForms.OfType<SemanticNetworkForm>().Single();
+                Application.DoEvents();
+                ListView nodes = Find<ListView>(form, "listViewConceptions");
+                ToolStrip tools = Find<ToolStrip>(form, "toolStrip1");
+                Assert.Equal(5, nodes.Items.Count);
+                Assert.Equal(2, Find<ListView>(form, "listViewEdges").Items.Count);
+
+                tools.Items["toolStripButtonNewNode"].PerformClick();
+                Assert.Equal(6, nodes.Items.Count);
+
+                nodes.Items[2].Selected = true;
+                nodes.Items[5].Selected = true;
+                tools.Items["toolStripButtonNewEdge"].PerformClick();
+
+                nodes.SelectedItems.Clear();
+                nodes.Items[2].Selected = true;
+                Application.DoEvents();
+                text = Find<TextBox>(form, "textBoxText").Text;
+
+                Find<TabControl>(form, "tabControl1").SelectedIndex = 2;
+                form.Refresh();
+            });
+
+            Node bone = network.Nodes[5];
+            Assert.Equal("骨头", bone.Value);
+            Assert.Equal("肉骨头", bone.Text);
+            Assert.Same(bone, dog.OutEdges.Last().Incoming);
+            Assert.Equal("吃", dog.OutEdges.Last().Value);
+            Assert.Equal(3, network.edgesHash.Count);
+            Assert.Equal("狗猫鱼。\r\n狗吃肉骨头。\r\n", text);
+        }
+
+        [Fact]
+        public void GraphTransformerRewritesTheFirstMatchOfARuleAlongTheNavigatedPath()
+        {
+            Graph o = Load("[概念]", "是一种", "住在", "位于", "动物", "房子", "城市", "狗", "狗窝", "北京");
+            Connect(o, o.ResolveNode("狗"), "是一种", o.ResolveNode("动物"));
+            Connect(o, o.ResolveNode("狗窝"), "是一种", o.ResolveNode("房子"));
+            Connect(o, o.ResolveNode("北京"), "是一种", o.ResolveNode("城市"));
+            Edge lives = Connect(o, o.ResolveNode("狗"), "住在", o.ResolveNode("狗窝"));
+            Connect(o, o.ResolveNode("狗窝"), "位于", o.ResolveNode("北京"));
+
+            // 动物 住在 房子, 房子 位于 城市  =>  动物 位于 城市, without the 住在 edge.
+            GraphTransformRule rule = new GraphTransformRule();
+            rule.BaseGraph = new Graph();
+            Node animal = rule.BaseGraph.EnrollNode(o.ResolveNode("动物"));
+            Node house = rule.BaseGraph.EnrollNode(o.ResolveNode("房子"));
+            Node city = rule.BaseGraph.EnrollNode(o.ResolveNode("城市"));
+            Edge livesIn = new Edge(o.ResolveNode("住在"), animal, house);
+            rule.BaseGraph.EnrollEdge(livesIn);
+            rule.BaseGraph.EnrollEdge(new Edge(o.ResolveNode("位于"), house, city));
+            rule.StartNode = animal;
+            rule.EdgeConstructionSet.Add(new GraphTransformRule.EdgeConstruction(
+                new GraphTransformRule.NodeConstruction(animal),
+                new GraphTransformRule.NodeConstruction(new Node("位于"), GraphTransformRule.NodeConstruction.ConstructionType.Created, null),
+                new GraphTransformRule.NodeConstruction(city)));
+            rule.RemoveGraph = new Graph();
+            rule.RemoveGraph.HashEdge(livesIn);
+
+            Assert.NotNull(new GraphTransformer().Transform(rule, o));
+
+            List<Edge> located = o.GetEdges(o.ResolveNode("狗"), o.ResolveNode("位于"), Edge.EdgeDirection.Outgoing);
+            Assert.Same(o.ResolveNode("北京"), located.Single().Incoming);
+            Assert.Null(o.GetEdges(o.ResolveNode("狗"), o.ResolveNode("住在"), Edge.EdgeDirection.Outgoing));
+            Assert.False(o.edgesHash.ContainsKey(lives.Id));
+
+            // Nothing left to match: the rule gives no map.
+            Assert.Null(new GraphTransformer().Transform(rule, o));
+        }
+
+        [Fact]
+        public void StarMatchFindsTheKindsOfTheCenterThatHaveTheStarsEdges()
+        {
+            Graph o = Load("[概念]", "是一种", "吃", "动物", "狗", "猫", "肉");
+            Connect(o, o.ResolveNode("狗"), "是一种", o.ResolveNode("动物"));
+            Connect(o, o.ResolveNode("猫"), "是一种", o.ResolveNode("动物"));
+            Connect(o, o.ResolveNode("狗"), "吃", o.ResolveNode("肉"));
+
+            Telvenex.Mind.SemanticStar star = new Telvenex.Mind.SemanticStar();
+            star.Center = o.ResolveNode("动物");
+            star.Edges.Add(new Edge(o.ResolveNode("吃"), star.Center, o.ResolveNode("肉")));
+
+            List<Node> found = new StarMatch(Reference.KnowledgeSet).MatchSemanticStar(star);
+            Assert.Same(o.ResolveNode("狗"), found.Single());
+        }
+    }
+}
