@@ -130,6 +130,14 @@ namespace KnowledgeBase.Storage
             }
             Context.ResolveRelationNodes(Reference.KnowledgeSet.Ontology);
 
+            // The dictionary comes back from the dumped words, whose nodes are the ones enrolled
+            // above.
+            Telvenex.Mind.Dictionary.Dictionary dict = new Telvenex.Mind.Dictionary.Dictionary();
+            for (int i = 0; i < CharWords.Count; i++)
+                foreach (Word word in CharWords[i].Words)
+                    dict.InsertWord(word);
+            Reference.KnowledgeSet.Dictionary = dict;
+
             // Reconstruct Semantic Patterns
             Reference.KnowledgeSet.PatternManager.Clear();
             for (int i = 0; i < SemanticPatterns.Count; i++)
