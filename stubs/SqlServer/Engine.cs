@@ -164,30 +164,21 @@ class Parser
 class Session : IDisposable
 {
     public readonly SqliteConnection Db;
-    readonly string dataFile;
+    readonly HashSet<string> schemas = new(StringComparer.OrdinalIgnoreCase);
     TdsConnection tds;
     bool inProc;
     int? returnStatus;
 
     public Session(string data, TdsConnection connection)
     {
-        dataFile = data;
         tds = connection;
         Db = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = data, Pooling = false }.ToString());
         Db.Open();
         Run("PRAGMA foreign_keys = ON; CREATE TABLE IF NOT EXISTS _schemas (name TEXT PRIMARY KEY); CREATE TABLE IF NOT EXISTS _procs (name TEXT PRIMARY KEY, body TEXT)");
-        foreach (var name in Query("SELECT name FROM _schemas").Select(r => (string)r[0])) Attach(name);
+        schemas.UnionWith(Query("SELECT name FROM _schemas").Select(r => (string)r[0]));
     }
 
     public void Dispose() => Db.Dispose();
-
-    void Attach(string schema)
-    {
-        using var cmd = Db.CreateCommand();
-        cmd.CommandText = "ATTACH DATABASE @f AS \"" + schema + "\"";
-        cmd.Parameters.AddWithValue("@f", Path.ChangeExtension(dataFile, null) + "." + schema + ".db");
-        cmd.ExecuteNonQuery();
-    }
 
     void Run(string sql, Dictionary<string, object> vars = null)
     {
@@ -329,7 +320,7 @@ class Session : IDisposable
         else if (head.Is("CREATE") && t[1].Is("SCHEMA"))
         {
             Run("INSERT INTO _schemas (name) VALUES (@n)", new() { ["@n"] = t[2].Text });
-            Attach(t[2].Text);
+            schemas.Add(t[2].Text);
         }
         else if (head.Is("CREATE") && t[1].Is("PROC", "PROCEDURE"))
         {
@@ -439,15 +430,25 @@ class Session : IDisposable
     /// <summary>INSERT/UPDATE on a view goes to the view's base table (the first table its FROM names), as SQL Server allows.</summary>
     List<Tok> IntoBaseTable(List<Tok> t)
     {
-        int i = t[1].Is("INTO") ? 2 : 1, start = i;
-        string schema = "main";
-        if (i + 2 < t.Count && t[i + 1].IsSym(".")) { schema = t[i].Text.Equals("dbo", StringComparison.OrdinalIgnoreCase) ? "main" : t[i].Text; i += 2; }
-        var view = Query("SELECT sql FROM \"" + schema + "\".sqlite_master WHERE type = 'view' AND name = @n COLLATE NOCASE", new() { ["@n"] = t[i].Text });
+        int i = t[1].Is("INTO") ? 2 : 1, next = i + 1;
+        var name = Table(t, ref next);
+        var view = Query("SELECT sql FROM sqlite_master WHERE type = 'view' AND name = @n COLLATE NOCASE", new() { ["@n"] = name });
         if (view.Count == 0) return t;
         var v = Lexer.Tokenize((string)view[0][0]);
-        int f = v.FindIndex(x => x.Is("FROM")) + 1;
-        var table = v[f + 1].IsSym(".") ? v.GetRange(f, 3) : new List<Tok> { new(K.Name, schema), new(K.Sym, "."), v[f] };
-        return t.Take(start).Concat(table).Concat(t.Skip(i + 1)).ToList();
+        int depth = 0, f = 0;
+        for (; !(depth == 0 && v[f].Is("FROM")); f++) depth += v[f].IsSym("(") ? 1 : v[f].IsSym(")") ? -1 : 0;
+        return t.Take(i).Append(v[f + 1]).Concat(t.Skip(next)).ToList();
+    }
+
+    /// <summary>The SQLite table name of the (one- or two-part) name at t[i - 1]: "Schema.Table", or Table for dbo; i ends past it.</summary>
+    string Table(List<Tok> t, ref int i)
+    {
+        var x = t[i - 1];
+        if (x.Kind is not (K.Word or K.Name) || i + 1 >= t.Count || !t[i].IsSym(".") || t[i + 1].Kind is not (K.Word or K.Name)) return x.Text;
+        if (x.Text.Equals("dbo", StringComparison.OrdinalIgnoreCase)) { i += 2; return t[i - 1].Text; }
+        if (!schemas.Contains(x.Text)) return x.Text;
+        i += 2;
+        return x.Text + "." + t[i - 1].Text;
     }
 
     static string Emit(Tok x) => x.Kind switch
@@ -457,8 +458,8 @@ class Session : IDisposable
         _ => x.Text
     };
 
-    /// <summary>T-SQL to SQLite: getdate(), @@IDENTITY/SCOPE_IDENTITY(), dbo., IDENTITY columns; brackets and N'' by the lexer.</summary>
-    public static string Translate(List<Tok> t)
+    /// <summary>T-SQL to SQLite: schema.table, getdate(), @@IDENTITY/SCOPE_IDENTITY(), IDENTITY columns; brackets and N'' by the lexer.</summary>
+    string Translate(List<Tok> t)
     {
         var sb = new StringBuilder();
         for (int i = 0; i < t.Count; i++)
@@ -469,7 +470,13 @@ class Session : IDisposable
             if (x.Is("GETDATE") && call) { s = "(strftime('%Y-%m-%d %H:%M:%f','now','localtime'))"; i += 2; }
             else if (x.Is("@@IDENTITY")) s = "last_insert_rowid()";
             else if (x.Is("SCOPE_IDENTITY") && call) { s = "last_insert_rowid()"; i += 2; }
-            else if (x.Kind is K.Word or K.Name && x.Text.Equals("dbo", StringComparison.OrdinalIgnoreCase) && i + 1 < t.Count && t[i + 1].IsSym(".")) s = "main";
+            else if (x.Kind is K.Word or K.Name && i + 1 < t.Count && t[i + 1].IsSym("."))
+            {
+                int next = i + 1;
+                string name = Table(t, ref next);
+                s = next > i + 1 ? Emit(new Tok(K.Name, name)) : Emit(x);
+                i = next - 1;
+            }
             else if (x.Is("INT") && i + 1 < t.Count && t[i + 1].Is("IDENTITY"))
             {
                 i += 2;

@@ -1,8 +1,9 @@
 // A stand-in for Microsoft SQL Server, for this project's tests and runs (SQL Server itself can't run here).
 // It listens on 127.0.0.1, speaks the part of TDS 7.4 that Mono's System.Data.SqlClient uses (no TLS,
 // SQL login, SQL batches, RPC with sp_executesql or a stored procedure, transactions), and keeps every
-// table in SQLite: each schema (dbo = main) is an attached SQLite file beside the data file. A new data
-// file is created by running the project's T-SQL schema script, 004_TelvenexMindDataAccess/sql/Mind.sql,
+// table in one SQLite file, a table of schema S under the name "S.Table" (dbo's under their own name;
+// SQLite's attached databases won't do, as a view there can't read another one). A new data file is
+// created by running the project's T-SQL schema script, 004_TelvenexMindDataAccess/sql/Mind.sql,
 // whose stored procedures are kept as T-SQL and interpreted when called. Every row it answers comes
 // from SQLite.
 //
@@ -67,7 +68,7 @@ static class Program
                 Console.Error.WriteLine(script + ": " + e.Message + "\n" + batch);
                 session.Dispose();
                 SqliteConnection.ClearAllPools();
-                foreach (var f in Directory.GetFiles(Path.GetDirectoryName(dataFile), Path.GetFileNameWithoutExtension(dataFile) + ".*")) File.Delete(f);
+                File.Delete(dataFile);
                 return false;
             }
             batch.Clear();

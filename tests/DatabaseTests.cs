@@ -1,0 +1,73 @@
+using System.Data;
+using System.Data.SqlClient;
+using Telvenex.Mind.DataAccess;
+using Xunit;
+
+namespace Pyramid.Tests
+{
+    [Collection("database")]
+    public class DatabaseTests
+    {
+        [Fact]
+        public void CoBaseWritesRowsAndReadsThemBack()
+        {
+            CoBase db = new CoBase();
+            Assert.Equal(1, db.ExecuteSql("INSERT INTO Conceptions (Conception, Parent) VALUES ('动物', NULL)"));
+            Assert.True(db.InsertRow("Conceptions", "Conception, Parent", "'狗', '动物'"));
+            Assert.True(db.UpdateField("Conceptions", "EngWord='dog'", "Conception='狗'"));
+
+            DataSet all = new DataSet();
+            db.FillDataSet("Conceptions", all);
+            Assert.Contains(all.Tables[0].Select(), row => ((string)row["Conception"]).Trim() == "动物" && row["Parent"] is System.DBNull);
+            DataRow dog = db.GetDataRow("Conceptions", "Conception='狗'");
+            Assert.Equal("动物", ((string)dog["Parent"]).Trim());
+            Assert.Equal("dog", ((string)dog["EngWord"]).Trim());
+        }
+
+        [Fact]
+        public void TheHierarchyComesFromTheParentOutputParameter()
+        {
+            CoConceptions conceptions = new CoConceptions();
+            new CoBase().ExecuteSql("INSERT INTO Conceptions (Conception, Parent) VALUES ('事物', NULL)");
+            Assert.True(conceptions.AddConception("植物", "事物"));
+            Assert.True(conceptions.AddConception("树", "植物"));
+
+            Assert.Equal(new[] { "植物", "事物" }, conceptions.GetConceptionHierarchy("树"));
+        }
+
+        [Fact]
+        public void IsEdgeVisibleShowsAnUnacceptedEdgeToItsSourcesOnly()
+        {
+            CoBase db = new CoBase();
+            db.ExecuteSql("INSERT INTO [Cilin].[Edges] (SourceId, OutId, InId, RelationId, IsAccepted) VALUES (7, 1, 2, 3, 0)");
+            db.ExecuteSql("INSERT INTO [Cilin].[EdgeSource] (EdgeId, SourceId, WordsId, InDate, IsRejected) SELECT EdgeId, 8, 0, getdate(), 0 FROM [Cilin].[Edges] WHERE SourceId=7");
+            int edge = (int)db.GetDataRow("[Cilin].[Edges]", "SourceId=7")["EdgeId"];
+
+            Assert.True(IsEdgeVisible(db, edge, 7));
+            Assert.True(IsEdgeVisible(db, edge, 8));
+            Assert.False(IsEdgeVisible(db, edge, 9));
+        }
+
+        // the call Memory makes (ISourceControl.IsEdgeVisible)
+        static bool IsEdgeVisible(CoBase db, int edgeid, int sourceid)
+        {
+            SqlCommand command = new SqlCommand("[Cilin].[IsEdgeVisible]", db.Connection);
+            command.CommandType = CommandType.StoredProcedure;
+            command.Parameters.Add("@EdgeId", SqlDbType.Int).Value = edgeid;
+            command.Parameters.Add("@SourceId", SqlDbType.Int).Value = sourceid;
+            command.Parameters.Add("@Visible", SqlDbType.Bit).Direction = ParameterDirection.Output;
+            db.Connection.Open();
+            try { command.ExecuteNonQuery(); }
+            finally { db.Connection.Close(); }
+            return (bool)command.Parameters["@Visible"].Value;
+        }
+
+        [Fact]
+        public void ADuplicateKeyFailsWithNumber2627()
+        {
+            CoConceptions conceptions = new CoConceptions();
+            Assert.True(conceptions.AddConception("重复", null));
+            Assert.Equal(2627, Assert.Throws<SqlException>(() => conceptions.AddConception("重复", null)).Number);
+        }
+    }
+}
