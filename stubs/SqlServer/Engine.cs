@@ -272,12 +272,9 @@ class Session : IDisposable
     static string ProcKey(List<Tok> t, int i, out int end)
     {
         var parts = new List<string>();
-        while (i < t.Count && (t[i].Kind is K.Word or K.Name || t[i].IsSym(".")))
-        {
-            if (!t[i].IsSym(".")) parts.Add(t[i].Text);
-            else if (parts.Count == 0) parts.Add("");
-            i++;
-        }
+        if (t[i].IsSym(".")) { parts.Add(""); i++; }
+        parts.Add(t[i++].Text);
+        for (; i + 1 < t.Count && t[i].IsSym("."); i += 2) parts.Add(t[i + 1].Text);
         end = i;
         string schema = parts.Count > 1 && parts[^2] != "" ? parts[^2] : "dbo";
         return (schema + "." + parts[^1]).ToLowerInvariant();
