@@ -1,5 +1,6 @@
 using System.Data;
 using System.Data.SqlClient;
+using Pyramid;
 using Telvenex.Mind.DataAccess;
 using Xunit;
 
@@ -43,23 +44,10 @@ namespace Pyramid.Tests
             db.ExecuteSql("INSERT INTO [Cilin].[EdgeSource] (EdgeId, SourceId, WordsId, InDate, IsRejected) SELECT EdgeId, 8, 0, getdate(), 0 FROM [Cilin].[Edges] WHERE SourceId=7");
             int edge = (int)db.GetDataRow("[Cilin].[Edges]", "SourceId=7")["EdgeId"];
 
-            Assert.True(IsEdgeVisible(db, edge, 7));
-            Assert.True(IsEdgeVisible(db, edge, 8));
-            Assert.False(IsEdgeVisible(db, edge, 9));
-        }
-
-        // the call Memory makes (ISourceControl.IsEdgeVisible)
-        static bool IsEdgeVisible(CoBase db, int edgeid, int sourceid)
-        {
-            SqlCommand command = new SqlCommand("[Cilin].[IsEdgeVisible]", db.Connection);
-            command.CommandType = CommandType.StoredProcedure;
-            command.Parameters.Add("@EdgeId", SqlDbType.Int).Value = edgeid;
-            command.Parameters.Add("@SourceId", SqlDbType.Int).Value = sourceid;
-            command.Parameters.Add("@Visible", SqlDbType.Bit).Direction = ParameterDirection.Output;
-            db.Connection.Open();
-            try { command.ExecuteNonQuery(); }
-            finally { db.Connection.Close(); }
-            return (bool)command.Parameters["@Visible"].Value;
+            ISourceControl memory = new Memory("Cilin");
+            Assert.True(memory.IsEdgeVisible(edge, 7));
+            Assert.True(memory.IsEdgeVisible(edge, 8));
+            Assert.False(memory.IsEdgeVisible(edge, 9));
         }
 
         [Fact]

@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Pyramid.Tests
 {
+    [Collection("database")]
     public class StartTests
     {
         [Fact]

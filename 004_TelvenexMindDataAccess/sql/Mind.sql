@@ -422,3 +422,32 @@ BEGIN
         SET @Visible = 1
 END
 GO
+
+-- The nodes that the program resolves by name in every ontology (Graph.ResolveSpecialNodes,
+-- Context.ResolveRelationNodes): the root, the is-kind-of relation, the wildcard and the relation
+-- nodes; Parent is the node each is a kind of. [概念] comes first: a load attaches every later node
+-- without a parent to it.
+CREATE TABLE OntologySeed (SeedId int IDENTITY(1,1) PRIMARY KEY, Conception nchar(20) NOT NULL, Parent nchar(20) NULL)
+GO
+INSERT INTO OntologySeed (Conception, Parent) VALUES ('[概念]', NULL), ('是一种', '[关系]'), ('什么', '[概念]'), ('[关系]', '[概念]'), ('相反', '[关系]'), ('等同', '[关系]'), ('对称', '[关系]'), ('属性', '[关系]'), ('传递性', '[概念]'), ('[精细]', '[关系]'), ('[继承]', '[关系]'), ('[实例模式]', '[关系]'), ('[共现]', '[关系]'), ('[抑制]', '[关系]'), ('[消歧]', '[关系]')
+GO
+INSERT INTO [Knowledge].[Nodes] (SourceId, Conception, IsAccepted, IsWord) SELECT 0, Conception, 1, 0 FROM OntologySeed ORDER BY SeedId
+GO
+INSERT INTO [Knowledge].[Edges] (SourceId, OutId, InId, RelationId, IsAccepted) SELECT 0, o.NodeId, i.NodeId, r.NodeId, 1 FROM OntologySeed s JOIN [Knowledge].[Nodes] o ON o.Conception = s.Conception JOIN [Knowledge].[Nodes] i ON i.Conception = s.Parent JOIN [Knowledge].[Nodes] r ON r.Conception = '是一种' ORDER BY s.SeedId
+GO
+INSERT INTO [Cilin].[Nodes] (SourceId, Conception, IsAccepted, IsWord) SELECT 0, Conception, 1, 0 FROM OntologySeed ORDER BY SeedId
+GO
+INSERT INTO [Cilin].[Edges] (SourceId, OutId, InId, RelationId, IsAccepted) SELECT 0, o.NodeId, i.NodeId, r.NodeId, 1 FROM OntologySeed s JOIN [Cilin].[Nodes] o ON o.Conception = s.Conception JOIN [Cilin].[Nodes] i ON i.Conception = s.Parent JOIN [Cilin].[Nodes] r ON r.Conception = '是一种' ORDER BY s.SeedId
+GO
+INSERT INTO [ChineseTreebank].[Nodes] (SourceId, Conception, IsAccepted, IsWord) SELECT 0, Conception, 1, 0 FROM OntologySeed ORDER BY SeedId
+GO
+INSERT INTO [ChineseTreebank].[Edges] (SourceId, OutId, InId, RelationId, IsAccepted) SELECT 0, o.NodeId, i.NodeId, r.NodeId, 1 FROM OntologySeed s JOIN [ChineseTreebank].[Nodes] o ON o.Conception = s.Conception JOIN [ChineseTreebank].[Nodes] i ON i.Conception = s.Parent JOIN [ChineseTreebank].[Nodes] r ON r.Conception = '是一种' ORDER BY s.SeedId
+GO
+INSERT INTO [Pyramid].[Nodes] (SourceId, Conception, IsAccepted, IsWord) SELECT 0, Conception, 1, 0 FROM OntologySeed ORDER BY SeedId
+GO
+INSERT INTO [Pyramid].[Edges] (SourceId, OutId, InId, RelationId, IsAccepted) SELECT 0, o.NodeId, i.NodeId, r.NodeId, 1 FROM OntologySeed s JOIN [Pyramid].[Nodes] o ON o.Conception = s.Conception JOIN [Pyramid].[Nodes] i ON i.Conception = s.Parent JOIN [Pyramid].[Nodes] r ON r.Conception = '是一种' ORDER BY s.SeedId
+GO
+INSERT INTO [语句分析].[Nodes] (SourceId, Conception, IsAccepted, IsWord) SELECT 0, Conception, 1, 0 FROM OntologySeed ORDER BY SeedId
+GO
+INSERT INTO [语句分析].[Edges] (SourceId, OutId, InId, RelationId, IsAccepted) SELECT 0, o.NodeId, i.NodeId, r.NodeId, 1 FROM OntologySeed s JOIN [语句分析].[Nodes] o ON o.Conception = s.Conception JOIN [语句分析].[Nodes] i ON i.Conception = s.Parent JOIN [语句分析].[Nodes] r ON r.Conception = '是一种' ORDER BY s.SeedId
+GO

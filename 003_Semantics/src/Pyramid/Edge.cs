@@ -36,13 +36,18 @@ namespace Pyramid
 		{
 		}
 		/// <summary>
-		/// Makes the edge without filing it under its ends; ConnectNode does both.
+		/// Makes the edge and puts it in its ends' lists of all edges (and of parent and child
+		/// edges); ConnectNode also files it under its relation.
 		/// </summary>
 		public Edge(Node relation, Node outgoing, Node incoming)
 		{
 			Ego = relation;
 			Outgoing = outgoing;
 			Incoming = incoming;
+			if (outgoing != null)
+				outgoing.LinkEdge(this, EdgeDirection.Outgoing);
+			if (incoming != null)
+				incoming.LinkEdge(this, EdgeDirection.Incoming);
 		}
 
 		/// <summary>
@@ -68,7 +73,8 @@ namespace Pyramid
 		public static Edge ConnectNode(Node outgoing, Node relation, Node incoming)
 		{
 			Edge edge = new Edge(relation, outgoing, incoming);
-			edge.Connect();
+			outgoing.GetEdges(relation, EdgeDirection.Outgoing, true).Add(edge);
+			incoming.GetEdges(relation, EdgeDirection.Incoming, true).Add(edge);
 			return edge;
 		}
 		/// <summary>
@@ -86,11 +92,6 @@ namespace Pyramid
 		public static long MakeEdgeKey(int relationid, int otherid)
 		{
 			return ((long)relationid << 32) + (uint)otherid;
-		}
-		public void Connect()
-		{
-			Outgoing.ConnectEdge(this, EdgeDirection.Outgoing);
-			Incoming.ConnectEdge(this, EdgeDirection.Incoming);
 		}
 		public void Disconnect()
 		{

@@ -6,9 +6,10 @@ namespace Pyramid
 {
 	/// <summary>
 	/// A node of a Graph. Its edges are kept on the node itself: all of them in OutEdges/InEdges,
-	/// by relation (Ego) id in the typed lists, and the is-kind-of edges also in Parents (this node
-	/// is the edge's Outgoing end) and Children (this node is its Incoming end). The edge lists are
-	/// not serialized: a snapshot dumps the edges on their own and connects them again.
+	/// the is-kind-of edges also in Parents (this node is the edge's Outgoing end) and Children
+	/// (this node is its Incoming end), and the edges made by Edge.ConnectNode by relation (Ego)
+	/// id in the typed lists. The edge lists are not serialized: a snapshot dumps the typed lists'
+	/// edges on their own and connects them again.
 	/// </summary>
 	[Serializable]
 	public class Node
@@ -113,10 +114,18 @@ namespace Pyramid
 		/// </summary>
 		public void ConnectEdge(Edge edge, Edge.EdgeDirection direction)
 		{
-			bool incoming = direction == Edge.EdgeDirection.Incoming;
-			(incoming ? InEdges : OutEdges).Add(edge);
+			LinkEdge(edge, direction);
 			if (edge.Ego != null)
 				GetEdges(edge.Ego, direction, true).Add(edge);
+		}
+		/// <summary>
+		/// Puts the edge in the lists of all edges (and of parent or child edges) only, as a new
+		/// Edge does; the lists by relation are left to ConnectEdge.
+		/// </summary>
+		internal void LinkEdge(Edge edge, Edge.EdgeDirection direction)
+		{
+			bool incoming = direction == Edge.EdgeDirection.Incoming;
+			(incoming ? InEdges : OutEdges).Add(edge);
 			if (edge.IsHierarchy)
 				(incoming ? Children : Parents).Add(edge);
 		}

@@ -35,8 +35,9 @@ namespace Telvenex.Mind.Pattern
 				{
 					// Building the accessor also sets EnableAmbiguity for the Treebank and
 					// Propbank sets. It has to be touched before any pattern is enrolled, because
-					// enrollment reads that flag to decide what PatternAmbiguitiesList stores.
-					switch (KnowledgeSet.SetName)
+					// enrollment reads that flag to decide what PatternAmbiguitiesList stores. A set
+					// of no knowledge set (PatternManager's set of all patterns) takes the default.
+					switch (KnowledgeSet == null ? null : KnowledgeSet.SetName)
 					{
 						case "Treebank":
 							this.EnableAmbiguity = true;

@@ -1,0 +1,96 @@
+using System;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.IO;
+using System.Text.RegularExpressions;
+using Semantics.Base.Config;
+using KnowledgeBase;
+using KnowledgeBase.Storage;
+using Telvenex.Mind;
+using Telvenex.Mind.DataAccess;
+using Xunit;
+
+namespace Pyramid.Tests
+{
+    [Collection("database")]
+    public class KnowledgeSetTests
+    {
+        // Writes a small ontology, a pattern and a corpus sentence through the program's own classes.
+        static void WriteKnowledge()
+        {
+            Memory memory = new Memory("Cilin");
+            Node isa = new Node((int)new CoBase().GetDataRow("[Cilin].[Nodes]", "Conception='是一种'")["NodeId"], "是一种");
+            Node animal = new Node("动物"), dog = new Node("狗");
+            foreach (Node n in new[] { animal, dog })
+                n.Id = memory.StoreNode(n);
+            Edge edge = new Edge(isa, dog, animal);
+            edge.Id = memory.StoreRelation(edge);
+
+            SemanticPattern pattern = new SemanticPattern(0, "修饰:动物-[概念]:动物", "动物", false);
+            pattern.PatternLevel = "语义模式";
+            new CoSemanticPattern().InsertPattern(pattern);
+
+            CoSentence sentences = new CoSentence();
+            int id = sentences.InsertSentence("狗", 10);
+            SemanticNode leaf = new SemanticNode();
+            leaf.Value = "狗";
+            leaf.Type = SliceType.Words;
+            ((Node)leaf).Ego = dog;
+            sentences.SaveSemanticTree(id, new XmlSemanticNode(leaf).ToXml());
+        }
+
+        [Fact]
+        public void TheStartLoadsTheMainSetAndWritesAndReadsItsSnapshot()
+        {
+            WriteKnowledge();
+            // The start may have loaded the set already: its ontology is read again, the rest comes new with the set.
+            Reference.OntologyPool.Reload();
+            KnowledgeSet ks = Reference.KnowledgeSet = new KnowledgeSet(MainFrame.MainKnowledgeSetName);
+
+            Node dog = ks.Ontology.ResolveNode("狗");
+            Assert.True(dog.Is("动物"));
+            Assert.True(ks.Ontology.ResolveNode("动物").Is(ks.Ontology.RootNode));
+            Assert.Same(dog, ks.Dictionary.GetWords("狗")[0].Node);
+            Assert.Single(ks.PatternSet.PatternIdHashtable.Values);
+            Assert.Single(ks.Corpus.CorpusSemanticNodes.Values);
+            Assert.Same(dog, ((Node)ks.Corpus.CorpusSemanticNodes.Values[0]).Ego);
+            Assert.Equal("知识集 订餐小秘书 (数据库): 17 节点, 17 词, 1 模式, 1 语料句", MainFrame.DescribeKnowledgeSet(ks, "数据库"));
+
+            string cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                new KnowledgeStorage().Serialize();
+                Reference.Wakeup();
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+            }
+            KnowledgeSet back = Reference.KnowledgeSet;
+            Assert.NotSame(ks, back);
+            Assert.Equal(17, back.Ontology.Nodes.Count);
+            Assert.True(back.Ontology.ResolveNode("狗").Is("动物"));
+            Assert.Single(back.PatternSet.PatternIdHashtable.Values);
+            Assert.Same(back.Ontology.ResolveNode("狗"), back.Dictionary.GetWords("狗")[0].Node);
+            Assert.Single(back.Corpus.CorpusSemanticNodes.Values);
+        }
+    
+        [Fact]
+        public void AnUnreachableDatabaseGivesAnErrorNotAHang()
+        {
+            string reachable = EOSConfiguration.ConnectionString;
+            EOSConfiguration.ConnectionString = Regex.Replace(reachable, "server=[^;]*", "server=127.0.0.1,1");
+            Stopwatch watch = Stopwatch.StartNew();
+            try
+            {
+                Assert.Throws<SqlException>(() => Reference.GetKnowledgeSet("语句分析"));
+            }
+            finally
+            {
+                EOSConfiguration.ConnectionString = reachable;
+            }
+            Assert.True(watch.Elapsed < TimeSpan.FromSeconds(30));
+        }
+    }
+}
