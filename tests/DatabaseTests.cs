@@ -1,7 +1,9 @@
 using System.Data;
 using System.Data.SqlClient;
 using Pyramid;
+using Telvenex.Mind.Config;
 using Telvenex.Mind.DataAccess;
+using Semantics.Base.Config;
 using Xunit;
 
 namespace Pyramid.Tests
@@ -9,6 +11,19 @@ namespace Pyramid.Tests
     [Collection("database")]
     public class DatabaseTests
     {
+        [Fact]
+        public void TheSettingsComeBackFromTheRegistryThroughCrypt()
+        {
+            SQLConfig settings = new SQLConfig("Mind");
+            Assert.StartsWith("127.0.0.1,", settings.Server);
+            Assert.Equal("Mind", settings.Database);
+            Assert.False(settings.IntegratedAuthentication);
+            object stored = EOSConfiguration.GetRegistryValue("Mind", "ParamS2");
+            Assert.NotEqual("Mind", stored);
+            Assert.Equal("Mind", Crypt.Decrypto((string)stored));
+            Assert.Contains("server=" + settings.Server + ";", EOSConfiguration.ConnectionString);
+        }
+
         [Fact]
         public void CoBaseWritesRowsAndReadsThemBack()
         {
