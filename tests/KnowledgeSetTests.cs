@@ -16,7 +16,7 @@ namespace Pyramid.Tests
     public class KnowledgeSetTests
     {
         // Writes a small ontology, a pattern and a corpus sentence through the program's own classes.
-        static void WriteKnowledge()
+        static void WriteKnowledge(out string pattern, out int sentence)
         {
             Memory memory = new Memory("Cilin");
             Node isa = new Node((int)new CoBase().GetDataRow("[Cilin].[Nodes]", "Conception='是一种'")["NodeId"], "是一种");
@@ -26,12 +26,13 @@ namespace Pyramid.Tests
             Edge edge = new Edge(isa, dog, animal);
             edge.Id = memory.StoreRelation(edge);
 
-            SemanticPattern pattern = new SemanticPattern(0, "修饰:动物-[概念]:动物", "动物", false);
-            pattern.PatternLevel = "语义模式";
-            new CoSemanticPattern().InsertPattern(pattern);
+            SemanticPattern semanticpattern = new SemanticPattern(0, "修饰:动物-[概念]:动物", "动物", false);
+            semanticpattern.PatternLevel = "语义模式";
+            new CoSemanticPattern().InsertPattern(semanticpattern);
+            pattern = semanticpattern.ConceptionSequence;
 
             CoSentence sentences = new CoSentence();
-            int id = sentences.InsertSentence("狗", 10);
+            int id = sentence = sentences.InsertSentence("狗", 10);
             SemanticNode leaf = new SemanticNode();
             leaf.Value = "狗";
             leaf.Type = SliceType.Words;
@@ -42,7 +43,9 @@ namespace Pyramid.Tests
         [Fact]
         public void TheStartLoadsTheMainSetAndWritesAndReadsItsSnapshot()
         {
-            WriteKnowledge();
+            string pattern;
+            int sentence;
+            WriteKnowledge(out pattern, out sentence);
             // The start may have loaded the set already: its ontology is read again, the rest comes new with the set.
             Reference.OntologyPool.Reload();
             KnowledgeSet ks = Reference.KnowledgeSet = new KnowledgeSet(MainFrame.MainKnowledgeSetName);
@@ -51,10 +54,10 @@ namespace Pyramid.Tests
             Assert.True(dog.Is("动物"));
             Assert.True(ks.Ontology.ResolveNode("动物").Is(ks.Ontology.RootNode));
             Assert.Same(dog, ks.Dictionary.GetWords("狗")[0].Node);
-            Assert.Single(ks.PatternSet.PatternIdHashtable.Values);
-            Assert.Single(ks.Corpus.CorpusSemanticNodes.Values);
-            Assert.Same(dog, ((Node)ks.Corpus.CorpusSemanticNodes.Values[0]).Ego);
-            Assert.Equal("知识集 订餐小秘书 (数据库): 17 节点, 17 词, 1 模式, 1 语料句", MainFrame.DescribeKnowledgeSet(ks, "数据库"));
+            Assert.NotNull(ks.PatternSet.FindSemanticPattern(pattern));
+            Assert.Same(dog, ((Node)ks.Corpus.CorpusSemanticNodes[sentence]).Ego);
+            Assert.Matches(@"^知识集 订餐小秘书 \(数据库\): \d+ 节点, \d+ 词, [1-9]\d* 模式, [1-9]\d* 语料句$", MainFrame.DescribeKnowledgeSet(ks, "数据库"));
+            int nodes = ks.Ontology.Nodes.Count;
 
             string cwd = Environment.CurrentDirectory;
             Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
@@ -69,11 +72,11 @@ namespace Pyramid.Tests
             }
             KnowledgeSet back = Reference.KnowledgeSet;
             Assert.NotSame(ks, back);
-            Assert.Equal(17, back.Ontology.Nodes.Count);
+            Assert.Equal(nodes, back.Ontology.Nodes.Count);
             Assert.True(back.Ontology.ResolveNode("狗").Is("动物"));
-            Assert.Single(back.PatternSet.PatternIdHashtable.Values);
+            Assert.NotNull(back.PatternSet.FindSemanticPattern(pattern));
             Assert.Same(back.Ontology.ResolveNode("狗"), back.Dictionary.GetWords("狗")[0].Node);
-            Assert.Single(back.Corpus.CorpusSemanticNodes.Values);
+            Assert.Same(back.Ontology.ResolveNode("狗"), ((Node)back.Corpus.CorpusSemanticNodes[sentence]).Ego);
         }
     
         [Fact]

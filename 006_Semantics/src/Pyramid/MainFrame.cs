@@ -1,7 +1,12 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Tcp;
 using System.Windows.Forms;
 using KnowledgeBase;
+using KnowledgeBase.Corpus;
 using KnowledgeBase.Storage;
 using Semantics;
 using Telvenex.Mind.Dictionary;
@@ -27,6 +32,38 @@ namespace Pyramid
         private void MainFrame_Load(object sender, EventArgs e)
         {
             LoadKnowledgeSet();
+            try
+            {
+                RegisterRemoting(Properties.Settings.Default.RemotingPort);
+            }
+            catch (Exception ex)
+            {
+                toolStripStatusLabelKnowledgeSet.Text += " | 远程服务未启动: " + ex.Message;
+            }
+        }
+
+        private static bool servicesRegistered;
+
+        /// <summary>
+        /// Offers the program's remote services on a TCP channel bound to 127.0.0.1 at the port:
+        /// the corpus-annotation service RemotableMentor, whose mentor is the loaded knowledge
+        /// set's corpus.
+        /// </summary>
+        public static TcpChannel RegisterRemoting(int port)
+        {
+            Hashtable properties = new Hashtable();
+            properties["name"] = "Pyramid:" + port;
+            properties["port"] = port;
+            properties["bindTo"] = "127.0.0.1";
+            TcpChannel channel = new TcpChannel(properties, null, null);
+            ChannelServices.RegisterChannel(channel, false);
+            if (!servicesRegistered)
+            {
+                Semantics.Base.Reference.GetReference().GetMentorEvent += delegate { return new CorpusMentor(Reference.KnowledgeSet); };
+                RemotingConfiguration.RegisterWellKnownServiceType(typeof(Semantics.Base.RemotableMentor), "RemotableMentor", WellKnownObjectMode.Singleton);
+                servicesRegistered = true;
+            }
+            return channel;
         }
 
         /// <summary>

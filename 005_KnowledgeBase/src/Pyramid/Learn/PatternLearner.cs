@@ -58,7 +58,7 @@ namespace Pyramid.Learn
         public void LearnCurrentNode(SemanticNode node, bool save)
         {
             SemanticPattern learnt = PatternSet.AnalyzePattern(node);
-            SemanticPattern pattern = PatternSet.FindSemanticPattern(learnt.Pattern);
+            SemanticPattern pattern = PatternSet.FindSemanticPattern(learnt.ConceptionSequence);
             if (pattern == null)
             {
                 learnt.PatternId = save ? coSemanticPattern.InsertPattern(learnt) : -(PatternSet.PatternIdHashtable.Count + 1);

@@ -12,5 +12,13 @@ namespace Pyramid.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("8086")]
+        public int RemotingPort {
+            get {
+                return ((int)(this["RemotingPort"]));
+            }
+        }
     }
 }
