@@ -253,6 +253,19 @@ GO
 CREATE VIEW SemanticPatternSourceView AS
 SELECT s.PatternId, p.Pattern, s.SentenceId FROM [ChineseTreebank].[SemanticPatternSource] s JOIN [ChineseTreebank].[SemanticPattern] p ON p.PatternId = s.PatternId
 GO
+-- Grammar rules (CoSemanticRule, RuleManager): each rule once by its text, and the sentences whose trees use it
+CREATE TABLE SemanticRule (RuleId int IDENTITY(1,1) PRIMARY KEY, [Rule] nchar(200) NOT NULL UNIQUE, Conception nchar(50) NOT NULL, RightSide nchar(200) NOT NULL, Attributes nchar(400) NULL, ShortWin bit NULL)
+GO
+CREATE TABLE SemanticRuleSource (RuleId int NOT NULL REFERENCES SemanticRule (RuleId), SentenceId int NOT NULL, Path nchar(100) NULL)
+GO
+CREATE VIEW SemanticRuleView AS
+SELECT r.RuleId, r.[Rule], r.Conception, r.RightSide, r.Attributes, r.ShortWin,
+    (SELECT COUNT(*) FROM SemanticRuleSource s WHERE s.RuleId = r.RuleId) AS Sources
+FROM SemanticRule r
+GO
+CREATE VIEW SemanticRuleSourceView AS
+SELECT s.RuleId, r.[Rule], s.SentenceId, s.Path FROM SemanticRuleSource s JOIN SemanticRule r ON r.RuleId = s.RuleId
+GO
 CREATE TABLE SemanticPatternPK (PatternHigh int NOT NULL, PatternLow int NOT NULL, PRIMARY KEY (PatternHigh, PatternLow))
 GO
 -- Drops the priority pairs of patterns that are gone

@@ -45,6 +45,9 @@ namespace KnowledgeBase
         {
             get
             {
+                // The program's dictionary is its knowledge set's, once one is set.
+                if (KnowledgeSet != null && KnowledgeSet.Dictionary != null)
+                    return KnowledgeSet.Dictionary;
                 if (dict == null)
                     dict = new Telvenex.Mind.Dictionary.Dictionary();
                 return dict;

@@ -32,6 +32,9 @@ namespace Pyramid
             this.toolStripMenuItemFile = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemSaveSnapshot = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemExit = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemParse = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripTextBoxSentence = new System.Windows.Forms.ToolStripTextBox();
+            this.toolStripMenuItemSegment = new System.Windows.Forms.ToolStripMenuItem();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
             this.toolStripStatusLabelKnowledgeSet = new System.Windows.Forms.ToolStripStatusLabel();
             this.menuStrip1.SuspendLayout();
@@ -41,7 +44,8 @@ namespace Pyramid
             // menuStrip1
             // 
             this.menuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.toolStripMenuItemFile});
+            this.toolStripMenuItemFile,
+            this.toolStripMenuItemParse});
             this.menuStrip1.Location = new System.Drawing.Point(0, 0);
             this.menuStrip1.Name = "menuStrip1";
             this.menuStrip1.Size = new System.Drawing.Size(800, 24);
@@ -70,6 +74,28 @@ namespace Pyramid
             this.toolStripMenuItemExit.Size = new System.Drawing.Size(152, 22);
             this.toolStripMenuItemExit.Text = "退出";
             this.toolStripMenuItemExit.Click += new System.EventHandler(this.toolStripMenuItemExit_Click);
+            // 
+            // toolStripMenuItemParse
+            // 
+            this.toolStripMenuItemParse.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.toolStripTextBoxSentence,
+            this.toolStripMenuItemSegment});
+            this.toolStripMenuItemParse.Name = "toolStripMenuItemParse";
+            this.toolStripMenuItemParse.Size = new System.Drawing.Size(44, 20);
+            this.toolStripMenuItemParse.Text = "分析";
+            // 
+            // toolStripTextBoxSentence
+            // 
+            this.toolStripTextBoxSentence.Name = "toolStripTextBoxSentence";
+            this.toolStripTextBoxSentence.Size = new System.Drawing.Size(200, 23);
+            this.toolStripTextBoxSentence.ToolTipText = "句子";
+            // 
+            // toolStripMenuItemSegment
+            // 
+            this.toolStripMenuItemSegment.Name = "toolStripMenuItemSegment";
+            this.toolStripMenuItemSegment.Size = new System.Drawing.Size(260, 22);
+            this.toolStripMenuItemSegment.Text = "分词";
+            this.toolStripMenuItemSegment.Click += new System.EventHandler(this.toolStripMenuItemSegment_Click);
             // 
             // statusStrip1
             // 
@@ -111,6 +137,9 @@ namespace Pyramid
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemFile;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSaveSnapshot;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemExit;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemParse;
+        private System.Windows.Forms.ToolStripTextBox toolStripTextBoxSentence;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSegment;
         private System.Windows.Forms.StatusStrip statusStrip1;
         private System.Windows.Forms.ToolStripStatusLabel toolStripStatusLabelKnowledgeSet;
     }

@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using KnowledgeBase;
 using KnowledgeBase.Storage;
 using Semantics;
+using Semantics.Base;
+using Semantics.Omni;
 using Telvenex.Mind.Dictionary;
 
 namespace Pyramid
@@ -45,10 +48,10 @@ namespace Pyramid
                 }
                 else
                 {
-                    Reference.KnowledgeSet = Reference.GetKnowledgeSet(MainKnowledgeSetName);
+                    KnowledgeBase.Reference.KnowledgeSet = KnowledgeBase.Reference.GetKnowledgeSet(MainKnowledgeSetName);
                     source = "数据库";
                 }
-                toolStripStatusLabelKnowledgeSet.Text = DescribeKnowledgeSet(Reference.KnowledgeSet, source);
+                toolStripStatusLabelKnowledgeSet.Text = DescribeKnowledgeSet(KnowledgeBase.Reference.KnowledgeSet, source);
             }
             catch (Exception ex)
             {
@@ -87,6 +90,46 @@ namespace Pyramid
             catch (Exception ex)
             {
                 MessageBox.Show(this, ex.Message, "保存快照");
+            }
+        }
+
+        /// <summary>
+        /// The words of the sentence as the segmentor cuts it (none for an empty sentence): each
+        /// slice that is no run of words is one word; in a run, the longest word at each place.
+        /// </summary>
+        public static List<string> SegmentWords(string sentence)
+        {
+            List<string> words = new List<string>();
+            if (string.IsNullOrEmpty(sentence))
+                return words;
+            foreach (Slice slice in new OmniSegmentor().Segment(sentence))
+            {
+                if (slice.Tree == null)
+                {
+                    words.Add(slice.Value);
+                    continue;
+                }
+                for (int row = 0; row < slice.Tree.Dimension; )
+                {
+                    int column = slice.Tree.Dimension - 1;
+                    while (slice.Tree[row, column].Value == null)
+                        column--;
+                    words.Add(slice.Tree[row, column].Value);
+                    row = column + 1;
+                }
+            }
+            return words;
+        }
+
+        private void toolStripMenuItemSegment_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                MessageBox.Show(this, string.Join(" / ", SegmentWords(toolStripTextBoxSentence.Text).ToArray()), "分词");
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, "分词");
             }
         }
 

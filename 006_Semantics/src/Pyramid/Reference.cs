@@ -2,10 +2,11 @@ using System;
 
 using KnowledgeBase.Pattern;
 using KnowledgeBase;
-using Pyramid.Rule;
+using Semantics.Rule;
 using Telvenex.Mind.WordSegment;
 using Telvenex.Mind.Pattern;
 using Telvenex.Mind;
+using RemotablePyramid = System.MarshalByRefObject; // until RemotablePyramid.cs is in the build (issue 16): drop this line then
 
 namespace Pyramid
 {

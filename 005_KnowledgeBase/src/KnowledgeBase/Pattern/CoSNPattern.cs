@@ -11,6 +11,7 @@ namespace KnowledgeBase.Pattern
 	using Telvenex.Mind.DataAccess;
 	using Pyramid;
 	using Telvenex.Mind;
+	using Reference = KnowledgeBase.Reference;
 
 	public sealed class CoSNPattern : CoBase
 	{

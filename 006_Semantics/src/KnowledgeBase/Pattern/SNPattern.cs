@@ -1,7 +1,6 @@
 using System;
 using Semantics.Base;
-using Semantics.Knowledge;
-using Semantics.Brain;
+using Telvenex.Mind;
 
 namespace KnowledgeBase.Pattern
 {
@@ -18,9 +17,9 @@ namespace KnowledgeBase.Pattern
         public PragmaticType PragmaticType;
         public int PatternId;
         public String Label;
-        public Semantics.Node StartNode;
-        public Semantics.Node AttachPoint;
-        public Semantics.Graph Graph;
+        public Pyramid.Node StartNode;
+        public Pyramid.Node AttachPoint;
+        public Pyramid.Graph Graph;
 
     }
 }

@@ -61,7 +61,7 @@ namespace Pyramid.Graphs
 			}
 			else throw new ArgumentException("Invlid");
 			// The edge relation is resolved in the ontology by its label, the middle element.
-			OutSideEdge.Ego= Reference.KnowledgeSet.Ontology.ResolveNode(outedge[1]);
+			OutSideEdge.Ego= KnowledgeBase.Reference.KnowledgeSet.Ontology.ResolveNode(outedge[1]);
 			
 			
 			InSideEdge = new Edge();
@@ -78,7 +78,7 @@ namespace Pyramid.Graphs
 				InSideEdge.Incoming = InComing;
 			}
 			else throw new ArgumentException("Invlid");
-			InSideEdge.Ego = Reference.KnowledgeSet.Ontology.ResolveNode(inedge[1]);
+			InSideEdge.Ego = KnowledgeBase.Reference.KnowledgeSet.Ontology.ResolveNode(inedge[1]);
 			LeftGraph.EnrollEdge(OutSideEdge);
 			LeftGraph.EnrollEdge(InSideEdge);
 		}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Telvenex.Mind;
 using KnowledgeBase;
+using Utility = Semantics.Base.Utility;
 namespace Pyramid.WordSegment
 {
     class Dictionary
@@ -24,7 +25,7 @@ namespace Pyramid.WordSegment
             // A word that is already a Node becomes the Ego directly and gets no hierarchy lookup.
             if (word is Node)
             {
-                node.Ego = (Node) word;
+                node.Ego = (Node)(object)word;
                 node.Conception = new Conception(node.Ego);
                 return node;
             }
@@ -54,7 +55,7 @@ namespace Pyramid.WordSegment
                             node.ConceptionHierarchy.Add(node.Conception.Parent.Node.Value, node.Conception.Parent.Node);
                         }
 
-                        node.Conception.Node = Reference.KnowledgeSet.Ontology.ResolveNode(node.Conception.Value);
+                        node.Conception.Node = KnowledgeBase.Reference.KnowledgeSet.Ontology.ResolveNode(node.Conception.Value);
                         if (node.Conception.Node != null)
                             node.ConceptionHierarchy.Add(node.Conception.Node.Value, node.Conception.Node);
                     }

@@ -4,6 +4,9 @@ using Telvenex.Mind;
 using Telvenex.Mind.Pattern;
 using Dictionary = Telvenex.Mind.Dictionary;
 using System.Diagnostics;
+using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
+using SemanticNodeCollection = Telvenex.Mind.SemanticNodeCollection;
 
 namespace Pyramid.WordSegment
 {

@@ -6,6 +6,8 @@ using Semantics.Base;
 
 using KnowledgeBase;
 using System.Collections.Generic;
+using Telvenex.Mind;
+using Pyramid;
 
 namespace Semantics.Omni
 {
@@ -255,7 +257,7 @@ namespace Semantics.Omni
 				value += slices[i].Value;
 			}
 
-			WordSegment.WordSegmentor segmentor = new Semantics.Base.WordSegment.WordSegmentor();
+			Semantics.Base.WordSegment.WordSegmentor segmentor = new Semantics.Base.WordSegment.WordSegmentor();
 			TELRARATree tree = segmentor.SegmentContinuousWords(value);
 
 			// Removing from end down to begin+1 leaves slices[begin] in place to receive the

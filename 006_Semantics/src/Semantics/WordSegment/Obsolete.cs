@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using Semantics.Base;
+using Telvenex.Mind;
 
 namespace Semantics.WordSegment
 {

@@ -1,5 +1,6 @@
 using System;
 using Pyramid;
+using Semantics.Base;
 
 namespace Telvenex.Mind
 {

@@ -40,9 +40,12 @@ namespace Telvenex.Mind.Dictionary
             get { return new List<CharWords>(charwords.Values); }
         }
 
+        /// <summary>
+        /// Loaded, or holding words (a dictionary restored from a snapshot is filled word by word).
+        /// </summary>
         public bool IsLoaded
         {
-            get { return isLoaded; }
+            get { return isLoaded || charwords.Count > 0; }
         }
 
         public void Initialize()

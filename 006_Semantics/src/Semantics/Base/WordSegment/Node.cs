@@ -6,12 +6,12 @@ namespace Semantics.Base.WordSegment
 	/// <summary>
 	/// 每个Node代表一个切分字段
 	/// </summary>
-	public class Node:Semantics.Base.NodeBase
+	public class Node:Telvenex.Mind.NodeBase
 	{
 		/// <summary>
 		/// 保存代表字段语义
 		/// </summary>
-		public Semantics.Word[] WordEntries;
+		public Pyramid.Word[] WordEntries;
 
 		/// <summary>
 		/// 推翻此节点的节点

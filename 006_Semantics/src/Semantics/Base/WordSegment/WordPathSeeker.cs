@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Collections;
-using Semantics.Knowledge;
-using Telvenex.Mind.Pattern.SemanticPatternSet;
-using Telvenex.Mind.Pattern.WordPattern;
-using Telvenex.Mind.Pattern.Connection;
-using Semantics.grammarToSem;
+using static Telvenex.Mind.Pattern.SemanticPatternSet;
 using Semantics.UI;
 using Semantics.Omni;
 

@@ -6,6 +6,10 @@ using System.Collections.Generic;
 using Telvenex.Mind.Dictionary; 
 using Semantics;
 using Semantics.WordSegment;
+using Telvenex.Mind;
+using Seg = Telvenex.Mind.WordSegment.Seg;
+using Pyramid;
+using Dictionary = Pyramid.WordSegment.Dictionary;
 
 namespace Semantics.Base.WordSegment
 {
@@ -66,7 +70,7 @@ namespace Semantics.Base.WordSegment
             int k = 0;
             for (j = 0; j < slices.Length; j++)
             {
-                SemanticNode node;
+                Telvenex.Mind.SemanticNode node;
                 SemanticPosition pos;
                 switch (slices[j].Type)
                 {
@@ -77,14 +81,14 @@ namespace Semantics.Base.WordSegment
                         k += slices[j].Tree.Dimension;
                         break;
                     case SliceType.Digits:
-                        node = new SemanticNode();
+                        node = new Telvenex.Mind.SemanticNode();
                         node.Conception = new Conception(slices[j].Value);
                         pos = tree[k, k];
                         pos.SemanticNodes.Add(node);
                         k++;
                         break;
                     case SliceType.WellDefined:
-                        node = new SemanticNode();
+                        node = new Telvenex.Mind.SemanticNode();
                         node.Conception = new Conception(slices[j].Value);
                         pos = tree[k, k];
                         pos.SemanticNodes.Add(node);
@@ -93,7 +97,7 @@ namespace Semantics.Base.WordSegment
                     // A slice without meaning is kept under the "m" conception, and its text goes
                     // into Value so it is not lost.
                     case SliceType.WithOutMean:
-                        node = new SemanticNode();
+                        node = new Telvenex.Mind.SemanticNode();
                         node.Conception = new Conception("m");
                         node.Value = slices[j].Value;
                         pos = tree[k, k];
@@ -365,7 +369,7 @@ namespace Semantics.Base.WordSegment
             {
                 Node node = matix[i, i];
                 if (node.Parents.Count > 1)
-                    node.WordEntries = new Semantics.Word[] { };
+                    node.WordEntries = new Pyramid.Word[] { };
             }
 
             return scope;
@@ -540,20 +544,19 @@ namespace Semantics.Base.WordSegment
                 {
                     for (int i = 0; i < node.WordEntries.Length; i++)
                     {
-                        // Type[0] assumes every entry has a non-empty Type.
-                        if (node.WordEntries[i].Type[0] == 'g')//过滤掉表示语态的词汇
+                        if (node.WordEntries[i].Type != null && node.WordEntries[i].Type[0] == 'g')//过滤掉表示语态的词汇
                         {
                         }
                         else if (node.WordEntries[i].Type == "phrase")
                         {
-                            SemanticNode semanticNode = null;
+                            Telvenex.Mind.SemanticNode semanticNode = null;
                             pos.SemanticNodes.Add(semanticNode);
                             semanticNode.Position = pos;
 
                         }
                         else
                         {
-                            SemanticNode semanticNode = Dictionary.MakeSemanticNode(KnowledgeBase.Reference.KnowledgeSet, node.WordEntries[i], false);
+                            Telvenex.Mind.SemanticNode semanticNode = Dictionary.MakeSemanticNode(KnowledgeBase.Reference.KnowledgeSet, node.WordEntries[i], false);
                             pos.SemanticNodes.Add(semanticNode);
                             semanticNode.Position = pos;
                         }
@@ -572,7 +575,7 @@ namespace Semantics.Base.WordSegment
             Conception con = c;
             while (true)
             {
-                Semantics.Rule.RightToLeft r = Semantics.Reference.RuleManager.FindRuleByRight(con.Value);
+                Semantics.Rule.RightToLeft r = Pyramid.Reference.RuleManager.FindRuleByRight(con.Value);
                 if (r == null)
                     return;
                 if (r.Rules.Count > 0)
@@ -631,7 +634,7 @@ namespace Semantics.Base.WordSegment
                         if (i + j > words.Length)
                             break;
                         string word = words.Substring(i, j);
-                        Semantics.Word[] entries = charWords.GetWords(word, includePhrase);
+                        Pyramid.Word[] entries = charWords.GetWords(word, includePhrase);
                         if (entries != null && entries.Length > 0)
                         {
                             int col = i + j - 1;

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using Telvenex.Mind.Collections;
+using Semantics.Base.WordSegment;
 
 namespace Telvenex.Mind.WordSegment
 {
