@@ -47,8 +47,8 @@ namespace Pyramid.Tests
             int sentence;
             WriteKnowledge(out pattern, out sentence);
             // The start may have loaded the set already: its ontology is read again, the rest comes new with the set.
-            Reference.OntologyPool.Reload();
-            KnowledgeSet ks = Reference.KnowledgeSet = new KnowledgeSet(MainFrame.MainKnowledgeSetName);
+            KnowledgeBase.Reference.OntologyPool.Reload();
+            KnowledgeSet ks = KnowledgeBase.Reference.KnowledgeSet = new KnowledgeSet(MainFrame.MainKnowledgeSetName);
 
             Node dog = ks.Ontology.ResolveNode("狗");
             Assert.True(dog.Is("动物"));
@@ -64,13 +64,13 @@ namespace Pyramid.Tests
             try
             {
                 new KnowledgeStorage().Serialize();
-                Reference.Wakeup();
+                KnowledgeBase.Reference.Wakeup();
             }
             finally
             {
                 Environment.CurrentDirectory = cwd;
             }
-            KnowledgeSet back = Reference.KnowledgeSet;
+            KnowledgeSet back = KnowledgeBase.Reference.KnowledgeSet;
             Assert.NotSame(ks, back);
             Assert.Equal(nodes, back.Ontology.Nodes.Count);
             Assert.True(back.Ontology.ResolveNode("狗").Is("动物"));
@@ -87,7 +87,7 @@ namespace Pyramid.Tests
             Stopwatch watch = Stopwatch.StartNew();
             try
             {
-                Assert.Throws<SqlException>(() => Reference.GetKnowledgeSet("语句分析"));
+                Assert.Throws<SqlException>(() => KnowledgeBase.Reference.GetKnowledgeSet("语句分析"));
             }
             finally
             {
