@@ -8,7 +8,7 @@ using MindObject = Semantics.Base.MindObject;
 namespace Pyramid
 {
 	// a grap is just the description of a networked directed graph.
-	public class Graph : MindObject, Semantics.IDictionary
+	public class Graph : MindObject, Semantics.IDictionary, System.Message.IGraph
 	{
 		public Graph Ontology;
 		public string Name;

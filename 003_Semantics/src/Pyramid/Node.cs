@@ -66,6 +66,15 @@ namespace Pyramid
 		}
 
 		/// <summary>
+		/// What the hierarchy window shows beside the value: the first sub node's value (for a
+		/// thesaurus code such as "Aa01A01", one of its words), else the node's Text.
+		/// </summary>
+		public string Example
+		{
+			get { return Children.Count > 0 ? Children[0].Outgoing.Value : Text; }
+		}
+
+		/// <summary>
 		/// The first super node, or null for a root.
 		/// </summary>
 		public Node Parent

@@ -174,8 +174,8 @@ namespace KnowledgeBase
 			current.ContextMenuStrip = treeviewcontextMenuStrip1;
 			current.Tag = node;
 			// Each node Id can be in the tree only once: SortedList.Add throws ArgumentException
-			// on a duplicate key. So a node reachable under two parents, or shown again without
-			// clearing TreeNodes, ends in the catch of the calling handler.
+			// on a duplicate key. So a node reachable under two parents ends in the catch of the
+			// calling handler.
 			TreeNodes.Add(node.Id, current);
 
 			return current;
@@ -493,7 +493,7 @@ namespace KnowledgeBase
 					Graph.EnrollNode(nf.Node);
 					// Edge direction matches LinkNodes: Outgoing is the child and Incoming is the
 					// parent, which is what Children[i].Outgoing reads back.
-					Pyramid.Edge e1 = new Pyramid.Edge(Graph.IsKindOfNode, nf.Node, (Pyramid.Node)currentnode.Tag);
+					Pyramid.Edge e1 = Pyramid.Edge.ConnectNode(nf.Node, Graph.IsKindOfNode, (Pyramid.Node)currentnode.Tag);
 					Graph.EnrollEdge(e1);
 					if (Memory != null)
 					{
@@ -576,13 +576,15 @@ namespace KnowledgeBase
 					MessageBox.Show("被删除的概念节点必须是叶节点");
 					return;
 				}
-				// Every edge is removed from the store and the graph before the node itself.
+				// Every edge is removed from the store, the graph and its other end before the node
+				// itself.
 				IEnumerator<Pyramid.Edge> edges = new Pyramid.NodeEdgeEnumerator(currentconception);
 				while (edges.MoveNext())
 				{
 					if(Memory!=null)
 						Memory.RemoveEdge(((Pyramid.Node)edges.Current).Id);
 					Graph.RemoveEdge(edges.Current);
+					edges.Current.Disconnect();
 				}
 				if (Memory != null)
 					Memory.RemoveNode(currentconception.Id);
@@ -773,6 +775,7 @@ namespace KnowledgeBase
 			}
 			thisConceptionStorag = new ConceptionLattice.ConceptionStorage();
 			treeViewOntology.Nodes.Clear();
+			TreeNodes.Clear();
 			ShowRootConceptions(treeViewOntology.Nodes);
 
 		}
@@ -789,6 +792,36 @@ namespace KnowledgeBase
 			{
 				MessageBox.Show(this,ex.ToString());
 			}
+		}
+
+		/// <summary>
+		/// Imports a Tongyici Cilin file (one code and its words a line) into the Cilin ontology,
+		/// then shows that ontology.
+		/// </summary>
+		private void ToolStripMenuItemImport_Click(object sender, EventArgs e)
+		{
+			OpenFileDialog dialog = new OpenFileDialog();
+			dialog.Filter = "同义词词林 (*.txt)|*.txt|所有文件 (*.*)|*.*";
+			if (dialog.ShowDialog(this) != DialogResult.OK) return;
+			try
+			{
+				ImportCilin(dialog.FileName);
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(this,ex.ToString());
+			}
+		}
+
+		public void ImportCilin(string filename)
+		{
+			new Pyramid.Learn.InporterTongyiciCilin().Inport(filename);
+			Graph = Reference.OntologyPool.GetOntology("Cilin");
+			if (Memory != null)
+				Memory.Ontology = "Cilin";
+			treeViewOntology.Nodes.Clear();
+			TreeNodes.Clear();
+			ShowRootConceptions(treeViewOntology.Nodes);
 		}
 
 		#endregion
@@ -886,6 +919,7 @@ namespace KnowledgeBase
 				Graph = Reference.OntologyPool.GetOntology(o);
 				Memory.Ontology = o;
 				treeViewOntology.Nodes.Clear();
+				TreeNodes.Clear();
 				ShowRootConceptions(treeViewOntology.Nodes);
 			}
 			catch (Exception ex)
@@ -1049,6 +1083,7 @@ namespace KnowledgeBase
 			this.ToolStripMenuItemImport.Name = "ToolStripMenuItemImport";
 			this.ToolStripMenuItemImport.Size = new System.Drawing.Size(100, 22);
 			this.ToolStripMenuItemImport.Text = "导入";
+			this.ToolStripMenuItemImport.Click += new System.EventHandler(this.ToolStripMenuItemImport_Click);
 			// 
 			// toolStrip1
 			// 

@@ -32,6 +32,8 @@ namespace Pyramid
             this.toolStripMenuItemFile = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemSaveSnapshot = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemExit = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemKnowledge = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemHierarchy = new System.Windows.Forms.ToolStripMenuItem();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
             this.toolStripStatusLabelKnowledgeSet = new System.Windows.Forms.ToolStripStatusLabel();
             this.menuStrip1.SuspendLayout();
@@ -70,6 +72,22 @@ namespace Pyramid
             this.toolStripMenuItemExit.Size = new System.Drawing.Size(152, 22);
             this.toolStripMenuItemExit.Text = "退出";
             this.toolStripMenuItemExit.Click += new System.EventHandler(this.toolStripMenuItemExit_Click);
+            // 
+            // toolStripMenuItemKnowledge
+            // 
+            this.menuStrip1.Items.Add(this.toolStripMenuItemKnowledge);
+            this.toolStripMenuItemKnowledge.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.toolStripMenuItemHierarchy});
+            this.toolStripMenuItemKnowledge.Name = "toolStripMenuItemKnowledge";
+            this.toolStripMenuItemKnowledge.Size = new System.Drawing.Size(44, 20);
+            this.toolStripMenuItemKnowledge.Text = "知识";
+            // 
+            // toolStripMenuItemHierarchy
+            // 
+            this.toolStripMenuItemHierarchy.Name = "toolStripMenuItemHierarchy";
+            this.toolStripMenuItemHierarchy.Size = new System.Drawing.Size(152, 22);
+            this.toolStripMenuItemHierarchy.Text = "概念层次";
+            this.toolStripMenuItemHierarchy.Click += new System.EventHandler(this.toolStripMenuItemHierarchy_Click);
             // 
             // statusStrip1
             // 
@@ -111,6 +129,8 @@ namespace Pyramid
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemFile;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSaveSnapshot;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemExit;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemKnowledge;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemHierarchy;
         private System.Windows.Forms.StatusStrip statusStrip1;
         private System.Windows.Forms.ToolStripStatusLabel toolStripStatusLabelKnowledgeSet;
     }

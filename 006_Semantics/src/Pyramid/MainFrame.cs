@@ -90,6 +90,21 @@ namespace Pyramid
             }
         }
 
+        /// <summary>
+        /// Opens the concept hierarchy of the loaded set through the bridge (one window at a time).
+        /// </summary>
+        private void toolStripMenuItemHierarchy_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                NLP.ShowClassHierarchy();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, "概念层次");
+            }
+        }
+
         private void toolStripMenuItemExit_Click(object sender, EventArgs e)
         {
             Close();

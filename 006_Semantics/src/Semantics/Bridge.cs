@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
-using SemanticComputing.Shell;
+using System.Message;
 using KnowledgeBase;
 
 namespace Semantics
@@ -9,12 +9,26 @@ namespace Semantics
 	{
 		private HierarchyWindow hierarchywindow;
 		private Form semanticpatternsform;
+		private IGraph graphbase;
 
 		#region IBridge Members
 
 		void IBridge.Initialize()
 		{
 			Reference.Wakeup();
+			// A graph base given before Initialize stands as the ontology of the loaded set.
+			if (graphbase != null)
+				Reference.KnowledgeSet.Ontology = (Pyramid.Graph)graphbase;
+		}
+
+		IGraph IBridge.Graphbase
+		{
+			set { graphbase = value; }
+		}
+
+		IGraph IBridge.Ontology
+		{
+			get { return Reference.KnowledgeSet.Ontology; }
 		}
 
 		Form IBridge.ShowClassHierarchy()
@@ -37,7 +51,7 @@ namespace Semantics
 		}
 		#endregion 
 		#region ISemantics Members
-		void Semantics.Base.ISemantics.ShowSemanticNodeDialog(Semantics.Base.SemanticNode semanticnode, Control owner)
+		void Semantics.Base.ISemantics.ShowSemanticNodeDialog(Telvenex.Mind.SemanticNode semanticnode, Control owner)
 		{
 			// Opened modally over the owner, so the caller waits until the dialog is closed.
 			Semantics.TELRARA.SemanticNodeDlg dlg = new Semantics.TELRARA.SemanticNodeDlg(semanticnode);

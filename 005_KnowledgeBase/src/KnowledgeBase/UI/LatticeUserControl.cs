@@ -2,6 +2,7 @@
 						using Telvenex;
 						using Telvenex.Mind;
 						using Pyramid;
+						using Semantics;
 						namespace KnowledgeBase.UI
 						{
 									/// <summary>

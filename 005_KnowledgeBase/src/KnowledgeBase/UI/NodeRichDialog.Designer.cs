@@ -32,7 +32,7 @@ namespace KnowledgeBase.UI
         /// </summary>
         private void InitializeComponent()
         {
-            this.nodeControl1 = new KnowledgeBase.UI.NodeRichControl();
+            this.nodeControl1 = new KnowledgeBase.NodeRichControl();
             this.SuspendLayout();
             // 
             // nodeControl1

@@ -58,7 +58,7 @@ namespace Pyramid.Learn
 				Node word = new Node(strs[i]);
 				word.Id = KnowledgeSet.Memory.StoreNode(word);
 				KnowledgeSet.Ontology.EnrollNode(word);
-				Edge edge = new Edge(KnowledgeSet.Ontology.IsKindOfNode, word, category);
+				Edge edge = Edge.ConnectNode(word, KnowledgeSet.Ontology.IsKindOfNode, category);
 				KnowledgeSet.Memory.StoreRelation(edge);
 				KnowledgeSet.Ontology.EnrollEdge(edge);
 			}
@@ -88,11 +88,13 @@ namespace Pyramid.Learn
 			}
 			Edge abEdge = new Edge(KnowledgeSet.Ontology.IsKindOfNode, classA, classB);
 			// Classes are shared across lines, so each link is stored only when it is not already
-			// present, avoiding duplicate edges.
+			// among the class's parents, avoiding duplicate edges; a new link is then connected to
+			// its two classes.
 			if (KnowledgeSet.Ontology.ResolveEdge(abEdge, true) == null)
 			{
 				KnowledgeSet.Memory.StoreRelation(abEdge);
 				KnowledgeSet.Ontology.EnrollEdge(abEdge);
+				abEdge.Connect();
 			}
 			//Clc
 			Node classC = KnowledgeSet.Ontology.ResolveNode(cat.Substring(0, 4));
@@ -107,6 +109,7 @@ namespace Pyramid.Learn
 			{
 				KnowledgeSet.Memory.StoreRelation(bcEdge);
 				KnowledgeSet.Ontology.EnrollEdge(bcEdge);
+				bcEdge.Connect();
 			}
 			//Cld
 			Node classD = KnowledgeSet.Ontology.ResolveNode(cat.Substring(0, 2));
@@ -121,6 +124,7 @@ namespace Pyramid.Learn
 			{
 				KnowledgeSet.Memory.StoreRelation(cdEdge);
 				KnowledgeSet.Ontology.EnrollEdge(cdEdge);
+				cdEdge.Connect();
 			}
 			//Cle
 			Node classE = KnowledgeSet.Ontology.ResolveNode(cat.Substring(0, 1));
@@ -135,6 +139,7 @@ namespace Pyramid.Learn
 			{
 				KnowledgeSet.Memory.StoreRelation(deEdge);
 				KnowledgeSet.Ontology.EnrollEdge(deEdge);
+				deEdge.Connect();
 			}
 			//Thing
 			Node classE0 = KnowledgeSet.Ontology.ResolveNode("[概念]");
@@ -143,6 +148,7 @@ namespace Pyramid.Learn
 			{
 				KnowledgeSet.Memory.StoreRelation(e0eEdge);
 				KnowledgeSet.Ontology.EnrollEdge(e0eEdge);
+				e0eEdge.Connect();
 			}
 			// Words hang off the most specific, seven-character class.
 			return classA;

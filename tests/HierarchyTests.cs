@@ -1,0 +1,119 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using KnowledgeBase;
+using Telvenex.Mind.DataAccess;
+using Xunit;
+
+namespace Pyramid.Tests
+{
+    // In the database collection: the tests share Reference.KnowledgeSet and the stand-in.
+    [Collection("database")]
+    public class HierarchyTests
+    {
+        // The nodes, enrolled in a new graph (and stored first when a memory is given), then each
+        // child made a kind of its parent: pairs of child, parent.
+        static Graph Ontology(Memory memory, string[] values, params string[] kinds)
+        {
+            Graph g = new Graph();
+            foreach (string v in values)
+            {
+                Node n = new Node(v);
+                if (memory != null) n.Id = memory.StoreNode(n);
+                g.EnrollNode(n);
+            }
+            g.ResolveSpecialNodes();
+            for (int i = 0; i < kinds.Length; i += 2)
+            {
+                Edge e = Edge.ConnectNode(g.ResolveNode(kinds[i]), g.IsKindOfNode, g.ResolveNode(kinds[i + 1]));
+                if (memory != null) memory.StoreRelation(e);
+                g.EnrollEdge(e);
+            }
+            return g;
+        }
+
+        static void OnUiThread(Action action)
+        {
+            Display.Ensure();
+            Exception failure = null;
+            Thread ui = new Thread(() => { try { action(); } catch (Exception e) { failure = e; } });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(ui.Join(TimeSpan.FromSeconds(60)), "the window did not finish");
+            if (failure != null) throw new Exception("on the UI thread", failure);
+        }
+
+        static string[] Texts(TreeNode node)
+        {
+            node.TreeView.SelectedNode = node;  // AfterSelect fills in the sub concepts
+            return node.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+        }
+
+        [Fact]
+        public void TheWindowShowsTheHierarchyLevelByLevel()
+        {
+            Graph g = Ontology(null, new[] { "[概念]", "是一种", "动物", "狗", "猫" }, "动物", "[概念]", "狗", "动物", "猫", "动物");
+            Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = g };
+            OnUiThread(() =>
+            {
+                HierarchyWindow window = new HierarchyWindow(g);
+                window.Show();
+                TreeNode root = window.TreeNodes[g.RootNode.Id];
+                Assert.Equal(new[] { "动物(狗)" }, Texts(root));
+                Assert.Equal(new[] { "狗()", "猫()" }, Texts(root.Nodes[0]));
+                window.Close();
+            });
+        }
+
+        [Fact]
+        public void MovingAConceptChangesTheOntologyAndTheDatabase()
+        {
+            Memory memory = new Memory("Knowledge");
+            Graph g = Ontology(memory, new[] { "[概念]", "是一种", "动物", "宠物", "狗" }, "动物", "[概念]", "宠物", "[概念]", "狗", "动物");
+            Node dog = g.ResolveNode("狗"), animal = g.ResolveNode("动物"), pet = g.ResolveNode("宠物");
+            int edge = dog.Parents[0].Id;
+            Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = g, Memory = memory };
+            OnUiThread(() => new HierarchyWindow(g).Move_Conception(dog, animal, pet));
+
+            Assert.Same(pet, dog.Parent);
+            Assert.Empty(animal.Children);
+            Assert.Equal(pet.Id, (int)new CoBase().GetDataRow("[Knowledge].[Edges]", "EdgeId=" + edge)["InId"]);
+        }
+
+        [Fact]
+        public void ImportingCilinBuildsTheCodeChainInTheOntologyAndTheDatabase()
+        {
+            // What a knowledge set needs of its ontology: the root first (the loader takes the first
+            // node for it), the hierarchy relation, and the relations under [关系].
+            Memory cilin = new Memory("Cilin");
+            Ontology(cilin, new[] { "[概念]", "[关系]", "相反", "等同", "对称", "是一种" }, "相反", "[关系]", "等同", "[关系]", "对称", "[关系]");
+            Reference.OntologyPool.Reload();
+            string file = Path.GetTempFileName();
+            File.WriteAllBytes(file, Encoding.GetEncoding("gb2312").GetBytes("Aa01A01= 人 士\r\nAa01A02= 人类\r\n"));
+            Graph shown = null;
+            Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = new Graph() };
+            OnUiThread(() =>
+            {
+                HierarchyWindow window = new HierarchyWindow();
+                window.ImportCilin(file);
+                shown = Reference.OntologyPool.GetOntology("Cilin");
+                Assert.True(window.TreeNodes.ContainsKey(shown.RootNode.Id));
+            });
+            File.Delete(file);
+
+            Graph stored = new Graph();
+            cilin.LoadGraphFromDatabase(stored);
+            foreach (Graph g in new[] { shown, stored })
+            {
+                Assert.Equal("人<Aa01A01<Aa01A<Aa01<Aa<A<[概念]", g.ResolveNode("人").ToString("H"));
+                Assert.Equal("人类<Aa01A02<Aa01A<Aa01<Aa<A<[概念]", g.ResolveNode("人类").ToString("H"));
+                Assert.Equal(2, g.ResolveNode("Aa01A01").Children.Count);
+                Assert.Equal(2, g.ResolveNode("Aa01A").Children.Count);
+                Assert.Single(g.ResolveNode("Aa01A").Parents);
+            }
+        }
+    }
+}
