@@ -36,18 +36,13 @@ namespace Pyramid
 		{
 		}
 		/// <summary>
-		/// Makes the edge and puts it in its ends' lists of all edges (and of parent and child
-		/// edges); ConnectNode also files it under its relation.
+		/// Makes the edge without filing it under its ends; Connect (and ConnectNode) does that.
 		/// </summary>
 		public Edge(Node relation, Node outgoing, Node incoming)
 		{
 			Ego = relation;
 			Outgoing = outgoing;
 			Incoming = incoming;
-			if (outgoing != null)
-				outgoing.LinkEdge(this, EdgeDirection.Outgoing);
-			if (incoming != null)
-				incoming.LinkEdge(this, EdgeDirection.Incoming);
 		}
 
 		/// <summary>
@@ -73,8 +68,7 @@ namespace Pyramid
 		public static Edge ConnectNode(Node outgoing, Node relation, Node incoming)
 		{
 			Edge edge = new Edge(relation, outgoing, incoming);
-			outgoing.GetEdges(relation, EdgeDirection.Outgoing, true).Add(edge);
-			incoming.GetEdges(relation, EdgeDirection.Incoming, true).Add(edge);
+			edge.Connect();
 			return edge;
 		}
 		/// <summary>
@@ -92,6 +86,14 @@ namespace Pyramid
 		public static long MakeEdgeKey(int relationid, int otherid)
 		{
 			return ((long)relationid << 32) + (uint)otherid;
+		}
+		/// <summary>
+		/// Files the edge under both its ends.
+		/// </summary>
+		public void Connect()
+		{
+			Outgoing.ConnectEdge(this, EdgeDirection.Outgoing);
+			Incoming.ConnectEdge(this, EdgeDirection.Incoming);
 		}
 		public void Disconnect()
 		{

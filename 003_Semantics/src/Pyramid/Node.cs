@@ -5,11 +5,11 @@ using System.Collections.Generic;
 namespace Pyramid
 {
 	/// <summary>
-	/// A node of a Graph. Its edges are kept on the node itself: all of them in OutEdges/InEdges,
-	/// the is-kind-of edges also in Parents (this node is the edge's Outgoing end) and Children
-	/// (this node is its Incoming end), and the edges made by Edge.ConnectNode by relation (Ego)
-	/// id in the typed lists. The edge lists are not serialized: a snapshot dumps the typed lists'
-	/// edges on their own and connects them again.
+	/// A node of a Graph. The edges connected to it are kept on the node itself: all of them in
+	/// OutEdges/InEdges, by relation (Ego) id in the typed lists, and the is-kind-of edges also in
+	/// Parents (this node is the edge's Outgoing end) and Children (this node is its Incoming end).
+	/// The edge lists are not serialized: a snapshot dumps the edges on their own and connects
+	/// them again.
 	/// </summary>
 	[Serializable]
 	public class Node
@@ -67,6 +67,15 @@ namespace Pyramid
 		}
 
 		/// <summary>
+		/// What the hierarchy window shows beside the value: the first sub node's value (for a
+		/// thesaurus code such as "Aa01A01", one of its words), else the node's Text.
+		/// </summary>
+		public string Example
+		{
+			get { return Children.Count > 0 ? Children[0].Outgoing.Value : Text; }
+		}
+
+		/// <summary>
 		/// The first super node, or null for a root.
 		/// </summary>
 		public Node Parent
@@ -114,18 +123,10 @@ namespace Pyramid
 		/// </summary>
 		public void ConnectEdge(Edge edge, Edge.EdgeDirection direction)
 		{
-			LinkEdge(edge, direction);
-			if (edge.Ego != null)
-				GetEdges(edge.Ego, direction, true).Add(edge);
-		}
-		/// <summary>
-		/// Puts the edge in the lists of all edges (and of parent or child edges) only, as a new
-		/// Edge does; the lists by relation are left to ConnectEdge.
-		/// </summary>
-		internal void LinkEdge(Edge edge, Edge.EdgeDirection direction)
-		{
 			bool incoming = direction == Edge.EdgeDirection.Incoming;
 			(incoming ? InEdges : OutEdges).Add(edge);
+			if (edge.Ego != null)
+				GetEdges(edge.Ego, direction, true).Add(edge);
 			if (edge.IsHierarchy)
 				(incoming ? Children : Parents).Add(edge);
 		}

@@ -35,6 +35,8 @@ namespace Pyramid
             this.toolStripMenuItemParse = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripTextBoxSentence = new System.Windows.Forms.ToolStripTextBox();
             this.toolStripMenuItemSegment = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemKnowledge = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemHierarchy = new System.Windows.Forms.ToolStripMenuItem();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
             this.toolStripStatusLabelKnowledgeSet = new System.Windows.Forms.ToolStripStatusLabel();
             this.menuStrip1.SuspendLayout();
@@ -97,6 +99,22 @@ namespace Pyramid
             this.toolStripMenuItemSegment.Text = "分词";
             this.toolStripMenuItemSegment.Click += new System.EventHandler(this.toolStripMenuItemSegment_Click);
             // 
+            // toolStripMenuItemKnowledge
+            // 
+            this.menuStrip1.Items.Add(this.toolStripMenuItemKnowledge);
+            this.toolStripMenuItemKnowledge.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.toolStripMenuItemHierarchy});
+            this.toolStripMenuItemKnowledge.Name = "toolStripMenuItemKnowledge";
+            this.toolStripMenuItemKnowledge.Size = new System.Drawing.Size(44, 20);
+            this.toolStripMenuItemKnowledge.Text = "知识";
+            // 
+            // toolStripMenuItemHierarchy
+            // 
+            this.toolStripMenuItemHierarchy.Name = "toolStripMenuItemHierarchy";
+            this.toolStripMenuItemHierarchy.Size = new System.Drawing.Size(152, 22);
+            this.toolStripMenuItemHierarchy.Text = "概念层次";
+            this.toolStripMenuItemHierarchy.Click += new System.EventHandler(this.toolStripMenuItemHierarchy_Click);
+            // 
             // statusStrip1
             // 
             this.statusStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
@@ -140,6 +158,8 @@ namespace Pyramid
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemParse;
         private System.Windows.Forms.ToolStripTextBox toolStripTextBoxSentence;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSegment;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemKnowledge;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemHierarchy;
         private System.Windows.Forms.StatusStrip statusStrip1;
         private System.Windows.Forms.ToolStripStatusLabel toolStripStatusLabelKnowledgeSet;
     }
