@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Pyramid.Tests
 {
-    [Collection("Windows")]
+    [Collection("knowledge set")]
     public class SemanticNetworkTests
     {
         // An ontology of concepts (with explicit ids) and relations, loaded as the knowledge set.
@@ -24,14 +24,14 @@ namespace Pyramid.Tests
                 ontology.EnrollNode(new Node(100 + i, values[i]));
             ontology.ResolveSpecialNodes();
             ontology.Matcher = new Matcher(ontology);
-            Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = ontology };
+            KnowledgeBase.Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = ontology };
             Context.SpecialNodes.RelationNodeConstrain = ontology.ResolveNode("[共现]");
             return ontology;
         }
 
         static Edge Connect(Graph graph, Node outgoing, string relation, Node incoming)
         {
-            Edge edge = Edge.ConnectNode(outgoing, Reference.KnowledgeSet.Ontology.ResolveNode(relation), incoming);
+            Edge edge = Edge.ConnectNode(outgoing, KnowledgeBase.Reference.KnowledgeSet.Ontology.ResolveNode(relation), incoming);
             graph.EnrollEdge(edge);
             return edge;
         }
@@ -56,7 +56,7 @@ namespace Pyramid.Tests
                                 boxes[i].Text = input[i];
                             ((Button)f.AcceptButton).PerformClick();
                         }
-                        else if (!(f is SemanticNetworkForm || f is MainFrame))
+                        else if (!(f is SemanticNetworkForm))
                         {
                             failure = failure ?? new Exception("unexpected window: " + f.Text + " " + string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)));
                             f.Close();
@@ -85,6 +85,11 @@ namespace Pyramid.Tests
             return (T)parent.Controls.Find(name, true)[0];
         }
 
+        static IEnumerable<Control> All(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+        }
+
         [Fact]
         public void TheMenuOpensTheOntologysNetworkWhichAddsANodeAndAnEdgeAndExplainsANodeInPathOrder()
         {
@@ -98,13 +103,10 @@ namespace Pyramid.Tests
             RunWindow(() =>
             {
                 MainFrame main = new MainFrame();
-                main.Show();
-                ((ToolStripMenuItem)main.MainMenuStrip.Items["toolStripMenuItemSN"]).DropDownItems["toolStripMenuItemSemanticNetwork"].PerformClick();
-                return main;
-            }, inputs, main =>
+                ((ToolStripMenuItem)main.MainMenuStrip.Items["toolStripMenuItemKnowledge"]).DropDownItems["toolStripMenuItemSemanticNetwork"].PerformClick();
+                return main.OwnedForms.OfType<SemanticNetworkForm>().Single();
+            }, inputs, form =>
             {
-                Form form = main.OwnedForms.OfType<SemanticNetworkForm>().Single();
-                Application.DoEvents();
                 ListView nodes = Find<ListView>(form, "listViewConceptions");
                 ToolStrip tools = Find<ToolStrip>(form, "toolStrip1");
                 Assert.Equal(5, nodes.Items.Count);
@@ -120,7 +122,7 @@ namespace Pyramid.Tests
                 nodes.SelectedItems.Clear();
                 nodes.Items[2].Selected = true;
                 Application.DoEvents();
-                text = Find<TextBox>(form, "textBoxText").Text;
+                text = All(Find<Control>(form, "nodeControl1")).OfType<TextBox>().First().Text;
 
                 Find<TabControl>(form, "tabControl1").SelectedIndex = 2;
                 form.Refresh();
@@ -185,7 +187,7 @@ namespace Pyramid.Tests
             star.Center = o.ResolveNode("动物");
             star.Edges.Add(new Edge(o.ResolveNode("吃"), star.Center, o.ResolveNode("肉")));
 
-            List<Node> found = new StarMatch(Reference.KnowledgeSet).MatchSemanticStar(star);
+            List<Node> found = new StarMatch(KnowledgeBase.Reference.KnowledgeSet).MatchSemanticStar(star);
             Assert.Same(o.ResolveNode("狗"), found.Single());
         }
     }

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Pyramid.Tests
 {
-    [Collection("Windows")]
+    [Collection("database")]
     public class StartTests
     {
         [Fact]

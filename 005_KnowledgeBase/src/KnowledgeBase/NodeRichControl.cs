@@ -1,175 +1,214 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Pyramid;
 
 namespace KnowledgeBase
 {
-    /// <summary>
-    /// Shows one node: its value, text and class, its edges, and a text and an HTML explanation
-    /// that the window sets. Edge changes are raised as events and left to the window, which owns
-    /// the graph and the store; the control itself changes nothing but the edge ends it connects.
-    /// </summary>
-    public class NodeRichControl : UserControl
-    {
-        public class AddEdgeEventArgs : EventArgs
-        {
-            public Edge Edge;
-            public AddEdgeEventArgs(Edge edge) { Edge = edge; }
-        }
-        public class DeleteEdgeEventArgs : EventArgs
-        {
-            public Edge Edge;
-            public DeleteEdgeEventArgs(Edge edge) { Edge = edge; }
-        }
-        public class AcceptEdgeEventArgs : EventArgs
-        {
-            public Edge Edge;
-            public AcceptEdgeEventArgs(Edge edge) { Edge = edge; }
-        }
-        public delegate void AddEdgeEventHandler(NodeRichControl sender, AddEdgeEventArgs e);
-        public delegate void DeleteEdgeEventHandler(NodeRichControl sender, DeleteEdgeEventArgs e);
-        public delegate void AcceptEdgeEventHandler(NodeRichControl sender, AcceptEdgeEventArgs e);
+	/// <summary>
+	/// Shows one node of a graph: its value, relation (Ego), text and edges, and a text and an HTML
+	/// page that describe it. Adding, deleting and accepting an edge are raised as events: the
+	/// window that holds the control stores, enrolls or removes the edge. An added edge is already
+	/// connected to its two nodes; a deleted one is left connected for the handler to take off.
+	/// </summary>
+	public class NodeRichControl : UserControl
+	{
+		public class AddEdgeEventArgs : EventArgs
+		{
+			public Pyramid.Edge Edge;
+			public AddEdgeEventArgs(Pyramid.Edge edge) { Edge = edge; }
+		}
+		public class DeleteEdgeEventArgs : EventArgs
+		{
+			public Pyramid.Edge Edge;
+			public DeleteEdgeEventArgs(Pyramid.Edge edge) { Edge = edge; }
+		}
+		public class AcceptEdgeEventArgs : EventArgs
+		{
+			public Pyramid.Edge Edge;
+			public AcceptEdgeEventArgs(Pyramid.Edge edge) { Edge = edge; }
+		}
+		public delegate void AddEdgeEventHandler(NodeRichControl sender, AddEdgeEventArgs e);
+		public delegate void DeleteEdgeEventHandler(NodeRichControl sender, DeleteEdgeEventArgs e);
+		public delegate void AcceptEdgeEventHandler(NodeRichControl sender, AcceptEdgeEventArgs e);
+		public event AddEdgeEventHandler AddEdgeEvent;
+		public event DeleteEdgeEventHandler DeleteEdgeEvent;
+		public event AcceptEdgeEventHandler AcceptEdgeEvent;
 
-        public event AddEdgeEventHandler AddEdgeEvent;
-        public event DeleteEdgeEventHandler DeleteEdgeEvent;
-        public event AcceptEdgeEventHandler AcceptEdgeEvent;
+		private Pyramid.Node Node;
+		private bool readOnly;
+		private Label labelNode;
+		private ToolStrip toolStrip1;
+		private ToolStripButton toolStripButtonAdd;
+		private ToolStripButton toolStripButtonDelete;
+		private ToolStripButton toolStripButtonAccept;
+		private TabControl tabControl1;
+		private ListView listViewEdges;
+		private TextBox textBoxText;
+		private TextBox textBoxHtml;
 
-        private Node Node;
-        private Label labelNode = new Label();
-        private ListView listViewEdges = new ListView();
-        private ToolStrip toolStripAdd = new ToolStrip();
-        private ToolStripTextBox toolStripTextBoxRelation = new ToolStripTextBox();
-        private ToolStripTextBox toolStripTextBoxPeer = new ToolStripTextBox();
-        private ToolStripButton toolStripButtonAddEdge = new ToolStripButton("添加边");
-        private ContextMenuStrip contextMenuStripEdges = new ContextMenuStrip();
-        private TabControl tabControl = new TabControl();
-        private TextBox textBoxText = new TextBox();
-        private TextBox textBoxHtml = new TextBox();
+		public NodeRichControl()
+		{
+			InitializeComponent();
+		}
 
-        public NodeRichControl()
-        {
-            labelNode.Dock = DockStyle.Top;
-            labelNode.AutoSize = true;
+		/// <summary>
+		/// A read-only control shows the node but offers no edge buttons.
+		/// </summary>
+		public bool ReadOnly
+		{
+			get { return readOnly; }
+			set
+			{
+				readOnly = value;
+				toolStripButtonAdd.Enabled = toolStripButtonDelete.Enabled = toolStripButtonAccept.Enabled = !value;
+			}
+		}
 
-            toolStripTextBoxRelation.ToolTipText = "关系";
-            toolStripTextBoxPeer.ToolTipText = "节点";
-            toolStripButtonAddEdge.Click += toolStripButtonAddEdge_Click;
-            toolStripAdd.Items.AddRange(new ToolStripItem[] { toolStripTextBoxRelation, toolStripTextBoxPeer, toolStripButtonAddEdge });
-            toolStripAdd.Dock = DockStyle.Top;
+		/// <summary>
+		/// Lists the node's outgoing edges ("出", to the edge's Incoming node) and then its incoming
+		/// ones ("入", from the edge's Outgoing node); a null node clears the control.
+		/// </summary>
+		public void ShowNode(Pyramid.Node node)
+		{
+			Node = node;
+			listViewEdges.Items.Clear();
+			if (node == null)
+			{
+				labelNode.Text = "";
+				return;
+			}
+			labelNode.Text = node.Value + "  [" + node.Id + "]  " + (node.Ego == null ? "" : node.Ego.Value + "  ") + node.Text;
+			foreach (Pyramid.Edge edge in node.OutEdges)
+				AddEdgeItem("出", edge, edge.Incoming);
+			foreach (Pyramid.Edge edge in node.InEdges)
+				AddEdgeItem("入", edge, edge.Outgoing);
+		}
 
-            contextMenuStripEdges.Items.Add("删除边", null, toolStripMenuItemDeleteEdge_Click);
-            contextMenuStripEdges.Items.Add("接受边", null, toolStripMenuItemAcceptEdge_Click);
+		private void AddEdgeItem(string direction, Pyramid.Edge edge, Pyramid.Node peer)
+		{
+			ListViewItem item = listViewEdges.Items.Add(direction);
+			item.SubItems.Add(edge.Value);
+			item.SubItems.Add(peer == null ? "" : peer.ToString("H"));
+			item.SubItems.Add(edge.IsAccepted.ToString());
+			item.Tag = edge;
+		}
 
-            listViewEdges.View = View.Details;
-            listViewEdges.FullRowSelect = true;
-            listViewEdges.Dock = DockStyle.Fill;
-            listViewEdges.Columns.Add("Outgoing", 100);
-            listViewEdges.Columns.Add("Relation", 80);
-            listViewEdges.Columns.Add("Incoming", 100);
-            listViewEdges.Columns.Add("Accepted", 60);
-            listViewEdges.ContextMenuStrip = contextMenuStripEdges;
+		public void ShowNodeText(string text)
+		{
+			textBoxText.Text = text;
+		}
 
-            textBoxText.Multiline = textBoxHtml.Multiline = true;
-            textBoxText.ReadOnly = textBoxHtml.ReadOnly = true;
-            textBoxText.ScrollBars = textBoxHtml.ScrollBars = ScrollBars.Vertical;
-            textBoxText.Dock = textBoxHtml.Dock = DockStyle.Fill;
-            textBoxText.Name = "textBoxText";
-            textBoxHtml.Name = "textBoxHtml";
-            TabPage pageEdges = new TabPage("关系");
-            pageEdges.Controls.Add(listViewEdges);
-            pageEdges.Controls.Add(toolStripAdd);
-            TabPage pageText = new TabPage("文本");
-            pageText.Controls.Add(textBoxText);
-            TabPage pageHtml = new TabPage("HTML");
-            pageHtml.Controls.Add(textBoxHtml);
-            tabControl.TabPages.AddRange(new TabPage[] { pageEdges, pageText, pageHtml });
-            tabControl.Dock = DockStyle.Fill;
+		/// <summary>
+		/// The HTML is shown as its source.
+		/// </summary>
+		public void ShowNodeHtml(string html)
+		{
+			textBoxHtml.Text = html;
+		}
 
-            Controls.Add(tabControl);
-            Controls.Add(labelNode);
-        }
+		/// <summary>
+		/// The relation and then the other node are picked in the concept chooser; the new edge
+		/// goes from the shown node to that node.
+		/// </summary>
+		private void toolStripButtonAdd_Click(object sender, EventArgs e)
+		{
+			if (Node == null) return;
+			try
+			{
+				IHierarchy chooser = new KnowledgeBase.ConceptionLattice.Ontology();
+				Pyramid.Node relation = chooser.ChooseConception("关系");
+				if (relation == null) return;
+				Pyramid.Node peer = chooser.ChooseConception(Node);
+				if (peer == null) return;
+				Pyramid.Edge edge = Pyramid.Edge.ConnectNode(Node, relation, peer);
+				if (AddEdgeEvent != null)
+					AddEdgeEvent(this, new AddEdgeEventArgs(edge));
+				ShowNode(Node);
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(this, ex.ToString());
+			}
+		}
 
-        /// <summary>
-        /// A read-only control offers no edge changes.
-        /// </summary>
-        public bool ReadOnly
-        {
-            get { return !toolStripAdd.Visible; }
-            set
-            {
-                toolStripAdd.Visible = !value;
-                listViewEdges.ContextMenuStrip = value ? null : contextMenuStripEdges;
-            }
-        }
+		private void toolStripButtonDelete_Click(object sender, EventArgs e)
+		{
+			foreach (ListViewItem item in listViewEdges.SelectedItems)
+			{
+				if (DeleteEdgeEvent != null)
+					DeleteEdgeEvent(this, new DeleteEdgeEventArgs((Pyramid.Edge)item.Tag));
+			}
+			ShowNode(Node);
+		}
 
-        public void ShowNode(Node node)
-        {
-            Node = node;
-            labelNode.Text = node.Id + ": " + node.Value + (node.Text == null ? "" : "(" + node.Text + ")")
-                + (node.Ego == null ? "" : " " + node.Ego.Value);
-            listViewEdges.Items.Clear();
-            foreach (Edge edge in node.OutEdges)
-                ShowEdge(edge);
-            foreach (Edge edge in node.InEdges)
-                ShowEdge(edge);
-        }
+		private void toolStripButtonAccept_Click(object sender, EventArgs e)
+		{
+			foreach (ListViewItem item in listViewEdges.SelectedItems)
+			{
+				if (AcceptEdgeEvent != null)
+					AcceptEdgeEvent(this, new AcceptEdgeEventArgs((Pyramid.Edge)item.Tag));
+			}
+			ShowNode(Node);
+		}
 
-        private void ShowEdge(Edge edge)
-        {
-            ListViewItem item = listViewEdges.Items.Add(edge.Outgoing.ToString());
-            item.SubItems.Add(edge.Value);
-            item.SubItems.Add(edge.Incoming.ToString());
-            item.SubItems.Add(edge.IsAccepted.ToString());
-            item.Tag = edge;
-        }
+		private void InitializeComponent()
+		{
+			this.labelNode = new Label();
+			this.toolStrip1 = new ToolStrip();
+			this.toolStripButtonAdd = new ToolStripButton();
+			this.toolStripButtonDelete = new ToolStripButton();
+			this.toolStripButtonAccept = new ToolStripButton();
+			this.tabControl1 = new TabControl();
+			this.listViewEdges = new ListView();
+			this.textBoxText = new TextBox();
+			this.textBoxHtml = new TextBox();
+			TabPage tabPageEdges = new TabPage("边");
+			TabPage tabPageText = new TabPage("文本");
+			TabPage tabPageHtml = new TabPage("HTML");
+			this.SuspendLayout();
 
-        public void ShowNodeText(string text)
-        {
-            textBoxText.Text = text;
-        }
+			this.labelNode.Dock = DockStyle.Top;
+			this.labelNode.Height = 20;
+			this.labelNode.TextAlign = ContentAlignment.MiddleLeft;
 
-        public void ShowNodeHtml(string html)
-        {
-            textBoxHtml.Text = html;
-        }
+			this.toolStripButtonAdd.Text = "增加边";
+			this.toolStripButtonAdd.Click += new EventHandler(this.toolStripButtonAdd_Click);
+			this.toolStripButtonDelete.Text = "删除边";
+			this.toolStripButtonDelete.Click += new EventHandler(this.toolStripButtonDelete_Click);
+			this.toolStripButtonAccept.Text = "接受边";
+			this.toolStripButtonAccept.Click += new EventHandler(this.toolStripButtonAccept_Click);
+			this.toolStrip1.Items.AddRange(new ToolStripItem[] { this.toolStripButtonAdd, this.toolStripButtonDelete, this.toolStripButtonAccept });
 
-        private void toolStripMenuItemDeleteEdge_Click(object sender, EventArgs e)
-        {
-            if (listViewEdges.SelectedItems.Count == 0 || DeleteEdgeEvent == null)
-                return;
-            DeleteEdgeEvent(this, new DeleteEdgeEventArgs((Edge)listViewEdges.SelectedItems[0].Tag));
-            ShowNode(Node);
-        }
+			this.listViewEdges.Dock = DockStyle.Fill;
+			this.listViewEdges.View = View.Details;
+			this.listViewEdges.FullRowSelect = true;
+			this.listViewEdges.Columns.Add("方向", 40);
+			this.listViewEdges.Columns.Add("关系", 80);
+			this.listViewEdges.Columns.Add("节点", 200);
+			this.listViewEdges.Columns.Add("接受", 50);
+			tabPageEdges.Controls.Add(this.listViewEdges);
 
-        private void toolStripMenuItemAcceptEdge_Click(object sender, EventArgs e)
-        {
-            if (listViewEdges.SelectedItems.Count == 0 || AcceptEdgeEvent == null)
-                return;
-            AcceptEdgeEvent(this, new AcceptEdgeEventArgs((Edge)listViewEdges.SelectedItems[0].Tag));
-            ShowNode(Node);
-        }
+			this.textBoxText.Dock = DockStyle.Fill;
+			this.textBoxText.Multiline = true;
+			this.textBoxText.ReadOnly = true;
+			this.textBoxText.ScrollBars = ScrollBars.Both;
+			tabPageText.Controls.Add(this.textBoxText);
+			this.textBoxHtml.Dock = DockStyle.Fill;
+			this.textBoxHtml.Multiline = true;
+			this.textBoxHtml.ReadOnly = true;
+			this.textBoxHtml.ScrollBars = ScrollBars.Both;
+			tabPageHtml.Controls.Add(this.textBoxHtml);
 
-        /// <summary>
-        /// The new edge goes out of the shown node; the relation and the other end are found by
-        /// value in the loaded ontology.
-        /// </summary>
-        private void toolStripButtonAddEdge_Click(object sender, EventArgs e)
-        {
-            if (Node == null)
-                return;
-            Graph ontology = Reference.KnowledgeSet == null ? null : Reference.KnowledgeSet.Ontology;
-            Node relation = ontology == null ? null : ontology.ResolveNode(toolStripTextBoxRelation.Text.Trim());
-            Node peer = ontology == null ? null : ontology.ResolveNode(toolStripTextBoxPeer.Text.Trim());
-            if (relation == null || peer == null)
-            {
-                MessageBox.Show(this, "找不到关系或节点!");
-                return;
-            }
-            Edge edge = Edge.ConnectNode(Node, relation, peer);
-            if (AddEdgeEvent != null)
-                AddEdgeEvent(this, new AddEdgeEventArgs(edge));
-            ShowNode(Node);
-        }
-    }
+			this.tabControl1.Dock = DockStyle.Fill;
+			this.tabControl1.TabPages.AddRange(new TabPage[] { tabPageEdges, tabPageText, tabPageHtml });
+
+			this.Controls.Add(this.tabControl1);
+			this.Controls.Add(this.toolStrip1);
+			this.Controls.Add(this.labelNode);
+			this.Name = "NodeRichControl";
+			this.Size = new Size(400, 240);
+			this.ResumeLayout(false);
+			this.PerformLayout();
+		}
+	}
 }

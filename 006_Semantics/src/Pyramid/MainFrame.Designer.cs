@@ -30,17 +30,25 @@ namespace Pyramid
         {
             this.menuStrip1 = new System.Windows.Forms.MenuStrip();
             this.toolStripMenuItemFile = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemSaveSnapshot = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemExit = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripMenuItemSN = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemParse = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripTextBoxSentence = new System.Windows.Forms.ToolStripTextBox();
+            this.toolStripMenuItemSegment = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemKnowledge = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemHierarchy = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemSemanticNetwork = new System.Windows.Forms.ToolStripMenuItem();
+            this.statusStrip1 = new System.Windows.Forms.StatusStrip();
+            this.toolStripStatusLabelKnowledgeSet = new System.Windows.Forms.ToolStripStatusLabel();
             this.menuStrip1.SuspendLayout();
+            this.statusStrip1.SuspendLayout();
             this.SuspendLayout();
             // 
             // menuStrip1
             // 
             this.menuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.toolStripMenuItemFile,
-            this.toolStripMenuItemSN});
+            this.toolStripMenuItemParse});
             this.menuStrip1.Location = new System.Drawing.Point(0, 0);
             this.menuStrip1.Name = "menuStrip1";
             this.menuStrip1.Size = new System.Drawing.Size(800, 24);
@@ -50,10 +58,18 @@ namespace Pyramid
             // toolStripMenuItemFile
             // 
             this.toolStripMenuItemFile.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.toolStripMenuItemSaveSnapshot,
             this.toolStripMenuItemExit});
             this.toolStripMenuItemFile.Name = "toolStripMenuItemFile";
             this.toolStripMenuItemFile.Size = new System.Drawing.Size(44, 20);
             this.toolStripMenuItemFile.Text = "文件";
+            // 
+            // toolStripMenuItemSaveSnapshot
+            // 
+            this.toolStripMenuItemSaveSnapshot.Name = "toolStripMenuItemSaveSnapshot";
+            this.toolStripMenuItemSaveSnapshot.Size = new System.Drawing.Size(152, 22);
+            this.toolStripMenuItemSaveSnapshot.Text = "保存快照";
+            this.toolStripMenuItemSaveSnapshot.Click += new System.EventHandler(this.toolStripMenuItemSaveSnapshot_Click);
             // 
             // toolStripMenuItemExit
             // 
@@ -62,32 +78,81 @@ namespace Pyramid
             this.toolStripMenuItemExit.Text = "退出";
             this.toolStripMenuItemExit.Click += new System.EventHandler(this.toolStripMenuItemExit_Click);
             // 
-            // toolStripMenuItemSN
+            // toolStripMenuItemParse
             // 
-            this.toolStripMenuItemSN.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.toolStripMenuItemParse.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.toolStripTextBoxSentence,
+            this.toolStripMenuItemSegment});
+            this.toolStripMenuItemParse.Name = "toolStripMenuItemParse";
+            this.toolStripMenuItemParse.Size = new System.Drawing.Size(44, 20);
+            this.toolStripMenuItemParse.Text = "分析";
+            // 
+            // toolStripTextBoxSentence
+            // 
+            this.toolStripTextBoxSentence.Name = "toolStripTextBoxSentence";
+            this.toolStripTextBoxSentence.Size = new System.Drawing.Size(200, 23);
+            this.toolStripTextBoxSentence.ToolTipText = "句子";
+            // 
+            // toolStripMenuItemSegment
+            // 
+            this.toolStripMenuItemSegment.Name = "toolStripMenuItemSegment";
+            this.toolStripMenuItemSegment.Size = new System.Drawing.Size(260, 22);
+            this.toolStripMenuItemSegment.Text = "分词";
+            this.toolStripMenuItemSegment.Click += new System.EventHandler(this.toolStripMenuItemSegment_Click);
+            // 
+            // toolStripMenuItemKnowledge
+            // 
+            this.menuStrip1.Items.Add(this.toolStripMenuItemKnowledge);
+            this.toolStripMenuItemKnowledge.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.toolStripMenuItemHierarchy,
             this.toolStripMenuItemSemanticNetwork});
-            this.toolStripMenuItemSN.Name = "toolStripMenuItemSN";
-            this.toolStripMenuItemSN.Size = new System.Drawing.Size(68, 20);
-            this.toolStripMenuItemSN.Text = "语义网络";
+            this.toolStripMenuItemKnowledge.Name = "toolStripMenuItemKnowledge";
+            this.toolStripMenuItemKnowledge.Size = new System.Drawing.Size(44, 20);
+            this.toolStripMenuItemKnowledge.Text = "知识";
+            // 
+            // toolStripMenuItemHierarchy
+            // 
+            this.toolStripMenuItemHierarchy.Name = "toolStripMenuItemHierarchy";
+            this.toolStripMenuItemHierarchy.Size = new System.Drawing.Size(152, 22);
+            this.toolStripMenuItemHierarchy.Text = "概念层次";
+            this.toolStripMenuItemHierarchy.Click += new System.EventHandler(this.toolStripMenuItemHierarchy_Click);
             // 
             // toolStripMenuItemSemanticNetwork
             // 
             this.toolStripMenuItemSemanticNetwork.Name = "toolStripMenuItemSemanticNetwork";
             this.toolStripMenuItemSemanticNetwork.Size = new System.Drawing.Size(152, 22);
-            this.toolStripMenuItemSemanticNetwork.Text = "编辑语义网络";
+            this.toolStripMenuItemSemanticNetwork.Text = "语义网络";
             this.toolStripMenuItemSemanticNetwork.Click += new System.EventHandler(this.toolStripMenuItemSemanticNetwork_Click);
+            // 
+            // statusStrip1
+            // 
+            this.statusStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.toolStripStatusLabelKnowledgeSet});
+            this.statusStrip1.Location = new System.Drawing.Point(0, 538);
+            this.statusStrip1.Name = "statusStrip1";
+            this.statusStrip1.Size = new System.Drawing.Size(800, 22);
+            this.statusStrip1.TabIndex = 1;
+            // 
+            // toolStripStatusLabelKnowledgeSet
+            // 
+            this.toolStripStatusLabelKnowledgeSet.Name = "toolStripStatusLabelKnowledgeSet";
+            this.toolStripStatusLabelKnowledgeSet.Size = new System.Drawing.Size(0, 17);
             // 
             // MainFrame
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(800, 560);
+            this.Controls.Add(this.statusStrip1);
             this.Controls.Add(this.menuStrip1);
             this.MainMenuStrip = this.menuStrip1;
             this.Name = "MainFrame";
             this.Text = "Pyramid";
+            this.Load += new System.EventHandler(this.MainFrame_Load);
             this.menuStrip1.ResumeLayout(false);
             this.menuStrip1.PerformLayout();
+            this.statusStrip1.ResumeLayout(false);
+            this.statusStrip1.PerformLayout();
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -97,8 +162,15 @@ namespace Pyramid
 
         private System.Windows.Forms.MenuStrip menuStrip1;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemFile;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSaveSnapshot;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemExit;
-        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSN;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemParse;
+        private System.Windows.Forms.ToolStripTextBox toolStripTextBoxSentence;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSegment;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemKnowledge;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemHierarchy;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSemanticNetwork;
+        private System.Windows.Forms.StatusStrip statusStrip1;
+        private System.Windows.Forms.ToolStripStatusLabel toolStripStatusLabelKnowledgeSet;
     }
 }

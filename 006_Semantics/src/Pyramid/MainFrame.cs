@@ -1,5 +1,18 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Tcp;
 using System.Windows.Forms;
+using KnowledgeBase;
+using KnowledgeBase.Corpus;
+using KnowledgeBase.Storage;
+using Semantics;
+using Semantics.Base;
+using Semantics.Omni;
+using Telvenex.Mind.Dictionary;
 
 namespace Pyramid
 {
@@ -8,9 +21,168 @@ namespace Pyramid
     /// </summary>
     public partial class MainFrame : Form
     {
+        /// <summary>
+        /// The knowledge set that the program works on when it starts from the database.
+        /// </summary>
+        public const string MainKnowledgeSetName = "订餐小秘书";
+        public const string SnapshotFile = "Semantics.Storage.dll";
+
         public MainFrame()
         {
             InitializeComponent();
+        }
+
+        private void MainFrame_Load(object sender, EventArgs e)
+        {
+            LoadKnowledgeSet();
+            try
+            {
+                RegisterRemoting(Properties.Settings.Default.RemotingPort);
+            }
+            catch (Exception ex)
+            {
+                toolStripStatusLabelKnowledgeSet.Text += " | 远程服务未启动: " + ex.Message;
+            }
+        }
+
+        private static bool servicesRegistered;
+
+        /// <summary>
+        /// Offers the program's remote services on a TCP channel bound to 127.0.0.1 at the port:
+        /// the corpus-annotation service RemotableMentor, whose mentor is the loaded knowledge
+        /// set's corpus.
+        /// </summary>
+        public static TcpChannel RegisterRemoting(int port)
+        {
+            Hashtable properties = new Hashtable();
+            properties["name"] = "Pyramid:" + port;
+            properties["port"] = port;
+            properties["bindTo"] = "127.0.0.1";
+            TcpChannel channel = new TcpChannel(properties, null, null);
+            ChannelServices.RegisterChannel(channel, false);
+            if (!servicesRegistered)
+            {
+                Semantics.Base.Reference.GetReference().GetMentorEvent += delegate { return new CorpusMentor(KnowledgeBase.Reference.KnowledgeSet); };
+                RemotingConfiguration.RegisterWellKnownServiceType(typeof(Semantics.Base.RemotableMentor), "RemotableMentor", WellKnownObjectMode.Singleton);
+                servicesRegistered = true;
+            }
+            return channel;
+        }
+
+        /// <summary>
+        /// Loads the knowledge set from the snapshot beside the program when there is one, else
+        /// from the database, and shows what was loaded in the status bar.
+        /// </summary>
+        public void LoadKnowledgeSet()
+        {
+            try
+            {
+                string source;
+                if (File.Exists(SnapshotFile))
+                {
+                    NLP.Initialize();
+                    source = SnapshotFile;
+                }
+                else
+                {
+                    KnowledgeBase.Reference.KnowledgeSet = KnowledgeBase.Reference.GetKnowledgeSet(MainKnowledgeSetName);
+                    source = "数据库";
+                }
+                toolStripStatusLabelKnowledgeSet.Text = DescribeKnowledgeSet(KnowledgeBase.Reference.KnowledgeSet, source);
+            }
+            catch (Exception ex)
+            {
+                toolStripStatusLabelKnowledgeSet.Text = "知识集未载入: " + ex.Message;
+            }
+        }
+
+        /// <summary>
+        /// The set's name, where it came from, and its counts of nodes, words, patterns and corpus
+        /// sentences.
+        /// </summary>
+        public static string DescribeKnowledgeSet(KnowledgeSet ks, string source)
+        {
+            int words = 0;
+            Dictionary dictionary = ks.Dictionary as Dictionary;
+            if (dictionary != null)
+            {
+                foreach (CharWords cw in dictionary.Characters)
+                    foreach (Word w in cw.Words)
+                        words++;
+            }
+            return "知识集 " + (ks.SetName ?? "") + " (" + source + "): "
+                + (ks.Ontology == null ? 0 : ks.Ontology.Nodes.Count) + " 节点, "
+                + words + " 词, "
+                + (ks.PatternSet == null ? 0 : ks.PatternSet.PatternIdHashtable.Count) + " 模式, "
+                + ks.Corpus.CorpusSemanticNodes.Count + " 语料句";
+        }
+
+        private void toolStripMenuItemSaveSnapshot_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                new KnowledgeStorage().Serialize();
+                toolStripStatusLabelKnowledgeSet.Text = "快照已保存: " + Path.GetFullPath(SnapshotFile);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, "保存快照");
+            }
+        }
+
+        /// <summary>
+        /// The words of the sentence as the segmentor cuts it (none for an empty sentence): each
+        /// slice that is no run of words is one word; in a run, the longest word at each place.
+        /// </summary>
+        public static List<string> SegmentWords(string sentence)
+        {
+            List<string> words = new List<string>();
+            if (string.IsNullOrEmpty(sentence))
+                return words;
+            foreach (Slice slice in new OmniSegmentor().Segment(sentence))
+            {
+                if (slice.Tree == null)
+                {
+                    words.Add(slice.Value);
+                    continue;
+                }
+                for (int row = 0; row < slice.Tree.Dimension; )
+                {
+                    int column = slice.Tree.Dimension - 1;
+                    while (slice.Tree[row, column].Value == null)
+                        column--;
+                    words.Add(slice.Tree[row, column].Value);
+                    row = column + 1;
+                }
+            }
+            return words;
+        }
+
+        private void toolStripMenuItemSegment_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                MessageBox.Show(this, string.Join(" / ", SegmentWords(toolStripTextBoxSentence.Text).ToArray()), "分词");
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, "分词");
+            }
+        }
+
+        /// <summary>
+        /// Opens the concept hierarchy of the loaded set through the bridge (one window at a time).
+        /// </summary>
+        private void toolStripMenuItemHierarchy_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                NLP.ShowClassHierarchy();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, "概念层次");
+            }
         }
 
         private void toolStripMenuItemExit_Click(object sender, EventArgs e)

@@ -1,77 +1,84 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace Pyramid.SN
 {
-    /// <summary>
-    /// Asks for a new node of a graph: its value (the concept), its text (the word) and, if
-    /// given, its class, found by value in the graph. Node holds the node after OK; the caller
-    /// enrolls it.
-    /// </summary>
-    public class SNNodeForm : Form
-    {
-        public Node Node;
-        private Graph Graph;
-        private TextBox textBoxValue = new TextBox();
-        private TextBox textBoxText = new TextBox();
-        private TextBox textBoxEgo = new TextBox();
+	/// <summary>
+	/// Asks for a new node of a graph: its value and its text. On OK, Node holds the new node; the
+	/// caller enrolls it in the graph and stores it.
+	/// </summary>
+	public class SNNodeForm : Form
+	{
+		public Node Node;
+		private TextBox textBoxValue;
+		private TextBox textBoxText;
+		private Button buttonOK;
+		private Button buttonCancel;
 
-        public SNNodeForm(Graph graph)
-        {
-            Graph = graph;
-            Text = "新建节点";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            ClientSize = new System.Drawing.Size(260, 130);
-            AddRow(0, "概念", textBoxValue);
-            AddRow(1, "文字", textBoxText);
-            AddRow(2, "类别", textBoxEgo);
-            Button ok = new Button();
-            ok.Text = "确定";
-            ok.SetBounds(90, 95, 75, 23);
-            ok.Click += buttonOK_Click;
-            Button cancel = new Button();
-            cancel.Text = "取消";
-            cancel.SetBounds(175, 95, 75, 23);
-            cancel.DialogResult = DialogResult.Cancel;
-            Controls.Add(ok);
-            Controls.Add(cancel);
-            AcceptButton = ok;
-            CancelButton = cancel;
-        }
+		/// <param name="graph">the graph the node is made for; the form does not change it</param>
+		public SNNodeForm(Graph graph)
+		{
+			InitializeComponent();
+		}
 
-        private void AddRow(int row, string label, TextBox box)
-        {
-            Label l = new Label();
-            l.Text = label;
-            l.SetBounds(10, 13 + row * 27, 40, 20);
-            box.Name = "textBox" + row;
-            box.SetBounds(55, 10 + row * 27, 195, 21);
-            Controls.Add(l);
-            Controls.Add(box);
-        }
+		/// <summary>
+		/// An empty value gives no node, and the form stays open.
+		/// </summary>
+		private void buttonOK_Click(object sender, EventArgs e)
+		{
+			string value = textBoxValue.Text.Trim();
+			if (value == "")
+			{
+				MessageBox.Show(this, "请输入节点的值!");
+				return;
+			}
+			Node = new Node(value);
+			if (textBoxText.Text.Trim() != "")
+				Node.Text = textBoxText.Text.Trim();
+			DialogResult = DialogResult.OK;
+			Close();
+		}
 
-        private void buttonOK_Click(object sender, EventArgs e)
-        {
-            string value = textBoxValue.Text.Trim();
-            if (value.Length == 0)
-            {
-                MessageBox.Show(this, "请输入概念!");
-                return;
-            }
-            Node node = new Node(0, value);
-            if (textBoxText.Text.Trim().Length > 0)
-                node.Text = textBoxText.Text.Trim();
-            if (textBoxEgo.Text.Trim().Length > 0)
-            {
-                node.Ego = Graph.ResolveNode(textBoxEgo.Text.Trim());
-                if (node.Ego == null)
-                {
-                    MessageBox.Show(this, "未知的类别!");
-                    return;
-                }
-            }
-            Node = node;
-            DialogResult = DialogResult.OK;
-        }
-    }
+		private void InitializeComponent()
+		{
+			Label labelValue = new Label();
+			Label labelText = new Label();
+			this.textBoxValue = new TextBox();
+			this.textBoxText = new TextBox();
+			this.buttonOK = new Button();
+			this.buttonCancel = new Button();
+			this.SuspendLayout();
+
+			labelValue.Location = new Point(12, 15);
+			labelValue.Size = new Size(40, 12);
+			labelValue.Text = "值";
+			this.textBoxValue.Location = new Point(60, 12);
+			this.textBoxValue.Name = "textBoxValue";
+			this.textBoxValue.Size = new Size(200, 21);
+			labelText.Location = new Point(12, 42);
+			labelText.Size = new Size(40, 12);
+			labelText.Text = "文本";
+			this.textBoxText.Location = new Point(60, 39);
+			this.textBoxText.Name = "textBoxText";
+			this.textBoxText.Size = new Size(200, 21);
+			this.buttonOK.Location = new Point(104, 72);
+			this.buttonOK.Text = "确定";
+			this.buttonOK.Click += new EventHandler(this.buttonOK_Click);
+			this.buttonCancel.DialogResult = DialogResult.Cancel;
+			this.buttonCancel.Location = new Point(185, 72);
+			this.buttonCancel.Text = "取消";
+
+			this.AcceptButton = this.buttonOK;
+			this.CancelButton = this.buttonCancel;
+			this.ClientSize = new Size(272, 107);
+			this.Controls.AddRange(new Control[] { labelValue, this.textBoxValue, labelText, this.textBoxText, this.buttonOK, this.buttonCancel });
+			this.FormBorderStyle = FormBorderStyle.FixedDialog;
+			this.Name = "SNNodeForm";
+			this.StartPosition = FormStartPosition.CenterParent;
+			this.Text = "节点";
+			this.ResumeLayout(false);
+			this.PerformLayout();
+		}
+	}
 }
