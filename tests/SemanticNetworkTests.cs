@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using System.Data;
 using KnowledgeBase;
+using KnowledgeBase.Pattern;
+using Telvenex.Mind.DataAccess;
 using Pyramid.Graphs;
 using Pyramid.SN;
 using Semantics;
@@ -17,7 +20,7 @@ namespace Pyramid.Tests
     public class SemanticNetworkTests
     {
         // An ontology of concepts (with explicit ids) and relations, loaded as the knowledge set.
-        static Graph Load(params string[] values)
+        internal static Graph Load(params string[] values)
         {
             Graph ontology = new Graph("Knowledge");
             for (int i = 0; i < values.Length; i++)
@@ -29,7 +32,7 @@ namespace Pyramid.Tests
             return ontology;
         }
 
-        static Edge Connect(Graph graph, Node outgoing, string relation, Node incoming)
+        internal static Edge Connect(Graph graph, Node outgoing, string relation, Node incoming)
         {
             Edge edge = Edge.ConnectNode(outgoing, KnowledgeBase.Reference.KnowledgeSet.Ontology.ResolveNode(relation), incoming);
             graph.EnrollEdge(edge);
@@ -38,13 +41,13 @@ namespace Pyramid.Tests
 
         // Runs the steps on a window thread; each dialog the steps open gets its text boxes filled
         // from the queue and is confirmed, any other window (a message box) fails the test.
-        static void RunWindow(Func<Form> open, Queue<string[]> dialogInputs, Action<Form> steps)
+        internal static void RunWindow(Func<Form> open, Queue<string[]> dialogInputs, Action<Form> steps)
         {
             Display.Ensure();
             Exception failure = null;
             Thread ui = new Thread(() =>
             {
-                Application.Idle += delegate
+                EventHandler answer = delegate
                 {
                     foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
                     {
@@ -63,6 +66,7 @@ namespace Pyramid.Tests
                         }
                     }
                 };
+                Application.Idle += answer;
                 try
                 {
                     using (Form form = open())
@@ -73,6 +77,7 @@ namespace Pyramid.Tests
                     }
                 }
                 catch (Exception e) { failure = failure ?? e; }
+                finally { Application.Idle -= answer; }
             });
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
@@ -80,7 +85,7 @@ namespace Pyramid.Tests
             Assert.Null(failure);
         }
 
-        static T Find<T>(Control parent, string name) where T : Control
+        internal static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true)[0];
         }
@@ -189,6 +194,34 @@ namespace Pyramid.Tests
 
             List<Node> found = new StarMatch(KnowledgeBase.Reference.KnowledgeSet).MatchSemanticStar(star);
             Assert.Same(o.ResolveNode("狗"), found.Single());
+        }
+    }
+
+    [Collection("database")]
+    public class SemanticNetworkPatternTests
+    {
+        [Fact]
+        public void SavingTheNetworkAsAPatternWritesItsNodesAndEdgesAndLoadingTheLastPatternGivesTheSameNetwork()
+        {
+            Graph ontology = SemanticNetworkTests.Load("吃", "狗", "骨头");
+            Graph network = new Graph();
+            Node dog = network.EnrollNode(new Node(1, "狗") { Text = "小狗" });
+            Node bone = network.EnrollNode(new Node(2, "骨头"));
+            SemanticNetworkTests.Connect(network, dog, "吃", bone);
+
+            SemanticNetworkTests.RunWindow(() => new SemanticNetworkForm(network) { Text = "狗吃骨头" }, null, form =>
+                SemanticNetworkTests.Find<ToolStrip>(form, "toolStrip1").Items["toolStripButtonSaveAsPattern"].PerformClick());
+
+            DataSet patterns = new DataSet();
+            new CoBase().FillDataSet("[Pattern].[SNPattern]", patterns);
+            DataRow pattern = patterns.Tables[0].Rows[patterns.Tables[0].Rows.Count - 1];
+            Assert.Equal("狗吃骨头", ((string)pattern["Label"]).Trim());
+
+            Graph back = new CoSNPattern().LoadSNPattern((int)pattern["SNPatternId"]);
+            Assert.Equal(new[] { "狗", "骨头" }, back.Nodes.Select(n => n.Value));
+            Assert.Equal("小狗", back.Nodes[0].Text);
+            Edge eats = back.GetEdges(back.Nodes[0], ontology.ResolveNode("吃"), Edge.EdgeDirection.Outgoing).Single();
+            Assert.Same(back.Nodes[1], eats.Incoming);
         }
     }
 }

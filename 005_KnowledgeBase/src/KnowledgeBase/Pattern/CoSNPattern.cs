@@ -63,11 +63,11 @@ namespace KnowledgeBase.Pattern
 			{
 				DataRow newRow = dsSNEdge.Tables [0].Rows [i];
 				Edge sne = new Edge ();
-				sne.Outgoing = sn.ResolveNode ((int) newRow ["InId"]);
-				sne.Incoming = sn.ResolveNode ((int) newRow ["OutId"]);
-				// The edge label is taken from the ontology by RelationId, not from the graph
-				// being built.
-				sne.Ego = Reference.KnowledgeSet.Ontology.ResolveNode ((int) newRow ["RelationId"]);
+				sne.Outgoing = sn.ResolveNode ((int) newRow ["OutId"]);
+				sne.Incoming = sn.ResolveNode ((int) newRow ["InId"]);
+				// The edge label is taken from the ontology by the relation name that
+				// StoreRelation writes, not from the graph being built.
+				sne.Ego = Reference.KnowledgeSet.Ontology.ResolveNode (((string) newRow ["Relation"]).Trim ());
 				sn.EnrollEdge (sne);
 			}
 		}
