@@ -29,7 +29,7 @@ namespace Pyramid.SN
         /// <summary>
         /// Places node i of n at angle 2πi/n, so the drawing follows the order of Graph.Nodes.
         /// </summary>
-        private void Layout()
+        private void PlaceNodes()
         {
             Positions.Clear();
             int n = Graph.Nodes.Count;
@@ -53,7 +53,7 @@ namespace Pyramid.SN
             base.OnPaint(e);
             if (Graph == null)
                 return;
-            Layout();
+            PlaceNodes();
             Graphics g = e.Graphics;
             using (Pen pen = new Pen(Color.Gray) { CustomEndCap = new System.Drawing.Drawing2D.AdjustableArrowCap(4, 6) })
             {
