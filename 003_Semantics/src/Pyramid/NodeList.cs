@@ -19,5 +19,16 @@ namespace Pyramid
 				common = common ^ this[i];
 			return common;
 		}
+
+		/// <summary>
+		/// The nearest node that all the nodes of the list are a kind of.
+		/// </summary>
+		public static Node Intersect(INodeList nodes)
+		{
+			NodeList list = new NodeList();
+			for (int i = 0; i < nodes.Count; i++)
+				list.Add(nodes[i]);
+			return list.Intersect();
+		}
 	}
 }

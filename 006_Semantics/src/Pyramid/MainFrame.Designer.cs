@@ -35,6 +35,7 @@ namespace Pyramid
             this.toolStripMenuItemParse = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripTextBoxSentence = new System.Windows.Forms.ToolStripTextBox();
             this.toolStripMenuItemSegment = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemTELRARA = new System.Windows.Forms.ToolStripMenuItem();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
             this.toolStripStatusLabelKnowledgeSet = new System.Windows.Forms.ToolStripStatusLabel();
             this.menuStrip1.SuspendLayout();
@@ -79,7 +80,8 @@ namespace Pyramid
             // 
             this.toolStripMenuItemParse.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.toolStripTextBoxSentence,
-            this.toolStripMenuItemSegment});
+            this.toolStripMenuItemSegment,
+            this.toolStripMenuItemTELRARA});
             this.toolStripMenuItemParse.Name = "toolStripMenuItemParse";
             this.toolStripMenuItemParse.Size = new System.Drawing.Size(44, 20);
             this.toolStripMenuItemParse.Text = "分析";
@@ -96,6 +98,13 @@ namespace Pyramid
             this.toolStripMenuItemSegment.Size = new System.Drawing.Size(260, 22);
             this.toolStripMenuItemSegment.Text = "分词";
             this.toolStripMenuItemSegment.Click += new System.EventHandler(this.toolStripMenuItemSegment_Click);
+            // 
+            // toolStripMenuItemTELRARA
+            // 
+            this.toolStripMenuItemTELRARA.Name = "toolStripMenuItemTELRARA";
+            this.toolStripMenuItemTELRARA.Size = new System.Drawing.Size(260, 22);
+            this.toolStripMenuItemTELRARA.Text = "TELRARA 分析";
+            this.toolStripMenuItemTELRARA.Click += new System.EventHandler(this.toolStripMenuItemTELRARA_Click);
             // 
             // statusStrip1
             // 
@@ -140,6 +149,7 @@ namespace Pyramid
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemParse;
         private System.Windows.Forms.ToolStripTextBox toolStripTextBoxSentence;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSegment;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemTELRARA;
         private System.Windows.Forms.StatusStrip statusStrip1;
         private System.Windows.Forms.ToolStripStatusLabel toolStripStatusLabelKnowledgeSet;
     }

@@ -133,6 +133,18 @@ namespace Pyramid
             }
         }
 
+        private void toolStripMenuItemTELRARA_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                new TELRARA.TELRARAForm(new Omni.OmniController().Process(toolStripTextBoxSentence.Text), -1).Show(this);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, "TELRARA 分析");
+            }
+        }
+
         private void toolStripMenuItemExit_Click(object sender, EventArgs e)
         {
             Close();

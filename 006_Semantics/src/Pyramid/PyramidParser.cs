@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 
 using Telvenex.Mind;
+using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
 
 namespace Pyramid
 {

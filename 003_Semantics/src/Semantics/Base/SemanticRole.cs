@@ -73,7 +73,12 @@ namespace Semantics.Base
 			AttributeName,
 			Member,
 			Functor,
-			SlotFiller
+			SlotFiller,
+			中心角色,
+			被传递角色,
+			同现,
+			SyntagmaticFunction,
+			Conception
 		}
 
 		public static SemanticRoleType StringToRoleType(string roletypestring)

@@ -451,7 +451,10 @@ namespace Telvenex.Mind
             WordSenseDisambugate=6,
             WordSensePriority=7,
             Transitive = 8,
-            WordDefeatPhrase=9
+            WordDefeatPhrase=9,
+            Same,
+            WeekerConception,
+            SemanticRole
         }
         public DefeatedReasonType DefeatedReason = DefeatedReasonType.None;
 

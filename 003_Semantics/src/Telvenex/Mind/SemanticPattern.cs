@@ -15,7 +15,7 @@ namespace Telvenex.Mind
 	public sealed class SemanticPattern: Node
 	{
 		public SemanticRole[] Roles;
-		public enum PatternType{None, Combinatory, Subsuming, Absorbing, Relational, Collective, Clause, Complicated, Relation, Frame, Reference, Syntax}
+		public enum PatternType{None, Combinatory, Subsuming, Absorbing, Relational, Collective, Clause, Complicated, Relation, Frame, Reference, Syntax, 概念, 连接, 传递, 同现, 顺承, 概念集, Core, Child, Erasing, FrameperSonality, CenterConception, Aggregate}
 		public PatternType Type = PatternType.None;
 		public int CenterRole = -1;
 		public int CoreRole = -1;
@@ -95,7 +95,7 @@ namespace Telvenex.Mind
 		}
 
 		public int InstanceNumber;
-		public enum PKResult{Undetermined, Win, Lost, Left, Right, Equal, Bigger, Smaller, NoRelation, Over, Under};
+		public enum PKResult{Undetermined, Win, Lost, Left, Right, Equal, Bigger, Smaller, NoRelation, Over, Under, Me, Rival, Nobody};
 
 		public PragmaticType PragmaticType = PragmaticType.None;
 		public double Possibility;
@@ -343,7 +343,7 @@ namespace Telvenex.Mind
 		[Serializable]
 		public class AttributePattern
 		{
-			public enum AttributeType {Explicit, Implicit };
+			public enum AttributeType {Explicit, Implicit, AttributeOfRelation };
 			public string ImplicitAttributeName;
 			public AttributePattern() {
 			}

@@ -53,6 +53,25 @@ namespace Telvenex.Mind
 		ChineseDigit,
 		Punctuation,
 		FullAngle,
-		EnumEnd
+		Undefined,
+		Puctuation,
+		Interpunction_HalfAangle,
+		Cezhi,
+		概念节点,
+		概念集节点,
+		附加节点,
+		属性节点,
+		连接节点,
+		Category,
+		Chunk,
+		LinkWord,
+		NominalVerb,
+		Chaos,
+		VALUE,
+		Numberical,
+		EnumEnd,
+		// Other names of values above: a character the dictionary is looked up with; the node a pattern makes
+		Entries = Character,
+		语义节点 = Phrase
      }
 }

@@ -1,3 +1,6 @@
+using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
+using SemanticNodeCollection = Telvenex.Mind.SemanticNodeCollection;
 namespace Pyramid.Pattern
 {
 	using System;

@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using Telvenex.Mind;
-using Telvenex.Mind.KnowledgeBase;
+using KnowledgeBase;
 using Pyramid.TELRARA;
 using Pyramid.Learn;
+using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
+using Semantics;
 
 namespace Pyramid.Semantic
 {
@@ -260,7 +263,7 @@ namespace Pyramid.Semantic
 			{
 				Node semantic = (Node)ws[k];
 				//每一个节点就是一个重载了的语义节点
-				SemanticNode newsemanticnode = new SemanticNode( (Word)semantic );
+				SemanticNode newsemanticnode = new SemanticNode( (Word)(object)semantic );
 				this.SemanticNodeNumber++;
 				newsemanticnode.SN = this.SemanticNodeNumber;
 				//置为词槽型通用语义节点，有实体值

@@ -8,6 +8,10 @@ using Telvenex.Mind.Pattern;
 using Pyramid;
 using Pyramid.Learn;
 using Pyramid.Semantic;
+using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
+using SemanticNodeCollection = Telvenex.Mind.SemanticNodeCollection;
+using Context = Semantics.Context;
 
 namespace Pyramid.TELRARA
 {

@@ -1,8 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Telvenex.Mind.Common;
 using Telvenex.Mind;
+using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
+using SemanticNodeCollection = Telvenex.Mind.SemanticNodeCollection;
+using KnowledgeBase;
+using Semantics.Base.Common;
 
 namespace Pyramid.TELRARA 
 {

@@ -4,12 +4,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using AlveVex;
-using AlveVex.SemanticTree;
-using Telvenex.Vrs.BECL;
 using Telvenex.Mind;
 using Telvenex.Mind.DataAccess;
 using KnowledgeBase;
+using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
 
 namespace Pyramid.TELRARA
 {
@@ -358,7 +357,7 @@ namespace Pyramid.TELRARA
             if (listViewChildNodes.SelectedItems.Count == 0)
                 return;
 
-            AlveVex.Node node = (AlveVex.Node)comboBoxChildConception.SelectedItem;
+            Node node = (Node)comboBoxChildConception.SelectedItem;
             ListViewItem listViewItem = listViewChildNodes.SelectedItems[0];
             ListViewItem.ListViewSubItem listViewSubItem = listViewItem.SubItems[(int)ListViewColumn.RoleNode];
             listViewSubItem.Text = node.ToString();
@@ -379,7 +378,7 @@ namespace Pyramid.TELRARA
             textBoxChildNode.Text = node.Value;
             comboBoxChildConception.Items.Clear();
 
-            IEnumerator<Node> enumNode = new AlveVex.NodeHieararchyEnumerator(node.GrammarNode);
+            IEnumerator<Node> enumNode = new NodeHieararchyEnumerator(node.GrammarNode);
             while (enumNode.MoveNext())
             {
                 int index = comboBoxChildConception.Items.Add(enumNode.Current);
@@ -394,7 +393,7 @@ namespace Pyramid.TELRARA
             // Only row 0 also lists its entity hierarchy, skipping nodes that the grammar node Is.
             if (listViewItem.Index == 0 && node.EntityNode != null)
             {
-                IEnumerator<Node> entityEnumNode = new AlveVex.NodeHieararchyEnumerator(node.EntityNode);
+                IEnumerator<Node> entityEnumNode = new NodeHieararchyEnumerator(node.EntityNode);
                 while (entityEnumNode.MoveNext())
                 {
                     if (!node.GrammarNode.Is(entityEnumNode.Current))
@@ -671,7 +670,7 @@ namespace Pyramid.TELRARA
             }
 
             // Shows the centre row's concept in the conception box.
-            textBoxConception.Text = ((AlveVex.Node)listViewItem.SubItems[(int)ListViewColumn.RoleNode].Tag).Value;
+            textBoxConception.Text = ((Node)listViewItem.SubItems[(int)ListViewColumn.RoleNode].Tag).Value;
             listViewItem.ImageIndex = 0;
         }
 

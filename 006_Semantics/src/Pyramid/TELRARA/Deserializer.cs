@@ -5,8 +5,11 @@ using System.Windows.Forms;
 
 using Telvenex.Mind;
 using Telvenex.Mind.Pattern;
-using Telvenex.Mind.KnowledgeBase;
+using KnowledgeBase;
 using Pyramid.Learn;
+using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
+using SemanticNodeCollection = Telvenex.Mind.SemanticNodeCollection;
 
 namespace Pyramid.TELRARA
 {

@@ -8,7 +8,9 @@ using System.Threading;
 using System.Windows.Forms;
 
 using Telvenex.Mind;
-using Telvenex.Mind.Expectation;
+using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
+using KnowledgeBase;
 
 namespace Pyramid.TELRARA
 {
@@ -21,16 +23,18 @@ namespace Pyramid.TELRARA
 
 		#region Constructors, Destructor and Events Functions
 
+		// The tree is set after InitializeComponent: a size change while the form is built (a
+		// scaled layout) must find no tree yet, as no cell views are there to move.
 		public TELRARAForm(TELRARATree ccTree)
 		{
-			TELRARATree = ccTree;
 			InitializeComponent();
+			TELRARATree = ccTree;
 		}
 		public TELRARAForm(TELRARATree ccTree, int sentenceid)
 		{
-			TELRARATree = ccTree;
 			SentenceId = sentenceid;
 			InitializeComponent();
+			TELRARATree = ccTree;
 		}
 
 		private void TELRARAForm_Load(object sender, EventArgs e)

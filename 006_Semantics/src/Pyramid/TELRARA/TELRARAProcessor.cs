@@ -1,8 +1,11 @@
 using Telvenex.Mind;
 using Telvenex.Mind.Pattern;
-using Pyramid.Rule;
+using Semantics.Rule;
 using System;
 using System.Collections;
+using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
+using SemanticNodeCollection = Telvenex.Mind.SemanticNodeCollection;
 
 namespace Pyramid.TELRARA
 {

@@ -1,9 +1,11 @@
 using Telvenex.Mind;
 using Telvenex.Mind.DataAccess;
 using Telvenex.Mind.Pattern;
-using Pyramid.Rule;
+using Semantics.Rule;
 using System;
 using System.Collections;
+using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
 
 namespace Pyramid.TELRARA
 {

@@ -70,6 +70,8 @@ namespace Pyramid.WordSegment
                         node.ConceptionHierarchy = KnowledgeSet.MakeConceptionHierarchy(node.Conception);
                     else
                         node.ConceptionHierarchy = KnowledgeSet.MakeConceptionHierarchy(word.Node);
+                    // The node's grammar node (Ego) is the ontology node the word stands for.
+                    node.Ego = word.Node ?? node.Conception.Node;
 
                     if (node.ConceptionHierarchy.Count == 0)
                     {

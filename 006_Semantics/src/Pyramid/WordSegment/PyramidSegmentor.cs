@@ -139,7 +139,7 @@ namespace Pyramid.WordSegment
 
 		private TELRARATree BuildTELRARATree(SemanticNodeCollection nodes)
 		{
-			Telvenex.Mind.WordSegment.WordSegmentor wordSeg = new Telvenex.Mind.WordSegment.WordSegmentor();
+			Semantics.Base.WordSegment.WordSegmentor wordSeg = new Semantics.Base.WordSegment.WordSegmentor();
 			SliceCollection slices = new SliceCollection();
 			int i;
 			for(i = 0; i < nodes.Count; i++)

@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using Telvenex.Mind;
 using KnowledgeBase;
 using Telvenex.Mind.Dictionary;
+using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
+using Lattice = Semantics.Lattice;
+using LatticeNode = Semantics.LatticeNode;
 
 namespace Pyramid.WordSegment
 {
@@ -14,12 +18,12 @@ namespace Pyramid.WordSegment
     {
         public WordParser()
         {
-            Dict = KnowledgeBase.Reference.Dictionary;
+            Dict = (IDictSeg)KnowledgeBase.Reference.Dictionary;
         }
         public WordParser(KnowledgeSet knowledgeset)
         {
             KnowledgeSet = knowledgeset;
-            Dict = KnowledgeSet.Dictionary;
+            Dict = (IDictSeg)KnowledgeSet.Dictionary;
         }
         public class InterpunctionNoConceptNodeExpcetion : Exception
         {
@@ -278,7 +282,7 @@ namespace Pyramid.WordSegment
                 {
                     char nchr = symbols[i + 1];
                     SliceType nchartype = SliceType.Undefined;
-                    nchartype = Telvenex.Mind.Utility.GetCharType(nchr);
+                    nchartype = Semantics.Base.Utility.GetCharType(nchr);
                     if (nchartype == SliceType.Entries)
                     {
                         SemanticPosition word = SearchDedicateWord(symbols, i);
@@ -291,7 +295,7 @@ namespace Pyramid.WordSegment
                 }
                 SemanticNode node = new SemanticNode();
                 node.Value += symbols[i];
-                node.Type = Telvenex.Mind.Utility.GetCharType(chr);
+                node.Type = Semantics.Base.Utility.GetCharType(chr);
                 switch (node.Type)
                 {
                     case SliceType.Number:
@@ -305,7 +309,7 @@ namespace Pyramid.WordSegment
                         break;
                     case SliceType.Interpunction_HalfAangle:
                         {
-                            string val = new string(Telvenex.Mind.Utility.MappingFullAangle(node.Value[0]), 1);
+                            string val = new string(Semantics.Base.Utility.MappingFullAangle(node.Value[0]), 1);
                             // A half-width mark is mapped to its full-width form before lookup. If
                             // the ontology has no node for it, an exception is thrown.
                             node.Ego = KnowledgeSet.Ontology.ResolveNode(val);
@@ -339,14 +343,14 @@ namespace Pyramid.WordSegment
             int i = start + 1;
             while (i < symbols.Length)
             {
-                SliceType ctype = Telvenex.Mind.Utility.GetCharType(symbols[i]);
+                SliceType ctype = Semantics.Base.Utility.GetCharType(symbols[i]);
                 if (ctype != chartype)
                 {
                     // A Cezhi character followed by a Puctuation character is kept inside the run.
                     if (ctype == SliceType.Cezhi && i < symbols.Length - 1)
                     {
                         char nchr = symbols[i + 1];
-                        SliceType nctype = Telvenex.Mind.Utility.GetCharType(nchr);
+                        SliceType nctype = Semantics.Base.Utility.GetCharType(nchr);
                         if (nctype == SliceType.Puctuation)
                         {
                             i++;
@@ -358,7 +362,7 @@ namespace Pyramid.WordSegment
                     if (symbols[i] == '.' && i < symbols.Length - 1)
                     {
                         char nchr = symbols[i + 1];
-                        SliceType nctype = Telvenex.Mind.Utility.GetCharType(nchr);
+                        SliceType nctype = Semantics.Base.Utility.GetCharType(nchr);
                         if (nctype == SliceType.Interpunction)
                         {
                             i++;
@@ -516,7 +520,7 @@ namespace Pyramid.WordSegment
                             cyno.AddChildNode(task);
                         }
                     }
-                    pos.SemanticNodes.Add(cyno);
+                    pos.AddSemanticNode(cyno);
                 }
                 catch (Exception e)
                 {

@@ -2,8 +2,8 @@ using System;
 using System.Collections;
 using System.Data;
 using Semantics.Base;
-using Semantics.Data;
-using Semantics.Brain.QuestionAnswer;
+using Telvenex.Mind.DataAccess;
+using Telvenex.Mind;
 
 namespace Semantics.Rule
 {

@@ -1,4 +1,4 @@
-using Semantics.TELRARA;
+using Pyramid.TELRARA;
 
 namespace Semantics.UI
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
 
 namespace Semantics.UI
 {

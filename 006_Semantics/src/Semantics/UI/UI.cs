@@ -11,7 +11,7 @@ namespace Semantics.UI
         /// </summary>
         public static Form CreateHForm(TELRARATree tree, int level)
         {
-            return new Semantics.TELRARA.TELRARAForm(tree, level);
+            return new Pyramid.TELRARA.TELRARAForm(tree, level);
         }
 		public UI()
 		{

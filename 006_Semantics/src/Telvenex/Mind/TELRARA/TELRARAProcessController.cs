@@ -1,4 +1,5 @@
 using Pyramid.TELRARA;
+using Semantics.Base;
 
 namespace Telvenex.Mind.TELRARA
 {
@@ -20,8 +21,8 @@ namespace Telvenex.Mind.TELRARA
         /// The order matters, because each step is handed the tree produced by the step before it.
         /// </summary>
         private TELRARAProcedure[] Procedures = new TELRARAProcedure[] {
-            new TELRARAProcedure("分词", new WordSegment.WordSegmentor()),
-            new TELRARAProcedure("找出语句分隔符(。？！)", new WordSegment.WordSegmentor()),
+            new TELRARAProcedure("分词", new Semantics.Base.WordSegment.WordSegmentor()),
+            new TELRARAProcedure("找出语句分隔符(。？！)", new Semantics.Base.WordSegment.WordSegmentor()),
             new TELRARAProcedure("句法分析", new TELRARAProcessor((Pattern.SemanticPatternSet)null))};
 
         public TELRARATree Process(string symbols)
