@@ -36,6 +36,7 @@ namespace Pyramid
             this.toolStripTextBoxSentence = new System.Windows.Forms.ToolStripTextBox();
             this.toolStripMenuItemSegment = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemTELRARA = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemFENSALIX = new System.Windows.Forms.ToolStripMenuItem();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
             this.toolStripStatusLabelKnowledgeSet = new System.Windows.Forms.ToolStripStatusLabel();
             this.menuStrip1.SuspendLayout();
@@ -81,7 +82,8 @@ namespace Pyramid
             this.toolStripMenuItemParse.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.toolStripTextBoxSentence,
             this.toolStripMenuItemSegment,
-            this.toolStripMenuItemTELRARA});
+            this.toolStripMenuItemTELRARA,
+            this.toolStripMenuItemFENSALIX});
             this.toolStripMenuItemParse.Name = "toolStripMenuItemParse";
             this.toolStripMenuItemParse.Size = new System.Drawing.Size(44, 20);
             this.toolStripMenuItemParse.Text = "分析";
@@ -105,6 +107,13 @@ namespace Pyramid
             this.toolStripMenuItemTELRARA.Size = new System.Drawing.Size(260, 22);
             this.toolStripMenuItemTELRARA.Text = "TELRARA 分析";
             this.toolStripMenuItemTELRARA.Click += new System.EventHandler(this.toolStripMenuItemTELRARA_Click);
+            // 
+            // toolStripMenuItemFENSALIX
+            // 
+            this.toolStripMenuItemFENSALIX.Name = "toolStripMenuItemFENSALIX";
+            this.toolStripMenuItemFENSALIX.Size = new System.Drawing.Size(260, 22);
+            this.toolStripMenuItemFENSALIX.Text = "FENSALIX 分析 (词/词类 …)";
+            this.toolStripMenuItemFENSALIX.Click += new System.EventHandler(this.toolStripMenuItemFENSALIX_Click);
             // 
             // statusStrip1
             // 
@@ -150,6 +159,7 @@ namespace Pyramid
         private System.Windows.Forms.ToolStripTextBox toolStripTextBoxSentence;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSegment;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemTELRARA;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemFENSALIX;
         private System.Windows.Forms.StatusStrip statusStrip1;
         private System.Windows.Forms.ToolStripStatusLabel toolStripStatusLabelKnowledgeSet;
     }

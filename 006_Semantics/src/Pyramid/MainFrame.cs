@@ -145,6 +145,25 @@ namespace Pyramid
             }
         }
 
+        /// <summary>
+        /// FENSALIX parses a sentence of tagged words ("我/r 吃/v 苹果/n") by the grammar rules; the
+        /// chart of its last step shows.
+        /// </summary>
+        private void toolStripMenuItemFENSALIX_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                Semantics.FENSALIX.FENSALIX fensalix = new Semantics.FENSALIX.FENSALIX();
+                fensalix.Parse(toolStripTextBoxSentence.Text);
+                FENSALIX.FENSALIXProcessor processor = (FENSALIX.FENSALIXProcessor)fensalix.Processors[fensalix.Processors.Count - 1];
+                new Semantics.FENSALIX.CYKForm(processor.CCTree).Show(this);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, "FENSALIX 分析");
+            }
+        }
+
         private void toolStripMenuItemExit_Click(object sender, EventArgs e)
         {
             Close();

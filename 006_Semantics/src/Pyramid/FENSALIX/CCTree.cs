@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using Telvenex.Mind;
+using Semantics.Base;
 
 namespace Pyramid.FENSALIX
 {

@@ -1,7 +1,8 @@
 using System;
 using System.Collections;
 using Telvenex.Mind;
-using Pyramid.Rule;
+using Semantics.Rule;
+using Semantics.Base;
 
 namespace Pyramid.FENSALIX
 {

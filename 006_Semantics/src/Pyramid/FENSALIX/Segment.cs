@@ -4,7 +4,7 @@ namespace Pyramid.FENSALIX
 {
 	public class Segment
 	{
-		public Telvenex.Mind.Position Trees;
+		public Semantics.Base.Position Trees;
 		public ArrayList SubTrees;
 		public ArrayList Positions = new ArrayList();
         public override string ToString()

@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 using Telvenex.Mind;
-using Pyramid.Rule;
+using Semantics.Rule;
+using Semantics.Base;
+using GrammarResult = Semantics.FENSALIX.GrammarResult;
 
 namespace Pyramid.FENSALIX
 {

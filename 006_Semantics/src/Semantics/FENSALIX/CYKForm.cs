@@ -11,7 +11,7 @@ namespace Semantics.FENSALIX
 	/// </summary>
 	public class CYKForm : System.Windows.Forms.Form
 	{
-		private CCTree CCTree;
+		private Pyramid.FENSALIX.CCTree CCTree;
 		#region
 		/// <summary>
 		/// 清理所有正在使用的资源。
@@ -53,7 +53,7 @@ namespace Semantics.FENSALIX
 		}
 		#endregion
 		private System.ComponentModel.IContainer components = null;
-		public CYKForm(CCTree ccTree)
+		public CYKForm(Pyramid.FENSALIX.CCTree ccTree)
 		{
 			this.CCTree = ccTree;
 			InitializeComponent();
@@ -93,6 +93,9 @@ namespace Semantics.FENSALIX
 		}
 		private void CYKForm_SizeChanged(object sender, EventArgs e)
 		{
+			// A scaled layout while the form is built comes before Load made the cell boxes.
+			if (this.Controls.Count == 0)
+				return;
 			int dimension = this.CCTree.Dimension;
 			int height = this.Height / dimension;
 			int width = this.Width / dimension;

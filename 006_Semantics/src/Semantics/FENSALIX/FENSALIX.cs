@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using Semantics.Base;
+using Pyramid.FENSALIX;
 
 namespace Semantics.FENSALIX
 {

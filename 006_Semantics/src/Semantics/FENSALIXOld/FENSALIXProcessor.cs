@@ -1,4 +1,5 @@
 using System.Collections;
+using Semantics.Base;
 
 namespace Semantics.FENSALIXOld
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Semantics.Base;
 
 namespace Semantics.FENSALIXOld
 {

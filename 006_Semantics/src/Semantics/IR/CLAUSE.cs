@@ -1,5 +1,6 @@
-using Semantics.Graphs;
 using Semantics.Base;
+using Pyramid;
+using Telvenex.Mind;
 
 namespace Semantics.IR {
     /// <summary>
