@@ -38,6 +38,8 @@ namespace Pyramid
             this.toolStripMenuItemKnowledge = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemHierarchy = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemSemanticNetwork = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemTELRARA = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemFENSALIX = new System.Windows.Forms.ToolStripMenuItem();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
             this.toolStripStatusLabelKnowledgeSet = new System.Windows.Forms.ToolStripStatusLabel();
             this.menuStrip1.SuspendLayout();
@@ -82,7 +84,9 @@ namespace Pyramid
             // 
             this.toolStripMenuItemParse.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.toolStripTextBoxSentence,
-            this.toolStripMenuItemSegment});
+            this.toolStripMenuItemSegment,
+            this.toolStripMenuItemTELRARA,
+            this.toolStripMenuItemFENSALIX});
             this.toolStripMenuItemParse.Name = "toolStripMenuItemParse";
             this.toolStripMenuItemParse.Size = new System.Drawing.Size(44, 20);
             this.toolStripMenuItemParse.Text = "分析";
@@ -123,6 +127,20 @@ namespace Pyramid
             this.toolStripMenuItemSemanticNetwork.Size = new System.Drawing.Size(152, 22);
             this.toolStripMenuItemSemanticNetwork.Text = "语义网络";
             this.toolStripMenuItemSemanticNetwork.Click += new System.EventHandler(this.toolStripMenuItemSemanticNetwork_Click);
+            // 
+            // toolStripMenuItemTELRARA
+            // 
+            this.toolStripMenuItemTELRARA.Name = "toolStripMenuItemTELRARA";
+            this.toolStripMenuItemTELRARA.Size = new System.Drawing.Size(260, 22);
+            this.toolStripMenuItemTELRARA.Text = "TELRARA 分析";
+            this.toolStripMenuItemTELRARA.Click += new System.EventHandler(this.toolStripMenuItemTELRARA_Click);
+            // 
+            // toolStripMenuItemFENSALIX
+            // 
+            this.toolStripMenuItemFENSALIX.Name = "toolStripMenuItemFENSALIX";
+            this.toolStripMenuItemFENSALIX.Size = new System.Drawing.Size(260, 22);
+            this.toolStripMenuItemFENSALIX.Text = "FENSALIX 分析 (词/词类 …)";
+            this.toolStripMenuItemFENSALIX.Click += new System.EventHandler(this.toolStripMenuItemFENSALIX_Click);
             // 
             // statusStrip1
             // 
@@ -170,6 +188,8 @@ namespace Pyramid
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemKnowledge;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemHierarchy;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSemanticNetwork;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemTELRARA;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemFENSALIX;
         private System.Windows.Forms.StatusStrip statusStrip1;
         private System.Windows.Forms.ToolStripStatusLabel toolStripStatusLabelKnowledgeSet;
     }

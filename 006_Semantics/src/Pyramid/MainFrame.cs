@@ -185,6 +185,37 @@ namespace Pyramid
             }
         }
 
+        private void toolStripMenuItemTELRARA_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                new TELRARA.TELRARAForm(new Omni.OmniController().Process(toolStripTextBoxSentence.Text), -1).Show(this);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, "TELRARA 分析");
+            }
+        }
+
+        /// <summary>
+        /// FENSALIX parses a sentence of tagged words ("我/r 吃/v 苹果/n") by the grammar rules; the
+        /// chart of its last step shows.
+        /// </summary>
+        private void toolStripMenuItemFENSALIX_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                Semantics.FENSALIX.FENSALIX fensalix = new Semantics.FENSALIX.FENSALIX();
+                fensalix.Parse(toolStripTextBoxSentence.Text);
+                FENSALIX.FENSALIXProcessor processor = (FENSALIX.FENSALIXProcessor)fensalix.Processors[fensalix.Processors.Count - 1];
+                new Semantics.FENSALIX.CYKForm(processor.CCTree).Show(this);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, "FENSALIX 分析");
+            }
+        }
+
         private void toolStripMenuItemExit_Click(object sender, EventArgs e)
         {
             Close();
