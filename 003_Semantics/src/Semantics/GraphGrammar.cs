@@ -50,7 +50,9 @@ namespace Semantics
 				Subsuming,
 				Explicit,
 				Implicit,
-				Rrole
+				Rrole,
+				// the pattern control's other name of Subsuming (its radio button reads Subsuming)
+				Variable = Subsuming
 			}
 		}
 	}

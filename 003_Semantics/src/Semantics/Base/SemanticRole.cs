@@ -78,7 +78,13 @@ namespace Semantics.Base
 			被传递角色,
 			同现,
 			SyntagmaticFunction,
-			Conception
+			Conception,
+			Role,
+			ClauseStruction,
+			SetStruction,
+			VirtualRole,
+			Word,
+			MemberOfStruction
 		}
 
 		public static SemanticRoleType StringToRoleType(string roletypestring)

@@ -72,6 +72,8 @@ namespace Telvenex.Mind
 		EnumEnd,
 		// Other names of values above: a character the dictionary is looked up with; the node a pattern makes
 		Entries = Character,
-		语义节点 = Phrase
+		语义节点 = Phrase,
+		// a Chinese character (Utility.GetCharType)
+		Chinese = Character
      }
 }

@@ -8,6 +8,9 @@ using Pyramid;
 using Pyramid.Learn;
 using KnowledgeBase.UI;
 using KnowledgeBase;
+using Semantics;
+using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
 
 namespace KnowledgeBase.Pattern
 {

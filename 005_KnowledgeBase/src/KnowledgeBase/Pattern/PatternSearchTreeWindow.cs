@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Pyramid;
-using Telvenex.Data;
 using Telvenex.Mind;
 
 namespace KnowledgeBase.Pattern
@@ -540,7 +539,7 @@ namespace KnowledgeBase.Pattern
             lvitem.SubItems.Add(pattern.Type.ToString());
             // The instance count is the number of outgoing pattern-instance relation edges. A null
             // edge list is shown as "0".
-            List<Pyramid.Edge> edges = pattern.GetEdges(Pyramid.Context.SpecialNodes.RelationNodeInstance_Pattern, Pyramid.Edge.EdgeDirection.Out, false);
+            List<Pyramid.Edge> edges = pattern.GetEdges(Semantics.Context.SpecialNodes.RelationNodeInstance_Pattern, Pyramid.Edge.EdgeDirection.Out, false);
             if (edges == null) lvitem.SubItems.Add("0");
             else lvitem.SubItems.Add(edges.Count.ToString());
             lvitem.SubItems.Add(pattern.Example);

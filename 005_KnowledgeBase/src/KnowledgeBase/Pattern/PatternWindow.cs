@@ -535,7 +535,7 @@ namespace KnowledgeBase.Pattern
             SemanticPattern pattern = (SemanticPattern)this.listViewSemanticPatterns.SelectedItems[0].Tag;
             // Instance edges leave the pattern node from its tail. A null or empty result means
             // the pattern has no instances and may be deleted.
-            List<Pyramid.Edge> pe = ((Pyramid.Node)pattern).GetEdges(Pyramid.Context.SpecialNodes.RelationNodeInstance_Pattern, Pyramid.Edge.EdgeDirection.FromTail, false);
+            List<Pyramid.Edge> pe = ((Pyramid.Node)pattern).GetEdges(Semantics.Context.SpecialNodes.RelationNodeInstance_Pattern, Pyramid.Edge.EdgeDirection.FromTail, false);
             if (pe != null && pe.Count > 0)
             {
                 MessageBox.Show(this, "Pattern '" + pattern + "' has " + pe.Count.ToString() + " instance, such as  '" + pe[0].Outgoing + "'!\r\nCan not be deleted!");

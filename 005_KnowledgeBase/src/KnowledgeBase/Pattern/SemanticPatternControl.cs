@@ -7,11 +7,14 @@ using Telvenex.Mind.DataAccess;
 using Telvenex.Mind;
 using Telvenex.Mind.Pattern;
 using Pyramid;
-using Pyramid.Context;
-using Pyramid.GraphGrammar;
+using static Semantics.Context;
+using static Semantics.GraphGrammar;
 using KnowledgeBase;
 using KnowledgeBase.Pattern;
 using KnowledgeBase.UI;
+using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
+using Element = Semantics.GraphGrammar.Element;
 
 namespace KnowledgeBase.Pattern
 {

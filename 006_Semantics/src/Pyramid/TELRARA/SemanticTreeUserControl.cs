@@ -89,15 +89,15 @@ namespace Pyramid.TELRARA
 		}
 
 		/// <summary>
-		/// Adds the node (at the depth given) and its subtree to the tree nodes; the image tells
-		/// the node's state (Reference.GetSemanticNodeImage).
+		/// Adds the node (at the depth given) and its subtree to the tree nodes and gives back the
+		/// node's tree node; the image tells the node's state (Reference.GetSemanticNodeImage).
 		/// </summary>
-		public void ShowSemanticNode(SemanticNode node, TreeNodeCollection treenodes, int depth)
+		public TreeNode ShowSemanticNode(SemanticNode node, TreeNodeCollection treenodes, int depth)
 		{
-			ShowSemanticNode(node, null, treenodes, depth);
+			return ShowSemanticNode(node, null, treenodes, depth);
 		}
 
-		private void ShowSemanticNode(SemanticNode node, SemanticConnection connection, TreeNodeCollection treenodes, int depth)
+		private TreeNode ShowSemanticNode(SemanticNode node, SemanticConnection connection, TreeNodeCollection treenodes, int depth)
 		{
 			string text = node.Value + "/" + (node.Conception == null ? "" : node.Conception.Value);
 			if (node.Pattern != null)
@@ -109,6 +109,7 @@ namespace Pyramid.TELRARA
 			treenode.ImageIndex = treenode.SelectedImageIndex = Reference.GetSemanticNodeImage(node);
 			foreach (SemanticConnection child in node.Children)
 				ShowSemanticNode(child.Child, child, treenode.Nodes, depth + 1);
+			return treenode;
 		}
 
 		protected override void OnAfterSelect(TreeViewEventArgs e)
