@@ -1,0 +1,36 @@
+using System.Windows.Forms;
+using KnowledgeBase;
+using Semantics;
+using Xunit;
+
+namespace Pyramid.Tests
+{
+    [Collection("database")]
+    public class NlpTests
+    {
+        [Fact]
+        public void TheBridgeFromSemanticsMiddleShowsOneHierarchyWindowAtATime()
+        {
+            // NLP finds Semantics.Middle.dll in the current directory: the tests' output folder, as the
+            // program's folder is for the start.
+            Graph g = new Graph();
+            g.EnrollNode(new Node("[概念]"));
+            g.ResolveSpecialNodes();
+            Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = g };
+            Form first = null, again = null, next = null;
+            HierarchyTests.OnUiThread(() =>
+            {
+                first = NLP.Bridge.ShowClassHierarchy();
+                again = NLP.Bridge.ShowClassHierarchy();
+                first.Close();
+                next = NLP.Bridge.ShowClassHierarchy();
+                next.Close();
+            });
+            Assert.IsType<HierarchyWindow>(first);
+            Assert.Same(first, again);
+            Assert.NotSame(first, next);
+            Assert.Same(g, NLP.Ontology);
+            Assert.Same(g, NLP.Dictionary);
+        }
+    }
+}
