@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Pyramid.Tests
 {
-    // In the database collection: the tests share Reference.KnowledgeSet and the stand-in.
+    // In the database collection: the tests share KnowledgeBase.Reference.KnowledgeSet and the stand-in.
     [Collection("database")]
     public class HierarchyTests
     {
@@ -56,7 +56,7 @@ namespace Pyramid.Tests
         public void TheWindowShowsTheHierarchyLevelByLevel()
         {
             Graph g = Ontology(null, new[] { "[概念]", "是一种", "动物", "狗", "猫" }, "动物", "[概念]", "狗", "动物", "猫", "动物");
-            Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = g };
+            KnowledgeBase.Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = g };
             OnUiThread(() =>
             {
                 HierarchyWindow window = new HierarchyWindow(g);
@@ -75,7 +75,7 @@ namespace Pyramid.Tests
             Graph g = Ontology(memory, new[] { "[概念]", "是一种", "动物", "宠物", "狗" }, "动物", "[概念]", "宠物", "[概念]", "狗", "动物");
             Node dog = g.ResolveNode("狗"), animal = g.ResolveNode("动物"), pet = g.ResolveNode("宠物");
             int edge = dog.Parents[0].Id;
-            Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = g, Memory = memory };
+            KnowledgeBase.Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = g, Memory = memory };
             OnUiThread(() => new HierarchyWindow(g).Move_Conception(dog, animal, pet));
 
             Assert.Same(pet, dog.Parent);
@@ -90,16 +90,16 @@ namespace Pyramid.Tests
             // node for it), the hierarchy relation, and the relations under [关系].
             Memory cilin = new Memory("Cilin");
             Ontology(cilin, new[] { "[概念]", "[关系]", "相反", "等同", "对称", "是一种" }, "相反", "[关系]", "等同", "[关系]", "对称", "[关系]");
-            Reference.OntologyPool.Reload();
+            KnowledgeBase.Reference.OntologyPool.Reload();
             string file = Path.GetTempFileName();
             File.WriteAllBytes(file, Encoding.GetEncoding("gb2312").GetBytes("Aa01A01= 人 士\r\nAa01A02= 人类\r\n"));
             Graph shown = null;
-            Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = new Graph() };
+            KnowledgeBase.Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = new Graph() };
             OnUiThread(() =>
             {
                 HierarchyWindow window = new HierarchyWindow();
                 window.ImportCilin(file);
-                shown = Reference.OntologyPool.GetOntology("Cilin");
+                shown = KnowledgeBase.Reference.OntologyPool.GetOntology("Cilin");
                 Assert.True(window.TreeNodes.ContainsKey(shown.RootNode.Id));
             });
             File.Delete(file);

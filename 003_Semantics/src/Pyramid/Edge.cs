@@ -36,11 +36,20 @@ namespace Pyramid
 		{
 		}
 		/// <summary>
-		/// Makes the edge without filing it under its ends; ConnectNode does both.
+		/// Makes the edge without filing it under its ends; Connect (and ConnectNode) does that.
 		/// </summary>
 		public Edge(Node relation, Node outgoing, Node incoming)
 		{
 			Ego = relation;
+			Outgoing = outgoing;
+			Incoming = incoming;
+		}
+		/// <summary>
+		/// An edge labelled by a name alone, with no relation node.
+		/// </summary>
+		public Edge(string label, Node outgoing, Node incoming)
+		{
+			Value = label;
 			Outgoing = outgoing;
 			Incoming = incoming;
 		}
@@ -87,6 +96,9 @@ namespace Pyramid
 		{
 			return ((long)relationid << 32) + (uint)otherid;
 		}
+		/// <summary>
+		/// Files the edge under both its ends.
+		/// </summary>
 		public void Connect()
 		{
 			Outgoing.ConnectEdge(this, EdgeDirection.Outgoing);

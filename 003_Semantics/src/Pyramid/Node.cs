@@ -5,10 +5,11 @@ using System.Collections.Generic;
 namespace Pyramid
 {
 	/// <summary>
-	/// A node of a Graph. Its edges are kept on the node itself: all of them in OutEdges/InEdges,
-	/// by relation (Ego) id in the typed lists, and the is-kind-of edges also in Parents (this node
-	/// is the edge's Outgoing end) and Children (this node is its Incoming end). The edge lists are
-	/// not serialized: a snapshot dumps the edges on their own and connects them again.
+	/// A node of a Graph. The edges connected to it are kept on the node itself: all of them in
+	/// OutEdges/InEdges, by relation (Ego) id in the typed lists, and the is-kind-of edges also in
+	/// Parents (this node is the edge's Outgoing end) and Children (this node is its Incoming end).
+	/// The edge lists are not serialized: a snapshot dumps the edges on their own and connects
+	/// them again.
 	/// </summary>
 	[Serializable]
 	public class Node

@@ -126,7 +126,7 @@ namespace Pyramid
 			{
 				if(graph.Nodes[i].Parent==null)
 				{
-					Edge E = new Edge(graph.IsKindOfNode, graph.Nodes[i], graph.RootNode);
+					Edge E = Edge.ConnectNode(graph.Nodes[i], graph.IsKindOfNode, graph.RootNode);
 					graph.EnrollEdge(E);
 				}
 			}

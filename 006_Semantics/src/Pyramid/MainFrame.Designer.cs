@@ -32,8 +32,12 @@ namespace Pyramid
             this.toolStripMenuItemFile = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemSaveSnapshot = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemExit = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemParse = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripTextBoxSentence = new System.Windows.Forms.ToolStripTextBox();
+            this.toolStripMenuItemSegment = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemKnowledge = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemHierarchy = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemSemanticNetwork = new System.Windows.Forms.ToolStripMenuItem();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
             this.toolStripStatusLabelKnowledgeSet = new System.Windows.Forms.ToolStripStatusLabel();
             this.menuStrip1.SuspendLayout();
@@ -43,7 +47,8 @@ namespace Pyramid
             // menuStrip1
             // 
             this.menuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.toolStripMenuItemFile});
+            this.toolStripMenuItemFile,
+            this.toolStripMenuItemParse});
             this.menuStrip1.Location = new System.Drawing.Point(0, 0);
             this.menuStrip1.Name = "menuStrip1";
             this.menuStrip1.Size = new System.Drawing.Size(800, 24);
@@ -73,11 +78,34 @@ namespace Pyramid
             this.toolStripMenuItemExit.Text = "退出";
             this.toolStripMenuItemExit.Click += new System.EventHandler(this.toolStripMenuItemExit_Click);
             // 
+            // toolStripMenuItemParse
+            // 
+            this.toolStripMenuItemParse.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.toolStripTextBoxSentence,
+            this.toolStripMenuItemSegment});
+            this.toolStripMenuItemParse.Name = "toolStripMenuItemParse";
+            this.toolStripMenuItemParse.Size = new System.Drawing.Size(44, 20);
+            this.toolStripMenuItemParse.Text = "分析";
+            // 
+            // toolStripTextBoxSentence
+            // 
+            this.toolStripTextBoxSentence.Name = "toolStripTextBoxSentence";
+            this.toolStripTextBoxSentence.Size = new System.Drawing.Size(200, 23);
+            this.toolStripTextBoxSentence.ToolTipText = "句子";
+            // 
+            // toolStripMenuItemSegment
+            // 
+            this.toolStripMenuItemSegment.Name = "toolStripMenuItemSegment";
+            this.toolStripMenuItemSegment.Size = new System.Drawing.Size(260, 22);
+            this.toolStripMenuItemSegment.Text = "分词";
+            this.toolStripMenuItemSegment.Click += new System.EventHandler(this.toolStripMenuItemSegment_Click);
+            // 
             // toolStripMenuItemKnowledge
             // 
             this.menuStrip1.Items.Add(this.toolStripMenuItemKnowledge);
             this.toolStripMenuItemKnowledge.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.toolStripMenuItemHierarchy});
+            this.toolStripMenuItemHierarchy,
+            this.toolStripMenuItemSemanticNetwork});
             this.toolStripMenuItemKnowledge.Name = "toolStripMenuItemKnowledge";
             this.toolStripMenuItemKnowledge.Size = new System.Drawing.Size(44, 20);
             this.toolStripMenuItemKnowledge.Text = "知识";
@@ -88,6 +116,13 @@ namespace Pyramid
             this.toolStripMenuItemHierarchy.Size = new System.Drawing.Size(152, 22);
             this.toolStripMenuItemHierarchy.Text = "概念层次";
             this.toolStripMenuItemHierarchy.Click += new System.EventHandler(this.toolStripMenuItemHierarchy_Click);
+            // 
+            // toolStripMenuItemSemanticNetwork
+            // 
+            this.toolStripMenuItemSemanticNetwork.Name = "toolStripMenuItemSemanticNetwork";
+            this.toolStripMenuItemSemanticNetwork.Size = new System.Drawing.Size(152, 22);
+            this.toolStripMenuItemSemanticNetwork.Text = "语义网络";
+            this.toolStripMenuItemSemanticNetwork.Click += new System.EventHandler(this.toolStripMenuItemSemanticNetwork_Click);
             // 
             // statusStrip1
             // 
@@ -129,8 +164,12 @@ namespace Pyramid
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemFile;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSaveSnapshot;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemExit;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemParse;
+        private System.Windows.Forms.ToolStripTextBox toolStripTextBoxSentence;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSegment;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemKnowledge;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemHierarchy;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSemanticNetwork;
         private System.Windows.Forms.StatusStrip statusStrip1;
         private System.Windows.Forms.ToolStripStatusLabel toolStripStatusLabelKnowledgeSet;
     }

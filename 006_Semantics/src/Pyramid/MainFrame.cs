@@ -1,9 +1,17 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Tcp;
 using System.Windows.Forms;
 using KnowledgeBase;
+using KnowledgeBase.Corpus;
 using KnowledgeBase.Storage;
 using Semantics;
+using Semantics.Base;
+using Semantics.Omni;
 using Telvenex.Mind.Dictionary;
 
 namespace Pyramid
@@ -27,6 +35,38 @@ namespace Pyramid
         private void MainFrame_Load(object sender, EventArgs e)
         {
             LoadKnowledgeSet();
+            try
+            {
+                RegisterRemoting(Properties.Settings.Default.RemotingPort);
+            }
+            catch (Exception ex)
+            {
+                toolStripStatusLabelKnowledgeSet.Text += " | 远程服务未启动: " + ex.Message;
+            }
+        }
+
+        private static bool servicesRegistered;
+
+        /// <summary>
+        /// Offers the program's remote services on a TCP channel bound to 127.0.0.1 at the port:
+        /// the corpus-annotation service RemotableMentor, whose mentor is the loaded knowledge
+        /// set's corpus.
+        /// </summary>
+        public static TcpChannel RegisterRemoting(int port)
+        {
+            Hashtable properties = new Hashtable();
+            properties["name"] = "Pyramid:" + port;
+            properties["port"] = port;
+            properties["bindTo"] = "127.0.0.1";
+            TcpChannel channel = new TcpChannel(properties, null, null);
+            ChannelServices.RegisterChannel(channel, false);
+            if (!servicesRegistered)
+            {
+                Semantics.Base.Reference.GetReference().GetMentorEvent += delegate { return new CorpusMentor(KnowledgeBase.Reference.KnowledgeSet); };
+                RemotingConfiguration.RegisterWellKnownServiceType(typeof(Semantics.Base.RemotableMentor), "RemotableMentor", WellKnownObjectMode.Singleton);
+                servicesRegistered = true;
+            }
+            return channel;
         }
 
         /// <summary>
@@ -45,10 +85,10 @@ namespace Pyramid
                 }
                 else
                 {
-                    Reference.KnowledgeSet = Reference.GetKnowledgeSet(MainKnowledgeSetName);
+                    KnowledgeBase.Reference.KnowledgeSet = KnowledgeBase.Reference.GetKnowledgeSet(MainKnowledgeSetName);
                     source = "数据库";
                 }
-                toolStripStatusLabelKnowledgeSet.Text = DescribeKnowledgeSet(Reference.KnowledgeSet, source);
+                toolStripStatusLabelKnowledgeSet.Text = DescribeKnowledgeSet(KnowledgeBase.Reference.KnowledgeSet, source);
             }
             catch (Exception ex)
             {
@@ -91,6 +131,46 @@ namespace Pyramid
         }
 
         /// <summary>
+        /// The words of the sentence as the segmentor cuts it (none for an empty sentence): each
+        /// slice that is no run of words is one word; in a run, the longest word at each place.
+        /// </summary>
+        public static List<string> SegmentWords(string sentence)
+        {
+            List<string> words = new List<string>();
+            if (string.IsNullOrEmpty(sentence))
+                return words;
+            foreach (Slice slice in new OmniSegmentor().Segment(sentence))
+            {
+                if (slice.Tree == null)
+                {
+                    words.Add(slice.Value);
+                    continue;
+                }
+                for (int row = 0; row < slice.Tree.Dimension; )
+                {
+                    int column = slice.Tree.Dimension - 1;
+                    while (slice.Tree[row, column].Value == null)
+                        column--;
+                    words.Add(slice.Tree[row, column].Value);
+                    row = column + 1;
+                }
+            }
+            return words;
+        }
+
+        private void toolStripMenuItemSegment_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                MessageBox.Show(this, string.Join(" / ", SegmentWords(toolStripTextBoxSentence.Text).ToArray()), "分词");
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, "分词");
+            }
+        }
+
+        /// <summary>
         /// Opens the concept hierarchy of the loaded set through the bridge (one window at a time).
         /// </summary>
         private void toolStripMenuItemHierarchy_Click(object sender, EventArgs e)
@@ -108,6 +188,23 @@ namespace Pyramid
         private void toolStripMenuItemExit_Click(object sender, EventArgs e)
         {
             Close();
+        }
+
+        /// <summary>
+        /// Opens the network window on the loaded knowledge set's ontology, with the set's store
+        /// when it has one, or on a new network when no set is loaded.
+        /// </summary>
+        private void toolStripMenuItemSemanticNetwork_Click(object sender, EventArgs e)
+        {
+            KnowledgeBase.KnowledgeSet set = KnowledgeBase.Reference.KnowledgeSet;
+            SN.SemanticNetworkForm form;
+            if (set == null || set.Ontology == null)
+                form = new SN.SemanticNetworkForm(new Graph());
+            else if (set.Memory == null)
+                form = new SN.SemanticNetworkForm(set.Ontology);
+            else
+                form = new SN.SemanticNetworkForm(set.Ontology, set.Memory);
+            form.Show(this);
         }
     }
 }
