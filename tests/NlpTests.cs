@@ -16,7 +16,7 @@ namespace Pyramid.Tests
             Graph g = new Graph();
             g.EnrollNode(new Node("[概念]"));
             g.ResolveSpecialNodes();
-            Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = g };
+            KnowledgeBase.Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = g };
             Form first = null, again = null, next = null;
             HierarchyTests.OnUiThread(() =>
             {
