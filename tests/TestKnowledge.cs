@@ -22,14 +22,14 @@ namespace Pyramid.Tests
         /// <summary>
         /// A knowledge set in memory whose ontology holds the concepts (each "concept" or
         /// "concept:super") and whose dictionary holds the words (each "word:concept"); it becomes
-        /// the program's knowledge set.
+        /// the program's knowledge set. With a memory, its nodes are stored there (their ids the database's).
         /// </summary>
-        public static KnowledgeSet Make(string[] concepts, string[] words)
+        public static KnowledgeSet Make(string[] concepts, string[] words, Memory memory = null)
         {
-            KnowledgeSet ks = new KnowledgeSet(-1);
+            KnowledgeSet ks = new KnowledgeSet(-1) { Memory = memory };
             ks.Ontology = new Graph();
-            ks.Ontology.EnrollNode(new Node("[概念]"));
-            ks.Ontology.EnrollNode(new Node("是一种"));
+            foreach (string root in new[] { "[概念]", "是一种" })
+                ks.Ontology.EnrollNode(new Node(memory == null ? 0 : memory.StoreNode(new Node(root)), root));
             ks.Ontology.ResolveSpecialNodes();
             foreach (string c in concepts)
             {

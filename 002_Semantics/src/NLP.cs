@@ -23,10 +23,8 @@ namespace Semantics
 				if(_bridge==null)
 				{
 					Assembly assembly=Assembly.GetExecutingAssembly();
-					string dir=assembly.CodeBase.Substring(8);
-					dir=dir.Replace('/','\\');
-					int p=dir.LastIndexOf('\\');
-					dir=dir.Substring(0,p);
+					// The folder of the code base's local path (its root kept, also where paths begin with '/').
+					string dir=Path.GetDirectoryName(new Uri(assembly.CodeBase).LocalPath);
 
 
 					// Find the bridge in the code base path or the current path

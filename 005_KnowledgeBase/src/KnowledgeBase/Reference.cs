@@ -91,6 +91,9 @@ namespace KnowledgeBase
         {
             get
             {
+                // The program's pattern manager is its knowledge set's, once one is set.
+                if (KnowledgeSet != null && KnowledgeSet.PatternManager != null)
+                    return KnowledgeSet.PatternManager;
                 if (patternManager == null)
                     patternManager = new PatternManager();
                 return patternManager;

@@ -38,6 +38,8 @@ namespace Pyramid
             this.toolStripMenuItemKnowledge = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemHierarchy = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemSemanticNetwork = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemSemanticPatterns = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemPatternPriority = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemTELRARA = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemFENSALIX = new System.Windows.Forms.ToolStripMenuItem();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
@@ -109,7 +111,9 @@ namespace Pyramid
             this.menuStrip1.Items.Add(this.toolStripMenuItemKnowledge);
             this.toolStripMenuItemKnowledge.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.toolStripMenuItemHierarchy,
-            this.toolStripMenuItemSemanticNetwork});
+            this.toolStripMenuItemSemanticNetwork,
+            this.toolStripMenuItemSemanticPatterns,
+            this.toolStripMenuItemPatternPriority});
             this.toolStripMenuItemKnowledge.Name = "toolStripMenuItemKnowledge";
             this.toolStripMenuItemKnowledge.Size = new System.Drawing.Size(44, 20);
             this.toolStripMenuItemKnowledge.Text = "知识";
@@ -127,6 +131,20 @@ namespace Pyramid
             this.toolStripMenuItemSemanticNetwork.Size = new System.Drawing.Size(152, 22);
             this.toolStripMenuItemSemanticNetwork.Text = "语义网络";
             this.toolStripMenuItemSemanticNetwork.Click += new System.EventHandler(this.toolStripMenuItemSemanticNetwork_Click);
+            // 
+            // toolStripMenuItemSemanticPatterns
+            // 
+            this.toolStripMenuItemSemanticPatterns.Name = "toolStripMenuItemSemanticPatterns";
+            this.toolStripMenuItemSemanticPatterns.Size = new System.Drawing.Size(152, 22);
+            this.toolStripMenuItemSemanticPatterns.Text = "语义模式";
+            this.toolStripMenuItemSemanticPatterns.Click += new System.EventHandler(this.toolStripMenuItemSemanticPatterns_Click);
+            // 
+            // toolStripMenuItemPatternPriority
+            // 
+            this.toolStripMenuItemPatternPriority.Name = "toolStripMenuItemPatternPriority";
+            this.toolStripMenuItemPatternPriority.Size = new System.Drawing.Size(152, 22);
+            this.toolStripMenuItemPatternPriority.Text = "模式优先级";
+            this.toolStripMenuItemPatternPriority.Click += new System.EventHandler(this.toolStripMenuItemPatternPriority_Click);
             // 
             // toolStripMenuItemTELRARA
             // 
@@ -188,6 +206,8 @@ namespace Pyramid
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemKnowledge;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemHierarchy;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSemanticNetwork;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSemanticPatterns;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemPatternPriority;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemTELRARA;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemFENSALIX;
         private System.Windows.Forms.StatusStrip statusStrip1;

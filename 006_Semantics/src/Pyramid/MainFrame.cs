@@ -185,6 +185,57 @@ namespace Pyramid
             }
         }
 
+        private KnowledgeBase.Pattern.PatternWindow patternWindow;
+
+        /// <summary>
+        /// Opens the patterns of the loaded set through the bridge (one window at a time); a
+        /// pattern's example parsed there opens in TELRARAForm.
+        /// </summary>
+        private void toolStripMenuItemSemanticPatterns_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                KnowledgeBase.Pattern.PatternWindow window = (KnowledgeBase.Pattern.PatternWindow)((ISemantics)NLP.Bridge).ShowSemanticPattners();
+                if (window != patternWindow)
+                {
+                    patternWindow = window;
+                    window.ParseExampleEvent += delegate(object s, KnowledgeBase.Pattern.PatternEventArgs pe)
+                    {
+                        try
+                        {
+                            new TELRARA.TELRARAForm(new Omni.OmniController().Process(pe.Pattern.Example), -1).Show(this);
+                        }
+                        catch (Exception ex)
+                        {
+                            MessageBox.Show(this, ex.Message, "解析例句");
+                        }
+                    };
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, "语义模式");
+            }
+        }
+
+        /// <summary>
+        /// Sets which of the patterns that compete over the role nodes of the pattern selected in
+        /// the patterns window (the set's candidates for those nodes) is prior.
+        /// </summary>
+        private void toolStripMenuItemPatternPriority_Click(object sender, EventArgs e)
+        {
+            Telvenex.Mind.SemanticPattern selected = patternWindow == null || patternWindow.IsDisposed ? null : patternWindow.SelectedPattern;
+            if (selected == null)
+            {
+                MessageBox.Show(this, "请在语义模式窗口选择一个模式", "模式优先级");
+                return;
+            }
+            NodeList rolenodes = new NodeList();
+            foreach (SemanticRole role in selected.Roles)
+                rolenodes.Add(role.Node);
+            new Pattern.PatternPriorityPKDialog(KnowledgeBase.Reference.KnowledgeSet.PatternSet.FindCandidatePatterns(rolenodes)).ShowDialog(this);
+        }
+
         private void toolStripMenuItemTELRARA_Click(object sender, EventArgs e)
         {
             try

@@ -95,7 +95,9 @@ namespace Telvenex.Mind
 		}
 
 		public int InstanceNumber;
-		public enum PKResult{Undetermined, Win, Lost, Left, Right, Equal, Bigger, Smaller, NoRelation, Over, Under, Me, Rival, Nobody};
+		public enum PKResult{Undetermined, Win, Lost, Left, Right, Equal, Bigger, Smaller, NoRelation, Me = 11, Rival, Nobody,
+			// the pattern control's names of the PK sides: the patterns this one is over (it was enrolled above them), and under
+			Over = Smaller, Under = Bigger};
 
 		public PragmaticType PragmaticType = PragmaticType.None;
 		public double Possibility;

@@ -366,8 +366,7 @@ namespace KnowledgeBase.Pattern
         }
 
         /// <summary>
-        /// The given set is shown on Load, but the save and parse example handlers are then never
-        /// attached.
+        /// The given set is shown on Load.
         /// </summary>
         public PatternWindow(SemanticPatternSet patternset)
         {
@@ -381,12 +380,17 @@ namespace KnowledgeBase.Pattern
 		/// </summary>
 		private void PatternWindow_Load(object sender, System.EventArgs e)
 		{
+            // Load runs once per window, so these handlers are attached once, whichever set is shown.
+            this.semanticPatternControl1.SaveExampleEvent += new PatternEventHandler(semanticPatternControl1_SaveExampleEvent);
+            this.semanticPatternControl1.ParseExampleEvent += new PatternEventHandler(semanticPatternControl1_ParseExampleEvent);
             try
             {
                 if (this.PatternSet == null)
                     this.ShowPatterns();
                 else
                     this.ShowAllPattern(this.PatternSet);
+                // As on a change of set: the control's edits go to the set shown.
+                this.semanticPatternControl1.PatternSet = this.PatternSet;
             }
             catch (Exception exp)
             {
@@ -398,10 +402,6 @@ namespace KnowledgeBase.Pattern
         {
             this.PatternSet = Reference.PatternManager.AllSemanticPatternSet;
             this.ShowAllPattern(this.PatternSet);
-
-            // ShowPatterns runs only from Load, so these handlers are attached once per window.
-            this.semanticPatternControl1.SaveExampleEvent += new PatternEventHandler(semanticPatternControl1_SaveExampleEvent);
-            this.semanticPatternControl1.ParseExampleEvent += new PatternEventHandler(semanticPatternControl1_ParseExampleEvent);
         }
 
 
