@@ -114,9 +114,16 @@ namespace Pyramid.Tests
                 Array.ForEach(charts, c => c.Close());
                 // the patterns competing over the selected one's role nodes, of which one is set prior
                 knowledge.DropDownItems["toolStripMenuItemPatternPriority"].PerformClick();
+                list.SelectedItems.Clear();
                 list.Items.Cast<ListViewItem>().Single(i => i.Tag == thing).Selected = true;
                 Find<TabControl>(window, "tabControl1").SelectedIndex = 1;
                 over = Find<ListView>(window, "listViewOverPatterns").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+                // another knowledge set's patterns, loaded by their names
+                ToolStrip tools = Find<ToolStrip>(window, "toolStrip1");
+                ((ToolStripComboBox)tools.Items["toolStripComboBoxKnowledgeSet"]).SelectedItem = MainFrame.MainKnowledgeSetName;
+                ((ToolStripComboBox)tools.Items["toolStripComboBoxPatternType"]).SelectedItem = "语义模式";
+                Assert.Equal(KnowledgeBase.Reference.GetKnowledgeSet(MainFrame.MainKnowledgeSetName).GetPatternSet("语义模式").PatternIdHashtable.Count, list.Items.Count);
+                Assert.DoesNotContain(list.Items.Cast<ListViewItem>(), i => i.Tag == food);
                 window.Close();
                 main.Dispose();
             }, f =>
