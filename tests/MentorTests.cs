@@ -16,7 +16,7 @@ namespace Pyramid.Tests
     [Collection("database")]
     public class MentorTests
     {
-        static int FreePort()
+        internal static int FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

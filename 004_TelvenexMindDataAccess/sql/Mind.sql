@@ -176,7 +176,8 @@ GO
 CREATE VIEW QATutorLog AS
 SELECT t.TutoringId, t.QId, t.Answer, t.SemanticTree, t.TutorDate, t.ParseCorrect, t.Learned, q.Question, q.CId FROM QATutor t JOIN QALog q ON q.Id = t.QId
 GO
-CREATE TABLE Correspondents (CorrespondentId int IDENTITY(1,1) PRIMARY KEY, IPAddress nchar(50) NULL, CreateDate datetime NULL, NewNode int NULL, NewEdge int NULL)
+-- a correspondent's contributions start at 0 (Correspondent reads them as int)
+CREATE TABLE Correspondents (CorrespondentId int IDENTITY(1,1) PRIMARY KEY, IPAddress nchar(50) NULL, CreateDate datetime NULL, NewNode int NOT NULL DEFAULT 0, NewEdge int NOT NULL DEFAULT 0)
 GO
 CREATE TABLE [Social].[Correspondents] (CorrespondentId int IDENTITY(1,1) PRIMARY KEY, Email nchar(100) NOT NULL, FirstMeetDate datetime NULL, LastMeetDate datetime NULL)
 GO

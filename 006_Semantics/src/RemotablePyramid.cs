@@ -3,19 +3,15 @@ using System.Collections.Generic;
 
 using Semantics.Learn;
 using Semantics.Omni;
-using Semantics.Corpora.TreeBank;
-using Semantics.Data;
-using Semantics.Display;
+using Telvenex.Mind.DataAccess;
 using Semantics.Middle;
-using Semantics.Output;
-using Tk;
 using Semantics.Base;
-using Semantics.Koala;
-using Semantics.Axis;
 using Char=System.Char;
 using String=System.String;
-using Semantics.Knowledge;
 using Semantics.Brain;
+using Pyramid.Brain;
+using Pyramid.Omni;
+using Telvenex.Mind;
 
 public class RemotablePyramid : MarshalByRefObject
 {
@@ -29,7 +25,7 @@ public class RemotablePyramid : MarshalByRefObject
     {
         public String Words;
         public Semantics.Base.TELRARATree tree;
-        public Semantics.Base.SemanticNode ResultNode;
+        public Telvenex.Mind.SemanticNode ResultNode;
     }
 
     public delegate void PyramidAnalyzedEventHandler(RemotablePyramid sender, PyramidAnalyzedEventArgs e);
@@ -37,7 +33,7 @@ public class RemotablePyramid : MarshalByRefObject
 
     public RemotablePyramid()
     {
-        Semantics.Reference.GetReference().OnRemoteablePyramidCreated(this);
+        Pyramid.Reference.GetReference().OnRemoteablePyramidCreated(this);
     }
     [Serializable]
     public class TestObj
@@ -69,17 +65,17 @@ public class RemotablePyramid : MarshalByRefObject
     }
 
     //api
-    public Semantics.RemotableIOParam Input(string cid, string words)
+    public Pyramid.RemotableIOParam Input(string cid, string words)
     {
         int id = cid == null ? -1 : Convert.ToInt32(cid);
 
         DialogueSession session = SessionPool.GetSesssionPool().GetDialogueSession(id);
-        Semantics.RemotableIOParam output = session.OnInput(words);
+        Pyramid.RemotableIOParam output = session.OnInput(words);
 
         return output;
     }
 
-    public Semantics.RemotableIOParam GetRemoteIOParam(String useremail, String ioid)
+    public Pyramid.RemotableIOParam GetRemoteIOParam(String useremail, String ioid)
     {
         if (useremail == null || useremail.Length == 0)
             throw new ArgumentException("GetRemoteIOParam Eception: 用户账号空!");
@@ -106,7 +102,7 @@ public class RemotablePyramid : MarshalByRefObject
     {
         long startAnalyzeTime = DateTime.Now.Ticks;
         int id = cid == null ? -1 : Convert.ToInt32(cid);
-        Semantics.Brain.QuestionAnswer.QAEventArgs e = Mind.QA.Answer(question);
+        Pyramid.Brain.QuestionAnswer.QAEventArgs e = Mind.QA.Answer(question);
         long endAnalyzeTime = DateTime.Now.Ticks;
         RemoteQAParameter remoteqa = new RemoteQAParameter(e);
         int qid = coLogger.SaveQA(e != null, question, remoteqa["QNODE"], e != null ? e.Answer : null, (int)(endAnalyzeTime - startAnalyzeTime), id);
@@ -116,20 +112,20 @@ public class RemotablePyramid : MarshalByRefObject
         return remoteqa.ToString();
     }
 
-    public Semantics.Node[] GetSubNodes(int nodeid)
+    public Pyramid.Node[] GetSubNodes(int nodeid)
     {
-        Semantics.Node node = KnowledgeBase.Reference.KnowledgeSet.Ontology.ResolveNode(nodeid);
+        Pyramid.Node node = KnowledgeBase.Reference.KnowledgeSet.Ontology.ResolveNode(nodeid);
         return GetSubNodes(node);
     }
 
-    public Semantics.Node[] GetSubNodes(Semantics.Node node) {
-        List<Semantics.Node> subnodes=new List<Semantics.Node>();
+    public Pyramid.Node[] GetSubNodes(Pyramid.Node node) {
+        List<Pyramid.Node> subnodes=new List<Pyramid.Node>();
         for(int i=0;i<node.Children.Count;++i) {
             subnodes.Add(node.Children[i].Outgoing);
         }
         return subnodes.ToArray();
     }
-    public Semantics.Node[] GetRootNodes()
+    public Pyramid.Node[] GetRootNodes()
     {
         return GetSubNodes(KnowledgeBase.Reference.KnowledgeSet.Ontology.RootNode);
     }
@@ -141,7 +137,7 @@ public class RemotablePyramid : MarshalByRefObject
     }
 
 
-    public Semantics.Base.SemanticNode PyramidAnalyze(string words)
+    public Telvenex.Mind.SemanticNode PyramidAnalyze(string words)
     {
         OmniController omni = new OmniController();
         long startAnalyzeTime=DateTime.Now.Ticks;
@@ -149,9 +145,9 @@ public class RemotablePyramid : MarshalByRefObject
         Semantics.Base.SemanticPosition pos = tree[0, tree.Dimension - 1];
 
         int matchcount = 0;
-        Semantics.Base.SemanticNode result = null;
+        Telvenex.Mind.SemanticNode result = null;
 
-        foreach (Semantics.Base.SemanticNode node in pos.SemanticNodes)
+        foreach (Telvenex.Mind.SemanticNode node in pos.SemanticNodes)
         {
             if (node.IsValidNode())
             {

@@ -2,7 +2,8 @@ using System;
 using System.Text;
 using System.Collections;
 using Semantics.Base;
-using Semantics.Brain.QuestionAnswer;
+using Telvenex.Mind;
+using static Pyramid.Brain.QuestionAnswer;
 
 /// <summary>
 /// 基于二进制传输的远程调用技术（较为节省带宽）

@@ -119,6 +119,26 @@ namespace Pyramid
 			return null;
 		}
 		/// <summary>
+		/// The node that the first outgoing edge of the relation leads to (null when there is
+		/// none); setting it replaces that edge.
+		/// </summary>
+		public Node this[Node relation]
+		{
+			get
+			{
+				List<Edge> edges = GetEdges(relation, Edge.EdgeDirection.Outgoing, false);
+				return edges == null || edges.Count == 0 ? null : edges[0].Incoming;
+			}
+			set
+			{
+				List<Edge> edges = GetEdges(relation, Edge.EdgeDirection.Outgoing, false);
+				if (edges != null && edges.Count > 0)
+					edges[0].Disconnect();
+				if (value != null)
+					Edge.ConnectNode(this, relation, value);
+			}
+		}
+		/// <summary>
 		/// Files the edge under this node: Outgoing when this is its tail, Incoming when its head.
 		/// </summary>
 		public void ConnectEdge(Edge edge, Edge.EdgeDirection direction)

@@ -35,6 +35,13 @@ namespace Pyramid
         private void MainFrame_Load(object sender, EventArgs e)
         {
             LoadKnowledgeSet();
+            // the question-answering service is made on a client's first call
+            Reference.RemoteablePyramidCreatedEventHandler pyramidCreated = delegate
+            {
+                BeginInvoke((MethodInvoker)delegate { toolStripStatusLabelKnowledgeSet.Text += " | 问答服务已启用"; });
+            };
+            Reference.GetReference().RemoteablePyramidCreatedEvent += pyramidCreated;
+            FormClosed += delegate { Reference.GetReference().RemoteablePyramidCreatedEvent -= pyramidCreated; };
             try
             {
                 RegisterRemoting(Properties.Settings.Default.RemotingPort);
@@ -50,7 +57,7 @@ namespace Pyramid
         /// <summary>
         /// Offers the program's remote services on a TCP channel bound to 127.0.0.1 at the port:
         /// the corpus-annotation service RemotableMentor, whose mentor is the loaded knowledge
-        /// set's corpus.
+        /// set's corpus, and the question-answering and dialogue service RemotablePyramid.
         /// </summary>
         public static TcpChannel RegisterRemoting(int port)
         {
@@ -64,6 +71,7 @@ namespace Pyramid
             {
                 Semantics.Base.Reference.GetReference().GetMentorEvent += delegate { return new CorpusMentor(KnowledgeBase.Reference.KnowledgeSet); };
                 RemotingConfiguration.RegisterWellKnownServiceType(typeof(Semantics.Base.RemotableMentor), "RemotableMentor", WellKnownObjectMode.Singleton);
+                RemotingConfiguration.RegisterWellKnownServiceType(typeof(RemotablePyramid), "RemotablePyramid", WellKnownObjectMode.Singleton);
                 servicesRegistered = true;
             }
             return channel;

@@ -9,10 +9,6 @@ using Telvenex.Mind;
 
 namespace Pyramid
 {
-	// RemotablePyramid.cs is not built yet (issue 16): until it is, the created pyramid is passed as
-	// what it derives from. Drop this line when it is built.
-	using RemotablePyramid = System.MarshalByRefObject;
-
 	/// <summary>
 	/// Holds the shared rule manager, pattern set and word segmentor, and raises an event when a
 	/// remotable pyramid is created.

@@ -78,7 +78,10 @@ namespace Semantics.Base
 			被传递角色,
 			同现,
 			SyntagmaticFunction,
-			Conception
+			Conception,
+			RecusiveParent,
+			ConceptionAttribute,
+			WordsLitera
 		}
 
 		public static SemanticRoleType StringToRoleType(string roletypestring)

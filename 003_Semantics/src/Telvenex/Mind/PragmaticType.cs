@@ -16,6 +16,22 @@ namespace Telvenex.Mind
 		Soliciting,
 		Acknowledge,
 		Greeting,
-		Command
+		Command,
+		Inquiry,
+		KeywordSearch,
+		Statement,
+		ERROR,
+		CONCEPT,
+		POSTULATE,
+		KNOW,
+		// the names the dialogue code gives these types
+		Narative = Narrative,
+		Solicit = Soliciting,
+		Greet = Greeting,
+		GREET = Greeting,
+		Request = Command,
+		COMMAND = Command,
+		ASK = Question,
+		Enquiry = Inquiry
 	}
 }

@@ -12,6 +12,19 @@ namespace KnowledgeBase.Pattern
 	{
 		public List<SNPattern> SNPatternList = new List<SNPattern>();
 
+		/// <summary>
+		/// Adds the patterns to the program's set (Pyramid.Reference.SNPatternSet), each with the
+		/// network of its text's words (words separated by spaces).
+		/// </summary>
+		public static void LoadPatternSet(SNPattern[] patterns)
+		{
+			foreach (SNPattern pattern in patterns)
+			{
+				pattern.Graph = new Pyramid.Brain.Structuralizer(KnowledgeBase.Reference.KnowledgeSet).Structuralize(pattern.PatternText.Split(' '));
+				Pyramid.Reference.SNPatternSet.SNPatternList.Add(pattern);
+			}
+		}
+
 		public void LoadFromDatabase()
 		{
 			SNPatternList.Clear();

@@ -6,7 +6,8 @@ using System.Collections;
 namespace Pyramid.Brain
 {
     using KnowledgeBase;
-    using KnowledgeBase.Reference;
+    using static KnowledgeBase.Reference;
+    using Semantics.Brain;
     using KnowledgeBase.Pattern;
     using Pyramid.Omni;
 

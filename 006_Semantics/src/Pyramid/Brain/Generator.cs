@@ -3,6 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using Telvenex.Mind;
 using Telvenex.Mind.Pattern;
+using Semantics;
+using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
 
 namespace Pyramid.Brain 
 {

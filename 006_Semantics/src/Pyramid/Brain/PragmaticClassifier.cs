@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using Telvenex.Mind;
 using Pyramid.Graphs;
 using KnowledgeBase.Pattern;
+using Semantics;
+using Semantics.Graphs;
 namespace Pyramid.Brain
 {
 	class PragmaticClassifier
@@ -165,7 +167,7 @@ namespace Pyramid.Brain
 						return true;
 					}
 				}
-				catch(MindObject.WarningException e)
+				catch(Semantics.Base.MindObject.WarningException e)
 				{
 					// A pattern whose nodes are not in the graph is skipped; any other warning is
 					// thrown again.

@@ -1,13 +1,15 @@
 using System;
 using System.Collections.Generic;
 using Semantics.Base;
-using Semantics.Knowledge;
-using Semantics.Data;
+using Telvenex.Mind.DataAccess;
 using System.Data;
 using SemanticComputing.Shell;
-using SemanticComputing.DecisionTree;
 using KnowledgeBase;
 using Semantics.Graphs;
+using Pyramid;
+using Pyramid.Brain;
+using Pyramid.Graphs;
+using Telvenex.Mind;
 
 namespace Semantics.Brain
 {
@@ -61,7 +63,7 @@ namespace Semantics.Brain
 
         #region Learn
 
-        public QuestionAnswer.QAEventArgs Learn(Semantics.Base.PragmaticUnit narration)
+        public QuestionAnswer.QAEventArgs Learn(Telvenex.Mind.PragmaticUnit narration)
         {
             narration.Response = "知道了";
             for (int i = 0; i < narration.SN.Nodes.Count; i++)
@@ -115,7 +117,7 @@ namespace Semantics.Brain
         }
 
 
-        public QuestionAnswer.QAEventArgs Act(Base.PragmaticUnit unit)
+        public QuestionAnswer.QAEventArgs Act(PragmaticUnit unit)
         {
             QuestionAnswer.QAEventArgs e = new QuestionAnswer.QAEventArgs();
             switch (unit.PragmaticType)
@@ -231,7 +233,7 @@ namespace Semantics.Brain
         }
         #endregion
         #region Query
-        public QuestionAnswer.QAEventArgs Search(Semantics.Base.PragmaticUnit unit)
+        public QuestionAnswer.QAEventArgs Search(Telvenex.Mind.PragmaticUnit unit)
         {
             Semantics.Brain.ContentPlan content = new ContentPlan("cn");
             Node node = unit.SN.Nodes[0];
@@ -250,7 +252,7 @@ namespace Semantics.Brain
 
         #endregion
         #region Answer
-        public QuestionAnswer.QAEventArgs Answer(Semantics.Base.Question question)
+        public QuestionAnswer.QAEventArgs Answer(Telvenex.Mind.Question question)
         {
             QuestionBuilder builder = new QuestionBuilder();
             builder.BuildQuestion(question);

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Semantics.Base;
-using Semantics.Data;
+using Telvenex.Mind.DataAccess;
 
 namespace Semantics.Brain{
     class SNSource

@@ -13,6 +13,7 @@ using Semantics;
 
 using KnowledgeBase;
 using Semantics.Base;
+using Pyramid;
 
 namespace Semantics.Dialogue
 
@@ -76,7 +77,7 @@ namespace Semantics.Dialogue
             this.PragmatTriggered += new PragmatTriggeredHandler(DialogueEngine_PragmatTriggered);
             //Register a handler for a trigger node
 
-            this.Producers.Add(Dialogue.DialogueConstants.TriggerNode, new PragmatTriggeredHandler(InquiryHandler));
+            this.Producers.Add(DialogueConstants.TriggerNode, new PragmatTriggeredHandler(InquiryHandler));
 
         }
 
@@ -119,7 +120,7 @@ namespace Semantics.Dialogue
 
                 if (trigger != null)
                 {
-                    if (utterance.PragmaType[Dialogue.DialogueConstants.TriggerNode] == null)utterance.PragmaType[Dialogue.DialogueConstants.TriggerNode] = trigger.PragmaType;
+                    if (utterance.PragmaType[DialogueConstants.TriggerNode] == null)utterance.PragmaType[DialogueConstants.TriggerNode] = trigger.PragmaType;
 
                 }
 
@@ -134,7 +135,7 @@ namespace Semantics.Dialogue
             // ArgumentOutOfRangeException.
             Utterance currentUttenrance = discourse[discourse.Count -1];
 
-            List<Edge> edges = currentUttenrance.PragmaType.GetEdges(Dialogue.DialogueConstants.TriggerNode, Edge.EdgeDirection.Out, false);
+            List<Edge> edges = currentUttenrance.PragmaType.GetEdges(DialogueConstants.TriggerNode, Edge.EdgeDirection.Out, false);
             if (edges == null) return;
             for (int i = 0; i < edges.Count; i++)
             {

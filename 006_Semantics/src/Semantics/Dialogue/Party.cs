@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Semantics.KnowledgeBase.KSet;
 using Semantics.Base;
-using Semantics.KnowledgeBase;
-using Semantics.KnowledgeBase.Ontologies;
+using KnowledgeBase;
 
 namespace Semantics.Dialogue
 {

@@ -1,4 +1,5 @@
 using Semantics.Base;
+using Pyramid;
 
 namespace Semantics.Dialogue
 {

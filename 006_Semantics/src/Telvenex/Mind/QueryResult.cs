@@ -11,7 +11,7 @@ namespace Telvenex.Mind
 		public Question Query;
 		public List<Pyramid.Node> Candidates=new List<Pyramid.Node>();
 		public string AnswerText;
-		public List<Pyramid.MatchedResult> MatchedSubgraphs;
+		public List<Semantics.MatchedResult> MatchedSubgraphs;
 		public QueryResult(Question query)
 		{
 			Query=query;
