@@ -25,7 +25,7 @@ namespace Pyramid.Tests
             question.Roles[2].Attribute = "颜色";
         }
 
-        static void WithPyramid(Action<RemotablePyramid> use)
+        internal static void WithPyramid(Action<RemotablePyramid> use)
         {
             MakeKnowledge();
             int port = MentorTests.FreePort();

@@ -142,6 +142,27 @@ namespace Pyramid
             this.toolStripMenuItemFENSALIX.Text = "FENSALIX 分析 (词/词类 …)";
             this.toolStripMenuItemFENSALIX.Click += new System.EventHandler(this.toolStripMenuItemFENSALIX_Click);
             // 
+            // toolStripMenuItemServices
+            // 
+            this.toolStripMenuItemServices = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemQALog = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemSessionPool = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuStrip1.Items.Add(this.toolStripMenuItemServices);
+            this.toolStripMenuItemServices.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.toolStripMenuItemQALog,
+            this.toolStripMenuItemSessionPool});
+            this.toolStripMenuItemServices.Name = "toolStripMenuItemServices";
+            this.toolStripMenuItemServices.Size = new System.Drawing.Size(44, 20);
+            this.toolStripMenuItemServices.Text = "服务";
+            this.toolStripMenuItemQALog.Name = "toolStripMenuItemQALog";
+            this.toolStripMenuItemQALog.Size = new System.Drawing.Size(152, 22);
+            this.toolStripMenuItemQALog.Text = "问答日志";
+            this.toolStripMenuItemQALog.Click += new System.EventHandler(this.toolStripMenuItemQALog_Click);
+            this.toolStripMenuItemSessionPool.Name = "toolStripMenuItemSessionPool";
+            this.toolStripMenuItemSessionPool.Size = new System.Drawing.Size(152, 22);
+            this.toolStripMenuItemSessionPool.Text = "会话池";
+            this.toolStripMenuItemSessionPool.Click += new System.EventHandler(this.toolStripMenuItemSessionPool_Click);
+            // 
             // statusStrip1
             // 
             this.statusStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
@@ -190,6 +211,9 @@ namespace Pyramid
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSemanticNetwork;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemTELRARA;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemFENSALIX;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemServices;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemQALog;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSessionPool;
         private System.Windows.Forms.StatusStrip statusStrip1;
         private System.Windows.Forms.ToolStripStatusLabel toolStripStatusLabelKnowledgeSet;
     }

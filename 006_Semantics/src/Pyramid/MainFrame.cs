@@ -245,5 +245,21 @@ namespace Pyramid
                 form = new SN.SemanticNetworkForm(set.Ontology, set.Memory);
             form.Show(this);
         }
+
+        /// <summary>
+        /// The questions of the QA log, and those the question-answering service answers from now on.
+        /// </summary>
+        private void toolStripMenuItemQALog_Click(object sender, EventArgs e)
+        {
+            new PyramidServer.QALogWindow().Show(this);
+        }
+
+        /// <summary>
+        /// The dialogue sessions of the service, and those it opens from now on.
+        /// </summary>
+        private void toolStripMenuItemSessionPool_Click(object sender, EventArgs e)
+        {
+            new Semantics.Brain.SessionPoolWindow(Brain.SessionPool.GetSesssionPool()).Show(this);
+        }
     }
 }

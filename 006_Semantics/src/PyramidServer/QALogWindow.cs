@@ -3,16 +3,19 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Semantics;
-using Semantics.Data;
+using Telvenex.Mind.DataAccess;
 using Semantics.Brain;
 using Semantics.Brain.QAInfo;
-using Semantics.Multilingual;
-using Semantics.Net;
 using Semantics.Base;
 using Semantics.IR;
-using Semantics.TELRARA;
+using Pyramid.TELRARA;
 using Semantics.WordSegment;
-using Semantics.Utilities;
+using Pyramid;
+using Pyramid.Brain;
+using Pyramid.IR;
+using Telvenex.Mind;
+using Pyramid.WordSegment;
+using SemanticNode = Telvenex.Mind.SemanticNode;
 
 namespace PyramidServer
 {
@@ -23,7 +26,7 @@ namespace PyramidServer
 	public class QALogWindow : System.Windows.Forms.Form
 	{
 
-        private Semantics.Brain.QuestionAnswer.QAEventHandler QAEventHandler;
+        private Pyramid.Brain.QuestionAnswer.QAEventHandler QAEventHandler;
 
 
 		private delegate void CrossThreadQADelegate(QuestionAnswer sender,QuestionAnswer.QAEventArgs e);
@@ -66,7 +69,7 @@ namespace PyramidServer
             try
             {
                 this.FormClosing += new FormClosingEventHandler(QALogWindow_FormClosing);
-                QAEventHandler = new Semantics.Brain.QuestionAnswer.QAEventHandler(QA_QAEvent);
+                QAEventHandler = new Pyramid.Brain.QuestionAnswer.QAEventHandler(QA_QAEvent);
                 // Subscribing in Load rather than the constructor means the window handle exists
                 // before the first Invoke.
                 Mind.QA.QAEvent += QAEventHandler;
@@ -250,7 +253,7 @@ namespace PyramidServer
                     return;
                 Graph semNetwork = new Structuralizer(KnowledgeBase.Reference.KnowledgeSet).Structuralize(semanticTree);
 
-                Semantics.SN.SemanticNetworkForm semNetForm = new Semantics.SN.SemanticNetworkForm(semNetwork);
+                Pyramid.SN.SemanticNetworkForm semNetForm = new Pyramid.SN.SemanticNetworkForm(semNetwork);
                 semNetForm.SemanticNode = semanticTree;
                 // Modal, unlike the parse and answer windows, which are shown modeless.
                 semNetForm.ShowDialog(this);
@@ -386,7 +389,7 @@ namespace PyramidServer
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
             this.toolStrip1 = new System.Windows.Forms.ToolStrip();
             this.toolStripButtonLoadFromDatabase = new System.Windows.Forms.ToolStripButton();
-            this.semanticTreeUserControl1 = new Semantics.TELRARA.SemanticTreeUserControl();
+            this.semanticTreeUserControl1 = new Pyramid.TELRARA.SemanticTreeUserControl();
             this.saveCorpusToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.contextMenuStrip1.SuspendLayout();
             this.splitContainer1.Panel1.SuspendLayout();

@@ -3,7 +3,8 @@ using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Semantics.TELRARA;
+using Pyramid.TELRARA;
+using Pyramid.Brain;
 
 namespace Semantics.Brain
 {
@@ -15,7 +16,7 @@ namespace Semantics.Brain
 		private System.Windows.Forms.ColumnHeader columnHeader3;
 		private System.Windows.Forms.SplitContainer splitContainer1;
 		private System.Windows.Forms.ColumnHeader columnHeader4;
-		private Semantics.TELRARA.SemanticTreeUserControl semanticTreeUserControl1;
+		private Pyramid.TELRARA.SemanticTreeUserControl semanticTreeUserControl1;
 		private System.Windows.Forms.ImageList imageList1;
 		private System.Windows.Forms.ToolStrip toolStrip1;
 		private System.Windows.Forms.ToolStripButton toolStripButtonLoadFromDatabase;
@@ -60,7 +61,7 @@ namespace Semantics.Brain
 			this.splitContainer1 = new System.Windows.Forms.SplitContainer();
 			this.toolStrip1 = new System.Windows.Forms.ToolStrip();
 			this.toolStripButtonLoadFromDatabase = new System.Windows.Forms.ToolStripButton();
-			this.semanticTreeUserControl1 = new Semantics.TELRARA.SemanticTreeUserControl();
+			this.semanticTreeUserControl1 = new Pyramid.TELRARA.SemanticTreeUserControl();
 			this.contextMenuStrip1.SuspendLayout();
 			this.splitContainer1.Panel1.SuspendLayout();
 			this.splitContainer1.Panel2.SuspendLayout();
@@ -236,12 +237,12 @@ namespace Semantics.Brain
 		{
 			// Subscriptions made here are undone in SessionPoolWindow_FormClosing.
 			FormClosing += new FormClosingEventHandler(SessionPoolWindow_FormClosing);
-			Semantics.Brain.SessionPool.GetSesssionPool().SessionCreatedEvent
+			Pyramid.Brain.SessionPool.GetSesssionPool().SessionCreatedEvent
 				+= new SessionPool.SessionCreatedEventHandler(SessionPoolWindow_SessionCreatedEvent);
 			InterThreadEventHandler = new CrossThreadEventHandlerDelegate(CrossThreadEventHandler);
 		}
 
-		private void SessionPoolWindow_SessionCreatedEvent(SessionPool sender, Semantics.Brain.SessionPool.SessionCreatedEventArgs e)
+		private void SessionPoolWindow_SessionCreatedEvent(SessionPool sender, Pyramid.Brain.SessionPool.SessionCreatedEventArgs e)
 		{
 			// Invoke runs the handler on the window's UI thread, because list view items may only
 			// be changed there, and blocks the raising thread until the row is added.
@@ -252,15 +253,15 @@ namespace Semantics.Brain
 		{
 			// A new delegate for the same method and instance is equal to the one added in Load,
 			// so this removes it and the pool stops calling into a closed window.
-			Semantics.Brain.SessionPool.GetSesssionPool().SessionCreatedEvent 
+			Pyramid.Brain.SessionPool.GetSesssionPool().SessionCreatedEvent 
 				-= new SessionPool.SessionCreatedEventHandler(SessionPoolWindow_SessionCreatedEvent);
 		}
 
-		private delegate void CrossThreadEventHandlerDelegate(SessionPool sender, Semantics.Brain.SessionPool.SessionCreatedEventArgs e);
+		private delegate void CrossThreadEventHandlerDelegate(SessionPool sender, Pyramid.Brain.SessionPool.SessionCreatedEventArgs e);
 
 		private CrossThreadEventHandlerDelegate InterThreadEventHandler;
 
-		private void CrossThreadEventHandler(SessionPool sender, Semantics.Brain.SessionPool.SessionCreatedEventArgs e)
+		private void CrossThreadEventHandler(SessionPool sender, Pyramid.Brain.SessionPool.SessionCreatedEventArgs e)
 		{
 			ShowSession(e.Session);
 		}
@@ -287,7 +288,7 @@ namespace Semantics.Brain
 		private void toolStripButtonLoadFromDatabase_Click(object sender, System.EventArgs e)
 		{
 			listViewTexts.Items.Clear();
-			foreach(DictionaryEntry entry in Semantics.Brain.SessionPool.GetSesssionPool().Sessions)
+			foreach(DictionaryEntry entry in Pyramid.Brain.SessionPool.GetSesssionPool().Sessions)
 			{
 				DialogueSession session = (DialogueSession)entry.Value;
 				ShowSession(session);
@@ -316,7 +317,7 @@ namespace Semantics.Brain
             {
                 try
                 {
-                    Semantics.Data.CoLogger CoLogger = new Semantics.Data.CoLogger();
+                    Telvenex.Mind.DataAccess.CoLogger CoLogger = new Telvenex.Mind.DataAccess.CoLogger();
                     CoLogger.DeleteQALogs(s);
                 } 
                 catch (System.Data.SqlClient.SqlException exp)

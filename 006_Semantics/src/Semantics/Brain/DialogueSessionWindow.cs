@@ -1,0 +1,40 @@
+using System.Windows.Forms;
+using Pyramid.Brain;
+
+namespace Semantics.Brain
+{
+	/// <summary>
+	/// A dialogue session's exchanges, the past ones and then each new one as it happens.
+	/// </summary>
+	public class DialogueSessionWindow : Form
+	{
+		private DialogueSession Session;
+		private SessionMonitor sessionMonitor = new SessionMonitor();
+
+		public DialogueSessionWindow(DialogueSession session)
+		{
+			Session = session;
+			Text = "会话 " + session.CorrespondentId;
+			ClientSize = new System.Drawing.Size(420, 300);
+			sessionMonitor.Name = "sessionMonitor";
+			sessionMonitor.Multiline = true;
+			sessionMonitor.Dock = DockStyle.Fill;
+			Controls.Add(sessionMonitor);
+			foreach (DialogueSession.IOEventArgs io in session.IOEventsList)
+				Show(io);
+			session.IOEvent += Session_IOEvent;
+			FormClosed += delegate { session.IOEvent -= Session_IOEvent; };
+		}
+
+		private void Session_IOEvent(DialogueSession sender, DialogueSession.IOEventArgs e)
+		{
+			// the session raises it on the thread of the input
+			Invoke((MethodInvoker)delegate { Show(e); });
+		}
+
+		private void Show(DialogueSession.IOEventArgs io)
+		{
+			sessionMonitor.Attach(io.IOParam.QId + " 问: " + io.IOParam.QuestionText + "\r\n答: " + io.IOParam.Answer + "\r\n");
+		}
+	}
+}
