@@ -10,8 +10,10 @@ namespace Pyramid
 	public class Edge : Node
 	{
 		/// <summary>
-		/// Which end of an edge a node stands at. The names in pairs are one value: the edges that
-		/// come into a node (its Incoming end) and those that go out of it (its Outgoing end).
+		/// Which end of an edge a node stands at. The names in groups are one value: the edges that
+		/// come into a node (its Incoming end) and those that go out of it (its Outgoing end). Seen
+		/// from the node, Ego_Incoming is the half of an edge from the relation on to the other
+		/// end (the node is the edge's Outgoing end), Outgoing_Ego the half that comes in.
 		/// </summary>
 		public enum EdgeDirection
 		{
@@ -19,8 +21,8 @@ namespace Pyramid
 			Outgoing,
 			In = Incoming,
 			Out = Outgoing,
-			Ego_Incoming = Incoming,
-			Outgoing_Ego = Outgoing,
+			Ego_Incoming = Outgoing,
+			Outgoing_Ego = Incoming,
 			FromTail = Incoming,
 			Backward = Incoming,
 			From = Outgoing,

@@ -5,7 +5,8 @@ using System.Collections.Generic;
 namespace Pyramid
 {
     /// <summary>
-    /// Enumerates a node's edges list by list: incoming edges first, then outgoing edges, unless
+    /// Enumerates a node's edges list by list: the edges going out of it (Ego_Incoming) first, then
+    /// those coming in (Outgoing_Ego), unless
     /// one direction is fixed by the constructor.
     /// </summary>
     public class GraphNodeEdgesEnumerator:IEnumerator<Edge>
@@ -64,14 +65,14 @@ namespace Pyramid
         {
             if (ListsEnumerator == null)
             {
-                // First call: starts with the incoming lists when they are allowed; when the graph
-                // has none, falls through to the outgoing lists.
+                // First call: starts with the Ego_Incoming lists when they are allowed; when the
+                // graph has none, falls through to the Outgoing_Ego lists.
                 if (!SingleDirection || Direction == Edge.EdgeDirection.Ego_Incoming)
                 {
                     ListsEnumerator = Graph.GetEdgeListsEnumerator(Node, Edge.EdgeDirection.Ego_Incoming);
                     if (ListsEnumerator!=null)
                     {
-                        // A first incoming list is accepted even when empty; MoveNext then skips
+                        // A first Ego_Incoming list is accepted even when empty; MoveNext then skips
                         // it on the following call.
                         if (ListsEnumerator.MoveNext())
                         {
@@ -114,7 +115,7 @@ namespace Pyramid
                     return true;
                 }
             }
-            // Once the incoming lists run out, switches to the outgoing lists if both directions
+            // Once the Ego_Incoming lists run out, switches to the Outgoing_Ego lists if both directions
             // are allowed.
             if (CurrentDirection == Edge.EdgeDirection.Ego_Incoming && (!SingleDirection || Direction == Edge.EdgeDirection.Outgoing_Ego))
             {
