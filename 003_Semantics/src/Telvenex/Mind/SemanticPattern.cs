@@ -95,7 +95,10 @@ namespace Telvenex.Mind
 		}
 
 		public int InstanceNumber;
-		public enum PKResult{Undetermined, Win, Lost, Left, Right, Equal, Bigger, Smaller, NoRelation, Me = 11, Rival, Nobody,
+		public enum PKResult{Undetermined, Win, Lost, Left, Right, Equal, Bigger, Smaller, NoRelation,
+			// the chart's names of a PK's outcome, seen from the first of the two: Smaller means it is
+			// above the other (earlier in the sequence, or below it in the cluster hierarchy) and wins
+			Me = Smaller, Rival = Bigger, Nobody = NoRelation,
 			// the pattern control's names of the PK sides: the patterns this one is over (it was enrolled above them), and under
 			Over = Smaller, Under = Bigger};
 
