@@ -35,7 +35,7 @@ namespace Pyramid.Tests
             return g;
         }
 
-        static void OnUiThread(Action action)
+        internal static void OnUiThread(Action action)
         {
             Display.Ensure();
             Exception failure = null;

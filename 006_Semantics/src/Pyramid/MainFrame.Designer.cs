@@ -38,6 +38,7 @@ namespace Pyramid
             this.toolStripMenuItemKnowledge = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemHierarchy = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemSemanticNetwork = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemCorpus = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemTELRARA = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemFENSALIX = new System.Windows.Forms.ToolStripMenuItem();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
@@ -128,6 +129,14 @@ namespace Pyramid
             this.toolStripMenuItemSemanticNetwork.Text = "语义网络";
             this.toolStripMenuItemSemanticNetwork.Click += new System.EventHandler(this.toolStripMenuItemSemanticNetwork_Click);
             // 
+            // toolStripMenuItemCorpus
+            // 
+            this.toolStripMenuItemKnowledge.DropDownItems.Add(this.toolStripMenuItemCorpus);
+            this.toolStripMenuItemCorpus.Name = "toolStripMenuItemCorpus";
+            this.toolStripMenuItemCorpus.Size = new System.Drawing.Size(152, 22);
+            this.toolStripMenuItemCorpus.Text = "语料";
+            this.toolStripMenuItemCorpus.Click += new System.EventHandler(this.toolStripMenuItemCorpus_Click);
+            // 
             // toolStripMenuItemTELRARA
             // 
             this.toolStripMenuItemTELRARA.Name = "toolStripMenuItemTELRARA";
@@ -188,6 +197,7 @@ namespace Pyramid
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemKnowledge;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemHierarchy;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSemanticNetwork;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemCorpus;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemTELRARA;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemFENSALIX;
         private System.Windows.Forms.StatusStrip statusStrip1;

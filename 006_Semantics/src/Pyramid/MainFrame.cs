@@ -216,6 +216,14 @@ namespace Pyramid
             }
         }
 
+        /// <summary>
+        /// Opens the corpus window on the loaded knowledge set's corpus sentences.
+        /// </summary>
+        private void toolStripMenuItemCorpus_Click(object sender, EventArgs e)
+        {
+            new Semantic.SemanticCorpusWindow().Show(this);
+        }
+
         private void toolStripMenuItemExit_Click(object sender, EventArgs e)
         {
             Close();

@@ -8,6 +8,8 @@ using Pyramid.TELRARA;
 using Pyramid.Omni;
 using System.Threading;
 using Pyramid.UI;
+using Semantics.Base;
+using SemanticNode = Telvenex.Mind.SemanticNode;
 
 namespace Pyramid.Learn
 {

@@ -141,7 +141,7 @@ namespace Pyramid.Semantic
             {
                 sentences.Add((Telvenex.Mind.SemanticNode) this.listViewCorpus.SelectedItems[i].Tag);
             }
-            Pyramid.Learn.CaliberSemanticNodeEnumerator enumerator = new Pyramid.Learn.CaliberSemanticNodeEnumerator(sentences);
+            Semantics.Learn.CaliberSemanticNodeEnumerator enumerator = new Semantics.Learn.CaliberSemanticNodeEnumerator(sentences);
             // The count is passed separately, alongside the enumerator over the same list.
             new Pyramid.Learn.CorpusProcessor(this.KnowledgeSet, this).CaliberateMultiple(enumerator, sentences.Count);
         }
@@ -263,6 +263,7 @@ namespace Pyramid.Semantic
             this.toolStripButtonInport.Size = new Size(0x43, 0x16);
             this.toolStripButtonInport.Text = "导入CTB";
             this.toolStripButtonInport.ToolTipText = "按文件导入ChineseTreeBank";
+            this.toolStripButtonInport.Click += new EventHandler(this.toolStripButtonInport_Click);
             this.toolStripComboBoxGrammarType.Items.AddRange(new object[] { "PCFG", "PCSG", "PCSG-", "PCSG+", "PCSG+-" });
             this.toolStripComboBoxGrammarType.Name = "toolStripComboBoxGrammarType";
             this.toolStripComboBoxGrammarType.Size = new Size(0x79, 0x19);
@@ -613,7 +614,7 @@ namespace Pyramid.Semantic
                 }
                 // This is reached even when Parse threw. The tree form opens only if ParseTree
                 // ended up non-null.
-                Telvenex.Mind.TELRARATree parseTree = parser.ParseTree;
+                Semantics.Base.TELRARATree parseTree = parser.ParseTree;
                 if (parseTree != null)
                 {
                     new Pyramid.TELRARA.TELRARAForm(parseTree).Show(this);
@@ -623,6 +624,65 @@ namespace Pyramid.Semantic
 
         private void semanticSegmentToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (this.listViewCorpus.SelectedItems.Count != 0)
+            {
+                try
+                {
+                    string value = this.listViewCorpus.SelectedItems[0].SubItems[1].Text;
+                    MessageBox.Show(this, string.Join(" / ", MainFrame.SegmentWords(value).ToArray()), "Segment");
+                }
+                catch (Exception exception)
+                {
+                    MessageBox.Show(this, exception.ToString());
+                }
+            }
+        }
+
+        private void toolStripButtonInport_Click(object sender, EventArgs e)
+        {
+            OpenFileDialog dialog = new OpenFileDialog();
+            dialog.Title = this.toolStripButtonInport.ToolTipText;
+            if (dialog.ShowDialog(this) != DialogResult.OK)
+            {
+                return;
+            }
+            try
+            {
+                this.InportChineseTreeBank(dialog.FileName);
+            }
+            catch (Exception exception)
+            {
+                MessageBox.Show(this, exception.ToString());
+            }
+        }
+
+        /// <summary>
+        /// The importer stores the file's trees as sentences of the database; those not yet in the
+        /// corpus join it and the list, as Load would have read them.
+        /// </summary>
+        internal void InportChineseTreeBank(string filename)
+        {
+            List<Telvenex.Mind.SemanticNode> trees = new List<Telvenex.Mind.SemanticNode>();
+            Semantics.Learn.InporterChineseTreeBank inporter = new Semantics.Learn.InporterChineseTreeBank();
+            inporter.SemanticNodeParsedEvent += delegate (Telvenex.Mind.SemanticNode node) { trees.Add(node); };
+            inporter.Inport(filename);
+            Telvenex.Mind.DataAccess.CoSentence cosentence = new Telvenex.Mind.DataAccess.CoSentence();
+            foreach (Telvenex.Mind.SemanticNode tree in trees)
+            {
+                int sentenceid = cosentence.GetSentenceId(tree.Value);
+                if (sentenceid == -1 || this.KnowledgeSet.Corpus.CorpusSentencehashtable.ContainsKey(sentenceid))
+                {
+                    continue;
+                }
+                Telvenex.Mind.SemanticNode node = this.KnowledgeSet.Corpus.LoadSemanticNodeFromXml(new Telvenex.Mind.XmlSemanticNode(tree).ToXml());
+                node.SentenceId = sentenceid;
+                this.KnowledgeSet.Corpus.CorpusSentencehashtable.Add(sentenceid, tree.Value);
+                this.KnowledgeSet.Corpus.CorpusSemanticNodes.Add(sentenceid, node);
+                this.KnowledgeSet.Corpus.EnrollSemanticInstance(node, true);
+                ListViewItem item = this.listViewCorpus.Items.Add(sentenceid.ToString());
+                item.SubItems.Add(node.Value);
+                item.Tag = node;
+            }
         }
 
         private void ShowSelectedSentence()

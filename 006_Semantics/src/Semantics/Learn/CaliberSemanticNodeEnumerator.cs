@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Semantics.Base;
 using System.Collections;
+using SemanticNode = Telvenex.Mind.SemanticNode;
 
 
 namespace Semantics.Learn {

@@ -2,12 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
-using Semantics.Data;
+using Telvenex.Mind.DataAccess;
 using Semantics.Base;
 using System.Data;
 using System.Threading;
-using Semantics.Corpora;
-using Semantics.Knowledge;
+using Pyramid;
+using Telvenex.Mind;
+using SemanticNode = Telvenex.Mind.SemanticNode;
 
 namespace Semantics.Learn{
     class InporterChineseTreeBank{
@@ -40,7 +41,7 @@ namespace Semantics.Learn{
             FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
             byte[] bytes =  new byte[fs.Length];
             int dotindex = filename.LastIndexOf('_');
-            int exindex = filename.IndexOf('.');
+            int exindex = filename.LastIndexOf('.');
             string tempsourceid = filename.Substring(dotindex + 1, exindex - dotindex - 1);
             SourceArticleId=Convert.ToInt32(tempsourceid);
             fs.Read(bytes, 0, (int)fs.Length);
