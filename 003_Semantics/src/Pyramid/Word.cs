@@ -42,6 +42,10 @@ namespace Pyramid
 		public string Example;
 		public Telvenex.Mind.SemanticNode PhraseNode;
 
+		public WordEntry()
+		{
+		}
+
 		public WordEntry(string text, string conception) : base(text, conception)
 		{
 		}

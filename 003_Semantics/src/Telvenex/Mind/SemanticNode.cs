@@ -527,6 +527,7 @@ namespace Telvenex.Mind
         }
         public int Priority = -1;
         public double Possibility = 0.0;
+        [NonSerialized()]
         public SemanticStar Star;
         public SemanticPattern Pattern;
         public int Confidence;

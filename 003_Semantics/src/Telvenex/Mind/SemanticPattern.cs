@@ -15,7 +15,7 @@ namespace Telvenex.Mind
 	public sealed class SemanticPattern: Node
 	{
 		public SemanticRole[] Roles;
-		public enum PatternType{None, Combinatory, Subsuming, Absorbing, Relational, Collective, Clause, Complicated, Relation, Frame, Reference, Syntax, 概念, 连接, 传递, 同现, 顺承, 概念集, Core, Child, Erasing, FrameperSonality, CenterConception, Aggregate}
+		public enum PatternType{None, Combinatory, Subsuming, Absorbing, Relational, Collective, Clause, Complicated, Relation, Frame, Reference, Syntax, 概念, 连接, 传递, 同现, 顺承, 概念集, Core, Child, Erasing, FrameperSonality, CenterConception, Aggregate, Leaf}
 		public PatternType Type = PatternType.None;
 		public int CenterRole = -1;
 		public int CoreRole = -1;

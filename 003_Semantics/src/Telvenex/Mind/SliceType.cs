@@ -70,8 +70,12 @@ namespace Telvenex.Mind
 		VALUE,
 		Numberical,
 		EnumEnd,
-		// Other names of values above: a character the dictionary is looked up with; the node a pattern makes
+		// Other names of values above: a character the dictionary is looked up with; the node a pattern makes;
+		// the kinds of a character as the corpus learner names them (Chinese, punctuation, digit)
 		Entries = Character,
-		语义节点 = Phrase
+		语义节点 = Phrase,
+		CHINESE = Character,
+		WYSIWYG = Interpunction,
+		DIGIT = Digit
      }
 }

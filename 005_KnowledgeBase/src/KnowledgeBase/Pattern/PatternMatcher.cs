@@ -16,7 +16,9 @@ namespace KnowledgeBase.Pattern
 			/// <summary> 部分匹配 </summary>
 			PartMatch,
 			/// <summary> 完全匹配 </summary>
-			FullMatch
+			FullMatch,
+			Begin = PartMatch,
+			Exact = FullMatch
 		}
 		private SemanticPatternSet PatternSet;
 		public PatternMatcher(SemanticPatternSet patternset)

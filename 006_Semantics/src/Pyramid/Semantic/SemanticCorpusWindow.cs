@@ -343,12 +343,15 @@ namespace Pyramid.Semantic
             this.learnNamedEntitiesToolStripMenuItem.Name = "learnNamedEntitiesToolStripMenuItem";
             this.learnNamedEntitiesToolStripMenuItem.Size = new Size(0xb2, 0x16);
             this.learnNamedEntitiesToolStripMenuItem.Text = "LearnNamedEntities";
+            this.learnNamedEntitiesToolStripMenuItem.Click += new EventHandler(this.learnNamedEntitiesToolStripMenuItem_Click);
             this.learnVocabularyToolStripMenuItem.Name = "learnVocabularyToolStripMenuItem";
             this.learnVocabularyToolStripMenuItem.Size = new Size(0xb2, 0x16);
             this.learnVocabularyToolStripMenuItem.Text = "Learn Vocabulary";
+            this.learnVocabularyToolStripMenuItem.Click += new EventHandler(this.learnVocabularyToolStripMenuItem_Click);
             this.recognizeEntitiesToolStripMenuItem.Name = "recognizeEntitiesToolStripMenuItem";
             this.recognizeEntitiesToolStripMenuItem.Size = new Size(0xb2, 0x16);
             this.recognizeEntitiesToolStripMenuItem.Text = "RecognizeEntities";
+            this.recognizeEntitiesToolStripMenuItem.Click += new EventHandler(this.recognizeEntitiesToolStripMenuItem_Click);
             this.ToolStripMenuItemAnnotate.Name = "ToolStripMenuItemAnnotate";
             this.ToolStripMenuItemAnnotate.Size = new Size(0xb2, 0x16);
             this.ToolStripMenuItemAnnotate.Text = "标注";
@@ -683,6 +686,97 @@ namespace Pyramid.Semantic
                 item.SubItems.Add(node.Value);
                 item.Tag = node;
             }
+        }
+
+        private void learnNamedEntitiesToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            this.ShowLearnt("LearnNamedEntities", node => string.Join("\r\n", this.LearnNamedEntities(node).ToArray()));
+        }
+
+        private void recognizeEntitiesToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            this.ShowLearnt("RecognizeEntities", node => string.Join("\r\n", this.RecognizeEntities(node.Value).ToArray()));
+        }
+
+        /// <summary>
+        /// The learnt tree shows in the generated tree view.
+        /// </summary>
+        private void learnVocabularyToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            this.ShowLearnt(null, node =>
+            {
+                this.semanticTreeUserControlGenerated.Nodes.Clear();
+                this.semanticTreeUserControlGenerated.RootNode = this.LearnVocabulary(node);
+                return null;
+            });
+        }
+
+        /// <summary>
+        /// Learns from the first selected sentence's stored tree and shows what was learnt, or the
+        /// learner's error.
+        /// </summary>
+        private void ShowLearnt(string title, Func<Telvenex.Mind.SemanticNode, string> learn)
+        {
+            if (this.listViewCorpus.SelectedItems.Count != 0)
+            {
+                try
+                {
+                    string learnt = learn((Telvenex.Mind.SemanticNode) this.listViewCorpus.SelectedItems[0].Tag);
+                    if (title != null)
+                    {
+                        MessageBox.Show(this, learnt, title);
+                    }
+                }
+                catch (Exception exception)
+                {
+                    MessageBox.Show(this, exception.ToString());
+                }
+            }
+        }
+
+        /// <summary>
+        /// The named entities of the tree that the entity recognizer learns and stores.
+        /// </summary>
+        internal List<string> LearnNamedEntities(Telvenex.Mind.SemanticNode node)
+        {
+            List<string> learnt = new List<string>();
+            System.Collections.Hashtable known = (System.Collections.Hashtable) this.KnowledgeSet.NamedEntities.Clone();
+            new Semantics.Learn.EntityRecognizer(this.KnowledgeSet).LearnNamedEntity(node, node.SentenceId);
+            foreach (string entity in this.KnowledgeSet.NamedEntities.Keys)
+            {
+                if (!known.ContainsKey(entity))
+                {
+                    learnt.Add(entity);
+                }
+            }
+            return learnt;
+        }
+
+        /// <summary>
+        /// The learnt named entities that the sentence holds.
+        /// </summary>
+        internal List<string> RecognizeEntities(string sentence)
+        {
+            List<string> found = new List<string>();
+            foreach (string entity in this.KnowledgeSet.NamedEntities.Keys)
+            {
+                if (sentence.Contains(entity))
+                {
+                    found.Add(entity);
+                }
+            }
+            return found;
+        }
+
+        /// <summary>
+        /// The corpus learner learns a copy of the tree into the knowledge set: its words, then its
+        /// phrases and sentence patterns.
+        /// </summary>
+        internal Telvenex.Mind.SemanticNode LearnVocabulary(Telvenex.Mind.SemanticNode node)
+        {
+            Telvenex.Mind.SemanticNode instance = node.Copy();
+            new Semantics.Learn.CorpusLearner(this.KnowledgeSet).LearnInstance(instance);
+            return instance;
         }
 
         private void ShowSelectedSentence()

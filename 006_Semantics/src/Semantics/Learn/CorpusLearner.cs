@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Semantics.Base;
-using Semantics.KnowledgeBase.Corpus;
+using KnowledgeBase.Corpus;
+using Pyramid;
+using Telvenex.Mind;
 
 namespace Semantics.Learn
 {
@@ -10,23 +12,23 @@ namespace Semantics.Learn
     /// </summary>
     class CorpusLearner
     {
-        protected Semantics.KnowledgeBase.KnowledgeSet KnowledgeSet;
+        protected KnowledgeBase.KnowledgeSet KnowledgeSet;
 
-        public CorpusLearner(Semantics.KnowledgeBase.KnowledgeSet knowledgeset)
+        public CorpusLearner(KnowledgeBase.KnowledgeSet knowledgeset)
         {
             this.KnowledgeSet = knowledgeset;
         }
 
-        private Semantics.Data.CoSentence cosentence = new Semantics.Data.CoSentence();
+        private Telvenex.Mind.DataAccess.CoSentence cosentence = new Telvenex.Mind.DataAccess.CoSentence();
 
         // 它只负责结构学习，单词信息无论是有还是没有都可以，而且可能是不正确的    泛化优于准确
-        public void LearnInstance(Semantics.Base.SemanticNode node)
+        public void LearnInstance(Telvenex.Mind.SemanticNode node)
         {
             this.LearnInstance(node, null);
         }
 
         // 这是一个递归的学习过程，首先学习最底层的（单词），然后是短语（较少作为学习样本），最后是句子
-        private void LearnInstance(Semantics.Base.SemanticNode instance, Semantics.Base.SemanticNode parentnode)
+        private void LearnInstance(Telvenex.Mind.SemanticNode instance, Telvenex.Mind.SemanticNode parentnode)
         {
             // Leaves are words, punctuation or digits; only the first character decides which, so
             // Value must be non-empty.
@@ -74,12 +76,12 @@ namespace Semantics.Learn
             }
         }
 
-        private Semantics.Base.SemanticPattern ResolveOrCreatePattern(Semantics.Base.SemanticNode semanticnode)
+        private Telvenex.Mind.SemanticPattern ResolveOrCreatePattern(Telvenex.Mind.SemanticNode semanticnode)
         {
-            Semantics.Base.SemanticPattern pattern0 = this.KnowledgeSet.PatternSet.AnalyzePattern(semanticnode);
+            Telvenex.Mind.SemanticPattern pattern0 = this.KnowledgeSet.PatternSet.AnalyzePattern(semanticnode);
             // A pattern is identified by its conception and conception sequence; an existing match
             // is reused rather than duplicated.
-            Semantics.Base.SemanticPattern pattern1 = this.KnowledgeSet.PatternSet.GetPattern(pattern0.Conception, pattern0.ConceptionSequence);
+            Telvenex.Mind.SemanticPattern pattern1 = this.KnowledgeSet.PatternSet.GetPattern(pattern0.Conception, pattern0.ConceptionSequence);
 
             if (pattern1 == null)
             {
@@ -94,13 +96,13 @@ namespace Semantics.Learn
                 return pattern1;
         }
 
-        private Semantics.Node ResolveOrCreateWord(Semantics.Base.SemanticNode wordnode)
+        private Pyramid.Node ResolveOrCreateWord(Telvenex.Mind.SemanticNode wordnode)
         {
-            Semantics.WordEntry entry = (Semantics.WordEntry)this.KnowledgeSet.Dictionary.GetWord(wordnode.Value, wordnode.Conception.Value);
+            Pyramid.WordEntry entry = (Pyramid.WordEntry)this.KnowledgeSet.Dictionary.GetWord(wordnode.Value, wordnode.Conception.Value);
 
             if (entry == null)
             {
-                entry = new Semantics.WordEntry();
+                entry = new Pyramid.WordEntry();
                 entry.Text = wordnode.Value;
                 entry.Conception = wordnode.Conception.Value;
                 entry.Node = new CorpusTransform(this.KnowledgeSet).ResolveWordNode(wordnode.Value, wordnode.Conception.Value);

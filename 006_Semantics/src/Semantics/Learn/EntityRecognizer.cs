@@ -12,6 +12,10 @@ using KnowledgeBase;
 
 using Semantics.Base;
 using Semantics.Rule;
+using Pyramid;
+using Pyramid.Learn;
+using Telvenex.Mind;
+using SemanticNode = Telvenex.Mind.SemanticNode;
 
 
 
@@ -124,11 +128,11 @@ namespace Semantics.Learn
         }
 
         /// <summary>
-        /// Only leaf patterns qualify. CoreLeafNode is cast to Semantics.Node to reach its Class.
+        /// Only leaf patterns qualify. CoreLeafNode is cast to Node to reach its Class.
         /// </summary>
         private bool IsEamedEntity(SemanticNode semanticnode)
         {
-            if (semanticnode.Pattern.Type == SemanticPattern.PatternType.Leaf && IsNamedEntity(((Semantics.Node)semanticnode.CoreLeafNode).Class)) return true;
+            if (semanticnode.Pattern.Type == SemanticPattern.PatternType.Leaf && IsNamedEntity(((Node)semanticnode.CoreLeafNode).Class)) return true;
             return false; }
 
         private bool IsNamedEntity(Node node)

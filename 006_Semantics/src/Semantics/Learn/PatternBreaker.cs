@@ -5,6 +5,10 @@ using Telvenex.Mind.Pattern;
 using KnowledgeBase.Pattern;
 
 using Semantics.Base;
+using Pyramid;
+using Pyramid.Learn;
+using Telvenex.Mind;
+using SemanticNode = Telvenex.Mind.SemanticNode;
 
 namespace Semantics.Learn
 {
@@ -95,11 +99,11 @@ namespace Semantics.Learn
 					List<SemanticPattern> mats = patmatcher.Match(omittedsublist, PatternMatcher.MatchMode.Exact);
 
 					SemanticPattern highpat = null;
-					// When several patterns match, the last one with an outgoing pattern-relation
-					// edge wins; highpat stays null if none has one.
+					// When several patterns match, the last one that has instances (instance-pattern
+					// edges coming in from its instances) wins; highpat stays null if none has one.
 					for (int i = 0; i < mats.Count; i++)
 					{
-						List<Edge> es = ((Node)mats[i]).GetEdges(Context.SpecialNodes.RelationNodeInstance_Pattern, Edge.EdgeDirection.From, false);
+						List<Edge> es = ((Node)mats[i]).GetEdges(Context.SpecialNodes.RelationNodeInstance_Pattern, Edge.EdgeDirection.FromTail, false);
 						if (es != null && es.Count > 0)
 						{
 							highpat = mats[i];
