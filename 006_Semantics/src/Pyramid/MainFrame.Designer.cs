@@ -40,6 +40,7 @@ namespace Pyramid
             this.toolStripMenuItemSemanticNetwork = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemSemanticPatterns = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemPatternPriority = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemCorpus = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemTELRARA = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemFENSALIX = new System.Windows.Forms.ToolStripMenuItem();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
@@ -146,6 +147,14 @@ namespace Pyramid
             this.toolStripMenuItemPatternPriority.Text = "模式优先级";
             this.toolStripMenuItemPatternPriority.Click += new System.EventHandler(this.toolStripMenuItemPatternPriority_Click);
             // 
+            // toolStripMenuItemCorpus
+            // 
+            this.toolStripMenuItemKnowledge.DropDownItems.Add(this.toolStripMenuItemCorpus);
+            this.toolStripMenuItemCorpus.Name = "toolStripMenuItemCorpus";
+            this.toolStripMenuItemCorpus.Size = new System.Drawing.Size(152, 22);
+            this.toolStripMenuItemCorpus.Text = "语料";
+            this.toolStripMenuItemCorpus.Click += new System.EventHandler(this.toolStripMenuItemCorpus_Click);
+            // 
             // toolStripMenuItemTELRARA
             // 
             this.toolStripMenuItemTELRARA.Name = "toolStripMenuItemTELRARA";
@@ -229,6 +238,7 @@ namespace Pyramid
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSemanticNetwork;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSemanticPatterns;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemPatternPriority;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemCorpus;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemTELRARA;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemFENSALIX;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemServices;

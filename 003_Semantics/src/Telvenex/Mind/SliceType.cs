@@ -70,10 +70,14 @@ namespace Telvenex.Mind
 		VALUE,
 		Numberical,
 		EnumEnd,
-		// Other names of values above: a character the dictionary is looked up with; the node a pattern makes
+		// Other names of values above: a character the dictionary is looked up with; the node a pattern makes;
+		// the kinds of a character as the corpus learner names them (Chinese, punctuation, digit)
 		Entries = Character,
 		语义节点 = Phrase,
 		// a Chinese character (Utility.GetCharType)
-		Chinese = Character
+		Chinese = Character,
+		CHINESE = Character,
+		WYSIWYG = Interpunction,
+		DIGIT = Digit
      }
 }

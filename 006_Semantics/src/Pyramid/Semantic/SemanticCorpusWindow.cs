@@ -141,7 +141,7 @@ namespace Pyramid.Semantic
             {
                 sentences.Add((Telvenex.Mind.SemanticNode) this.listViewCorpus.SelectedItems[i].Tag);
             }
-            Pyramid.Learn.CaliberSemanticNodeEnumerator enumerator = new Pyramid.Learn.CaliberSemanticNodeEnumerator(sentences);
+            Semantics.Learn.CaliberSemanticNodeEnumerator enumerator = new Semantics.Learn.CaliberSemanticNodeEnumerator(sentences);
             // The count is passed separately, alongside the enumerator over the same list.
             new Pyramid.Learn.CorpusProcessor(this.KnowledgeSet, this).CaliberateMultiple(enumerator, sentences.Count);
         }
@@ -263,6 +263,7 @@ namespace Pyramid.Semantic
             this.toolStripButtonInport.Size = new Size(0x43, 0x16);
             this.toolStripButtonInport.Text = "导入CTB";
             this.toolStripButtonInport.ToolTipText = "按文件导入ChineseTreeBank";
+            this.toolStripButtonInport.Click += new EventHandler(this.toolStripButtonInport_Click);
             this.toolStripComboBoxGrammarType.Items.AddRange(new object[] { "PCFG", "PCSG", "PCSG-", "PCSG+", "PCSG+-" });
             this.toolStripComboBoxGrammarType.Name = "toolStripComboBoxGrammarType";
             this.toolStripComboBoxGrammarType.Size = new Size(0x79, 0x19);
@@ -342,12 +343,15 @@ namespace Pyramid.Semantic
             this.learnNamedEntitiesToolStripMenuItem.Name = "learnNamedEntitiesToolStripMenuItem";
             this.learnNamedEntitiesToolStripMenuItem.Size = new Size(0xb2, 0x16);
             this.learnNamedEntitiesToolStripMenuItem.Text = "LearnNamedEntities";
+            this.learnNamedEntitiesToolStripMenuItem.Click += new EventHandler(this.learnNamedEntitiesToolStripMenuItem_Click);
             this.learnVocabularyToolStripMenuItem.Name = "learnVocabularyToolStripMenuItem";
             this.learnVocabularyToolStripMenuItem.Size = new Size(0xb2, 0x16);
             this.learnVocabularyToolStripMenuItem.Text = "Learn Vocabulary";
+            this.learnVocabularyToolStripMenuItem.Click += new EventHandler(this.learnVocabularyToolStripMenuItem_Click);
             this.recognizeEntitiesToolStripMenuItem.Name = "recognizeEntitiesToolStripMenuItem";
             this.recognizeEntitiesToolStripMenuItem.Size = new Size(0xb2, 0x16);
             this.recognizeEntitiesToolStripMenuItem.Text = "RecognizeEntities";
+            this.recognizeEntitiesToolStripMenuItem.Click += new EventHandler(this.recognizeEntitiesToolStripMenuItem_Click);
             this.ToolStripMenuItemAnnotate.Name = "ToolStripMenuItemAnnotate";
             this.ToolStripMenuItemAnnotate.Size = new Size(0xb2, 0x16);
             this.ToolStripMenuItemAnnotate.Text = "标注";
@@ -613,7 +617,7 @@ namespace Pyramid.Semantic
                 }
                 // This is reached even when Parse threw. The tree form opens only if ParseTree
                 // ended up non-null.
-                Telvenex.Mind.TELRARATree parseTree = parser.ParseTree;
+                Semantics.Base.TELRARATree parseTree = parser.ParseTree;
                 if (parseTree != null)
                 {
                     new Pyramid.TELRARA.TELRARAForm(parseTree).Show(this);
@@ -623,6 +627,156 @@ namespace Pyramid.Semantic
 
         private void semanticSegmentToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (this.listViewCorpus.SelectedItems.Count != 0)
+            {
+                try
+                {
+                    string value = this.listViewCorpus.SelectedItems[0].SubItems[1].Text;
+                    MessageBox.Show(this, string.Join(" / ", MainFrame.SegmentWords(value).ToArray()), "Segment");
+                }
+                catch (Exception exception)
+                {
+                    MessageBox.Show(this, exception.ToString());
+                }
+            }
+        }
+
+        private void toolStripButtonInport_Click(object sender, EventArgs e)
+        {
+            OpenFileDialog dialog = new OpenFileDialog();
+            dialog.Title = this.toolStripButtonInport.ToolTipText;
+            if (dialog.ShowDialog(this) != DialogResult.OK)
+            {
+                return;
+            }
+            try
+            {
+                this.InportChineseTreeBank(dialog.FileName);
+            }
+            catch (Exception exception)
+            {
+                MessageBox.Show(this, exception.ToString());
+            }
+        }
+
+        /// <summary>
+        /// The importer stores the file's trees as sentences of the database; those not yet in the
+        /// corpus join it and the list, as Load would have read them.
+        /// </summary>
+        internal void InportChineseTreeBank(string filename)
+        {
+            List<Telvenex.Mind.SemanticNode> trees = new List<Telvenex.Mind.SemanticNode>();
+            Semantics.Learn.InporterChineseTreeBank inporter = new Semantics.Learn.InporterChineseTreeBank();
+            inporter.SemanticNodeParsedEvent += delegate (Telvenex.Mind.SemanticNode node) { trees.Add(node); };
+            inporter.Inport(filename);
+            Telvenex.Mind.DataAccess.CoSentence cosentence = new Telvenex.Mind.DataAccess.CoSentence();
+            foreach (Telvenex.Mind.SemanticNode tree in trees)
+            {
+                int sentenceid = cosentence.GetSentenceId(tree.Value);
+                if (sentenceid == -1 || this.KnowledgeSet.Corpus.CorpusSentencehashtable.ContainsKey(sentenceid))
+                {
+                    continue;
+                }
+                Telvenex.Mind.SemanticNode node = this.KnowledgeSet.Corpus.LoadSemanticNodeFromXml(new Telvenex.Mind.XmlSemanticNode(tree).ToXml());
+                node.SentenceId = sentenceid;
+                this.KnowledgeSet.Corpus.CorpusSentencehashtable.Add(sentenceid, tree.Value);
+                this.KnowledgeSet.Corpus.CorpusSemanticNodes.Add(sentenceid, node);
+                this.KnowledgeSet.Corpus.EnrollSemanticInstance(node, true);
+                ListViewItem item = this.listViewCorpus.Items.Add(sentenceid.ToString());
+                item.SubItems.Add(node.Value);
+                item.Tag = node;
+            }
+        }
+
+        private void learnNamedEntitiesToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            this.ShowLearnt("LearnNamedEntities", node => string.Join("\r\n", this.LearnNamedEntities(node).ToArray()));
+        }
+
+        private void recognizeEntitiesToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            this.ShowLearnt("RecognizeEntities", node => string.Join("\r\n", this.RecognizeEntities(node.Value).ToArray()));
+        }
+
+        /// <summary>
+        /// The learnt tree shows in the generated tree view.
+        /// </summary>
+        private void learnVocabularyToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            this.ShowLearnt(null, node =>
+            {
+                this.semanticTreeUserControlGenerated.Nodes.Clear();
+                this.semanticTreeUserControlGenerated.RootNode = this.LearnVocabulary(node);
+                return null;
+            });
+        }
+
+        /// <summary>
+        /// Learns from the first selected sentence's stored tree and shows what was learnt, or the
+        /// learner's error.
+        /// </summary>
+        private void ShowLearnt(string title, Func<Telvenex.Mind.SemanticNode, string> learn)
+        {
+            if (this.listViewCorpus.SelectedItems.Count != 0)
+            {
+                try
+                {
+                    string learnt = learn((Telvenex.Mind.SemanticNode) this.listViewCorpus.SelectedItems[0].Tag);
+                    if (title != null)
+                    {
+                        MessageBox.Show(this, learnt, title);
+                    }
+                }
+                catch (Exception exception)
+                {
+                    MessageBox.Show(this, exception.ToString());
+                }
+            }
+        }
+
+        /// <summary>
+        /// The named entities of the tree that the entity recognizer learns and stores.
+        /// </summary>
+        internal List<string> LearnNamedEntities(Telvenex.Mind.SemanticNode node)
+        {
+            List<string> learnt = new List<string>();
+            System.Collections.Hashtable known = (System.Collections.Hashtable) this.KnowledgeSet.NamedEntities.Clone();
+            new Semantics.Learn.EntityRecognizer(this.KnowledgeSet).LearnNamedEntity(node, node.SentenceId);
+            foreach (string entity in this.KnowledgeSet.NamedEntities.Keys)
+            {
+                if (!known.ContainsKey(entity))
+                {
+                    learnt.Add(entity);
+                }
+            }
+            return learnt;
+        }
+
+        /// <summary>
+        /// The learnt named entities that the sentence holds.
+        /// </summary>
+        internal List<string> RecognizeEntities(string sentence)
+        {
+            List<string> found = new List<string>();
+            foreach (string entity in this.KnowledgeSet.NamedEntities.Keys)
+            {
+                if (sentence.Contains(entity))
+                {
+                    found.Add(entity);
+                }
+            }
+            return found;
+        }
+
+        /// <summary>
+        /// The corpus learner learns a copy of the tree into the knowledge set: its words, then its
+        /// phrases and sentence patterns.
+        /// </summary>
+        internal Telvenex.Mind.SemanticNode LearnVocabulary(Telvenex.Mind.SemanticNode node)
+        {
+            Telvenex.Mind.SemanticNode instance = node.Copy();
+            new Semantics.Learn.CorpusLearner(this.KnowledgeSet).LearnInstance(instance);
+            return instance;
         }
 
         private void ShowSelectedSentence()
