@@ -15,7 +15,7 @@ namespace Pyramid.Tests
     {
         // The knowledge: 猫 is white (猫 -颜色-> 白色); "X是什么颜色" asks X's colour: its core is X,
         // and its question word is X's 颜色.
-        static void MakeKnowledge()
+        internal static void MakeKnowledge()
         {
             KnowledgeSet ks = TestKnowledge.Make(new[] { "动物", "颜色", "疑问", "是", "猫:动物", "狗:动物", "白色:颜色", "什么:疑问" },
                 new[] { "猫:猫", "狗:狗", "白色:白色", "什么:什么", "是:是", "颜色:颜色" });

@@ -142,6 +142,15 @@ namespace Pyramid
             this.toolStripMenuItemFENSALIX.Text = "FENSALIX 分析 (词/词类 …)";
             this.toolStripMenuItemFENSALIX.Click += new System.EventHandler(this.toolStripMenuItemFENSALIX_Click);
             // 
+            // toolStripMenuItemSNPattern
+            // 
+            this.toolStripMenuItemSNPattern = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemKnowledge.DropDownItems.Add(this.toolStripMenuItemSNPattern);
+            this.toolStripMenuItemSNPattern.Name = "toolStripMenuItemSNPattern";
+            this.toolStripMenuItemSNPattern.Size = new System.Drawing.Size(152, 22);
+            this.toolStripMenuItemSNPattern.Text = "语义网络模式";
+            this.toolStripMenuItemSNPattern.Click += new System.EventHandler(this.toolStripMenuItemSNPattern_Click);
+            // 
             // toolStripMenuItemServices
             // 
             this.toolStripMenuItemServices = new System.Windows.Forms.ToolStripMenuItem();
@@ -211,6 +220,7 @@ namespace Pyramid
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSemanticNetwork;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemTELRARA;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemFENSALIX;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSNPattern;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemServices;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemQALog;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSessionPool;

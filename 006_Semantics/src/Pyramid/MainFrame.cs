@@ -247,6 +247,14 @@ namespace Pyramid
         }
 
         /// <summary>
+        /// The pragmatic semantic-network patterns of the database; a sentence makes a new one.
+        /// </summary>
+        private void toolStripMenuItemSNPattern_Click(object sender, EventArgs e)
+        {
+            new SN.SNPatternWindow().Show(this);
+        }
+
+        /// <summary>
         /// The questions of the QA log, and those the question-answering service answers from now on.
         /// </summary>
         private void toolStripMenuItemQALog_Click(object sender, EventArgs e)

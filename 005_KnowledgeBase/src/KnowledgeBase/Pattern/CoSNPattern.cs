@@ -186,6 +186,30 @@ namespace KnowledgeBase.Pattern
 		}
 
 		/// <summary>
+		/// Deletes the patterns (ids separated by commas, e.g. "3,7,12"), each with its nodes and
+		/// edges.
+		/// </summary>
+		public void DeleteSNPatterns (string idlist)
+		{
+			foreach (string id in idlist.Split (','))
+			{
+				SqlCommand command = new SqlCommand ("DELETE FROM [Pattern].[PatternEdge] WHERE PatternId=@Id;" +
+					"DELETE FROM [Pattern].[PatternNode] WHERE PatternId=@Id;" +
+					"DELETE FROM [Pattern].[SNPattern] WHERE SNPatternId=@Id", Connection);
+				command.Parameters.Add ("@Id", SqlDbType.Int).Value = Convert.ToInt32 (id);
+				try
+				{
+					Connection.Open ();
+					command.ExecuteNonQuery ();
+				}
+				finally
+				{
+					Connection.Close ();
+				}
+			}
+		}
+
+		/// <summary>
 		/// Insert a pattern into [Pattern].[SNPattern].
 		/// </summary>
 		/// <param name="label"></param>

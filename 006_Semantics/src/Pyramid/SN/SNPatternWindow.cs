@@ -13,6 +13,9 @@ using Pyramid.IR;
 using Pyramid.Omni;
 using Pyramid.TELRARA;
 using Pyramid.Brain;
+using Semantics.Base;
+using Semantics.Brain.QAInfo;
+using SemanticNode = Telvenex.Mind.SemanticNode;
 
 namespace Pyramid.SN
 {
@@ -438,8 +441,7 @@ namespace Pyramid.SN
 
 			try
 			{
-				CoLogger cl = new CoLogger();
-				cl.DeleteQALogs(list);
+				coSNPatern.DeleteSNPatterns(list);
 			}
 			catch (SqlException ex)
 			{
