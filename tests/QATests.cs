@@ -14,11 +14,11 @@ namespace Pyramid.Tests
     public class QATests
     {
         // The knowledge: 猫 is white (猫 -颜色-> 白色); "X是什么颜色" asks X's colour: its core is X,
-        // and its question word is X's 颜色.
+        // and its question word is X's 颜色. 你好 is a greeting.
         internal static void MakeKnowledge()
         {
-            KnowledgeSet ks = TestKnowledge.Make(new[] { "动物", "颜色", "疑问", "是", "猫:动物", "狗:动物", "白色:颜色", "什么:疑问" },
-                new[] { "猫:猫", "狗:狗", "白色:白色", "什么:什么", "是:是", "颜色:颜色" });
+            KnowledgeSet ks = TestKnowledge.Make(new[] { "动物", "颜色", "疑问", "是", "猫:动物", "狗:动物", "白色:颜色", "什么:疑问", "问候语", "你好:问候语" },
+                new[] { "猫:猫", "狗:狗", "白色:白色", "什么:什么", "是:是", "颜色:颜色", "你好:你好" });
             ks.ResolveOrInsertEdge(ks.Ontology.ResolveNode("猫"), ks.Ontology.ResolveNode("颜色"), ks.Ontology.ResolveNode("白色"));
             SemanticPattern question = TestKnowledge.AddPattern(ks, 1, "问句", 0.5, "动物", "是", "疑问", "颜色");
             question.Roles[1].Attribute = question.Roles[3].Attribute = null;
@@ -74,6 +74,17 @@ namespace Pyramid.Tests
                 Assert.Equal(Question.QuestionType.What, io.QuestionType);
                 Assert.Equal(int.Parse(cid), (int)QALog(io.QId)["CId"]);
                 Assert.Equal(int.Parse(cid), ((DialogueSession)SessionPool.GetSesssionPool().Sessions[int.Parse(cid)]).CorrespondentId);
+            });
+        }
+
+        [Fact]
+        public void AGreetingIsGreetedBack()
+        {
+            WithPyramid(pyramid =>
+            {
+                RemotableIOParam io = pyramid.Input(pyramid.CreateCorrespondent("127.0.0.1"), "你好");
+                Assert.Equal("<IOID:" + io.QId + ">你好", io.Output);
+                Assert.Equal(PragmaticType.Greeting, io.PragmaticType);
             });
         }
 
