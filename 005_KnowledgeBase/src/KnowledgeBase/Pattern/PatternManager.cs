@@ -17,7 +17,7 @@ namespace KnowledgeBase.Pattern
 		/// </summary>
 		private KnowledgeSet KnowledgeSet;
 		private CoSemanticPattern _coSemanticPattern=null;
-		private Hashtable m_PatternSetHashtable;
+		private Hashtable m_PatternSetHashtable = new Hashtable();
 		private SemanticPatternSet m_AllSemanticPatternSet;
 		/// <summary>
 		/// Created on first use so the data access object matches the knowledge set name; only
@@ -64,8 +64,7 @@ namespace KnowledgeBase.Pattern
 		/// </summary>
 		public SemanticPatternSet GetDefaultPatternSet()
 		{
-			// Throws if no set has been requested yet, since the Hashtable is only created by
-			// GetPatternSet or EnrollPattern.
+			// Null while no set has been requested or enrolled.
 			if (m_PatternSetHashtable.Count==0)
 				return null;
 			else
@@ -301,7 +300,6 @@ namespace KnowledgeBase.Pattern
 		public void DeletePattern(SemanticPattern pattern)
 		{
 			this.coSemanticPattern.DeletePattern(pattern);
-			// Throws if no set has been cached yet.
 			IEnumerator ide=m_PatternSetHashtable.GetEnumerator();
 			while(ide.MoveNext())
 			{
