@@ -301,7 +301,27 @@ SELECT COUNT(*) AS Count, c.WinPatternId, c.WinRole, c.LostPatternId, c.LostRole
     (SELECT MAX(1) FROM [ChineseTreebank].[PatternConflict] r WHERE r.WinPatternId = c.LostPatternId AND r.LostPatternId = c.WinPatternId) AS Reverse
 FROM [ChineseTreebank].[PatternConflict] c GROUP BY c.WinPatternId, c.WinRole, c.LostPatternId, c.LostRole
 GO
-CREATE TABLE [ChineseTreebank].[Words] (Word nchar(50) NOT NULL, Conception nchar(20) NOT NULL, NodeId int NULL, PRIMARY KEY (Word, Conception))
+-- The treebank's dictionary (the Treebank set's, CoWords with the architecture ChineseTreebank):
+-- each word once under its tag (Conception), with the ontology node it names
+CREATE TABLE [ChineseTreebank].[Words] (Character nchar(1) NULL, Word nchar(50) NOT NULL, Conception nchar(20) NOT NULL, TypeId nchar(10) NULL, Example nvarchar(200) NULL,
+    Frequency int NULL, Priority int NULL, NodeId int NULL, PRIMARY KEY (Word, Conception))
+GO
+CREATE VIEW [ChineseTreebank].[WordsView] AS
+SELECT w.Character, w.Word, w.Conception, w.TypeId, w.Example, w.Frequency, w.Priority, w.NodeId, t.WordType FROM [ChineseTreebank].[Words] w LEFT JOIN WordType t ON t.TypeId = w.TypeId
+GO
+CREATE PROCEDURE [ChineseTreebank].[InsertWord] @Word nchar(50), @Conception nchar(20), @WordType nchar(10), @Example nchar(200), @Frequency int, @NewPriority int
+AS
+INSERT INTO [ChineseTreebank].[Words] (Character, Word, Conception, TypeId, Example, Frequency, Priority)
+VALUES (SUBSTRING(@Word, 1, 1), @Word, @Conception, @WordType, @Example, @Frequency, @NewPriority)
+GO
+CREATE PROCEDURE [ChineseTreebank].[ModifyWord] @Word nchar(50), @OriginalConception nchar(20), @Conception nchar(20), @Example nchar(200), @NewType nchar(10), @NewFrequency int, @NewPriority int
+AS
+UPDATE [ChineseTreebank].[Words] SET Conception = @Conception, Example = @Example, TypeId = @NewType, Frequency = @NewFrequency, Priority = @NewPriority
+WHERE Word = @Word AND Conception = @OriginalConception
+GO
+CREATE PROCEDURE [ChineseTreebank].[DeleteWord] @Word nchar(50), @Conception nchar(20)
+AS
+DELETE FROM [ChineseTreebank].[Words] WHERE Word = @Word AND Conception = @Conception
 GO
 CREATE TABLE [ChineseTreebank].[NamedEntity] (InstanceId bigint NOT NULL PRIMARY KEY, Text text NULL, Entity text NULL)
 GO
@@ -439,11 +459,12 @@ GO
 
 -- The nodes that the program resolves by name in every ontology (Graph.ResolveSpecialNodes,
 -- Context.ResolveRelationNodes): the root, the is-kind-of relation, the wildcard and the relation
--- nodes; Parent is the node each is a kind of. [概念] comes first: a load attaches every later node
--- without a parent to it.
+-- nodes, and the categories that the corpus and learning code (CTB's tag map, CorpusTransform,
+-- CorpusLearner, EntityRecognizer) resolves by name; Parent is the node each is a kind of. [概念]
+-- comes first: a load attaches every later node without a parent to it.
 CREATE TABLE OntologySeed (SeedId int IDENTITY(1,1) PRIMARY KEY, Conception nchar(20) NOT NULL, Parent nchar(20) NULL)
 GO
-INSERT INTO OntologySeed (Conception, Parent) VALUES ('[概念]', NULL), ('是一种', '[关系]'), ('什么', '[概念]'), ('[关系]', '[概念]'), ('相反', '[关系]'), ('等同', '[关系]'), ('对称', '[关系]'), ('属性', '[关系]'), ('传递性', '[概念]'), ('[精细]', '[关系]'), ('[继承]', '[关系]'), ('[实例模式]', '[关系]'), ('[共现]', '[关系]'), ('[抑制]', '[关系]'), ('[消歧]', '[关系]')
+INSERT INTO OntologySeed (Conception, Parent) VALUES ('[概念]', NULL), ('是一种', '[关系]'), ('什么', '[概念]'), ('[关系]', '[概念]'), ('相反', '[关系]'), ('等同', '[关系]'), ('对称', '[关系]'), ('属性', '[关系]'), ('传递性', '[概念]'), ('[精细]', '[关系]'), ('[继承]', '[关系]'), ('[实例模式]', '[关系]'), ('[共现]', '[关系]'), ('[抑制]', '[关系]'), ('[消歧]', '[关系]'), ('[CTB类型标记]', '[概念]'), ('[事物]', '[概念]'), ('[行为]', '[概念]'), ('[属性]', '[概念]'), ('[指代]', '[概念]'), ('[时间]', '[概念]'), ('[空间]', '[事物]'), ('[空间词]', '[概念]'), ('[标点]', '[概念]'), ('[数词]', '[概念]'), ('[数字]', '[概念]'), ('[序数]', '[概念]'), ('数量单位', '[概念]'), ('[范围]', '[概念]'), ('[连词]', '[概念]'), ('[介词]', '[概念]'), ('[时态助词]', '[概念]'), ('[助词]', '[概念]'), ('的', '[助词]'), ('得', '[助词]'), ('地', '[助词]'), ('等等', '[助词]'), ('[被动介词]', '[介词]'), ('被', '[被动介词]'), ('[人]', '[事物]'), ('[人名]', '[人]'), ('组织机构', '[事物]')
 GO
 INSERT INTO [Knowledge].[Nodes] (SourceId, Conception, IsAccepted, IsWord) SELECT 0, Conception, 1, 0 FROM OntologySeed ORDER BY SeedId
 GO

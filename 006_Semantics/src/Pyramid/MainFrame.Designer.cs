@@ -35,14 +35,19 @@ namespace Pyramid
             this.toolStripMenuItemParse = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripTextBoxSentence = new System.Windows.Forms.ToolStripTextBox();
             this.toolStripMenuItemSegment = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemTELRARA = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemFENSALIX = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemKnowledge = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemHierarchy = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemSemanticNetwork = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemSemanticPatterns = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemPatternPriority = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItemCorpus = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripMenuItemTELRARA = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripMenuItemFENSALIX = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemSNPattern = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemServices = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemQALog = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItemSessionPool = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripComboBoxKnowledgeSet = new System.Windows.Forms.ToolStripComboBox();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
             this.toolStripStatusLabelKnowledgeSet = new System.Windows.Forms.ToolStripStatusLabel();
             this.menuStrip1.SuspendLayout();
@@ -53,10 +58,13 @@ namespace Pyramid
             // 
             this.menuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.toolStripMenuItemFile,
-            this.toolStripMenuItemParse});
+            this.toolStripMenuItemParse,
+            this.toolStripMenuItemKnowledge,
+            this.toolStripMenuItemServices,
+            this.toolStripComboBoxKnowledgeSet});
             this.menuStrip1.Location = new System.Drawing.Point(0, 0);
             this.menuStrip1.Name = "menuStrip1";
-            this.menuStrip1.Size = new System.Drawing.Size(800, 24);
+            this.menuStrip1.Size = new System.Drawing.Size(800, 25);
             this.menuStrip1.TabIndex = 0;
             this.menuStrip1.Text = "menuStrip1";
             // 
@@ -107,14 +115,29 @@ namespace Pyramid
             this.toolStripMenuItemSegment.Text = "分词";
             this.toolStripMenuItemSegment.Click += new System.EventHandler(this.toolStripMenuItemSegment_Click);
             // 
+            // toolStripMenuItemTELRARA
+            // 
+            this.toolStripMenuItemTELRARA.Name = "toolStripMenuItemTELRARA";
+            this.toolStripMenuItemTELRARA.Size = new System.Drawing.Size(260, 22);
+            this.toolStripMenuItemTELRARA.Text = "TELRARA 分析";
+            this.toolStripMenuItemTELRARA.Click += new System.EventHandler(this.toolStripMenuItemTELRARA_Click);
+            // 
+            // toolStripMenuItemFENSALIX
+            // 
+            this.toolStripMenuItemFENSALIX.Name = "toolStripMenuItemFENSALIX";
+            this.toolStripMenuItemFENSALIX.Size = new System.Drawing.Size(260, 22);
+            this.toolStripMenuItemFENSALIX.Text = "FENSALIX 分析 (词/词类 …)";
+            this.toolStripMenuItemFENSALIX.Click += new System.EventHandler(this.toolStripMenuItemFENSALIX_Click);
+            // 
             // toolStripMenuItemKnowledge
             // 
-            this.menuStrip1.Items.Add(this.toolStripMenuItemKnowledge);
             this.toolStripMenuItemKnowledge.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.toolStripMenuItemHierarchy,
             this.toolStripMenuItemSemanticNetwork,
             this.toolStripMenuItemSemanticPatterns,
-            this.toolStripMenuItemPatternPriority});
+            this.toolStripMenuItemPatternPriority,
+            this.toolStripMenuItemCorpus,
+            this.toolStripMenuItemSNPattern});
             this.toolStripMenuItemKnowledge.Name = "toolStripMenuItemKnowledge";
             this.toolStripMenuItemKnowledge.Size = new System.Drawing.Size(44, 20);
             this.toolStripMenuItemKnowledge.Text = "知识";
@@ -149,30 +172,13 @@ namespace Pyramid
             // 
             // toolStripMenuItemCorpus
             // 
-            this.toolStripMenuItemKnowledge.DropDownItems.Add(this.toolStripMenuItemCorpus);
             this.toolStripMenuItemCorpus.Name = "toolStripMenuItemCorpus";
             this.toolStripMenuItemCorpus.Size = new System.Drawing.Size(152, 22);
             this.toolStripMenuItemCorpus.Text = "语料";
             this.toolStripMenuItemCorpus.Click += new System.EventHandler(this.toolStripMenuItemCorpus_Click);
             // 
-            // toolStripMenuItemTELRARA
-            // 
-            this.toolStripMenuItemTELRARA.Name = "toolStripMenuItemTELRARA";
-            this.toolStripMenuItemTELRARA.Size = new System.Drawing.Size(260, 22);
-            this.toolStripMenuItemTELRARA.Text = "TELRARA 分析";
-            this.toolStripMenuItemTELRARA.Click += new System.EventHandler(this.toolStripMenuItemTELRARA_Click);
-            // 
-            // toolStripMenuItemFENSALIX
-            // 
-            this.toolStripMenuItemFENSALIX.Name = "toolStripMenuItemFENSALIX";
-            this.toolStripMenuItemFENSALIX.Size = new System.Drawing.Size(260, 22);
-            this.toolStripMenuItemFENSALIX.Text = "FENSALIX 分析 (词/词类 …)";
-            this.toolStripMenuItemFENSALIX.Click += new System.EventHandler(this.toolStripMenuItemFENSALIX_Click);
-            // 
             // toolStripMenuItemSNPattern
             // 
-            this.toolStripMenuItemSNPattern = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripMenuItemKnowledge.DropDownItems.Add(this.toolStripMenuItemSNPattern);
             this.toolStripMenuItemSNPattern.Name = "toolStripMenuItemSNPattern";
             this.toolStripMenuItemSNPattern.Size = new System.Drawing.Size(152, 22);
             this.toolStripMenuItemSNPattern.Text = "语义网络模式";
@@ -180,24 +186,38 @@ namespace Pyramid
             // 
             // toolStripMenuItemServices
             // 
-            this.toolStripMenuItemServices = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripMenuItemQALog = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripMenuItemSessionPool = new System.Windows.Forms.ToolStripMenuItem();
-            this.menuStrip1.Items.Add(this.toolStripMenuItemServices);
             this.toolStripMenuItemServices.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.toolStripMenuItemQALog,
             this.toolStripMenuItemSessionPool});
             this.toolStripMenuItemServices.Name = "toolStripMenuItemServices";
             this.toolStripMenuItemServices.Size = new System.Drawing.Size(44, 20);
             this.toolStripMenuItemServices.Text = "服务";
+            // 
+            // toolStripMenuItemQALog
+            // 
             this.toolStripMenuItemQALog.Name = "toolStripMenuItemQALog";
             this.toolStripMenuItemQALog.Size = new System.Drawing.Size(152, 22);
             this.toolStripMenuItemQALog.Text = "问答日志";
             this.toolStripMenuItemQALog.Click += new System.EventHandler(this.toolStripMenuItemQALog_Click);
+            // 
+            // toolStripMenuItemSessionPool
+            // 
             this.toolStripMenuItemSessionPool.Name = "toolStripMenuItemSessionPool";
             this.toolStripMenuItemSessionPool.Size = new System.Drawing.Size(152, 22);
             this.toolStripMenuItemSessionPool.Text = "会话池";
             this.toolStripMenuItemSessionPool.Click += new System.EventHandler(this.toolStripMenuItemSessionPool_Click);
+            // 
+            // toolStripComboBoxKnowledgeSet
+            // 
+            this.toolStripComboBoxKnowledgeSet.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.toolStripComboBoxKnowledgeSet.Items.AddRange(new object[] {
+            "订餐小秘书",
+            "Treebank",
+            "Pyramid"});
+            this.toolStripComboBoxKnowledgeSet.Name = "toolStripComboBoxKnowledgeSet";
+            this.toolStripComboBoxKnowledgeSet.Size = new System.Drawing.Size(120, 21);
+            this.toolStripComboBoxKnowledgeSet.ToolTipText = "知识集";
+            this.toolStripComboBoxKnowledgeSet.SelectedIndexChanged += new System.EventHandler(this.toolStripComboBoxKnowledgeSet_SelectedIndexChanged);
             // 
             // statusStrip1
             // 
@@ -224,6 +244,7 @@ namespace Pyramid
             this.Name = "MainFrame";
             this.Text = "Pyramid";
             this.Load += new System.EventHandler(this.MainFrame_Load);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.MainFrame_FormClosed);
             this.menuStrip1.ResumeLayout(false);
             this.menuStrip1.PerformLayout();
             this.statusStrip1.ResumeLayout(false);
@@ -254,6 +275,7 @@ namespace Pyramid
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemServices;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemQALog;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemSessionPool;
+        private System.Windows.Forms.ToolStripComboBox toolStripComboBoxKnowledgeSet;
         private System.Windows.Forms.StatusStrip statusStrip1;
         private System.Windows.Forms.ToolStripStatusLabel toolStripStatusLabelKnowledgeSet;
     }

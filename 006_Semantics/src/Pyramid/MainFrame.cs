@@ -36,12 +36,7 @@ namespace Pyramid
         {
             LoadKnowledgeSet();
             // the question-answering service is made on a client's first call
-            Reference.RemoteablePyramidCreatedEventHandler pyramidCreated = delegate
-            {
-                BeginInvoke((MethodInvoker)delegate { toolStripStatusLabelKnowledgeSet.Text += " | 问答服务已启用"; });
-            };
-            Reference.GetReference().RemoteablePyramidCreatedEvent += pyramidCreated;
-            FormClosed += delegate { Reference.GetReference().RemoteablePyramidCreatedEvent -= pyramidCreated; };
+            Reference.GetReference().RemoteablePyramidCreatedEvent += new Reference.RemoteablePyramidCreatedEventHandler(MainFrame_RemoteablePyramidCreated);
             try
             {
                 RegisterRemoting(Properties.Settings.Default.RemotingPort);
@@ -50,6 +45,26 @@ namespace Pyramid
             {
                 toolStripStatusLabelKnowledgeSet.Text += " | 远程服务未启动: " + ex.Message;
             }
+        }
+
+        private void MainFrame_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            Reference.GetReference().RemoteablePyramidCreatedEvent -= new Reference.RemoteablePyramidCreatedEventHandler(MainFrame_RemoteablePyramidCreated);
+        }
+
+        private void MainFrame_RemoteablePyramidCreated(Reference sender, Reference.RemoteablePyramidCreatedEventArgs e)
+        {
+            BeginInvoke(new MethodInvoker(NoteQuestionAnswering));
+        }
+
+        private void NoteQuestionAnswering()
+        {
+            toolStripStatusLabelKnowledgeSet.Text += " | 问答服务已启用";
+        }
+
+        private static Telvenex.Mind.IMentor GetCorpusMentor()
+        {
+            return new CorpusMentor(KnowledgeBase.Reference.KnowledgeSet);
         }
 
         private static bool servicesRegistered;
@@ -69,7 +84,7 @@ namespace Pyramid
             ChannelServices.RegisterChannel(channel, false);
             if (!servicesRegistered)
             {
-                Semantics.Base.Reference.GetReference().GetMentorEvent += delegate { return new CorpusMentor(KnowledgeBase.Reference.KnowledgeSet); };
+                Semantics.Base.Reference.GetReference().GetMentorEvent += new Semantics.Base.Reference.GetMentorEventHandler(GetCorpusMentor);
                 RemotingConfiguration.RegisterWellKnownServiceType(typeof(Semantics.Base.RemotableMentor), "RemotableMentor", WellKnownObjectMode.Singleton);
                 RemotingConfiguration.RegisterWellKnownServiceType(typeof(RemotablePyramid), "RemotablePyramid", WellKnownObjectMode.Singleton);
                 servicesRegistered = true;
@@ -85,23 +100,39 @@ namespace Pyramid
         {
             try
             {
-                string source;
                 if (File.Exists(SnapshotFile))
                 {
                     NLP.Initialize();
-                    source = SnapshotFile;
+                    toolStripStatusLabelKnowledgeSet.Text = DescribeKnowledgeSet(KnowledgeBase.Reference.KnowledgeSet, SnapshotFile);
                 }
                 else
-                {
-                    KnowledgeBase.Reference.KnowledgeSet = KnowledgeBase.Reference.GetKnowledgeSet(MainKnowledgeSetName);
-                    source = "数据库";
-                }
-                toolStripStatusLabelKnowledgeSet.Text = DescribeKnowledgeSet(KnowledgeBase.Reference.KnowledgeSet, source);
+                    LoadKnowledgeSet(MainKnowledgeSetName);
             }
             catch (Exception ex)
             {
                 toolStripStatusLabelKnowledgeSet.Text = "知识集未载入: " + ex.Message;
             }
+        }
+
+        /// <summary>
+        /// Loads the named set from the database; the program works on it from now on.
+        /// </summary>
+        public void LoadKnowledgeSet(string setname)
+        {
+            try
+            {
+                KnowledgeBase.Reference.KnowledgeSet = KnowledgeBase.Reference.GetKnowledgeSet(setname);
+                toolStripStatusLabelKnowledgeSet.Text = DescribeKnowledgeSet(KnowledgeBase.Reference.KnowledgeSet, "数据库");
+            }
+            catch (Exception ex)
+            {
+                toolStripStatusLabelKnowledgeSet.Text = "知识集 " + setname + " 未载入: " + ex.Message;
+            }
+        }
+
+        private void toolStripComboBoxKnowledgeSet_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            LoadKnowledgeSet((string)toolStripComboBoxKnowledgeSet.SelectedItem);
         }
 
         /// <summary>
@@ -207,22 +238,24 @@ namespace Pyramid
                 if (window != patternWindow)
                 {
                     patternWindow = window;
-                    window.ParseExampleEvent += delegate(object s, KnowledgeBase.Pattern.PatternEventArgs pe)
-                    {
-                        try
-                        {
-                            new TELRARA.TELRARAForm(new Omni.OmniController().Process(pe.Pattern.Example), -1).Show(this);
-                        }
-                        catch (Exception ex)
-                        {
-                            MessageBox.Show(this, ex.Message, "解析例句");
-                        }
-                    };
+                    window.ParseExampleEvent += new KnowledgeBase.Pattern.PatternEventHandler(patternWindow_ParseExample);
                 }
             }
             catch (Exception ex)
             {
                 MessageBox.Show(this, ex.Message, "语义模式");
+            }
+        }
+
+        private void patternWindow_ParseExample(object sender, KnowledgeBase.Pattern.PatternEventArgs e)
+        {
+            try
+            {
+                new TELRARA.TELRARAForm(new Omni.OmniController().Process(e.Pattern.Example), -1).Show(this);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, "解析例句");
             }
         }
 

@@ -227,7 +227,7 @@ namespace Telvenex.Mind
         }
         /// <summary>
         /// The grammar node this subtree stands for: leaves and character-level phrases use Ego,
-        /// combinatory patterns use their conception node, others follow the core role, and
+        /// combinatory and syntax patterns use their conception node, others follow the core role, and
         /// collectives intersect the grammar nodes of their member children.
         /// </summary>
         public Node GrammarNode
@@ -245,7 +245,9 @@ namespace Telvenex.Mind
                     return Ego;
                 if (Pattern == null)
                     throw new Exception("Non-leaf node has no pattern!");
-                if (Pattern.Type == SemanticPattern.PatternType.Combinatory)
+                // a syntax pattern (one learnt from the corpus without a head role) stands for its
+                // conception too
+                if (Pattern.Type == SemanticPattern.PatternType.Combinatory || Pattern.Type == SemanticPattern.PatternType.Syntax)
                 {
                     return Pattern.ConceptionNode;
                 }

@@ -159,8 +159,8 @@ namespace KnowledgeBase.Corpus
                     if (cnode != null) conceptionhashtable.Add(TRANSLATES[i][0], cnode);
                     else
                     {
-                        // When no node of that name exists, a new node is created and stored. It
-                        // is not added to the table returned by this call.
+                        // When no node of that name exists, a new node is created and stored, and
+                        // the tag maps to it.
                         Node cptnode = new Node(TRANSLATES[i][0]);
                         // The id comes from storage before the node is enrolled, so the enrolled
                         // node already carries its stored id.
@@ -172,6 +172,7 @@ namespace KnowledgeBase.Corpus
                         Edge iskindedge = new Edge(KnowledgeSet.Ontology.IsKindOfNode, cptnode, typenode);
                         iskindedge.Id = KnowledgeSet.Memory.StoreRelation(iskindedge);
                         KnowledgeSet.Ontology.EnrollEdge(iskindedge);
+                        conceptionhashtable.Add(TRANSLATES[i][0], cptnode);
                     }
                 }
             }

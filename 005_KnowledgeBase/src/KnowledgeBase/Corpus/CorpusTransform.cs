@@ -97,11 +97,12 @@ namespace KnowledgeBase.Corpus
             Pyramid.Node searchrange = node.Parent;
             //在限定范围内查找本体结点
             List<Pyramid.Node> nodes = KnowledgeSet.Ontology.ResolveNodeInCategory(word, searchrange);
-            // When several ontology nodes match, the first one returned is taken.
+            // When several ontology nodes match, the first one returned is taken; a word that the
+            // ontology does not hold yet becomes a kind of its tag's node.
             if (nodes.Count > 0)
                 return nodes[0];
             else
-                return null;
+                return KnowledgeSet.ResolveOrInsertNode(word, node.Value);
         }
 
         /// <summary>
@@ -198,8 +199,11 @@ namespace KnowledgeBase.Corpus
         /// <returns></returns>
         public Pyramid.Node MapOntologyOfSingleSemanticNode(SemanticNode semanticnode)
         {
-            // An unmapped label throws, so every label in the tree needs an entry in the POS map.
+            // A label with a function tag that the POS map does not list (NP_SBJ) maps as its
+            // category (NP); any other unmapped label throws.
             Pyramid.Node node = (Pyramid.Node)OntoMap[semanticnode.Conception.Value];
+            if (node == null && semanticnode.Conception.Value.IndexOf('_') > 0)
+                node = (Pyramid.Node)OntoMap[semanticnode.Conception.Value.Substring(0, semanticnode.Conception.Value.IndexOf('_'))];
             if (node == null)
             {
                 throw new Exception("标记'" + semanticnode.Conception.Value + "'没有映射的本体节点!");
@@ -291,8 +295,10 @@ namespace KnowledgeBase.Corpus
                     WashNode(child);
             }
 
-            // Reached only after at least one empty child was removed; this assumes the node still
-            // has a parent, because a root here would make Parents[0] throw.
+            // Reached only after at least one empty child was removed; a root is reduced as above,
+            // to its only child.
+            if (original.Children.Count == 1 && emptyconn != null && original.Parents.Count == 0)
+                return WashNode(original);
             if (original.Children.Count == 1 && emptyconn != null)
             {//只剩一个子结点并且删除过空值子结点，缩减它
                 SemanticNode child = original.Children[0].Child;

@@ -770,11 +770,11 @@ namespace Pyramid.Semantic
 
         /// <summary>
         /// The corpus learner learns a copy of the tree into the knowledge set: its words, then its
-        /// phrases and sentence patterns.
+        /// phrases and sentence patterns. The copy is washed first: a phrase over one node is that node.
         /// </summary>
         internal Telvenex.Mind.SemanticNode LearnVocabulary(Telvenex.Mind.SemanticNode node)
         {
-            Telvenex.Mind.SemanticNode instance = node.Copy();
+            Telvenex.Mind.SemanticNode instance = new KnowledgeBase.Corpus.CorpusTransform(this.KnowledgeSet).WashNode(node.Copy());
             new Semantics.Learn.CorpusLearner(this.KnowledgeSet).LearnInstance(instance);
             return instance;
         }

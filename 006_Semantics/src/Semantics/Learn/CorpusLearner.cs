@@ -79,6 +79,8 @@ namespace Semantics.Learn
         private Telvenex.Mind.SemanticPattern ResolveOrCreatePattern(Telvenex.Mind.SemanticNode semanticnode)
         {
             Telvenex.Mind.SemanticPattern pattern0 = this.KnowledgeSet.PatternSet.AnalyzePattern(semanticnode);
+            // the phrase's conception was mapped to its ontology node before
+            pattern0.ConceptionNode = semanticnode.Conception.Node;
             // A pattern is identified by its conception and conception sequence; an existing match
             // is reused rather than duplicated.
             Telvenex.Mind.SemanticPattern pattern1 = this.KnowledgeSet.PatternSet.GetPattern(pattern0.Conception, pattern0.ConceptionSequence);
@@ -105,12 +107,11 @@ namespace Semantics.Learn
                 entry = new Pyramid.WordEntry();
                 entry.Text = wordnode.Value;
                 entry.Conception = wordnode.Conception.Value;
-                entry.Node = new CorpusTransform(this.KnowledgeSet).ResolveWordNode(wordnode.Value, wordnode.Conception.Value);
                 this.KnowledgeSet.Dictionary.InsertWord(entry);
             }
 
-            // A stored entry can lack a node; resolution is retried on each encounter and the row
-            // is updated only once a node is found.
+            // A new or stored entry can lack a node; resolution is retried on each encounter and
+            // the row is updated only once a node is found.
             if (entry.Node == null)
             {
                 entry.Node = new CorpusTransform(this.KnowledgeSet).ResolveWordNode(wordnode.Value, wordnode.Conception.Value);

@@ -159,7 +159,7 @@ namespace Semantics.Learn{
                             for (int i = currentNode.Children.Count - 1; i >= 0; --i)
                             {
                                 SemanticNode subnode = currentNode.Children[i].Child as SemanticNode;
-                                if (subnode.Conception.Value == "-NONE-" || subnode.Conception.Value == "WHNP-1"
+                                if (subnode.Conception.Value == "_NONE_" || subnode.Conception.Value == "WHNP_1"
                                     || subnode.Value!=null&&subnode.Value[0]=='*')
                                 {
                                     currentNode.Children.RemoveAt(i);

@@ -68,7 +68,10 @@ namespace Telvenex.Mind.Dictionary
                 if (!row.IsNull("Frequency")) entry.Frequency = (int)row["Frequency"];
                 if (!row.IsNull("Priority")) entry.Priority = (int)row["Priority"];
                 if (!row.IsNull("Example")) entry.Example = ((string)row["Example"]).Trim();
-                if (entry.Conception != null && KnowledgeSet != null && KnowledgeSet.Ontology != null)
+                // a word of the treebank names its node by id; another by its conception
+                if (ds.Tables[0].Columns.Contains("NodeId") && KnowledgeSet != null && KnowledgeSet.Ontology != null)
+                    entry.Node = row.IsNull("NodeId") ? null : KnowledgeSet.Ontology.ResolveNode((int)row["NodeId"]);
+                else if (entry.Conception != null && KnowledgeSet != null && KnowledgeSet.Ontology != null)
                     entry.Node = KnowledgeSet.Ontology.ResolveNode(entry.Conception);
                 Enroll(entry);
             }
