@@ -92,7 +92,7 @@ namespace Pyramid.Tests
             Ontology(cilin, new[] { "[概念]", "[关系]", "相反", "等同", "对称", "是一种" }, "相反", "[关系]", "等同", "[关系]", "对称", "[关系]");
             KnowledgeBase.Reference.OntologyPool.Reload();
             string file = Path.GetTempFileName();
-            File.WriteAllBytes(file, Encoding.GetEncoding("gb2312").GetBytes("Aa01A01= 人 士\r\nAa01A02= 人类\r\n"));
+            File.WriteAllBytes(file, Encoding.GetEncoding("gb2312").GetBytes("Aa01A01= 男人 士\r\nAa01A02= 人类\r\n"));
             Graph shown = null;
             KnowledgeBase.Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = new Graph() };
             OnUiThread(() =>
@@ -108,7 +108,7 @@ namespace Pyramid.Tests
             cilin.LoadGraphFromDatabase(stored);
             foreach (Graph g in new[] { shown, stored })
             {
-                Assert.Equal("人<Aa01A01<Aa01A<Aa01<Aa<A<[概念]", g.ResolveNode("人").ToString("H"));
+                Assert.Equal("男人<Aa01A01<Aa01A<Aa01<Aa<A<[概念]", g.ResolveNode("男人").ToString("H"));
                 Assert.Equal("人类<Aa01A02<Aa01A<Aa01<Aa<A<[概念]", g.ResolveNode("人类").ToString("H"));
                 Assert.Equal(2, g.ResolveNode("Aa01A01").Children.Count);
                 Assert.Equal(2, g.ResolveNode("Aa01A").Children.Count);

@@ -86,11 +86,16 @@ namespace Pyramid.Pattern
             }
         }
 
+        private void buttonClose_Click(object sender, EventArgs e)
+        {
+            base.Close();
+        }
+
         private void SetPrior(int priorPatternId, int lowerPatternId)
         {
-            // The pair is enrolled before its row is inserted. If either call throws, the loop
+            // The pair is enrolled in the loaded set's patterns before its row is inserted. If either call throws, the loop
             // stops and the pairs already written stay.
-            KnowledgeBase.Reference.PatternManager.GetPatternSet("语义模式").EnrollPKPair(priorPatternId, lowerPatternId);
+            KnowledgeBase.Reference.KnowledgeSet.PatternSet.EnrollPKPair(priorPatternId, lowerPatternId);
             this.coBase.InsertRow("SemanticPatternPK", "PatternHigh, PatternLow", priorPatternId + "," + lowerPatternId);
         }
 
@@ -129,6 +134,7 @@ namespace Pyramid.Pattern
             this.buttonClose.TabIndex = 0;
             this.buttonClose.Text = "关闭";
             this.buttonClose.UseVisualStyleBackColor = true;
+            this.buttonClose.Click += new EventHandler(this.buttonClose_Click);
             this.imageList1.ImageStream = (ImageListStreamer)resources.GetObject("imageList1.ImageStream");
             this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList1.Images.SetKeyName(0, "ARW07DN.ICO");

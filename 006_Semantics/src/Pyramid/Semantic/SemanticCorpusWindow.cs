@@ -112,7 +112,7 @@ namespace Pyramid.Semantic
                     if (this.listViewCorpus.SelectedItems.Count == 1)
                     {
                         Telvenex.Mind.SemanticNode tag = (Telvenex.Mind.SemanticNode) this.listViewCorpus.SelectedItems[0].Tag;
-                        Pyramid.Learn.Caliberator caliberator = new Pyramid.Learn.CorpusProcessor(this.KnowledgeSet, this).Calibrate(tag, true, false);
+                        Pyramid.Learn.Caliberator caliberator = new Pyramid.Learn.CorpusProcessor(this.KnowledgeSet, this).Calibrate(this.LearnVocabulary(tag), true, false);
                         // When there is no parsed result, the Caliber text box keeps its previous
                         // content.
                         if (caliberator.ParsedResult != null)
@@ -134,12 +134,12 @@ namespace Pyramid.Semantic
 
         private void CaliberateMultiple()
         {
-            // Nodes are collected in SelectedItems order, and each item's Tag holds the node set
-            // in Load.
+            // Nodes are collected in SelectedItems order, each item's Tag (the node set in Load)
+            // as the corpus learner learns it, its words with their senses.
             List<Telvenex.Mind.SemanticNode> sentences = new List<Telvenex.Mind.SemanticNode>();
             for (int i = 0; i < this.listViewCorpus.SelectedItems.Count; i++)
             {
-                sentences.Add((Telvenex.Mind.SemanticNode) this.listViewCorpus.SelectedItems[i].Tag);
+                sentences.Add(this.LearnVocabulary((Telvenex.Mind.SemanticNode) this.listViewCorpus.SelectedItems[i].Tag));
             }
             Semantics.Learn.CaliberSemanticNodeEnumerator enumerator = new Semantics.Learn.CaliberSemanticNodeEnumerator(sentences);
             // The count is passed separately, alongside the enumerator over the same list.
@@ -735,13 +735,14 @@ namespace Pyramid.Semantic
         }
 
         /// <summary>
-        /// The named entities of the tree that the entity recognizer learns and stores.
+        /// The named entities of the tree that the entity recognizer learns and stores, from the
+        /// tree as the corpus learner learns it (its words' classes, its patterns).
         /// </summary>
         internal List<string> LearnNamedEntities(Telvenex.Mind.SemanticNode node)
         {
             List<string> learnt = new List<string>();
             System.Collections.Hashtable known = (System.Collections.Hashtable) this.KnowledgeSet.NamedEntities.Clone();
-            new Semantics.Learn.EntityRecognizer(this.KnowledgeSet).LearnNamedEntity(node, node.SentenceId);
+            new Semantics.Learn.EntityRecognizer(this.KnowledgeSet).LearnNamedEntity(this.LearnVocabulary(node), node.SentenceId);
             foreach (string entity in this.KnowledgeSet.NamedEntities.Keys)
             {
                 if (!known.ContainsKey(entity))

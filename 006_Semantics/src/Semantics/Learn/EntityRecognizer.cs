@@ -44,8 +44,7 @@ namespace Semantics.Learn
         }
 
         /// <summary>
-        /// Only children that carry a Pattern are visited, because IsEamedEntity reads
-        /// node.Pattern.Type and would fail on a child without one.
+        /// Children that carry a Pattern are visited, and the words of the tree.
         /// </summary>
         private void LearnNamedEntity(SemanticNode node, SemanticConnection parentcon, int sentenceid)
         {
@@ -63,7 +62,7 @@ namespace Semantics.Learn
                 for (int i = 0; i < node.Children.Count; i++)
                 {
                     SemanticNode child = node.Children[i].Child;
-                    if (child.Pattern != null)
+                    if (child.Pattern != null || child.Children.Count == 0)
                     {
                         
                         this.LearnNamedEntity(child, node.Children[i], sentenceid); 
@@ -128,10 +127,13 @@ namespace Semantics.Learn
         }
 
         /// <summary>
-        /// Only leaf patterns qualify. CoreLeafNode is cast to Node to reach its Class.
+        /// Only leaf patterns qualify, and words by their own class. CoreLeafNode is cast to Node
+        /// to reach its Class.
         /// </summary>
         private bool IsEamedEntity(SemanticNode semanticnode)
         {
+            if (semanticnode.Pattern == null)
+                return semanticnode.Children.Count == 0 && ((Node)semanticnode).Class != null && IsNamedEntity(((Node)semanticnode).Class);
             if (semanticnode.Pattern.Type == SemanticPattern.PatternType.Leaf && IsNamedEntity(((Node)semanticnode.CoreLeafNode).Class)) return true;
             return false; }
 
