@@ -10,8 +10,9 @@ namespace Pyramid.Tests
 {
     public class GaborRecTests
     {
-        // A glyph drawn black on white, smoothed, in a 16x16 bitmap, moved by (dx, dy) pixels.
-        static Bitmap Glyph(char c, float dx, float dy)
+        // A glyph drawn black on white, smoothed, in a 16x16 bitmap, moved by (dx, dy) pixels, with 20 grey dots
+        // placed by seed.
+        static Bitmap Glyph(char c, float dx, float dy, int seed)
         {
             Bitmap bmp = new Bitmap(16, 16);
             using (Graphics g = Graphics.FromImage(bmp))
@@ -23,10 +24,16 @@ namespace Pyramid.Tests
                 if (c == 'O') g.DrawEllipse(pen, 3 + dx, 3 + dy, 8, 8);
                 if (c == 'L') { g.DrawLine(pen, 4 + dx, 3 + dy, 4 + dx, 11 + dy); g.DrawLine(pen, 4 + dx, 11 + dy, 11 + dx, 11 + dy); }
             }
+            Random random = new Random(seed);
+            for (int n = 0; n < 20; n++)
+            {
+                int grey = random.Next(256);
+                bmp.SetPixel(random.Next(16), random.Next(16), Color.FromArgb(grey, grey, grey));
+            }
             return bmp;
         }
 
-        // One folder per glyph ("sampleX" stands for 'X'), each glyph at offsets 0, 0.5 and 1 both ways.
+        // One folder per glyph ("sampleX" stands for 'X'), each glyph at offsets 0, 1 and 2 both ways.
         static void WriteSamples(string dir)
         {
             foreach (char c in "XOL")
@@ -35,13 +42,13 @@ namespace Pyramid.Tests
                 Directory.CreateDirectory(folder);
                 for (int dx = 0; dx <= 2; dx++)
                     for (int dy = 0; dy <= 2; dy++)
-                        using (Bitmap bmp = Glyph(c, dx / 2f, dy / 2f))
+                        using (Bitmap bmp = Glyph(c, dx, dy, dx * 3 + dy))
                             bmp.Save(Path.Combine(folder, dx + "_" + dy + ".bmp"), ImageFormat.Bmp);
             }
         }
 
         [Fact]
-        public void TrainsOnSampleFoldersAndRecognisesAHeldOutGlyph()
+        public void TrainsOnSampleFoldersAndRecognisesHeldOutGlyphs()
         {
             string dir = Path.Combine(Path.GetTempPath(), "gaborrec-" + Guid.NewGuid().ToString("N"));
             try
@@ -50,7 +57,7 @@ namespace Pyramid.Tests
                 GaborRecognize rec = new GaborRecognize();
                 rec.Train(dir);
                 foreach (char c in "XOL")
-                    using (Bitmap held = Glyph(c, 0.4f, 0.4f))
+                    using (Bitmap held = Glyph(c, 1.5f, 0.5f, 10))
                         Assert.Equal(c, rec.Recognize(held));
             }
             finally
@@ -70,7 +77,7 @@ namespace Pyramid.Tests
             {
                 WriteSamples(training);
                 rec.Train();
-                using (Bitmap held = Glyph('O', 0.4f, 0.4f))
+                using (Bitmap held = Glyph('O', 1.5f, 0.5f, 10))
                     Assert.Equal('O', rec.Recognize(held));
             }
             finally

@@ -91,7 +91,7 @@ namespace FFTConv
 
             SVM.Parameter parameter = new SVM.Parameter();
             parameter.C = 2.0;
-            parameter.Gamma = 0.5;
+            parameter.Gamma = 1.0 / problem.MaxIndex;
 
             model = SVM.Training.Train(problem, parameter);
         }
