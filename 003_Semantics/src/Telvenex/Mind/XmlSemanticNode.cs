@@ -49,6 +49,8 @@ namespace Telvenex.Mind
                 connelement.SetAttribute("Role", connection.Role.ToString());
                 if (connection.Attribute != null)
                     connelement.SetAttribute("Attribute", connection.Attribute);
+                if (connection.Conception != null)
+                    connelement.SetAttribute("Conception", connection.Conception.Value);
                 connelement.AppendChild(WriteNode(doc, connection.Child));
                 element.AppendChild(connelement);
             }
@@ -87,6 +89,8 @@ namespace Telvenex.Mind
                 connection.Role = Convert.ToInt32(connelement.GetAttribute("Role"));
                 if (connelement.HasAttribute("Attribute"))
                     connection.Attribute = connelement.GetAttribute("Attribute");
+                if (connelement.HasAttribute("Conception"))
+                    connection.Conception = new Conception(connelement.GetAttribute("Conception"));
                 connection.Parent = node;
                 connection.Child = ReadNode((XmlElement)connelement.FirstChild);
                 node.Children.Add(connection);

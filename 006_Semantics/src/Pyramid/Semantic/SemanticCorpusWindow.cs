@@ -146,6 +146,28 @@ namespace Pyramid.Semantic
             new Pyramid.Learn.CorpusProcessor(this.KnowledgeSet, this).CaliberateMultiple(enumerator, sentences.Count);
         }
 
+        /// <summary>
+        /// The stored trees of the selected sentences are analysed into grammar rules (the
+        /// SemanticRule tables), which the program then parses by.
+        /// </summary>
+        private void buttonRetrieveRules_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                Pyramid.TELRARA.TELRARARuleAnalyzer analyzer = new Pyramid.TELRARA.TELRARARuleAnalyzer();
+                for (int i = 0; i < this.listViewCorpus.SelectedItems.Count; i++)
+                {
+                    Telvenex.Mind.SemanticNode node = (Telvenex.Mind.SemanticNode) this.listViewCorpus.SelectedItems[i].Tag;
+                    analyzer.Apply(node.SentenceId, node);
+                }
+                Pyramid.Reference.UpdateRules();
+            }
+            catch (Exception exception)
+            {
+                MessageBox.Show(this, exception.ToString());
+            }
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (this.components != null))
@@ -541,6 +563,7 @@ namespace Pyramid.Semantic
             this.buttonRetrieveRules.TabIndex = 0;
             this.buttonRetrieveRules.Text = "析出规则";
             this.buttonRetrieveRules.UseVisualStyleBackColor = true;
+            this.buttonRetrieveRules.Click += new EventHandler(this.buttonRetrieveRules_Click);
             base.AutoScaleDimensions = new SizeF(6f, 12f);
             base.AutoScaleMode = AutoScaleMode.Font;
             this.ClientSize = new Size(0x388, 0x1f7);
