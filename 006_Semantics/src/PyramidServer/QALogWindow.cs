@@ -95,7 +95,10 @@ namespace PyramidServer
 
         private void CrossThreadQA(QuestionAnswer sender, QuestionAnswer.QAEventArgs e)
         {
-            ListViewItem li = listViewTexts.Items.Add("");
+            // A question asked in a dialogue session (its unit) knows its logged id and
+            // correspondent; one asked otherwise is logged after it is answered.
+            ListViewItem li = listViewTexts.Items.Add(e.Unit == null ? "" : e.Unit.WordsId.ToString());
+            li.SubItems.Add(e.Unit == null ? "" : e.Unit.CorrespondentId.ToString());
             li.SubItems.Add(DateTime.Now.ToString("MM-dd HH:mm:ss"));
             li.SubItems.Add(e.QuestionText);
             li.SubItems.Add(e.Answer);

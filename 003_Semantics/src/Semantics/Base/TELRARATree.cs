@@ -174,6 +174,9 @@ namespace Semantics.Base
 					{
 						SemanticPosition pos = new SemanticPosition(i, j);
 						pos.Pyramid = this;
+						// It spans the text of the old position (i, j + diffIndex).
+						pos.Value = this[i, j + diffIndex].Value;
+						pos.AbsolutePos = this[i, j + diffIndex].AbsolutePos;
 						arr.Add(pos);
 					}
 					else // else collapse

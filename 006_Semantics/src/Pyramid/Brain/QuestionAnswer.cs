@@ -100,7 +100,18 @@ namespace Pyramid.Brain
 			QAEventArgs e = new QAEventArgs();
 			e.QuestionText = question.Text;
 			e.QNode = question.SemanticNode;
-			Answer(question, e);
+			e.Unit = question;
+			try
+			{
+				Answer(question, e);
+			}
+			catch (Exception ex)
+			{
+				e.Exception = ex;
+				e.Answer = ex.Message;
+				OnQAEvent(e);
+				throw;
+			}
 			OnQAEvent(e);
 			return e;
 		}

@@ -62,6 +62,8 @@ namespace Pyramid.TELRARA
 		/// <param name="hccctree"></param>
 		public void Deserialize( TELRARATree hccctree )
 		{
+			// Charter's PK reads the sentence's length from it.
+			this.ParseTree = hccctree;
 			for( int column = 0; column < hccctree.Dimension; column++ )
 			{
 				SemanticPosition position = hccctree[column, column];

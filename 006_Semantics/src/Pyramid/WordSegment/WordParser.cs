@@ -89,6 +89,7 @@ namespace Pyramid.WordSegment
             List<SemanticPosition> semanticslices = ParseSemanticPositions(symbols);
             //开始构建切词树
             TELRARATree hccctree = new TELRARATree(semanticslices.ToArray());
+            hccctree.Text = symbols;
             //填充词
             LookupWords(hccctree, true);
             /* 压缩HCCCTree，主要是删除重叠的语义块 */
@@ -326,6 +327,8 @@ namespace Pyramid.WordSegment
                         {
                             node.Conception = new Conception();
                             SemanticPosition pos = new SemanticPosition();
+                            pos.Value = node.Value;
+                            pos.AbsolutePos = i;
                             pos.SemanticNodes.Add(node);
                             semanticslices.Add(pos);
                             node.Position = pos;
@@ -512,12 +515,18 @@ namespace Pyramid.WordSegment
                                 Warn("Duplicated Conception Node of word '" + word + "'/" + cyno.Conception.Node.Value + "!");
                             }
                         }
-                        // A built word takes the single-character nodes of its span as children,
-                        // in order from left to right.
-                        for (int row = pos.Row; row <= pos.Column; row++)
+                        // A word of several characters takes the single-character nodes of its span
+                        // as children, in order from left to right, and its value from theirs; a
+                        // one-character word takes none, so Parse drops its character's node, which
+                        // has no grammar node.
+                        if (pos.Column > pos.Row)
                         {
-                            SemanticNode task = tree[row, row].SemanticNodes[0];
-                            cyno.AddChildNode(task);
+                            cyno.Value = "";
+                            for (int row = pos.Row; row <= pos.Column; row++)
+                            {
+                                SemanticNode task = tree[row, row].SemanticNodes[0];
+                                cyno.AddChildNode(task);
+                            }
                         }
                     }
                     pos.AddSemanticNode(cyno);

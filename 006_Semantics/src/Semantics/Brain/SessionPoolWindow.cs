@@ -304,14 +304,17 @@ namespace Semantics.Brain
             if (System.Windows.Forms.MessageBox.Show("确认删除这些记录！", "", System.Windows.Forms.MessageBoxButtons.OKCancel) != System.Windows.Forms.DialogResult.OK)
                 return;
 
-            // Joins the selected correspondent IDs, e.g. "12,37,40". With nothing selected, s
-            // stays null and null is passed on.
+            // Joins the QALog ids of the selected sessions' exchanges, e.g. "12,37,40". With
+            // none, s stays null and null is passed on.
             String s = null;
             foreach (System.Windows.Forms.ListViewItem item in listViewTexts.SelectedItems)
             {
-                if (s != null)
-                    s += ",";
-                s += item.Text;
+                foreach (DialogueSession.IOEventArgs io in ((DialogueSession)item.Tag).IOEventsList)
+                {
+                    if (s != null)
+                        s += ",";
+                    s += io.IOParam.QId;
+                }
             }
                 
             {
