@@ -5,6 +5,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using KnowledgeBase;
+using Semantics;
 using Telvenex.Mind.DataAccess;
 using Xunit;
 
@@ -66,6 +67,49 @@ namespace Pyramid.Tests
                 Assert.Equal(new[] { "狗()", "猫()" }, Texts(root.Nodes[0]));
                 window.Close();
             });
+        }
+
+        [Fact]
+        public void TheWindowAddsAParentConceptOpensAConceptsAttributesAndRefreshesTheTree()
+        {
+            Memory memory = new Memory("Knowledge");
+            Graph g = Ontology(memory, new[] { "[概念]", "是一种", "动物", "狗" }, "动物", "[概念]", "狗", "动物");
+            KnowledgeBase.Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = g, Memory = memory };
+            Node dog = g.ResolveNode("狗");
+            string attributes = null;
+            PatternTests.RunUi(() =>
+            {
+                HierarchyWindow window = (HierarchyWindow)NLP.Bridge.ShowClassHierarchy();
+                TreeView tree = (TreeView)window.Controls.Find("treeViewOntology", true)[0];
+                Texts(window.TreeNodes[g.RootNode.Id]);
+                Texts(window.TreeNodes[g.ResolveNode("动物").Id]);
+                tree.SelectedNode = window.TreeNodes[dog.Id];
+                ContextMenuStrip menu = tree.SelectedNode.ContextMenuStrip;
+                menu.Items["AddParentConception"].PerformClick();
+                tree.SelectedNode = window.TreeNodes[dog.Id];
+                menu.Items["UpdateConceptionAttribute"].PerformClick();
+                Form dialog = Application.OpenForms.OfType<KnowledgeBase.ConceptionLattice.ConceptionDialog>().Single();
+                attributes = dialog.Controls.OfType<TextBox>().First().Text;
+                dialog.Close();
+                g.EnrollNode(new Node("鸟"));
+                ((ToolStrip)window.Controls.Find("toolStrip1", true)[0]).Items["toolStripButtonRefresh"].PerformClick();
+                Assert.Contains("鸟()", tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                window.Close();
+            }, f =>
+            {
+                if (f.Modal && f is KnowledgeBase.ConceptionLattice.ConceptionDialog)
+                {
+                    f.Controls.OfType<TextBox>().First().Text = "宠物";
+                    ((Button)f.AcceptButton).PerformClick();
+                }
+                return f is HierarchyWindow || f is KnowledgeBase.ConceptionLattice.ConceptionDialog;
+            });
+
+            Node pet = dog.Parent;
+            Assert.Equal("狗<宠物<动物<[概念]", dog.ToString("H"));
+            Assert.Equal(pet.Id, (int)new CoBase().GetDataRow("[Knowledge].[Edges]", "EdgeId=" + dog.Parents[0].Id)["InId"]);
+            Assert.Equal(pet.Parent.Id, (int)new CoBase().GetDataRow("[Knowledge].[Edges]", "EdgeId=" + pet.Parents[0].Id)["InId"]);
+            Assert.Equal("狗", attributes);
         }
 
         [Fact]

@@ -15,12 +15,13 @@ namespace Pyramid.Tests
     public class NlpTests
     {
         [Fact]
-        public void TheBridgeFromSemanticsMiddleShowsOneHierarchyWindowAtATime()
+        public void TheBridgeFromSemanticsMiddleShowsOneHierarchyWindowAtATimeAndDeletesTheWordsItsDictionaryInserts()
         {
             // NLP finds Semantics.Middle.dll in the current directory: the tests' output folder, as the
             // program's folder is for the start.
             Graph g = new Graph();
             g.EnrollNode(new Node("[概念]"));
+            g.EnrollNode(new Node("是一种"));
             g.ResolveSpecialNodes();
             KnowledgeBase.Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = g };
             Form first = null, again = null, next = null;
@@ -37,6 +38,13 @@ namespace Pyramid.Tests
             Assert.NotSame(first, next);
             Assert.Same(g, NLP.Ontology);
             Assert.Same(g, NLP.Dictionary);
+
+            // a word inserted through the facade is deleted through it
+            NLP.Dictionary.InsertWord("猫", "[概念]");
+            NLP.Dictionary.DeleteWord("猫", "[概念]");
+            Assert.Null(g.ResolveNode("猫"));
+            Assert.Equal(2, g.Nodes.Count);
+            Assert.Empty(g.RootNode.Children);
         }
 
         [Fact]

@@ -56,7 +56,7 @@ namespace Pyramid.Tests
 
         // Runs the steps on a window thread; answer handles each window that opens (a dialog) and
         // tells whether it was expected; any other (a message box) fails the test.
-        static void RunUi(Action steps, Func<Form, bool> answer)
+        internal static void RunUi(Action steps, Func<Form, bool> answer)
         {
             Display.Ensure();
             Exception failure = null;
@@ -106,6 +106,13 @@ namespace Pyramid.Tests
                 ListView list = Find<ListView>(window, "listViewSemanticPatterns");
                 Assert.Equal(2, list.Items.Count);
                 list.Items.Cast<ListViewItem>().Single(i => i.Tag == food).Selected = true;
+                // the role list's menu sets the core role (stored) and the entity role
+                ListView roles = Find<ListView>(window, "listViewLanguageNodesSequence");
+                roles.Items[1].Selected = true;
+                roles.ContextMenuStrip.Items["setCoreToolStripMenuItem"].PerformClick();
+                roles.SelectedItems.Clear();
+                roles.Items[0].Selected = true;
+                roles.ContextMenuStrip.Items["setAsEntityRoleToolStripMenuItem"].PerformClick();
                 Find<TextBox>(window, "textBoxExample").Text = " 我吃苹果 ";
                 Find<Button>(window, "buttonSaveExample").PerformClick();
                 Find<Button>(window, "buttonParseExample").PerformClick();
@@ -141,6 +148,8 @@ namespace Pyramid.Tests
             });
 
             Assert.Equal("我吃苹果", ((string)new CoBase().GetDataRow("[SemanticPattern]", "PatternId=" + food.PatternId)["Example"]).Trim());
+            Assert.Equal(1, (int)new CoBase().GetDataRow("[SemanticPattern]", "PatternId=" + food.PatternId)["Core"]);
+            Assert.Same(food.Roles[0], food.EntityRole);
             Assert.Equal(1, parsed);
             Assert.NotNull(new CoBase().GetDataRow("SemanticPatternPK", "PatternHigh=" + thing.PatternId + " AND PatternLow=" + food.PatternId));
             Assert.Equal(SemanticPattern.PKResult.Smaller, ks.PatternSet.PK(thing, food.PatternId));

@@ -22,12 +22,18 @@ namespace Pyramid.Tests
         // An ontology of concepts (with explicit ids) and relations, loaded as the knowledge set.
         internal static Graph Load(params string[] values)
         {
+            return Load(null, values);
+        }
+
+        // With a memory, the nodes are stored there (their ids the database's) and it is the set's.
+        internal static Graph Load(Memory memory, params string[] values)
+        {
             Graph ontology = new Graph("Knowledge");
             for (int i = 0; i < values.Length; i++)
-                ontology.EnrollNode(new Node(100 + i, values[i]));
+                ontology.EnrollNode(new Node(memory == null ? 100 + i : memory.StoreNode(new Node(values[i])), values[i]));
             ontology.ResolveSpecialNodes();
             ontology.Matcher = new Matcher(ontology);
-            KnowledgeBase.Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = ontology };
+            KnowledgeBase.Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = ontology, Memory = memory };
             Context.SpecialNodes.RelationNodeConstrain = ontology.ResolveNode("[共现]");
             return ontology;
         }
@@ -40,18 +46,24 @@ namespace Pyramid.Tests
         }
 
         // Runs the steps on a window thread; each dialog the steps open gets its text boxes filled
-        // from the queue and is confirmed, any other window (a message box) fails the test.
-        internal static void RunWindow(Func<Form> open, Queue<string[]> dialogInputs, Action<Form> steps)
+        // from the queue and is confirmed, a node's or an edge's view is closed, any other window
+        // (a message box) fails the test. Gives the dialogs' and views' types in the order they came.
+        internal static List<Type> RunWindow(Func<Form> open, Queue<string[]> dialogInputs, Action<Form> steps)
         {
             Display.Ensure();
             Exception failure = null;
+            List<Type> shown = new List<Type>();
             Thread ui = new Thread(() =>
             {
                 EventHandler answer = delegate
                 {
                     foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
                     {
-                        if (f is SNNodeForm || f is SNEdgeForm)
+                        if (f is SNNodeForm || f is SNEdgeForm || f is NodeInfoForm || f is KnowledgeBase.UI.EdgeDialog)
+                            shown.Add(f.GetType());
+                        if (f is NodeInfoForm || f is KnowledgeBase.UI.EdgeDialog)
+                            f.Close();
+                        else if (f is SNNodeForm || f is SNEdgeForm)
                         {
                             string[] input = dialogInputs.Dequeue();
                             TextBox[] boxes = f.Controls.OfType<TextBox>().ToArray();
@@ -83,6 +95,7 @@ namespace Pyramid.Tests
             ui.Start();
             Assert.True(ui.Join(TimeSpan.FromSeconds(60)), "the window did not finish");
             Assert.Null(failure);
+            return shown;
         }
 
         internal static T Find<T>(Control parent, string name) where T : Control
@@ -222,6 +235,54 @@ namespace Pyramid.Tests
             Assert.Equal("小狗", back.Nodes[0].Text);
             Edge eats = back.GetEdges(back.Nodes[0], ontology.ResolveNode("吃"), Edge.EdgeDirection.Outgoing).Single();
             Assert.Same(back.Nodes[1], eats.Incoming);
+        }
+
+        [Fact]
+        public void TheMenusNetworkIsSavedUnderTheSetsNameKeepingItsIdsAndItsListsOpenAndAddNodesAndEdges()
+        {
+            Graph ontology = SemanticNetworkTests.Load(new Memory("Knowledge"), "[共现]", "吃", "狗", "骨头");
+            KnowledgeBase.Reference.KnowledgeSet.SetName = "狗的知识";
+            Node dog = ontology.ResolveNode("狗");
+            int[] ids = ontology.Nodes.Select(n => n.Id).ToArray();
+            Edge added = null;
+            Queue<string[]> inputs = new Queue<string[]>(new[] { new[] { "吃" }, new[] { "肉" }, new[] { "吃" } });
+            List<Type> shown = SemanticNetworkTests.RunWindow(() =>
+            {
+                MainFrame main = new MainFrame();
+                ((ToolStripMenuItem)main.MainMenuStrip.Items["toolStripMenuItemKnowledge"]).DropDownItems["toolStripMenuItemSemanticNetwork"].PerformClick();
+                return main.OwnedForms.OfType<SemanticNetworkForm>().Single();
+            }, inputs, form =>
+            {
+                Assert.Equal("狗的知识", form.Text);
+                ListView nodes = SemanticNetworkTests.Find<ListView>(form, "listViewConceptions");
+                ListView edges = SemanticNetworkTests.Find<ListView>(form, "listViewEdges");
+                ToolStrip tools = SemanticNetworkTests.Find<ToolStrip>(form, "toolStrip1");
+                // twice: the second pattern's node ids are not the set's
+                tools.Items["toolStripButtonSaveAsPattern"].PerformClick();
+                tools.Items["toolStripButtonSaveAsPattern"].PerformClick();
+                nodes.Items[2].Selected = true;
+                nodes.Items[3].Selected = true;
+                tools.Items["toolStripButtonNewEdge"].PerformClick();
+                added = (Edge)edges.Items[edges.Items.Count - 1].Tag;
+
+                nodes.SelectedItems.Clear();
+                nodes.Items[2].Selected = true;
+                nodes.ContextMenuStrip.Items["ToolStripMenuItemOpenNode"].PerformClick();
+                nodes.ContextMenuStrip.Items["toolStripMenuItemAddNode"].PerformClick();
+                edges.Items[edges.Items.Count - 1].Selected = true;
+                edges.ContextMenuStrip.Items["toolStripMenuItemOpenEdge"].PerformClick();
+                nodes.Items[4].Selected = true;
+                edges.ContextMenuStrip.Items["toolStripMenuItemAddEdge"].PerformClick();
+            });
+
+            Assert.Equal(new[] { typeof(SNEdgeForm), typeof(NodeInfoForm), typeof(SNNodeForm), typeof(KnowledgeBase.UI.EdgeDialog), typeof(SNEdgeForm) }, shown);
+            Assert.Equal(ids, ontology.Nodes.Take(4).Select(n => n.Id));
+            DataRow edge = new CoBase().GetDataRow("[Knowledge].[Edges]", "EdgeId=" + added.Id);
+            Assert.Equal(new[] { ids[2], ids[3] }, new[] { (int)edge["OutId"], (int)edge["InId"] });
+            Assert.Equal(new[] { "骨头", "肉" }, dog.OutEdges.Select(e => e.Incoming.Value));
+            DataSet patterns = new DataSet();
+            new CoBase().FillDataSet("[Pattern].[SNPattern]", patterns);
+            Assert.Equal("狗的知识", ((string)patterns.Tables[0].Rows[patterns.Tables[0].Rows.Count - 1]["Label"]).Trim());
         }
     }
 }

@@ -32,9 +32,23 @@ namespace Pyramid.Tests
             Assert.Equal(new[] { "我", "吃", "苹果" }, Array.ConvertAll(root.GetLeafNodes().ToArray(), n => n.Value));
             Assert.Equal("人", root.Children[0].Child.Conception.Value);
 
+            // the chart as the menu opens it, closed by its 取消
             int views = 0;
-            Windows.ShowAndClose(() => new TELRARA.TELRARAForm(tree, -1), form => views = form.Controls.OfType<TELRARA.SemanticTreeUserControl>().Count());
+            bool closed = false;
+            HierarchyTests.OnUiThread(() =>
+            {
+                MainFrame main = new MainFrame();
+                ToolStripMenuItem parse = (ToolStripMenuItem)main.MainMenuStrip.Items["toolStripMenuItemParse"];
+                parse.DropDownItems["toolStripTextBoxSentence"].Text = "我吃苹果";
+                parse.DropDownItems["toolStripMenuItemTELRARA"].PerformClick();
+                Form chart = main.OwnedForms.OfType<TELRARA.TELRARAForm>().Single();
+                views = chart.Controls.OfType<TELRARA.SemanticTreeUserControl>().Count();
+                ((Button)chart.Controls.Find("buttonCancel", true)[0]).PerformClick();
+                closed = chart.IsDisposed;
+                main.Dispose();
+            });
             Assert.Equal(6 + 1, views);   // a view per cell of the chart, and the phrases' view
+            Assert.True(closed);
         }
 
         [Fact]

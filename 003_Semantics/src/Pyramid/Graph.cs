@@ -246,8 +246,22 @@ namespace Pyramid
 			Edge.ConnectNode(newNode, IsKindOfNode, node);
 		}
 
+		/// <summary>
+		/// Takes out each node of the word under the category, with its edges.
+		/// </summary>
 		void Semantics.IDictionary.DeleteWord(string word, string wordtype)
 		{
+			List<Node> nodes = this.ResolveNodeInCategory(word, wordtype);
+			for (int i = 0; i < nodes.Count; i++)
+			{
+				IEnumerator<Edge> edges = new Pyramid.NodeEdgeEnumerator(nodes[i]);
+				while (edges.MoveNext())
+				{
+					RemoveEdge(edges.Current);
+					edges.Current.Disconnect();
+				}
+				RemoveNode(nodes[i]);
+			}
 		}
 
 		#endregion

@@ -537,9 +537,12 @@ namespace KnowledgeBase
 				MessageBox.Show("概念重复");
 		}
 
+		/// <summary>
+		/// 1 when no node of the graph has the concept's value (so it may be added), 0 when one has.
+		/// </summary>
 		public int IsRepeat(Telvenex.Mind.Conception conception)
 		{
-			return 0;
+			return Graph.FindNode(conception.Value).Count == 0 ? 1 : 0;
 		}
 
 		private void UpdateConceptionAttribute_Click(object sender, System.EventArgs e)
@@ -550,7 +553,7 @@ namespace KnowledgeBase
 				Telvenex.Mind.Conception c;
 
 				TreeNode currentnode = treeViewOntology.SelectedNode;
-				c = (Telvenex.Mind.Conception)currentnode.Tag;
+				c = new Telvenex.Mind.Conception((Pyramid.Node)currentnode.Tag);
 				ConceptionLattice.ConceptionDialog cd = new ConceptionLattice.ConceptionDialog(c);
 				cd.Show();
 			}
@@ -694,40 +697,27 @@ namespace KnowledgeBase
 		/// <param name="conception"></param>
 		public void Add_ParentConception(TreeNode currentnode, Telvenex.Mind.Conception conception)
 		{
-			// Inserts the new concept between the current one and its parent. A concept with no
-			// parent sits in RootConception's list, so the new concept takes its place there.
-			Telvenex.Mind.Conception curconception = (Telvenex.Mind.Conception)currentnode.Tag;
-			if (curconception.Parent == null)//若当前概念节点没有父概念
-			{
-				ConceptionHierarchy.RootConception.SubConceptions.Add(conception);
-				ConceptionHierarchy.RootConception.SubConceptions.Remove(curconception);
-				conception.SubConceptions.Add(curconception);
-				conception.Parent = null;
-			}
-			else//若当前概念节点有父概念，则将conception设为父概念
-			{
-				conception.Parent = curconception.Parent;
-				curconception.Parent.SubConceptions.Add(conception);
-				curconception.Parent.SubConceptions.Remove(curconception);
-				conception.SubConceptions.Add(curconception);
-			}
+			// Inserts the new concept between the current one and its parent: the new node is a
+			// kind of the old parent, and the current node's edge moves to the new node. A node
+			// with no parent gets a new edge to it.
+			Pyramid.Node curconception = (Pyramid.Node)currentnode.Tag;
+			Pyramid.Node parent = curconception.Parent;
+			Pyramid.Node node = new Pyramid.Node(conception.Value);
+			node.Text = conception.Text;
+			if (Memory != null)
+				node.Id = Memory.StoreNode(node, -1);
+			Graph.EnrollNode(node);
 
-			curconception.Parent = conception;
-
-
-
-			TreeNode newconceptiontree = new TreeNode();
-			newconceptiontree.Tag = conception;
-			newconceptiontree.Text = conception.Value;
-			newconceptiontree.ContextMenuStrip = treeviewcontextMenuStrip1;
+			// The tree is changed before the graph: removing the selected tree node selects
+			// another, whose AfterSelect fills it from the graph when it has no tree children yet.
 			// currentnode must have a parent tree node here; a top-level node has none.
-			currentnode.Parent.Nodes.Add(newconceptiontree);
+			TreeNode newconceptiontree = ShowConception(currentnode.Parent.Nodes, node, 0);
 			currentnode.Parent.Nodes.Remove(currentnode);
 			newconceptiontree.Nodes.Add(currentnode);
 
-			// The new parent is stored before the child's parent link is updated.
-			thisConceptionStorag.AddConception(conception);
-			thisConceptionStorag.UpdateConceptionParent(curconception);
+			if (parent != null)
+				Move_Conception(node, null, parent);
+			Move_Conception(curconception, parent, node);
 		}
 		/// <summary>
 		/// 在currentnode的treenode下添加新子概念conception类
@@ -936,6 +926,9 @@ namespace KnowledgeBase
 
 		private void toolStripButtonRefresh_Click(object sender, EventArgs e)
 		{
+			treeViewOntology.Nodes.Clear();
+			TreeNodes.Clear();
+			ShowRootConceptions(treeViewOntology.Nodes);
 		}
 		#endregion
 

@@ -302,6 +302,9 @@ namespace Pyramid
                 form = new SN.SemanticNetworkForm(set.Ontology);
             else
                 form = new SN.SemanticNetworkForm(set.Ontology, set.Memory);
+            // the title names the set, and 存为模式 labels the pattern with it
+            if (set != null)
+                form.Text = set.SetName;
             form.Show(this);
         }
 

@@ -75,12 +75,13 @@ namespace KnowledgeBase.Pattern
 		SqlCommand sqlInsertPattern;
 		CoConceptions coConceptions = new CoConceptions ();
 
-		public void StoreConception (int patternid, Node conception)
+		/// <summary>
+		/// Returns the pattern node's new id; the node keeps its own Id (it may be a node of the
+		/// loaded ontology), so the pattern's edges are stored by the returned ids.
+		/// </summary>
+		public int StoreConception (int patternid, Node conception)
 		{
-			// The in-memory Id is overwritten with the database identity, so edges stored
-			// afterwards refer to the stored node ids.
-			int id = InsertConception (patternid, null, conception.Value, conception.Text);
-			conception.Id = id;
+			return InsertConception (patternid, null, conception.Value, conception.Text);
 		}
 
 		public void StoreConceptionHierarchy (Node instance, Node category)
@@ -140,9 +141,9 @@ namespace KnowledgeBase.Pattern
 			}
 		}
 
-		public void StoreRelation (int patternid, Edge connection)
+		public void StoreRelation (int patternid, Edge connection, Dictionary<Node, int> ids)
 		{
-			this.InsertRelation (patternid, connection.Outgoing.Id, connection.Incoming.Id, connection.Value);
+			this.InsertRelation (patternid, ids [connection.Outgoing], ids [connection.Incoming], connection.Value);
 		}
 
 		#region Read/Write from Database
@@ -167,12 +168,13 @@ namespace KnowledgeBase.Pattern
 		public void SaveSNPattern (string label, Graph sn)
 		{
 			// Insert order matters: the pattern row gives the id, all nodes are stored next so
-			// each gets its database Id, and only then are edges stored using those Ids.
+			// each gets its pattern node id, and only then are edges stored using those ids.
 			int patternid = InsertPattern (label, null);
 
+			Dictionary<Node, int> ids = new Dictionary<Node, int> ();
 			for (int i = 0; i < sn.Nodes.Count; i ++)
 			{
-				this.StoreConception (patternid, sn.Nodes [i]);
+				ids [sn.Nodes [i]] = this.StoreConception (patternid, sn.Nodes [i]);
 			}
 
 			// Each edge is stored once, from the node whose OutEdges list holds it.
@@ -180,7 +182,7 @@ namespace KnowledgeBase.Pattern
 			{
 				for (int j = 0; j < sn.Nodes [i].OutEdges.Count; j ++)
 				{
-					StoreRelation (patternid, sn.Nodes [i].OutEdges [j]);
+					StoreRelation (patternid, sn.Nodes [i].OutEdges [j], ids);
 				}
 			}
 		}
@@ -339,7 +341,7 @@ namespace KnowledgeBase.Pattern
 				this.sqlInsertConception.Connection.Open();
 				this.sqlInsertConception.ExecuteNonQuery();
 
-				// The new row's identity returns through @NodeId and becomes the node's Id.
+				// The new row's identity returns through @NodeId: the pattern node's id.
 				int nodeid = (int) this.sqlInsertConception.Parameters ["@NodeId"].Value;
 				return nodeid;
 			}

@@ -1156,12 +1156,16 @@ namespace KnowledgeBase.Pattern
 
         private void setCoreToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            
+            buttonSetCenterNode_Click(sender, e);
         }
 
+        /// <summary>
+        /// The entity role is the pattern's in memory only: the pattern's row has no column for it.
+        /// </summary>
         private void setAsEntityRoleToolStripMenuItem_Click(object sender, EventArgs e)
         {
-         
+            if (listViewLanguageNodesSequence.SelectedItems.Count == 0) return;
+            this.Pattern.EntityRole = (SemanticRole)listViewLanguageNodesSequence.SelectedItems[0].Tag;
         }
 
         private void listViewDetails_SelectedIndexChanged(object sender, EventArgs e)

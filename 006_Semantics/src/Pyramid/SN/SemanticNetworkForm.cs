@@ -407,12 +407,12 @@ namespace Pyramid.SN
 
         private void ToolStripMenuItemOpenNode_Click(object sender, System.EventArgs e)
         {
-
+            listViewConceptions_DoubleClick(sender, e);
         }
 
         private void toolStripMenuItemAddNode_Click(object sender, System.EventArgs e)
         {
-
+            toolStripButtonNewNode_Click(sender, e);
         }
 
         private void ToolStripMenuItemDeleteNode_Click(object sender, System.EventArgs e)
@@ -438,12 +438,19 @@ namespace Pyramid.SN
 
         private void toolStripMenuItemOpenEdge_Click(object sender, System.EventArgs e)
         {
+            if (listViewEdges.SelectedItems.Count == 0)
+                return;
 
+            KnowledgeBase.UI.EdgeDialog dialog = new KnowledgeBase.UI.EdgeDialog((Pyramid.Edge)listViewEdges.SelectedItems[0].Tag);
+            dialog.ShowDialog(this);
         }
 
+        /// <summary>
+        /// As the tool bar's 新建关系: between the two nodes selected in the node list.
+        /// </summary>
         private void toolStripMenuItemAddEdge_Click(object sender, System.EventArgs e)
         {
-
+            toolStripButtonNewEdge_Click(sender, e);
         }
 
         private void toolStripMenuItemDeleteEdge_Click(object sender, System.EventArgs e)

@@ -241,7 +241,8 @@ namespace Pyramid.TELRARA
 
 		private void buttonCancel_Click(object sender, EventArgs e)
 		{
-
+			this.DialogResult = DialogResult.Cancel;
+			this.Close();
 		}
 
 		private void semanticTreeEditControl1_NodeComposistedEvent(SemanticTreeEditControl sender, SemanticTreeEditControl.NodeComposistedEventArg e)
