@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
+using System.Windows.Forms;
 using KnowledgeBase;
 using Pyramid.Brain;
 using Telvenex.Mind;
@@ -13,16 +14,74 @@ namespace Pyramid.Tests
     [Collection("database")]
     public class QATests
     {
-        // The knowledge: 猫 is white (猫 -颜色-> 白色); "X是什么颜色" asks X's colour: its core is X,
-        // and its question word is X's 颜色. 你好 is a greeting.
+        // The knowledge: 猫 is white (猫 -颜色-> 白色), 狗 and 黑色 are known, 你好 is a greeting.
+        // The pattern of "X是什么颜色" is made as the README makes it: the chart's 组合 over the words
+        // of 猫是什么颜色 (CompositeSemanticNodeDlg), 猫 its [主体], 什么 its [客体], 颜色 its [关系],
+        // of the kind 关系; the set reads it back from the database as the next start does, a relation
+        // pattern whose edge is 猫 -颜色-> 什么. Made once for all tests: the dialog also enrols its
+        // pattern in the main set, which refuses a second pattern of the same concepts.
+        static KnowledgeSet knowledge;
+        static int composed;
+
         internal static void MakeKnowledge()
         {
-            KnowledgeSet ks = TestKnowledge.Make(new[] { "动物", "颜色", "疑问", "是", "猫:动物", "狗:动物", "白色:颜色", "什么:疑问", "问候语", "你好:问候语" },
-                new[] { "猫:猫", "狗:狗", "白色:白色", "什么:什么", "是:是", "颜色:颜色", "你好:你好" });
-            ks.ResolveOrInsertEdge(ks.Ontology.ResolveNode("猫"), ks.Ontology.ResolveNode("颜色"), ks.Ontology.ResolveNode("白色"));
-            SemanticPattern question = TestKnowledge.AddPattern(ks, 1, "问句", 0.5, "动物", "是", "疑问", "颜色");
-            question.Roles[1].Attribute = question.Roles[3].Attribute = null;
-            question.Roles[2].Attribute = "颜色";
+            if (knowledge == null)
+            {
+                KnowledgeSet ks = TestKnowledge.Make(new[] { "动物", "颜色", "疑问", "是", "猫:动物", "狗:动物", "白色:颜色", "黑色:颜色", "什么:疑问", "问候语", "你好:问候语" },
+                    new[] { "猫:猫", "狗:狗", "白色:白色", "黑色:黑色", "什么:什么", "是:是", "颜色:颜色", "你好:你好" }, new Memory("Knowledge"));
+                ks.ResolveOrInsertEdge(ks.Ontology.ResolveNode("猫"), ks.Ontology.ResolveNode("颜色"), ks.Ontology.ResolveNode("白色"));
+                HierarchyTests.OnUiThread(new Action(ComposePattern));
+                DsSemanticPattern stored = new DsSemanticPattern();
+                ks.PatternSet.coSemanticPattern.GetPatterns(stored, ks.PatternSet.PatternType, null);
+                foreach (DataRow other in stored.SemanticPatternView.Select("PatternId<>" + composed))
+                    stored.SemanticPatternView.Rows.Remove(other);
+                ks.PatternSet.LoadFromDataSet(stored);
+                knowledge = ks;
+            }
+            KnowledgeBase.Reference.KnowledgeSet = knowledge;
+        }
+
+        // 分析 → TELRARA 分析 of the sentence, its words checked and 组合 chosen
+        static void ComposePattern()
+        {
+            MainFrame main = new MainFrame();
+            ToolStripMenuItem parse = (ToolStripMenuItem)main.MainMenuStrip.Items["toolStripMenuItemParse"];
+            parse.DropDownItems["toolStripTextBoxSentence"].Text = "猫是什么颜色";
+            parse.DropDownItems["toolStripMenuItemTELRARA"].PerformClick();
+            Form chart = main.OwnedForms[0];
+            TreeView phrases = SemanticNetworkTests.Find<TreeView>(chart, "semanticTreeEditControl1");
+            foreach (TreeNode phrase in phrases.Nodes)
+                phrase.Checked = true;
+            Application.Idle += new EventHandler(FillCompositeDialog);
+            phrases.ContextMenuStrip.Items[0].PerformClick();
+            Application.Idle -= new EventHandler(FillCompositeDialog);
+            composed = ((SemanticNode)phrases.Nodes[phrases.Nodes.Count - 1].Tag).Pattern.PatternId;
+            chart.Close();
+        }
+
+        // each word's role and concept, and the kind 关系
+        static void FillCompositeDialog(object sender, EventArgs e)
+        {
+            string[] roles = { "[主体]", "[SF]", "[客体]", "[关系]" }, concepts = { "动物", "是", "疑问", "颜色" };
+            foreach (Form dialog in Application.OpenForms)
+            {
+                if (!(dialog is TELRARA.CompositeSemanticNodeDlg) || !dialog.Visible)
+                    continue;
+                ListView words = SemanticNetworkTests.Find<ListView>(dialog, "listViewChildNodes");
+                ComboBox concept = SemanticNetworkTests.Find<ComboBox>(dialog, "comboBoxChildConception");
+                for (int i = 0; i < words.Items.Count; i++)
+                {
+                    words.SelectedItems.Clear();
+                    words.Items[i].Selected = true;
+                    SemanticNetworkTests.Find<ComboBox>(dialog, "comboBoxRole").SelectedItem = roles[i];
+                    foreach (Node node in concept.Items)
+                        if (node.Value == concepts[i])
+                            concept.SelectedItem = node;
+                }
+                SemanticNetworkTests.Find<RadioButton>(dialog, "radioButtonRelational").Checked = true;
+                SemanticNetworkTests.Find<Button>(dialog, "buttonOK").PerformClick();
+                return;
+            }
         }
 
         internal static void WithPyramid(Action<RemotablePyramid> use)
@@ -102,6 +161,10 @@ namespace Pyramid.Tests
                 Assert.Equal("False", answer["SUCCESS"]);
                 Assert.Equal("UnknownConceptionException", answer["EXCEPTION"]);
                 Assert.Equal("没有关于'狗'的信息", answer["ANSWER"]);
+
+                KnowledgeSet ks = KnowledgeBase.Reference.KnowledgeSet;
+                ks.ResolveOrInsertEdge(ks.Ontology.ResolveNode("狗"), ks.Ontology.ResolveNode("颜色"), ks.Ontology.ResolveNode("黑色"));
+                Assert.Equal("狗的颜色是黑色", RemoteQAParameter.FromString(pyramid.QuestionAnswer(null, "狗是什么颜色"))["ANSWER"]);
             });
         }
 

@@ -1222,9 +1222,10 @@ namespace Telvenex.Mind.Pattern
 			// Relation patterns get one star edge from the [A] (or [主体]) role to the [B] (or [客体])
 			// role through the [关系] role's node. If any of the three cannot be resolved to a node,
 			// no star is built. Frame patterns get one edge constructor from the core role to each
-			// SlotFiller role.
+			// SlotFiller role. A pattern with a [关系] role is typed Relational as its roles are read.
 			switch (pattern.Type)
 			{
+				case SemanticPattern.PatternType.Relational:
 				case SemanticPattern.PatternType.Relation:
 					SemanticPattern.AttributePattern attributepattern = new SemanticPattern.AttributePattern();
 					attributepattern.RelationRole = new Semantics.GraphGrammar.Element(pattern.GetSemanticRole("[关系]"));
