@@ -22,36 +22,62 @@ namespace Pyramid.Tests
             return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
         }
 
-        [Fact]
-        public void AChineseTreebankFileJoinsTheCorpusTheListAndTheDatabase()
+        // A file of the Chinese Treebank (GB2312) holding the trees, named with its article number.
+        internal static string CtbFile(string name, params string[] trees)
         {
-            KnowledgeSet ks = TestKnowledge.Make(new string[0], new string[0]);
             string dir = Path.Combine(Path.GetTempPath(), "pyramid-ctb-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            string file = Path.Combine(dir, "chtb_0301.fid");
-            File.WriteAllBytes(file, Encoding.GetEncoding("gb2312").GetBytes(
-                "<S ID=1>\n( (IP (NP-SBJ (PN 她))\n      (VP (VV 读) (NP-OBJ (NN 报纸)))) )\n</S>\n"));
-            Windows.ShowAndClose(() => new SemanticCorpusWindow(), form =>
+            string file = Path.Combine(dir, name);
+            File.WriteAllBytes(file, Encoding.GetEncoding("gb2312").GetBytes(string.Concat(trees.Select((t, i) => "<S ID=" + (i + 1) + ">\n" + t + "\n</S>\n"))));
+            return file;
+        }
+
+        // The main window works on the Treebank set, chosen in its list of sets; its corpus window.
+        internal static SemanticCorpusWindow OpenTreebank(MainFrame main)
+        {
+            Field<ToolStripComboBox>(main, "toolStripComboBoxKnowledgeSet").SelectedItem = "Treebank";
+            string status = Field<ToolStripStatusLabel>(main, "toolStripStatusLabelKnowledgeSet").Text;
+            Assert.True(status.StartsWith("知识集 Treebank (数据库): "), status);
+            ((ToolStripMenuItem)main.MainMenuStrip.Items["toolStripMenuItemKnowledge"]).DropDownItems["toolStripMenuItemCorpus"].PerformClick();
+            return main.OwnedForms.OfType<SemanticCorpusWindow>().Single();
+        }
+
+        internal static ListViewItem Row(SemanticCorpusWindow window, string sentence)
+        {
+            return Field<ListView>(window, "listViewCorpus").Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == sentence);
+        }
+
+        [Fact]
+        public void AChineseTreebankFileImportedInTheTreebankSetIsItsCorpusAtTheNextStart()
+        {
+            string file = CtbFile("chtb_0301.fid", "( (IP (NP-SBJ (PN 她))\n      (VP (VV 读) (NP-OBJ (NN 报纸)))) )", "( (IP (NP-SBJ (-NONE- *pro*)) (VP (VV 读) (NP-OBJ (NN 杂志)))) )");
+            int id = 0;
+            HierarchyTests.OnUiThread(() =>
             {
-                SemanticCorpusWindow window = (SemanticCorpusWindow)form;
+                MainFrame main = new MainFrame();
+                SemanticCorpusWindow window = OpenTreebank(main);
                 // an empty selection does nothing
                 Field<ToolStripMenuItem>(window, "semanticCalibrateToolStripMenuItem").PerformClick();
                 Assert.Equal("", Field<TextBox>(window, "textBoxCaliberationXML").Text);
 
                 window.InportChineseTreeBank(file);
-                ListViewItem row = Field<ListView>(window, "listViewCorpus").Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == "她读报纸");
-                int id = int.Parse(row.Text);
-                SemanticNode tree = ks.Corpus.CorpusSemanticNodes[id];
-                Assert.Same(tree, row.Tag);
-                Assert.Equal("IP", tree.Children[0].Child.Conception.Value);
-                Assert.Equal(new[] { "她", "读", "报纸" }, tree.GetLeafNodes().Select(n => n.Value));
-
-                System.Data.DataRow stored = new CoBase().GetDataRow("SentenceView", "SentenceId=" + id);
-                Assert.Equal(7, (int)stored["SourceId"]);
-                Assert.Equal(301, (int)stored["CTBArticleId"]);
-                Assert.Equal(3, (int)stored["WordsNumber"]);
+                ListViewItem row = Row(window, "她读报纸");
+                id = int.Parse(row.Text);
+                Assert.Equal(new[] { "她", "读", "报纸" }, ((SemanticNode)row.Tag).GetLeafNodes().Select(n => n.Value));
+                // trees with function tags and with a dropped subject are learnt from
+                window.LearnVocabulary((SemanticNode)row.Tag);
+                window.LearnVocabulary((SemanticNode)Row(window, "读杂志").Tag);
+                window.Close();
+                main.Dispose();
             });
-            Directory.Delete(dir, true);
+            Directory.Delete(Path.GetDirectoryName(file), true);
+
+            System.Data.DataRow stored = new CoBase().GetDataRow("SentenceView", "SentenceId=" + id);
+            Assert.Equal(7, (int)stored["SourceId"]);
+            Assert.Equal(301, (int)stored["CTBArticleId"]);
+            Assert.Equal(3, (int)stored["WordsNumber"]);
+            KnowledgeBase.Reference.OntologyPool.Reload();
+            Assert.Equal("她读报纸", new KnowledgeSet("Treebank").Corpus.CorpusSemanticNodes[id].Value);
         }
 
         static KnowledgeSet Knowledge()

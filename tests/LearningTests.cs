@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using KnowledgeBase;
 using Pyramid.Omni;
 using Pyramid.Semantic;
@@ -25,58 +27,96 @@ namespace Pyramid.Tests
             return tree;
         }
 
-        // Runs the learning on the corpus window of the knowledge set.
-        static void OnWindow(Action<SemanticCorpusWindow> learn)
-        {
-            Windows.ShowAndClose(() => new SemanticCorpusWindow(), form => learn((SemanticCorpusWindow)form));
-        }
-
         [Fact]
-        public void LearningVocabularyPutsUnknownWordsUnderTheirOntologyNodesAndKeepsKnownOnes()
+        public void TreesImportedInTheTreebankSetTeachWordsPatternsAndANameThatParseCalibrateAndArePrioritised()
         {
-            KnowledgeSet ks = TestKnowledge.Make(new[] { "[事物]", "[行为]", "[指代]", "[标点]", "[CTB类型标记]", "报纸:[事物]", "读:[行为]", "她:[指代]" }, new string[0]);
-            ks.SetName = "Treebank";                      // its patterns are kept with the treebank's
-            ks.Memory = new Memory("ChineseTreebank");   // the tags the treebank uses become ontology nodes
-            Word she = ks.Dictionary.InsertWord("她", "PN", null, 1, 0, null);
-            she.Node = ks.Ontology.ResolveNode("[指代]");
-            SemanticNode learnt = null;
-            OnWindow(window => learnt = window.LearnVocabulary(Treebank("((IP (PN 她) (VV 读) (NN 报纸)))")));
-
-            Word paper = ks.Dictionary.GetWord("报纸", "NN");
-            Assert.Same(ks.Ontology.ResolveNode("报纸"), paper.Node);
-            Assert.Same(she, ks.Dictionary.GetWord("她", "PN"));
-            Assert.Same(ks.Ontology.ResolveNode("[指代]"), she.Node);
-            Assert.Equal("IP", learnt.Pattern.Conception);
-            Assert.Equal("[指代]-[行为]-[事物]", learnt.Pattern.ConceptionSequence);
-            Assert.Same(learnt.Pattern, ks.PatternSet.GetPatternById(learnt.Pattern.PatternId));
-
-            Exception error = Assert.Throws<Exception>(() => OnWindow(window => window.LearnVocabulary(Treebank("((IP (PN 她) (PU 。)))"))));
-            Assert.Contains("标点'。'没有有效的本体节点", error.InnerException.Message);
-        }
-
-        [Fact]
-        public void ANamedEntityLearntFromItsSentenceIsStoredAndRecognizedInANewSentence()
-        {
-            KnowledgeSet ks = TestKnowledge.Make(new[] { "人", "[姓]", "名字:人", "动作" }, new[] { "王:[姓]", "小明:名字", "来了:动作" });
-            SemanticPattern name = TestKnowledge.AddPattern(ks, 1, "人名", 0.5, "[姓]", "名字");
-            TestKnowledge.AddPattern(ks, 2, "句子", 0.5, "人名", "动作");
-            SemanticNode sentence = new OmniController().GetParsingResult(new OmniController().Process("王小明来了"));
-            name.Type = SemanticPattern.PatternType.Leaf;   // a name: its core is a person
-            foreach (SemanticNode word in sentence.GetLeafNodes())
-                word.Type = SliceType.Words;                 // as an annotated tree holds its words
-            name.CoreRole = 1;
-            sentence.SentenceId = new CoSentence().InsertSentence("王小明来了", 10);
-            string[] learnt = null, found = null;
-            OnWindow(window =>
+            string file = CorpusTests.CtbFile("chtb_0303.fid", "( (IP (NP-SBJ (NN 妈妈)) (VP (VV 购买) (NP-OBJ (NN 蔬菜)))) )",
+                "( (IP (NP-SBJ (NR 张三)) (VP (VV 购买) (NP-OBJ (NN 水果)))) )", "( (FRAG (NP (NN 爸爸)) (VP (VV 购买) (NP (NN 蔬菜)))) )",
+                "( (IP (NP-SBJ (PN 你)) (VP (VV 购买) (NP-OBJ (NN 水果)))) )");
+            KnowledgeSet ks = null;
+            string[] names = null, found = null, prior = null;
+            SemanticNode top = null;
+            SemanticPattern sentence = null, fragment = null;
+            int[] calibrated = null;
+            PatternTests.RunUi(() =>
             {
-                learnt = window.LearnNamedEntities(sentence).ToArray();
-                found = window.RecognizeEntities("王小明走了").ToArray();
-            });
+                MainFrame main = new MainFrame();
+                SemanticCorpusWindow window = CorpusTests.OpenTreebank(main);
+                ks = KnowledgeBase.Reference.KnowledgeSet;
+                window.InportChineseTreeBank(file);
+                ListView list = CorpusTests.Field<ListView>(window, "listViewCorpus");
+                ListViewItem[] rows = new[] { "妈妈购买蔬菜", "张三购买水果", "爸爸购买蔬菜", "你购买水果" }.Select(t => CorpusTests.Row(window, t)).ToArray();
+                foreach (ListViewItem row in rows)
+                {
+                    list.SelectedItems.Clear();
+                    row.Selected = true;
+                    CorpusTests.Field<ToolStripMenuItem>(window, "learnVocabularyToolStripMenuItem").PerformClick();
+                }
+                // punctuation that the ontology does not hold stops the learning
+                Exception error = Assert.Throws<Exception>(() => window.LearnVocabulary(Treebank("((IP (PN 她) (PU 。)))")));
+                Assert.Contains("标点'。'没有有效的本体节点", error.Message);
+                names = window.LearnNamedEntities((SemanticNode)rows[1].Tag).ToArray();
+                found = window.RecognizeEntities("张三来了").ToArray();
+                // two sentences calibrated in the background
+                list.SelectedItems.Clear();
+                rows[1].Selected = rows[3].Selected = true;
+                CorpusTests.Field<ToolStripMenuItem>(window, "semanticCalibrateToolStripMenuItem").PerformClick();
+                calibrated = new[] { int.Parse(rows[1].Text), int.Parse(rows[3].Text) };
 
-            Assert.Equal(new[] { "王小明" }, learnt);
-            Assert.Equal(new[] { "王小明" }, found);
-            SemanticNode entity = sentence.Children[0].Child;
-            Assert.Equal("王小明", ((string)new CoBase().GetDataRow("[ChineseTreebank].[NamedEntity]", "InstanceId=" + entity.InstanceId)["Text"]).Trim());
+                // a new sentence of learnt words
+                CorpusTests.Field<ToolStripTextBox>(main, "toolStripTextBoxSentence").Text = "爸爸购买水果";
+                ToolStripMenuItem parse = (ToolStripMenuItem)main.MainMenuStrip.Items["toolStripMenuItemParse"];
+                parse.DropDownItems["toolStripMenuItemTELRARA"].PerformClick();
+                TELRARA.TELRARAForm chart = main.OwnedForms.OfType<TELRARA.TELRARAForm>().Single();
+                Semantics.Base.TELRARATree tree = CorpusTests.Field<Semantics.Base.TELRARATree>(chart, "TELRARATree");
+                top = tree[0, tree.Dimension - 1].SemanticNodes.Cast<SemanticNode>().First(n => n.IsValidNode());
+                chart.Close();
+
+                // the sentence and the fragment compete over the same roles: the fragment is set prior
+                sentence = ks.PatternSet.GetPattern("IP", "[事物]-[行为]");
+                fragment = ks.PatternSet.GetPattern("FRAG", "[事物]-[行为]");
+                ToolStripMenuItem knowledge = (ToolStripMenuItem)main.MainMenuStrip.Items["toolStripMenuItemKnowledge"];
+                knowledge.DropDownItems["toolStripMenuItemSemanticPatterns"].PerformClick();
+                KnowledgeBase.Pattern.PatternWindow patterns = Application.OpenForms.OfType<KnowledgeBase.Pattern.PatternWindow>().Single();
+                SemanticNetworkTests.Find<ListView>(patterns, "listViewSemanticPatterns").Items.Cast<ListViewItem>().Single(i => i.Tag == sentence).Selected = true;
+                knowledge.DropDownItems["toolStripMenuItemPatternPriority"].PerformClick();
+                SemanticNetworkTests.Find<TabControl>(patterns, "tabControl1").SelectedIndex = 1;
+                prior = SemanticNetworkTests.Find<ListView>(patterns, "listViewUnderPatterns").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+                patterns.Close();
+                window.Close();
+                main.Dispose();
+            }, f =>
+            {
+                Pattern.PatternPriorityPKDialog dialog = f as Pattern.PatternPriorityPKDialog;
+                if (dialog != null)
+                {
+                    ListView candidates = SemanticNetworkTests.Find<ListView>(dialog, "listViewPatterns");
+                    Assert.Equal(2, candidates.Items.Count);
+                    candidates.Items.Cast<ListViewItem>().Single(i => i.Tag == fragment).Selected = true;
+                    SemanticNetworkTests.Find<Button>(dialog, "buttonSetPrior").PerformClick();
+                    SemanticNetworkTests.Find<Button>(dialog, "buttonClose").PerformClick();
+                }
+                return f is SemanticCorpusWindow || f is KnowledgeBase.Pattern.PatternWindow || f is TELRARA.TELRARAForm || f is UI.ProgressDialog || dialog != null;
+            });
+            Directory.Delete(Path.GetDirectoryName(file), true);
+
+            // the words under ontology nodes of their tags' categories, the name under [人名]
+            Assert.True(ks.Dictionary.GetWord("妈妈", "NN").Node.Is("[事物]"));
+            Assert.True(ks.Dictionary.GetWord("购买", "VV").Node.Is("[行为]"));
+            Assert.Equal(new[] { "张三" }, names);
+            Assert.Equal(new[] { "张三" }, found);
+            Assert.Equal("张三", ((string)new CoBase().GetDataRow("[ChineseTreebank].[NamedEntity]", "Text LIKE '张三'")["Text"]).Trim());
+            Assert.Contains(top.Pattern, new[] { sentence, fragment });
+            foreach (int id in calibrated)
+                Assert.StartsWith("<Training>", (string)new CoBase().GetDataRow("Sentence", "SentenceId=" + id)["Caliber"]);
+            Assert.NotNull(new CoBase().GetDataRow("SemanticPatternPK", "PatternHigh=" + fragment.PatternId + " AND PatternLow=" + sentence.PatternId));
+            Assert.Equal(new[] { fragment.PatternId.ToString() }, prior);
+
+            // the next start has the learnt words with their nodes, and the patterns
+            KnowledgeBase.Reference.OntologyPool.Reload();
+            KnowledgeSet next = new KnowledgeSet("Treebank");
+            Assert.Equal("妈妈", next.Dictionary.GetWord("妈妈", "NN").Node.Value);
+            Assert.NotNull(next.PatternSet.GetPattern("IP", "[事物]-[行为]"));
         }
 
         [Fact]
