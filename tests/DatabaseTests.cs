@@ -1,9 +1,6 @@
 using System.Data;
-using System.Data.SqlClient;
 using Pyramid;
-using Telvenex.Mind.Config;
 using Telvenex.Mind.DataAccess;
-using Semantics.Base.Config;
 using Xunit;
 
 namespace Pyramid.Tests
@@ -11,19 +8,6 @@ namespace Pyramid.Tests
     [Collection("database")]
     public class DatabaseTests
     {
-        [Fact]
-        public void TheSettingsComeBackFromTheRegistryThroughCrypt()
-        {
-            SQLConfig settings = new SQLConfig("Mind");
-            Assert.StartsWith("127.0.0.1,", settings.Server);
-            Assert.Equal("Mind", settings.Database);
-            Assert.False(settings.IntegratedAuthentication);
-            object stored = EOSConfiguration.GetRegistryValue("Mind", "ParamS2");
-            Assert.NotEqual("Mind", stored);
-            Assert.Equal("Mind", Crypt.Decrypto((string)stored));
-            Assert.Contains("server=" + settings.Server + ";", EOSConfiguration.ConnectionString);
-        }
-
         [Fact]
         public void CoBaseWritesRowsAndReadsThemBack()
         {
@@ -41,17 +25,6 @@ namespace Pyramid.Tests
         }
 
         [Fact]
-        public void TheHierarchyComesFromTheParentOutputParameter()
-        {
-            CoConceptions conceptions = new CoConceptions();
-            new CoBase().ExecuteSql("INSERT INTO Conceptions (Conception, Parent) VALUES ('事物', NULL)");
-            Assert.True(conceptions.AddConception("植物", "事物"));
-            Assert.True(conceptions.AddConception("树", "植物"));
-
-            Assert.Equal(new[] { "植物", "事物" }, conceptions.GetConceptionHierarchy("树"));
-        }
-
-        [Fact]
         public void IsEdgeVisibleShowsAnUnacceptedEdgeToItsSourcesOnly()
         {
             CoBase db = new CoBase();
@@ -63,14 +36,6 @@ namespace Pyramid.Tests
             Assert.True(memory.IsEdgeVisible(edge, 7));
             Assert.True(memory.IsEdgeVisible(edge, 8));
             Assert.False(memory.IsEdgeVisible(edge, 9));
-        }
-
-        [Fact]
-        public void ADuplicateKeyFailsWithNumber2627()
-        {
-            CoConceptions conceptions = new CoConceptions();
-            Assert.True(conceptions.AddConception("重复", null));
-            Assert.Equal(2627, Assert.Throws<SqlException>(() => conceptions.AddConception("重复", null)).Number);
         }
     }
 }

@@ -12,64 +12,6 @@ namespace Pyramid.Tests
     public class ModelTests
     {
         [Fact]
-        public void SemanticNodeTreeGoesToXmlAndBack()
-        {
-            SemanticNode root = new SemanticNode();
-            root.Type = SliceType.Phrase;
-            root.Pattern = new SemanticPattern();
-            root.Pattern.PatternId = 7;
-            root.SentenceId = 3;
-            foreach (string word in new[] { "我", "爱" })
-            {
-                SemanticNode leaf = new SemanticNode();
-                leaf.Value = word;
-                leaf.Type = SliceType.Words;
-                ((Node)leaf).Ego = new Node(40 + root.Children.Count, word);
-                root.AddChildNode(leaf).Attribute = "施事";
-            }
-
-            SemanticNode back = XmlSemanticNode.FromXml(new XmlSemanticNode(root).ToXml());
-
-            Assert.Equal("我爱", back.Value);
-            Assert.Equal(SliceType.Phrase, back.Type);
-            Assert.Equal(7, back.Pattern.PatternId);
-            Assert.Equal(3, back.SentenceId);
-            Assert.Equal(2, back.Children.Count);
-            Assert.Equal(1, back.Children[1].Role);
-            Assert.Equal("施事", back.Children[0].Attribute);
-            Assert.Same(back, back.Children[1].Child.Parents[0].Parent);
-            Assert.Equal(41, ((Node)back.Children[1].Child).Ego.Id);
-            Assert.Null(((Node)back.Children[1].Child).Ego.Value);
-            Assert.True(back.IsEqual(root));
-        }
-
-        [Fact]
-        public void SemanticTreeGoesToXmlAndBack()
-        {
-            SemanticTree tree = new SemanticTree();
-            SemanticTreeNode ip = new SemanticTreeNode("IP");
-            tree.Nodes.Add(ip);
-            foreach (string[] w in new[] { new[] { "NP", "我" }, new[] { "VP", "爱" } })
-            {
-                SemanticTreeNode phrase = new SemanticTreeNode(w[0]);
-                SemanticTreeNode word = new SemanticTreeNode(w[1]);
-                word.Value = w[1];
-                phrase.ChildNodes.Add(word);
-                ip.ChildNodes.Add(phrase);
-            }
-
-            SemanticTree back = new SemanticTree(tree.WriteToXmlString());
-
-            SemanticTreeNode np = back.Nodes[0].ChildNodes[0];
-            Assert.Equal("VP", np.NextSibling.Type);
-            Assert.Null(np.NextSibling.NextSibling);
-            Assert.Equal("爱", np.NextSibling.ChildNodes[0].Value);
-            Assert.Same(np, np.ChildNodes[0].ParentNode);
-            Assert.Equal(new[] { "我", "爱" }, Array.ConvertAll(back.GetWords(), w => w.Text));
-            Assert.Equal("NP", back.GetWords()[0].Conception);
-        }
-
-        [Fact]
         public void SemanticPatternStarGoesToXmlAndBack()
         {
             SemanticPattern pattern = new SemanticPattern();

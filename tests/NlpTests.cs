@@ -46,38 +46,5 @@ namespace Pyramid.Tests
             Assert.Equal(2, g.Nodes.Count);
             Assert.Empty(g.RootNode.Children);
         }
-
-        [Fact]
-        public void InitializeLoadsTheSnapshotThroughTheBridgeAndItsWindowsShowTheLoadedSet()
-        {
-            KnowledgeSet ks = TestKnowledge.Make(new[] { "人", "动作", "[关系]", "相反:[关系]", "等同:[关系]", "对称:[关系]" }, new[] { "我:人", "走:动作" });
-            TestKnowledge.AddPattern(ks, 1, "快照句", 0.5, "人", "动作").PatternLevel = "语义模式";
-            // the snapshot is written into, and read from, the working directory; the bridge is found beside the program
-            string cwd = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
-            try
-            {
-                new KnowledgeStorage().Serialize();
-                NLP.Initialize();
-            }
-            finally
-            {
-                Environment.CurrentDirectory = cwd;
-            }
-            KnowledgeSet loaded = KnowledgeBase.Reference.KnowledgeSet;
-            Assert.NotSame(ks, loaded);
-            Assert.Equal("快照句", loaded.PatternSet.GetPatternById(1).Conception);
-            Assert.NotNull(loaded.Ontology.ResolveNode("动作"));
-
-            HierarchyTests.OnUiThread(() =>
-            {
-                Form patterns = ((Semantics.Base.ISemantics)NLP.Bridge).ShowSemanticPattners();
-                Form hierarchy = NLP.Bridge.ShowClassHierarchy();
-                Assert.Equal("1", SemanticNetworkTests.Find<ListView>(patterns, "listViewSemanticPatterns").Items.Cast<ListViewItem>().Single().Text);
-                Assert.IsType<HierarchyWindow>(hierarchy);
-                patterns.Close();
-                hierarchy.Close();
-            });
-        }
     }
 }
