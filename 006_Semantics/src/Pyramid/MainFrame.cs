@@ -94,7 +94,7 @@ namespace Pyramid
 
         /// <summary>
         /// Loads the knowledge set from the snapshot beside the program when there is one, else
-        /// from the database, and shows what was loaded in the status bar.
+        /// the main set from the database (chosen in the list of sets), and shows what was loaded in the status bar.
         /// </summary>
         public void LoadKnowledgeSet()
         {
@@ -106,7 +106,7 @@ namespace Pyramid
                     toolStripStatusLabelKnowledgeSet.Text = DescribeKnowledgeSet(KnowledgeBase.Reference.KnowledgeSet, SnapshotFile);
                 }
                 else
-                    LoadKnowledgeSet(MainKnowledgeSetName);
+                    toolStripComboBoxKnowledgeSet.SelectedItem = MainKnowledgeSetName;
             }
             catch (Exception ex)
             {
