@@ -3,7 +3,6 @@ using System.Text;
 using System.Collections;
 using Semantics.Base;
 using Telvenex.Mind;
-using static Pyramid.Brain.QuestionAnswer;
 
 /// <summary>
 /// 基于二进制传输的远程调用技术（较为节省带宽）
@@ -15,7 +14,7 @@ public class RemoteQAParameter
 	public RemoteQAParameter()
 	{
 	}
-	public RemoteQAParameter(QAEventArgs qa)
+	public RemoteQAParameter(Pyramid.Brain.QuestionAnswer.QAEventArgs qa)
 	{
 		string xmlnode;
 		if(qa.QNode!=null)
@@ -55,9 +54,9 @@ public class RemoteQAParameter
 		}
 		this["TOTALSCORE"] = qa.TotalScore;
 	}
-	public QAEventArgs RetrieveQAEvent()
+	public Pyramid.Brain.QuestionAnswer.QAEventArgs RetrieveQAEvent()
 	{
-		QAEventArgs qa = new QAEventArgs();
+		Pyramid.Brain.QuestionAnswer.QAEventArgs qa = new Pyramid.Brain.QuestionAnswer.QAEventArgs();
 		qa.Success = Convert.ToBoolean(this["SUCCESS"]);
 		// Absent keys read as null through the indexer, so optional fields stay unset.
 		if(this["QID"]!=null)qa.QId = Convert.ToInt32(this["QID"]);

@@ -178,7 +178,9 @@ namespace SVM
                     g[t] += y[t] * step * (k[members[t], ki] - k[members[t], kj]);
             }
 
-            Model.Decision d = new Model.Decision { First = first, Second = second };
+            Model.Decision d = new Model.Decision();
+            d.First = first;
+            d.Second = second;
             double sum = 0;
             int free = 0;
             for (int t = 0; t < l; t++)

@@ -11,7 +11,6 @@ using KnowledgeBase.Pattern;
 using Telvenex.Mind;
 using Telvenex.Mind.Dictionary;
 using Telvenex.Mind.Pattern;
-using static KnowledgeBase.Reference;
 using Semantics;
 using Semantics.Base;
 using SemanticNode = Telvenex.Mind.SemanticNode;
@@ -95,7 +94,7 @@ namespace KnowledgeBase
    switch (SetName)
    {
     case "订餐小秘书":
-     Ontology = OntologyPool.GetOntology("Cilin");
+     Ontology = Reference.OntologyPool.GetOntology("Cilin");
      Context.ResolveRelationNodes(Ontology);
      PatternSet = PatternManager.GetPatternSet("语义模式");
      
@@ -114,7 +113,7 @@ namespace KnowledgeBase
      Context.ResolveRelationNodes(Ontology);
      break;
     case "Treebank":
-     Ontology = OntologyPool.GetOntology("Cilin");
+     Ontology = Reference.OntologyPool.GetOntology("Cilin");
      Context.ResolveRelationNodes(Ontology);
      Memory.Ontology = "Cilin";
      Dictionary = new Dictionary(this, "ChineseTreebank");
@@ -128,7 +127,7 @@ namespace KnowledgeBase
      break;
     case "语句分析":
     default:
-     Ontology= OntologyPool.GetOntology(SetName);
+     Ontology= Reference.OntologyPool.GetOntology(SetName);
      Context.ResolveRelationNodes(Ontology);
      break;
    }

@@ -31,7 +31,7 @@ namespace Pyramid
             Button ok = new Button();
             ok.Text = "确定";
             ok.SetBounds(130, 42, 75, 23);
-            ok.Click += buttonOK_Click;
+            ok.Click += new EventHandler(buttonOK_Click);
             Button cancel = new Button();
             cancel.Text = "取消";
             cancel.SetBounds(215, 42, 75, 23);

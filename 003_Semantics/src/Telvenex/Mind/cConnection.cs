@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using static Semantics.Base.Reference;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Drawing.Design;
 
@@ -306,7 +305,7 @@ namespace Telvenex.Mind
         /// </summary>
         public bool Is(string type)
         {
-            return LabelMatcher.MatchLabel(this.Value, type);
+            return Semantics.Base.Reference.LabelMatcher.MatchLabel(this.Value, type);
         }
         /// <summary>
         /// Throws if either end is null.

@@ -60,7 +60,7 @@ namespace KnowledgeBase.Corpus
         public ArrayList GetCorpusSentences()
         {
             ArrayList sentences = new ArrayList();
-            foreach (var sentence in KnowledgeSet.Corpus.CorpusSentencehashtable)
+            foreach (System.Collections.Generic.KeyValuePair<int, string> sentence in KnowledgeSet.Corpus.CorpusSentencehashtable)
                 sentences.Add(new DictionaryEntry(sentence.Key, sentence.Value));
             return sentences;
         }

@@ -2,7 +2,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Collections;
 using Telvenex.Mind;
-using static Telvenex.Mind.SemanticPattern;
 using Telvenex.Mind.DataAccess;
 
 namespace KnowledgeBase.Pattern
@@ -45,16 +44,16 @@ namespace KnowledgeBase.Pattern
             }
         }
 
-        public PKResult PKPattern(int leftPatternId, int leftRole, int rightPatternId, int rightRole)
+        public SemanticPattern.PKResult PKPattern(int leftPatternId, int leftRole, int rightPatternId, int rightRole)
         {
             // A stored entry means the left side won; the swapped key means the right side won;
             // neither means no ruling.
             if (PatternConflictHashtable[MakeConflictHashKey(leftPatternId, leftRole, rightPatternId, rightRole)] != null)
-                return PKResult.Left;
+                return SemanticPattern.PKResult.Left;
             else if (PatternConflictHashtable[MakeConflictHashKey(rightPatternId, rightRole, leftPatternId, leftRole)] != null)
-                return PKResult.Right;
+                return SemanticPattern.PKResult.Right;
             else
-                return PKResult.Equal;
+                return SemanticPattern.PKResult.Equal;
         }
 
         /// <summary>

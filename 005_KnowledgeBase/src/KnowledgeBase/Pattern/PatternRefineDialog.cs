@@ -66,7 +66,11 @@ namespace KnowledgeBase.Pattern
 				List<List<Node>> longer = new List<List<Node>>();
 				foreach (List<Node> sequence in sequences)
 					foreach (Node node in checkednodes)
-						longer.Add(new List<Node>(sequence) { node });
+					{
+						List<Node> combination = new List<Node>(sequence);
+						combination.Add(node);
+						longer.Add(combination);
+					}
 				sequences = longer;
 			}
 			RefinedPatterns = new List<SemanticPattern>();

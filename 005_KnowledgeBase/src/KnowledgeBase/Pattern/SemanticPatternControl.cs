@@ -7,8 +7,6 @@ using Telvenex.Mind.DataAccess;
 using Telvenex.Mind;
 using Telvenex.Mind.Pattern;
 using Pyramid;
-using static Semantics.Context;
-using static Semantics.GraphGrammar;
 using KnowledgeBase;
 using KnowledgeBase.Pattern;
 using KnowledgeBase.UI;
@@ -302,7 +300,7 @@ namespace KnowledgeBase.Pattern
 
             // Instances link to the pattern through incoming instance-pattern edges. Each edge's
             // Outgoing end is the instance node.
-            List<Edge> es = pattern.GetEdges(SpecialNodes.RelationNodeInstance_Pattern, Edge.EdgeDirection.Incoming, false);
+            List<Edge> es = pattern.GetEdges(Semantics.Context.SpecialNodes.RelationNodeInstance_Pattern, Edge.EdgeDirection.Incoming, false);
             if (es != null)
             {
 
@@ -465,22 +463,22 @@ namespace KnowledgeBase.Pattern
         /// <param name="pattern"></param>
         private void ShowPatternPK(SemanticPattern pattern)
         {
-            List<Edge> es = pattern.GetEdges(SpecialNodes.RelationNodePatternRefine, Edge.EdgeDirection.Outgoing, false);
+            List<Edge> es = pattern.GetEdges(Semantics.Context.SpecialNodes.RelationNodePatternRefine, Edge.EdgeDirection.Outgoing, false);
             if (es != null)
             {
                 for (int i = 0; i < es.Count; i++)
                 {
                     ListViewItem item=ShowPattern((SemanticPattern)es[i].Outgoing, this.listViewUnderPatterns);
-                    item.SubItems[4].Text = SpecialNodes.RelationNodePatternRefine.Value;
+                    item.SubItems[4].Text = Semantics.Context.SpecialNodes.RelationNodePatternRefine.Value;
                 }
             }
-            es = pattern.GetEdges(SpecialNodes.RelationNodePatternRefine, Edge.EdgeDirection.Incoming, false);
+            es = pattern.GetEdges(Semantics.Context.SpecialNodes.RelationNodePatternRefine, Edge.EdgeDirection.Incoming, false);
             if (es != null)
             {
                 for (int i = 0; i < es.Count; i++)
                 {
                     ListViewItem item = ShowPattern((SemanticPattern)es[i].Outgoing, this.listViewOverPatterns);
-                    item.SubItems[4].Text = SpecialNodes.RelationNodePatternRefine.Value;
+                    item.SubItems[4].Text = Semantics.Context.SpecialNodes.RelationNodePatternRefine.Value;
                 }
             }
 
@@ -561,7 +559,7 @@ namespace KnowledgeBase.Pattern
                     // The hierarchy tree is cleared and rebuilt on every visit. Graph and Summary
                     // are built once per pattern.
                     this.graphLatticeTreeControl1.Nodes.Clear();
-                    this.graphLatticeTreeControl1.ShowGraphLatticeTree(SpecialNodes.RelationNodeHierarchy, this.Pattern);
+                    this.graphLatticeTreeControl1.ShowGraphLatticeTree(Semantics.Context.SpecialNodes.RelationNodeHierarchy, this.Pattern);
                     break;
                 case (int)TabPages.Node:
                     this.nodeControl1.Node = (Node)this.Pattern;
@@ -1199,7 +1197,7 @@ namespace KnowledgeBase.Pattern
             // Roles order.
             roleRelation.ForeRole  =(SemanticRole)listViewLanguageNodesSequence.SelectedItems[0].Tag;
             roleRelation.BackRole = (SemanticRole)listViewLanguageNodesSequence.SelectedItems[1].Tag;
-            roleRelation.RelationType = SpecialNodes.RelationNodeIdentical;
+            roleRelation.RelationType = Semantics.Context.SpecialNodes.RelationNodeIdentical;
             // RoleRelations is created on first use.
             if (this.Pattern.RoleRelations == null) this.Pattern.RoleRelations = new List<SemanticRoleRelation>();
             this.Pattern.RoleRelations.Add(roleRelation);

@@ -6,7 +6,6 @@ using System.Collections;
 namespace Pyramid.Brain
 {
     using KnowledgeBase;
-    using static KnowledgeBase.Reference;
     using Semantics.Brain;
     using KnowledgeBase.Pattern;
     using Pyramid.Omni;

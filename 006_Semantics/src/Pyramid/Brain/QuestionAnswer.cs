@@ -119,7 +119,13 @@ namespace Pyramid.Brain
 		private void Answer(Question question, QAEventArgs e)
 		{
 			e.QuestionObject = question;
-			Node asked = question.SN.Nodes.Find(n => Brain.IsQuestionaire(n.Value));
+			Node asked = null;
+			foreach (Node node in question.SN.Nodes)
+				if (Brain.IsQuestionaire(node.Value))
+				{
+					asked = node;
+					break;
+				}
 			if (asked == null)
 				throw new ArgumentException("'" + question.Text + "'不是问句");
 			QueryResult result = new QueryResult(question);
@@ -139,7 +145,11 @@ namespace Pyramid.Brain
 					facts.Add(new KeyValuePair<Edge, Node>(fact, ends[ends.Count - 1]));
 				}
 				// every edge of the asked node narrows the candidates
-				result.Candidates = i == 0 ? ends : result.Candidates.FindAll(ends.Contains);
+				if (i == 0)
+					result.Candidates = ends;
+				for (int j = result.Candidates.Count - 1; j >= 0; j--)
+					if (!ends.Contains(result.Candidates[j]))
+						result.Candidates.RemoveAt(j);
 			}
 			if (known == null || result.Candidates.Count == 0)
 				throw new UnknownConceptionException(known ?? asked);

@@ -93,7 +93,7 @@ namespace Pyramid.Learn
 		{
 			Calibrate(caliber, parsedtree);
 			string xml = CaliberationToXml();
-			WarningEventHandler relay = delegate(MindObject sender, MindObject.Warning warning) { Warn(warning); };
+			WarningEventHandler relay = new WarningEventHandler(PatternSet_WarnEvent);
 			KnowledgeSet.PatternSet.WarnEvent += relay;
 			try
 			{
@@ -111,6 +111,11 @@ namespace Pyramid.Learn
 				connection.Open();
 				command.ExecuteNonQuery();
 			}
+		}
+
+		private void PatternSet_WarnEvent(MindObject sender, MindObject.Warning warning)
+		{
+			Warn(warning);
 		}
 
 		/// <summary>

@@ -55,8 +55,9 @@ namespace Pyramid.SN
                 return;
             PlaceNodes();
             Graphics g = e.Graphics;
-            using (Pen pen = new Pen(Color.Gray) { CustomEndCap = new System.Drawing.Drawing2D.AdjustableArrowCap(4, 6) })
+            using (Pen pen = new Pen(Color.Gray))
             {
+                pen.CustomEndCap = new System.Drawing.Drawing2D.AdjustableArrowCap(4, 6);
                 Graph.Edges.Reset();
                 while (Graph.Edges.MoveNext())
                 {

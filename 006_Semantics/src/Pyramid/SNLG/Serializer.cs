@@ -43,7 +43,7 @@ namespace Pyramid.SNLG
             foreach (Edge edge in edges)
             {
                 if (constrain == null || edge.Ego != constrain)
-                    descriptions.Add(Describe(new List<Node> { edge.Outgoing, edge.Ego, edge.Incoming }));
+                    descriptions.Add(Describe(new List<Node>(new Node[] { edge.Outgoing, edge.Ego, edge.Incoming })));
             }
             return descriptions;
         }

@@ -688,12 +688,12 @@ namespace Pyramid.Semantic
         /// </summary>
         internal void InportChineseTreeBank(string filename)
         {
-            List<Telvenex.Mind.SemanticNode> trees = new List<Telvenex.Mind.SemanticNode>();
+            this.inportedTrees = new List<Telvenex.Mind.SemanticNode>();
             Semantics.Learn.InporterChineseTreeBank inporter = new Semantics.Learn.InporterChineseTreeBank();
-            inporter.SemanticNodeParsedEvent += delegate (Telvenex.Mind.SemanticNode node) { trees.Add(node); };
+            inporter.SemanticNodeParsedEvent += new Semantics.Learn.InporterChineseTreeBank.SemanticNodeParsedEventHandler(this.inporter_SemanticNodeParsedEvent);
             inporter.Inport(filename);
             Telvenex.Mind.DataAccess.CoSentence cosentence = new Telvenex.Mind.DataAccess.CoSentence();
-            foreach (Telvenex.Mind.SemanticNode tree in trees)
+            foreach (Telvenex.Mind.SemanticNode tree in this.inportedTrees)
             {
                 int sentenceid = cosentence.GetSentenceId(tree.Value);
                 if (sentenceid == -1 || this.KnowledgeSet.Corpus.CorpusSentencehashtable.ContainsKey(sentenceid))
@@ -711,14 +711,33 @@ namespace Pyramid.Semantic
             }
         }
 
+        private List<Telvenex.Mind.SemanticNode> inportedTrees;
+
+        private void inporter_SemanticNodeParsedEvent(Telvenex.Mind.SemanticNode node)
+        {
+            this.inportedTrees.Add(node);
+        }
+
+        private delegate string LearnHandler(Telvenex.Mind.SemanticNode node);
+
         private void learnNamedEntitiesToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            this.ShowLearnt("LearnNamedEntities", node => string.Join("\r\n", this.LearnNamedEntities(node).ToArray()));
+            this.ShowLearnt("LearnNamedEntities", new LearnHandler(this.LearnNamedEntitiesText));
+        }
+
+        private string LearnNamedEntitiesText(Telvenex.Mind.SemanticNode node)
+        {
+            return string.Join("\r\n", this.LearnNamedEntities(node).ToArray());
         }
 
         private void recognizeEntitiesToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            this.ShowLearnt("RecognizeEntities", node => string.Join("\r\n", this.RecognizeEntities(node.Value).ToArray()));
+            this.ShowLearnt("RecognizeEntities", new LearnHandler(this.RecognizeEntitiesText));
+        }
+
+        private string RecognizeEntitiesText(Telvenex.Mind.SemanticNode node)
+        {
+            return string.Join("\r\n", this.RecognizeEntities(node.Value).ToArray());
         }
 
         /// <summary>
@@ -726,19 +745,21 @@ namespace Pyramid.Semantic
         /// </summary>
         private void learnVocabularyToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            this.ShowLearnt(null, node =>
-            {
-                this.semanticTreeUserControlGenerated.Nodes.Clear();
-                this.semanticTreeUserControlGenerated.RootNode = this.LearnVocabulary(node);
-                return null;
-            });
+            this.ShowLearnt(null, new LearnHandler(this.ShowLearntVocabulary));
+        }
+
+        private string ShowLearntVocabulary(Telvenex.Mind.SemanticNode node)
+        {
+            this.semanticTreeUserControlGenerated.Nodes.Clear();
+            this.semanticTreeUserControlGenerated.RootNode = this.LearnVocabulary(node);
+            return null;
         }
 
         /// <summary>
         /// Learns from the first selected sentence's stored tree and shows what was learnt, or the
         /// learner's error.
         /// </summary>
-        private void ShowLearnt(string title, Func<Telvenex.Mind.SemanticNode, string> learn)
+        private void ShowLearnt(string title, LearnHandler learn)
         {
             if (this.listViewCorpus.SelectedItems.Count != 0)
             {

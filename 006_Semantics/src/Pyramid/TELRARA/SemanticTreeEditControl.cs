@@ -33,7 +33,7 @@ namespace Pyramid.TELRARA
 		public SemanticTreeEditControl()
 		{
 			ContextMenuStrip = new ContextMenuStrip();
-			ContextMenuStrip.Items.Add("组合").Click += delegate { CompositeCheckedNodes(); };
+			ContextMenuStrip.Items.Add("组合").Click += new EventHandler(CompositeCheckedNodes);
 		}
 
 		public void AnalyzeUngroupedPhrase(TELRARATree tree)
@@ -64,7 +64,7 @@ namespace Pyramid.TELRARA
 			return false;
 		}
 
-		private void CompositeCheckedNodes()
+		private void CompositeCheckedNodes(object sender, EventArgs e)
 		{
 			SemanticNodeCollection children = new SemanticNodeCollection();
 			foreach (TreeNode treenode in Nodes)

@@ -50,11 +50,13 @@ namespace Pyramid.TELRARA
 		public SemanticTreeUserControl()
 		{
 			ToolStripItem caliberate = contextMenu.Items.Add("校准");
-			caliberate.Click += delegate
-			{
-				if (SelectedNode != null && SelectedNode.Tag is SemanticNode && SemanticNodeEvent != null)
-					SemanticNodeEvent((SemanticNode)SelectedNode.Tag, SemanticNodeEventType.Caliberate);
-			};
+			caliberate.Click += new EventHandler(caliberate_Click);
+		}
+
+		private void caliberate_Click(object sender, EventArgs e)
+		{
+			if (SelectedNode != null && SelectedNode.Tag is SemanticNode && SemanticNodeEvent != null)
+				SemanticNodeEvent((SemanticNode)SelectedNode.Tag, SemanticNodeEventType.Caliberate);
 		}
 
 		/// <summary>

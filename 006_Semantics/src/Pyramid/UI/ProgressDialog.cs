@@ -46,24 +46,28 @@ namespace Pyramid.UI
 
 		public void Progress(int index, string text)
 		{
-			Invoke((MethodInvoker)delegate
-			{
-				label.Text = text;
-				progressBar.Value = Math.Min(index, progressBar.Maximum);
-			});
+			Invoke(new ProgressEventHandler(ShowProgress), index, text);
+		}
+
+		private void ShowProgress(int index, string text)
+		{
+			label.Text = text;
+			progressBar.Value = Math.Min(index, progressBar.Maximum);
 		}
 
 		public bool OnException(Exception exception)
 		{
-			return (bool)Invoke((Func<bool>)delegate
-			{
-				return MessageBox.Show(this, exception.Message + "\r\n继续?", Text, MessageBoxButtons.YesNo) == DialogResult.Yes;
-			});
+			return (bool)Invoke(new InterThreadExceptionHandler(AskToGoOn), exception);
+		}
+
+		private bool AskToGoOn(Exception exception)
+		{
+			return MessageBox.Show(this, exception.Message + "\r\n继续?", Text, MessageBoxButtons.YesNo) == DialogResult.Yes;
 		}
 
 		public void OnThreadEnd()
 		{
-			BeginInvoke((MethodInvoker)Close);
+			BeginInvoke(new MethodInvoker(Close));
 		}
 	}
 }

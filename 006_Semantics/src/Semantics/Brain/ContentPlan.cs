@@ -21,14 +21,21 @@ namespace Semantics.Brain
 
 		private static List<Edge> GetEdges(Node node)
 		{
-			List<Edge> edges = new List<Edge>(node.OutEdges);
-			edges.AddRange(node.InEdges);
-			return edges.FindAll(e => !e.IsHierarchy);
+			List<Edge> edges = new List<Edge>();
+			foreach (Edge edge in node.OutEdges)
+				if (!edge.IsHierarchy)
+					edges.Add(edge);
+			foreach (Edge edge in node.InEdges)
+				if (!edge.IsHierarchy)
+					edges.Add(edge);
+			return edges;
 		}
 
 		public string Travel(Node node)
 		{
-			List<string> texts = GetEdges(node).ConvertAll(e => Generator.GenerateEdgeText(e, node));
+			List<string> texts = new List<string>();
+			foreach (Edge edge in GetEdges(node))
+				texts.Add(Generator.GenerateEdgeText(edge, node));
 			return string.Join("。", texts.ToArray());
 		}
 
@@ -42,9 +49,17 @@ namespace Semantics.Brain
 			foreach (Edge edge in GetEdges(node))
 			{
 				SemanticNode sentence = new SemanticNode();
-				sentence.AddChildNode(new SemanticNode { Value = edge.Outgoing.Value, Ego = edge.Outgoing });
-				sentence.AddChildNode(new SemanticNode { Value = "的" + edge.Value + "是" });
-				sentence.AddChildNode(new SemanticNode { Value = edge.Incoming.Value, Ego = edge.Incoming });
+				SemanticNode outgoing = new SemanticNode();
+				outgoing.Value = edge.Outgoing.Value;
+				outgoing.Ego = edge.Outgoing;
+				sentence.AddChildNode(outgoing);
+				SemanticNode relation = new SemanticNode();
+				relation.Value = "的" + edge.Value + "是";
+				sentence.AddChildNode(relation);
+				SemanticNode incoming = new SemanticNode();
+				incoming.Value = edge.Incoming.Value;
+				incoming.Ego = edge.Incoming;
+				sentence.AddChildNode(incoming);
 				html += "<p>" + Generator.GenerateHtml(sentence) + "</p>";
 			}
 			return html + "</body></html>";

@@ -30,11 +30,13 @@ namespace Semantics.Brain
 		public DialogueManager(KnowledgeBase.KnowledgeSet knowledgeset)
 		{
 			Party.DialogueEngine = new DialogueEngine();
-			Party.UtteranceProduced += delegate(Utterance utter)
-			{
-				if (Response != null && utter.Value != null)
-					Response(utter.Value);
-			};
+			Party.UtteranceProduced += new Party.UtteranceProducedHandler(Party_UtteranceProduced);
+		}
+
+		private void Party_UtteranceProduced(Utterance utter)
+		{
+			if (Response != null && utter.Value != null)
+				Response(utter.Value);
 		}
 
 		public void OnInput(PragmaticUnit unit)

@@ -22,14 +22,21 @@ namespace Semantics.Brain
 			Controls.Add(sessionMonitor);
 			foreach (DialogueSession.IOEventArgs io in session.IOEventsList)
 				Show(io);
-			session.IOEvent += Session_IOEvent;
-			FormClosed += delegate { session.IOEvent -= Session_IOEvent; };
+			session.IOEvent += new DialogueSession.IOEventHandler(Session_IOEvent);
+			FormClosed += new FormClosedEventHandler(DialogueSessionWindow_FormClosed);
 		}
+
+		private void DialogueSessionWindow_FormClosed(object sender, FormClosedEventArgs e)
+		{
+			Session.IOEvent -= new DialogueSession.IOEventHandler(Session_IOEvent);
+		}
+
+		private delegate void ShowEventHandler(DialogueSession.IOEventArgs io);
 
 		private void Session_IOEvent(DialogueSession sender, DialogueSession.IOEventArgs e)
 		{
 			// the session raises it on the thread of the input
-			Invoke((MethodInvoker)delegate { Show(e); });
+			Invoke(new ShowEventHandler(Show), e);
 		}
 
 		private void Show(DialogueSession.IOEventArgs io)

@@ -17,13 +17,15 @@ namespace Semantics.FENSALIX
 			listBoxProcessors.Dock = DockStyle.Fill;
 			for (int i = 0; i < processors.Count; i++)
 				listBoxProcessors.Items.Add(new Item(i, (Pyramid.FENSALIX.FENSALIXProcessor)processors[i]));
-			listBoxProcessors.DoubleClick += delegate
-			{
-				Item item = (Item)listBoxProcessors.SelectedItem;
-				if (item != null && item.Processor.CCTree != null)
-					new CYKForm(item.Processor.CCTree).Show(this);
-			};
+			listBoxProcessors.DoubleClick += new System.EventHandler(listBoxProcessors_DoubleClick);
 			Controls.Add(listBoxProcessors);
+		}
+
+		private void listBoxProcessors_DoubleClick(object sender, System.EventArgs e)
+		{
+			Item item = (Item)listBoxProcessors.SelectedItem;
+			if (item != null && item.Processor.CCTree != null)
+				new CYKForm(item.Processor.CCTree).Show(this);
 		}
 
 		private class Item

@@ -4,7 +4,6 @@ namespace Semantics.Graphs
 	using System.Collections.Generic;
 	using System.Windows.Forms;
 
-	using static KnowledgeBase.Reference;
 	using Pyramid;
 	using Pyramid.Graphs;
 

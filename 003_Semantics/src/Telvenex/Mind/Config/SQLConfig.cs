@@ -212,8 +212,7 @@ namespace Telvenex.Mind.Config
             }
             else
             {
-                // SQL-login form, e.g. server=S;User ID=U;Password=P;database=D. No "Connection
-                // Reset=FALSE": Mono's SqlClient refuses that keyword (not supported on this platform).
+                // SQL-login form, e.g. server=S;User ID=U;Password=P;database=D.
                 m_ConnectionString = "server=" + server + ";User ID=" + user + ";Password=" + password + ";";
                 m_ConnectionString += "database=" + database;
             }

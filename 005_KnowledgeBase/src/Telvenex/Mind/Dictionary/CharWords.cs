@@ -54,7 +54,11 @@ namespace Telvenex.Mind.Dictionary
                 return null;
             if (includePhrase)
                 return list.ToArray();
-            return list.FindAll(w => !(w is WordEntry) || ((WordEntry)w).PhraseNode == null).ToArray();
+            List<Word> found = new List<Word>();
+            foreach (Word w in list)
+                if (!(w is WordEntry) || ((WordEntry)w).PhraseNode == null)
+                    found.Add(w);
+            return found.ToArray();
         }
 
         public IEnumerable<Word> Words

@@ -147,7 +147,11 @@ namespace Telvenex.Mind.Dictionary
         /// </summary>
         public Word[] MatchWords(string text, string type)
         {
-            return Array.FindAll(GetWords(text), w => type == null || w.Type == type || w.Conception == type);
+            List<Word> matched = new List<Word>();
+            foreach (Word w in GetWords(text))
+                if (type == null || w.Type == type || w.Conception == type)
+                    matched.Add(w);
+            return matched.ToArray();
         }
 
         public Word InsertWord(string word, string conception, string type, int frequency, int newpriority, string example)
@@ -165,7 +169,12 @@ namespace Telvenex.Mind.Dictionary
         {
             if (coWords != null)
             {
-                WordEntry entry = word as WordEntry ?? new WordEntry(word.Text, word.Conception) { Type = word.Type };
+                WordEntry entry = word as WordEntry;
+                if (entry == null)
+                {
+                    entry = new WordEntry(word.Text, word.Conception);
+                    entry.Type = word.Type;
+                }
                 coWords.InsertWord(entry);
             }
             Enroll(word);
@@ -196,7 +205,12 @@ namespace Telvenex.Mind.Dictionary
         {
             if (coWords != null)
             {
-                WordEntry entry = wordentry as WordEntry ?? new WordEntry(wordentry.Text, wordentry.Conception) { Type = wordentry.Type };
+                WordEntry entry = wordentry as WordEntry;
+                if (entry == null)
+                {
+                    entry = new WordEntry(wordentry.Text, wordentry.Conception);
+                    entry.Type = wordentry.Type;
+                }
                 coWords.ModifyWord(word, previousconception, entry);
             }
             Word old = GetWordByConception(word, previousconception);
@@ -239,7 +253,10 @@ namespace Telvenex.Mind.Dictionary
 
         private Word GetWordByConception(string word, string conception)
         {
-            return Array.Find(GetWords(word), w => w.Conception == conception);
+            foreach (Word w in GetWords(word))
+                if (w.Conception == conception)
+                    return w;
+            return null;
         }
 
         /// <summary>
@@ -262,8 +279,9 @@ namespace Telvenex.Mind.Dictionary
         public bool EditWord(string word, string conception)
         {
             Word[] words = GetWords(word);
-            if (Array.Exists(words, w => w.Conception == conception))
-                return false;
+            foreach (Word w in words)
+                if (w.Conception == conception)
+                    return false;
             if (words.Length > 0)
                 ModifyWord(word, words[0].Conception, conception, words[0].Type, 0, 0, null);
             else

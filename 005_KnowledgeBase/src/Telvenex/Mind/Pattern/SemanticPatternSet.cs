@@ -11,7 +11,6 @@ using KnowledgeBase;
 using Pyramid;
 using KnowledgeBase.Corpus;
 using KnowledgeBase.Pattern;
-using static KnowledgeBase.Reference;
 using Semantics.Base;
 using Semantics;
 using MindObject = Semantics.Base.MindObject;
@@ -1512,7 +1511,7 @@ namespace Telvenex.Mind.Pattern
 					for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
 					{
 						DataRow row = ds.Tables[0].Rows[i];
-						SemanticNode source = CPBInporter.GetCPBFrame((int)row["SourceId"], ((string)row["FrameIndex"]).TrimEnd(), ((string)row["TreePath"]).TrimEnd());
+						SemanticNode source = KnowledgeBase.Reference.CPBInporter.GetCPBFrame((int)row["SourceId"], ((string)row["FrameIndex"]).TrimEnd(), ((string)row["TreePath"]).TrimEnd());
 						sources.Add(source);
 					}
 					return sources;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Collections;
-using static Telvenex.Mind.Pattern.SemanticPatternSet;
 using Semantics.UI;
 using Semantics.Omni;
 

@@ -35,7 +35,7 @@ namespace Semantics.Brain.QAInfo
 			Button ok = new Button();
 			ok.Text = "确定";
 			ok.Location = new Point(333, 60);
-			ok.Click += buttonOK_Click;
+			ok.Click += new EventHandler(buttonOK_Click);
 			AcceptButton = ok;
 			Controls.AddRange(new Control[] { label, textBoxAnswer, ok });
 		}
