@@ -63,6 +63,7 @@ namespace Pyramid.Tests
                 window.InportChineseTreeBank(file);
                 ListViewItem row = Row(window, "她读报纸");
                 id = int.Parse(row.Text);
+                Assert.Equal("IP", ((SemanticNode)row.Tag).Conception.Value);
                 Assert.Equal(new[] { "她", "读", "报纸" }, ((SemanticNode)row.Tag).GetLeafNodes().Select(n => n.Value));
                 // trees with function tags and with a dropped subject are learnt from
                 window.LearnVocabulary((SemanticNode)row.Tag);

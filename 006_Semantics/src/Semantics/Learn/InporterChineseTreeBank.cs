@@ -130,7 +130,8 @@ namespace Semantics.Learn{
                     indent--;
                     Char[] splitor = new Char[]{' '};
 
-                    if (this.currentNode.Conception.Value == null)
+                    // the outer brackets of a tree, "( (IP ...) )" or "((IP ...))", hold no label
+                    if (this.currentNode.Conception.Value == null || this.currentNode.Conception.Value.Trim().Length == 0)
                     {
                         return currentNode.Children[0].Child;
                     }
