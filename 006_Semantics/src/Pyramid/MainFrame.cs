@@ -94,7 +94,8 @@ namespace Pyramid
 
         /// <summary>
         /// Loads the knowledge set from the snapshot beside the program when there is one, else
-        /// the main set from the database (chosen in the list of sets), and shows what was loaded in the status bar.
+        /// the main set from the database (chosen in the list of sets), and shows what was loaded
+        /// in the status bar.
         /// </summary>
         public void LoadKnowledgeSet()
         {

@@ -202,8 +202,9 @@ namespace KnowledgeBase.Corpus
             // A label with a function tag that the POS map does not list (NP_SBJ) maps as its
             // category (NP); any other unmapped label throws.
             Pyramid.Node node = (Pyramid.Node)OntoMap[semanticnode.Conception.Value];
-            if (node == null && semanticnode.Conception.Value.IndexOf('_') > 0)
-                node = (Pyramid.Node)OntoMap[semanticnode.Conception.Value.Substring(0, semanticnode.Conception.Value.IndexOf('_'))];
+            int functiontag = semanticnode.Conception.Value.IndexOf('_');
+            if (node == null && functiontag > 0)
+                node = (Pyramid.Node)OntoMap[semanticnode.Conception.Value.Substring(0, functiontag)];
             if (node == null)
             {
                 throw new Exception("标记'" + semanticnode.Conception.Value + "'没有映射的本体节点!");

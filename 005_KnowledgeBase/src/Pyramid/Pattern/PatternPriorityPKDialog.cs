@@ -93,8 +93,8 @@ namespace Pyramid.Pattern
 
         private void SetPrior(int priorPatternId, int lowerPatternId)
         {
-            // The pair is enrolled in the loaded set's patterns before its row is inserted. If either call throws, the loop
-            // stops and the pairs already written stay.
+            // The pair is enrolled in the loaded set's patterns before its row is inserted. If
+            // either call throws, the loop stops and the pairs already written stay.
             KnowledgeBase.Reference.KnowledgeSet.PatternSet.EnrollPKPair(priorPatternId, lowerPatternId);
             this.coBase.InsertRow("SemanticPatternPK", "PatternHigh, PatternLow", priorPatternId + "," + lowerPatternId);
         }

@@ -147,9 +147,10 @@ namespace Pyramid.Brain
 				// every edge of the asked node narrows the candidates
 				if (i == 0)
 					result.Candidates = ends;
-				for (int j = result.Candidates.Count - 1; j >= 0; j--)
-					if (!ends.Contains(result.Candidates[j]))
-						result.Candidates.RemoveAt(j);
+				else
+					for (int j = result.Candidates.Count - 1; j >= 0; j--)
+						if (!ends.Contains(result.Candidates[j]))
+							result.Candidates.RemoveAt(j);
 			}
 			if (known == null || result.Candidates.Count == 0)
 				throw new UnknownConceptionException(known ?? asked);

@@ -61,6 +61,8 @@ namespace Telvenex.Mind.Dictionary
         {
             DataSet ds = new DataSet();
             coWords.FillDataSetByConditionAndSort("[" + Architecture + "].[WordsView]", null, "Word", ds);
+            // a word of the treebank names its node by id; another by its conception
+            bool byid = ds.Tables[0].Columns.Contains("NodeId");
             foreach (DataRow row in ds.Tables[0].Rows)
             {
                 WordEntry entry = new WordEntry(((string)row["Word"]).Trim(), row.IsNull("Conception") ? null : ((string)row["Conception"]).Trim());
@@ -68,8 +70,7 @@ namespace Telvenex.Mind.Dictionary
                 if (!row.IsNull("Frequency")) entry.Frequency = (int)row["Frequency"];
                 if (!row.IsNull("Priority")) entry.Priority = (int)row["Priority"];
                 if (!row.IsNull("Example")) entry.Example = ((string)row["Example"]).Trim();
-                // a word of the treebank names its node by id; another by its conception
-                if (ds.Tables[0].Columns.Contains("NodeId") && KnowledgeSet != null && KnowledgeSet.Ontology != null)
+                if (byid && KnowledgeSet != null && KnowledgeSet.Ontology != null)
                     entry.Node = row.IsNull("NodeId") ? null : KnowledgeSet.Ontology.ResolveNode((int)row["NodeId"]);
                 else if (entry.Conception != null && KnowledgeSet != null && KnowledgeSet.Ontology != null)
                     entry.Node = KnowledgeSet.Ontology.ResolveNode(entry.Conception);
@@ -169,13 +170,7 @@ namespace Telvenex.Mind.Dictionary
         {
             if (coWords != null)
             {
-                WordEntry entry = word as WordEntry;
-                if (entry == null)
-                {
-                    entry = new WordEntry(word.Text, word.Conception);
-                    entry.Type = word.Type;
-                }
-                coWords.InsertWord(entry);
+                coWords.InsertWord(ToEntry(word));
             }
             Enroll(word);
         }
@@ -205,13 +200,7 @@ namespace Telvenex.Mind.Dictionary
         {
             if (coWords != null)
             {
-                WordEntry entry = wordentry as WordEntry;
-                if (entry == null)
-                {
-                    entry = new WordEntry(wordentry.Text, wordentry.Conception);
-                    entry.Type = wordentry.Type;
-                }
-                coWords.ModifyWord(word, previousconception, entry);
+                coWords.ModifyWord(word, previousconception, ToEntry(wordentry));
             }
             Word old = GetWordByConception(word, previousconception);
             if (old != null)
@@ -249,6 +238,21 @@ namespace Telvenex.Mind.Dictionary
         {
             Word[] words = MatchWords(word, type);
             return words.Length > 0 ? words[0] : null;
+        }
+
+        /// <summary>
+        /// The word as the store takes it: itself when it is an entry, else an entry of its text,
+        /// conception and type.
+        /// </summary>
+        private static WordEntry ToEntry(Word word)
+        {
+            WordEntry entry = word as WordEntry;
+            if (entry == null)
+            {
+                entry = new WordEntry(word.Text, word.Conception);
+                entry.Type = word.Type;
+            }
+            return entry;
         }
 
         private Word GetWordByConception(string word, string conception)
