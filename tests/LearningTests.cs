@@ -32,12 +32,12 @@ namespace Pyramid.Tests
         {
             string file = CorpusTests.CtbFile("chtb_0303.fid", "( (IP (NP-SBJ (NN 妈妈)) (VP (VV 购买) (NP-OBJ (NN 蔬菜)))) )",
                 "( (IP (NP-SBJ (NR 张三)) (VP (VV 购买) (NP-OBJ (NN 水果)))) )", "( (FRAG (NP (NN 爸爸)) (VP (VV 购买) (NP (NN 蔬菜)))) )",
-                "( (IP (NP-SBJ (PN 你)) (VP (VV 购买) (NP-OBJ (NN 水果)))) )");
+                "( (IP (NP-SBJ (PN 你)) (VP (VV 购买) (NP-OBJ (NN 水果)))) )", "( (IP (NP-SBJ (NR 张三)) (VP (VV 购买) (NP-OBJ (NN 蔬菜)))) )");
             KnowledgeSet ks = null;
-            string[] names = null, found = null, prior = null;
+            string[] names = null, again = null, found = null, prior = null, instances = null;
             SemanticNode top = null;
-            SemanticPattern sentence = null, fragment = null;
-            int[] calibrated = null;
+            SemanticPattern sentence = null, fragment = null, edited = null;
+            int[] calibrated = null, ids = null;
             PatternTests.RunUi(() =>
             {
                 MainFrame main = new MainFrame();
@@ -45,7 +45,8 @@ namespace Pyramid.Tests
                 ks = KnowledgeBase.Reference.KnowledgeSet;
                 window.InportChineseTreeBank(file);
                 ListView list = CorpusTests.Field<ListView>(window, "listViewCorpus");
-                ListViewItem[] rows = new[] { "妈妈购买蔬菜", "张三购买水果", "爸爸购买蔬菜", "你购买水果" }.Select(t => CorpusTests.Row(window, t)).ToArray();
+                ListViewItem[] rows = new[] { "妈妈购买蔬菜", "张三购买水果", "爸爸购买蔬菜", "你购买水果", "张三购买蔬菜" }.Select(t => CorpusTests.Row(window, t)).ToArray();
+                ids = rows.Select(r => int.Parse(r.Text)).ToArray();
                 foreach (ListViewItem row in rows)
                 {
                     list.SelectedItems.Clear();
@@ -56,12 +57,16 @@ namespace Pyramid.Tests
                 Exception error = Assert.Throws<Exception>(() => window.LearnVocabulary(Treebank("((IP (PN 她) (PU 。)))")));
                 Assert.Contains("标点'。'没有有效的本体节点", error.Message);
                 names = window.LearnNamedEntities((SemanticNode)rows[1].Tag).ToArray();
+                again = window.LearnNamedEntities((SemanticNode)rows[4].Tag).ToArray();   // a name learnt before
                 found = window.RecognizeEntities("张三来了").ToArray();
                 // two sentences calibrated in the background
                 list.SelectedItems.Clear();
                 rows[1].Selected = rows[3].Selected = true;
                 CorpusTests.Field<ToolStripMenuItem>(window, "semanticCalibrateToolStripMenuItem").PerformClick();
-                calibrated = new[] { int.Parse(rows[1].Text), int.Parse(rows[3].Text) };
+                calibrated = new[] { ids[1], ids[3] };
+                // the buttons: the rules of every sentence of the list, the calibration of every one
+                CorpusTests.Field<Button>(window, "buttonAnalyzeAll").PerformClick();
+                CorpusTests.Field<Button>(window, "buttonCompareAll").PerformClick();
 
                 // a new sentence of learnt words
                 CorpusTests.Field<ToolStripTextBox>(main, "toolStripTextBoxSentence").Text = "爸爸购买水果";
@@ -78,10 +83,23 @@ namespace Pyramid.Tests
                 ToolStripMenuItem knowledge = (ToolStripMenuItem)main.MainMenuStrip.Items["toolStripMenuItemKnowledge"];
                 knowledge.DropDownItems["toolStripMenuItemSemanticPatterns"].PerformClick();
                 KnowledgeBase.Pattern.PatternWindow patterns = Application.OpenForms.OfType<KnowledgeBase.Pattern.PatternWindow>().Single();
-                SemanticNetworkTests.Find<ListView>(patterns, "listViewSemanticPatterns").Items.Cast<ListViewItem>().Single(i => i.Tag == sentence).Selected = true;
+                ListView patternList = SemanticNetworkTests.Find<ListView>(patterns, "listViewSemanticPatterns");
+                patternList.Items.Cast<ListViewItem>().Single(i => i.Tag == sentence).Selected = true;
                 knowledge.DropDownItems["toolStripMenuItemPatternPriority"].PerformClick();
-                SemanticNetworkTests.Find<TabControl>(patterns, "tabControl1").SelectedIndex = 1;
+                TabControl tabs = SemanticNetworkTests.Find<TabControl>(patterns, "tabControl1");
+                tabs.SelectedIndex = 1;
                 prior = SemanticNetworkTests.Find<ListView>(patterns, "listViewUnderPatterns").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+                // its instance is the learnt tree; its example is saved
+                tabs.SelectedIndex = 2;
+                instances = SemanticNetworkTests.Find<ListView>(patterns, "instancesListControl1").Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToArray();
+                SemanticNetworkTests.Find<TextBox>(patterns, "textBoxExample").Text = "妈妈购买蔬菜";
+                SemanticNetworkTests.Find<Button>(patterns, "buttonSaveExample").PerformClick();
+                // another pattern's type is changed, and saved
+                edited = ks.PatternSet.GetPattern("IP", "NR-[行为]");
+                patternList.SelectedItems.Clear();
+                patternList.Items.Cast<ListViewItem>().Single(i => i.Tag == edited).Selected = true;
+                tabs.SelectedIndex = 0;
+                SemanticNetworkTests.Find<ComboBox>(patterns, "comboBoxPatternType").SelectedItem = SemanticPattern.PatternType.RelationPattern;
                 patterns.Close();
                 window.Close();
                 main.Dispose();
@@ -96,7 +114,8 @@ namespace Pyramid.Tests
                     SemanticNetworkTests.Find<Button>(dialog, "buttonSetPrior").PerformClick();
                     SemanticNetworkTests.Find<Button>(dialog, "buttonClose").PerformClick();
                 }
-                return f is SemanticCorpusWindow || f is KnowledgeBase.Pattern.PatternWindow || f is TELRARA.TELRARAForm || f is UI.ProgressDialog || dialog != null;
+                return f is SemanticCorpusWindow || f is KnowledgeBase.Pattern.PatternWindow || f is TELRARA.TELRARAForm || f is UI.ProgressDialog || dialog != null
+                    || Answer(f, "Calibrate Treebank", DialogResult.Yes);   // an ambiguous sentence: go on
             });
             Directory.Delete(Path.GetDirectoryName(file), true);
 
@@ -105,18 +124,57 @@ namespace Pyramid.Tests
             Assert.True(ks.Dictionary.GetWord("购买", "VV").Node.Is("[行为]"));
             Assert.Equal(new[] { "张三" }, names);
             Assert.Equal(new[] { "张三" }, found);
-            Assert.Equal("张三", ((string)new CoBase().GetDataRow("[ChineseTreebank].[NamedEntity]", "Text LIKE '张三'")["Text"]).Trim());
             Assert.Contains(top.Pattern, new[] { sentence, fragment });
-            foreach (int id in calibrated)
+            Assert.Empty(again);
+            foreach (int id in calibrated.Concat(new[] { ids[4] }))
                 Assert.StartsWith("<Training>", (string)new CoBase().GetDataRow("Sentence", "SentenceId=" + id)["Caliber"]);
+            Assert.NotEqual(0, new CoBase().FillDataSetWithCondition("SemanticRuleSource", "SentenceId=" + ids[4], new System.Data.DataSet()));
+            Assert.Equal(new[] { ids[0] + "/0/6" }, instances);
             Assert.NotNull(new CoBase().GetDataRow("SemanticPatternPK", "PatternHigh=" + fragment.PatternId + " AND PatternLow=" + sentence.PatternId));
-            Assert.Equal(new[] { fragment.PatternId.ToString() }, prior);
+            Assert.Contains(fragment.PatternId.ToString(), prior);
 
-            // the next start has the learnt words with their nodes, and the patterns
+            // the next start has the learnt words with their nodes, the patterns as they were left,
+            // their priority and the names; a pattern (of no instance now) is deleted
             KnowledgeBase.Reference.OntologyPool.Reload();
-            KnowledgeSet next = new KnowledgeSet("Treebank");
+            ((System.Collections.Hashtable)typeof(KnowledgeBase.Reference).GetField("m_KnowledgeSetPool", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Remove("Treebank");
+            KnowledgeSet next = null;
+            SemanticPattern deleted = null;
+            PatternTests.RunUi(() =>
+            {
+                MainFrame main = new MainFrame();
+                SemanticCorpusWindow window = CorpusTests.OpenTreebank(main);
+                next = KnowledgeBase.Reference.KnowledgeSet;
+                found = window.RecognizeEntities("张三来了").ToArray();
+                ((ToolStripMenuItem)main.MainMenuStrip.Items["toolStripMenuItemKnowledge"]).DropDownItems["toolStripMenuItemSemanticPatterns"].PerformClick();
+                KnowledgeBase.Pattern.PatternWindow patterns = Application.OpenForms.OfType<KnowledgeBase.Pattern.PatternWindow>().Single();
+                ListView list = SemanticNetworkTests.Find<ListView>(patterns, "listViewSemanticPatterns");
+                list.Items.Cast<ListViewItem>().Single(i => ((SemanticPattern)i.Tag).PatternId == sentence.PatternId).Selected = true;
+                SemanticNetworkTests.Find<TabControl>(patterns, "tabControl1").SelectedIndex = 1;
+                prior = SemanticNetworkTests.Find<ListView>(patterns, "listViewUnderPatterns").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+                list.SelectedItems.Clear();
+                deleted = next.PatternSet.GetPattern("IP", "[指代]-[行为]");
+                list.Items.Cast<ListViewItem>().Single(i => i.Tag == deleted).Selected = true;
+                SemanticNetworkTests.Find<ToolStrip>(patterns, "toolStrip1").Items["toolStripButtonDelete"].PerformClick();
+                patterns.Close();
+                window.Close();
+                main.Dispose();
+            }, f => f is SemanticCorpusWindow || f is KnowledgeBase.Pattern.PatternWindow || Answer(f, "确认删除", DialogResult.OK));
             Assert.Equal("妈妈", next.Dictionary.GetWord("妈妈", "NN").Node.Value);
-            Assert.NotNull(next.PatternSet.GetPattern("IP", "[事物]-[行为]"));
+            Assert.Equal("妈妈购买蔬菜", next.PatternSet.GetPatternById(sentence.PatternId).Example);
+            Assert.Equal(SemanticPattern.PatternType.RelationPattern, next.PatternSet.GetPatternById(edited.PatternId).Type);
+            Assert.Contains(fragment.PatternId.ToString(), prior);
+            Assert.Equal(new[] { "张三" }, found);
+            Assert.Null(next.PatternSet.GetPatternById(deleted.PatternId));
+            Assert.Null(new CoBase().GetDataRow("[ChineseTreebank].[SemanticPattern]", "PatternId=" + deleted.PatternId));
+        }
+
+        // A message box with the title is answered.
+        static bool Answer(Form f, string title, DialogResult answer)
+        {
+            if (f.Text != title || f.GetType().Name != "MessageBoxForm")
+                return false;
+            f.DialogResult = answer;
+            return true;
         }
 
         [Fact]

@@ -169,8 +169,8 @@ namespace Telvenex.Mind.DataAccess
 
 		public void DeletePattern(SemanticPattern pattern)
 		{
-			// The table is always dbo.SemanticPattern, whatever PatternTableName holds.
-			int result = ExecuteSql("DELETE FROM [dbo].[SemanticPattern] WHERE PatternId="+pattern.PatternId);
+			// The set's own pattern table, as InsertPattern and SavePattern use.
+			int result = ExecuteSql("DELETE FROM "+this.PatternTableName+" WHERE PatternId="+pattern.PatternId);
 		}
 
 		/// <summary>

@@ -328,7 +328,7 @@ class Session : IDisposable
         else if (head.Is("SELECT")) Select(t, vars);
         else
         {
-            if (head.Is("INSERT", "UPDATE")) t = IntoBaseTable(t);
+            if (head.Is("INSERT", "UPDATE", "DELETE")) t = IntoBaseTable(t);
             int n;
             using (var cmd = Command(Translate(t), vars)) n = cmd.ExecuteNonQuery();
             if (head.Is("INSERT", "UPDATE", "DELETE"))
@@ -424,10 +424,10 @@ class Session : IDisposable
         return TdsType.NVarCharMax;
     }
 
-    /// <summary>INSERT/UPDATE on a view goes to the view's base table (the first table its FROM names), as SQL Server allows.</summary>
+    /// <summary>INSERT/UPDATE/DELETE on a view goes to the view's base table (the first table its FROM names), as SQL Server allows.</summary>
     List<Tok> IntoBaseTable(List<Tok> t)
     {
-        int i = t[1].Is("INTO") ? 2 : 1, next = i + 1;
+        int i = t[1].Is("INTO", "FROM") ? 2 : 1, next = i + 1;
         var name = Table(t, ref next);
         var view = Query("SELECT sql FROM sqlite_master WHERE type = 'view' AND name = @n COLLATE NOCASE", new() { ["@n"] = name });
         if (view.Count == 0) return t;

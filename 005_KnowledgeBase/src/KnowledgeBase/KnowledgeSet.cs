@@ -121,6 +121,7 @@ namespace KnowledgeBase
 
      PatternSet = PatternManager.GetPatternSet("Treebank");
      Corpus.LoadCorpus("SourceId=7 AND CTBArticleId>270");
+     LoadNamedEntities();
      break;
     case "语段分析":
      PatternSet = new SemanticPatternSet(null, "语段分析");
@@ -130,6 +131,20 @@ namespace KnowledgeBase
      Ontology= Reference.OntologyPool.GetOntology(SetName);
      Context.ResolveRelationNodes(Ontology);
      break;
+   }
+  }
+
+  /// <summary>
+  /// The named entities that the entity recognizer stored, by their text.
+  /// </summary>
+  void LoadNamedEntities()
+  {
+   System.Data.DataSet ds = new System.Data.DataSet();
+   new Telvenex.Mind.DataAccess.CoBase().FillDataSet("[ChineseTreebank].[NamedEntity]", ds);
+   for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
+   {
+    System.Data.DataRow row = ds.Tables[0].Rows[i];
+    NamedEntities[((string)row["Text"]).TrimEnd()] = Corpus.LoadSemanticNodeFromXml((string)row["Entity"]);
    }
   }
 

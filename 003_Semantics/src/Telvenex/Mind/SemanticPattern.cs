@@ -47,7 +47,8 @@ namespace Telvenex.Mind
 				case "Complicated":
 					return PatternType.Complicated;
 			}
-			throw new ArgumentOutOfRangeException();
+			// The other names that the save writes (PatternType.ToString()), e.g. Syntax.
+			return (PatternType)Enum.Parse(typeof(PatternType), text);
 		}
 
 		public string Pattern;

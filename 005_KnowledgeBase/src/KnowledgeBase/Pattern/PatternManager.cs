@@ -254,7 +254,7 @@ namespace KnowledgeBase.Pattern
 			// example gives an empty string.
 			string escaped=example==null ? null : example.Replace("'","''");
 			coSemanticPattern.ExecuteSql(
-				"UPDATE [SemanticPattern] SET Example='" + escaped +
+				"UPDATE " + coSemanticPattern.PatternTableName + " SET Example='" + escaped +
 				"' WHERE PatternId=" + patternid);
 		}
 

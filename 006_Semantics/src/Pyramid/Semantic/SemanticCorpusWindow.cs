@@ -122,7 +122,7 @@ namespace Pyramid.Semantic
                     }
                     else
                     {
-                        this.CaliberateMultiple();
+                        this.CaliberateMultiple(this.listViewCorpus.SelectedItems);
                     }
                 }
                 catch (Exception exception)
@@ -132,14 +132,14 @@ namespace Pyramid.Semantic
             }
         }
 
-        private void CaliberateMultiple()
+        private void CaliberateMultiple(System.Collections.IList items)
         {
-            // Nodes are collected in SelectedItems order, each item's Tag (the node set in Load)
+            // Nodes are collected in the items' order, each item's Tag (the node set in Load)
             // as the corpus learner learns it, its words with their senses.
             List<Telvenex.Mind.SemanticNode> sentences = new List<Telvenex.Mind.SemanticNode>();
-            for (int i = 0; i < this.listViewCorpus.SelectedItems.Count; i++)
+            for (int i = 0; i < items.Count; i++)
             {
-                sentences.Add(this.LearnVocabulary((Telvenex.Mind.SemanticNode) this.listViewCorpus.SelectedItems[i].Tag));
+                sentences.Add(this.LearnVocabulary((Telvenex.Mind.SemanticNode) ((ListViewItem) items[i]).Tag));
             }
             Semantics.Learn.CaliberSemanticNodeEnumerator enumerator = new Semantics.Learn.CaliberSemanticNodeEnumerator(sentences);
             // The count is passed separately, alongside the enumerator over the same list.
@@ -147,17 +147,42 @@ namespace Pyramid.Semantic
         }
 
         /// <summary>
-        /// The stored trees of the selected sentences are analysed into grammar rules (the
+        /// Every sentence of the list is calibrated, as the sentence menu's Calibrate does for several.
+        /// </summary>
+        private void buttonCompareAll_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                this.CaliberateMultiple(this.listViewCorpus.Items);
+            }
+            catch (Exception exception)
+            {
+                MessageBox.Show(this, exception.ToString());
+            }
+        }
+
+        private void buttonAnalyzeAll_Click(object sender, EventArgs e)
+        {
+            this.AnalyzeRules(this.listViewCorpus.Items);
+        }
+
+        private void buttonRetrieveRules_Click(object sender, EventArgs e)
+        {
+            this.AnalyzeRules(this.listViewCorpus.SelectedItems);
+        }
+
+        /// <summary>
+        /// The stored trees of the items' sentences are analysed into grammar rules (the
         /// SemanticRule tables), which the program then parses by.
         /// </summary>
-        private void buttonRetrieveRules_Click(object sender, EventArgs e)
+        private void AnalyzeRules(System.Collections.IList items)
         {
             try
             {
                 Pyramid.TELRARA.TELRARARuleAnalyzer analyzer = new Pyramid.TELRARA.TELRARARuleAnalyzer();
-                for (int i = 0; i < this.listViewCorpus.SelectedItems.Count; i++)
+                for (int i = 0; i < items.Count; i++)
                 {
-                    Telvenex.Mind.SemanticNode node = (Telvenex.Mind.SemanticNode) this.listViewCorpus.SelectedItems[i].Tag;
+                    Telvenex.Mind.SemanticNode node = (Telvenex.Mind.SemanticNode) ((ListViewItem) items[i]).Tag;
                     analyzer.Apply(node.SentenceId, node);
                 }
                 Pyramid.Reference.UpdateRules();
@@ -551,12 +576,14 @@ namespace Pyramid.Semantic
             this.buttonCompareAll.TabIndex = 1;
             this.buttonCompareAll.Text = "验证所有句子";
             this.buttonCompareAll.UseVisualStyleBackColor = true;
+            this.buttonCompareAll.Click += new EventHandler(this.buttonCompareAll_Click);
             this.buttonAnalyzeAll.Location = new Point(0x9a, 4);
             this.buttonAnalyzeAll.Name = "buttonAnalyzeAll";
             this.buttonAnalyzeAll.Size = new Size(0x65, 0x17);
             this.buttonAnalyzeAll.TabIndex = 0;
             this.buttonAnalyzeAll.Text = "析出所有规则";
             this.buttonAnalyzeAll.UseVisualStyleBackColor = true;
+            this.buttonAnalyzeAll.Click += new EventHandler(this.buttonAnalyzeAll_Click);
             this.buttonRetrieveRules.Location = new Point(0x48, 4);
             this.buttonRetrieveRules.Name = "buttonRetrieveRules";
             this.buttonRetrieveRules.Size = new Size(0x4b, 0x17);
@@ -821,6 +848,14 @@ namespace Pyramid.Semantic
         {
             Telvenex.Mind.SemanticNode instance = new KnowledgeBase.Corpus.CorpusTransform(this.KnowledgeSet).WashNode(node.Copy());
             new Semantics.Learn.CorpusLearner(this.KnowledgeSet).LearnInstance(instance);
+            // The learnt tree is the sentence's instance of its patterns, in place of the tree
+            // enrolled for the sentence before (the stored one, or one learnt earlier).
+            KnowledgeBase.Corpus.Corpus corpus = this.KnowledgeSet.Corpus;
+            if (corpus.SemanticNodesHashtable.ContainsKey(instance.InstanceId))
+            {
+                corpus.EnrollSemanticInstance(corpus.SemanticNodesHashtable[instance.InstanceId], false);
+            }
+            corpus.EnrollSemanticInstance(instance, true);
             return instance;
         }
 

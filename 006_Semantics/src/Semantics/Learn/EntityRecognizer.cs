@@ -50,11 +50,10 @@ namespace Semantics.Learn
         {
             if (this.IsEamedEntity(node))
             {
-                // The database row is written before the in-memory add, and SaveNamedEntity
-                // ignores a duplicate-key insert, so seeing the same entity again does not fail at
-                // the database.
+                // SaveNamedEntity ignores a duplicate-key insert, and the name is set, not added,
+                // so seeing the same entity again does not fail.
                 this.SaveNamedEntity(node);
-                this.KnowledgeSet.NamedEntities.Add(node.Value, node);
+                this.KnowledgeSet.NamedEntities[node.Value] = node;
             }
             else
             {

@@ -1058,6 +1058,7 @@ namespace Telvenex.Mind.Pattern
 						if (ConflictSet == null) ConflictSet = new PatternConflictSet();
 						ConflictSet.LoadDatabase();
 						LoadRefinement();
+						LoadPatternPK();
 						break;
 					case "订餐小秘书":
 						break;
