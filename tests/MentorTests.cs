@@ -1,9 +1,11 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
+using System.Windows.Forms;
 using KnowledgeBase;
 using Semantics.Base;
 using Telvenex.Mind;
@@ -68,6 +70,66 @@ namespace Pyramid.Tests
             {
                 ChannelServices.UnregisterChannel(channel);
             }
+        }
+
+        static RemotableMentor Mentor(int port)
+        {
+            return (RemotableMentor)Activator.GetObject(typeof(RemotableMentor), "tcp://127.0.0.1:" + port + "/RemotableMentor");
+        }
+
+        [Fact]
+        public void TheAnnotationServiceListsTheCorpusOfTheSetChosenInTheMainWindow()
+        {
+            string file = CorpusTests.CtbFile("chtb_0304.fid", "( (IP (NP-SBJ (PN 他)) (VP (VV 写) (NP-OBJ (NN 信)))) )");
+            int port = FreePort();
+            TcpChannel channel = MainFrame.RegisterRemoting(port);
+            try
+            {
+                int id = 0;
+                HierarchyTests.OnUiThread(() =>
+                {
+                    MainFrame main = new MainFrame();
+                    CorpusTests.Field<ToolStripComboBox>(main, "toolStripComboBoxKnowledgeSet").SelectedItem = MainFrame.MainKnowledgeSetName;
+                    Mentor(port).GetCorpusSentences();   // the service is first called on the main set
+                    Pyramid.Semantic.SemanticCorpusWindow window = CorpusTests.OpenTreebank(main);
+                    window.InportChineseTreeBank(file);
+                    id = int.Parse(CorpusTests.Row(window, "他写信").Text);
+                    window.Close();
+                    main.Dispose();
+                });
+                Assert.Contains(new DictionaryEntry(id, "他写信"), Mentor(port).GetCorpusSentences().ToArray());
+            }
+            finally
+            {
+                ChannelServices.UnregisterChannel(channel);
+                Directory.Delete(Path.GetDirectoryName(file), true);
+            }
+        }
+
+        [Fact]
+        public void TheAnnotationServiceRefusesABadTreeAndAnUnknownSentenceAndStoresNothing()
+        {
+            CoSentence sentences = new CoSentence();
+            int id = sentences.InsertSentence("狗叫", 10);
+            SemanticNode leaf = new SemanticNode();
+            leaf.Value = "狗叫";
+            string tree = new XmlSemanticNode(leaf).ToXml();
+            sentences.SaveSemanticTree(id, tree);
+            KnowledgeBase.Reference.KnowledgeSet = new KnowledgeSet(MainFrame.MainKnowledgeSetName);
+            int port = FreePort();
+            TcpChannel channel = MainFrame.RegisterRemoting(port);
+            try
+            {
+                Assert.ThrowsAny<Exception>(() => Mentor(port).SaveSemanticNode(id, "不是树"));
+                Assert.ThrowsAny<Exception>(() => Mentor(port).SaveSemanticNode(int.MaxValue, tree));
+                Assert.Null(Mentor(port).GetSemanticNode(int.MaxValue));
+            }
+            finally
+            {
+                ChannelServices.UnregisterChannel(channel);
+            }
+            Assert.True(new CoBase().GetDataRow("Sentence", "SentenceId=" + id).IsNull("RevisedTree"));
+            Assert.Equal("狗叫", new KnowledgeSet(MainFrame.MainKnowledgeSetName).Corpus.CorpusSemanticNodes[id].Value);
         }
     }
 }

@@ -64,7 +64,7 @@ namespace Pyramid
 
         private static Telvenex.Mind.IMentor GetCorpusMentor()
         {
-            return new CorpusMentor(KnowledgeBase.Reference.KnowledgeSet);
+            return new CorpusMentor();
         }
 
         private static bool servicesRegistered;

@@ -8,31 +8,34 @@ using Telvenex.Mind.DataAccess;
 namespace KnowledgeBase.Corpus
 {
     /// <summary>
-    /// The mentor of the remote annotation service (RemotableMentor): the sentences of a knowledge
-    /// set's corpus with their trees as XML, and new words under the categories of its ontology.
+    /// The mentor of the remote annotation service (RemotableMentor): the sentences of the loaded
+    /// knowledge set's corpus with their trees as XML, and new words under the categories of its ontology.
     /// </summary>
     public class CorpusMentor : IMentor
     {
-        private KnowledgeSet KnowledgeSet;
         private CoSentence cosentence = new CoSentence();
 
-        public CorpusMentor(KnowledgeSet knowledgeset)
+        /// <summary>
+        /// The set that the program has loaded at the time of the call.
+        /// </summary>
+        private KnowledgeSet KnowledgeSet
         {
-            KnowledgeSet = knowledgeset;
+            get { return KnowledgeBase.Reference.KnowledgeSet; }
         }
 
         /// <summary>
         /// Stores the corrected tree of the sentence and puts it in the corpus in place of the old
-        /// one.
+        /// one; an unknown sentence or a tree that does not parse is refused and nothing is stored.
         /// </summary>
         public void SaveSemanticNode(int sentenceid, string xmlsemanticnode)
         {
-            if (!cosentence.SaveRevisedTree(sentenceid, xmlsemanticnode))
+            if (cosentence.GetSentenceViewRow(sentenceid) == null)
                 throw new Exception("Sentence " + sentenceid + " is not in the corpus!");
             Corpus corpus = KnowledgeSet.Corpus;
+            SemanticNode node = corpus.LoadSemanticNodeFromXml(xmlsemanticnode);
+            cosentence.SaveRevisedTree(sentenceid, xmlsemanticnode);
             if (corpus.CorpusSemanticNodes.ContainsKey(sentenceid))
                 corpus.EnrollSemanticInstance(corpus.CorpusSemanticNodes[sentenceid], false);
-            SemanticNode node = corpus.LoadSemanticNodeFromXml(xmlsemanticnode);
             node.SentenceId = sentenceid;
             corpus.CorpusSemanticNodes[sentenceid] = node;
             corpus.EnrollSemanticInstance(node, true);
