@@ -95,7 +95,7 @@ namespace Pyramid.Tests
                 SemanticNetworkTests.Find<TextBox>(patterns, "textBoxExample").Text = "妈妈购买蔬菜";
                 SemanticNetworkTests.Find<Button>(patterns, "buttonSaveExample").PerformClick();
                 // another pattern's type is changed, and saved
-                edited = ks.PatternSet.GetPattern("IP", "NR-[行为]");
+                edited = ks.PatternSet.GetPattern("IP", "[指代]-[行为]");
                 patternList.SelectedItems.Clear();
                 patternList.Items.Cast<ListViewItem>().Single(i => i.Tag == edited).Selected = true;
                 tabs.SelectedIndex = 0;
@@ -129,6 +129,7 @@ namespace Pyramid.Tests
             foreach (int id in calibrated.Concat(new[] { ids[4] }))
                 Assert.StartsWith("<Training>", (string)new CoBase().GetDataRow("Sentence", "SentenceId=" + id)["Caliber"]);
             Assert.NotEqual(0, new CoBase().FillDataSetWithCondition("SemanticRuleSource", "SentenceId=" + ids[4], new System.Data.DataSet()));
+            new CoBase().ExecuteSql("DELETE FROM SemanticRuleSource; DELETE FROM SemanticRule");   // FENSALIXTests counts its own rules
             Assert.Equal(new[] { ids[0] + "/0/6" }, instances);
             Assert.NotNull(new CoBase().GetDataRow("SemanticPatternPK", "PatternHigh=" + fragment.PatternId + " AND PatternLow=" + sentence.PatternId));
             Assert.Contains(fragment.PatternId.ToString(), prior);
@@ -152,7 +153,7 @@ namespace Pyramid.Tests
                 SemanticNetworkTests.Find<TabControl>(patterns, "tabControl1").SelectedIndex = 1;
                 prior = SemanticNetworkTests.Find<ListView>(patterns, "listViewUnderPatterns").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
                 list.SelectedItems.Clear();
-                deleted = next.PatternSet.GetPattern("IP", "[指代]-[行为]");
+                deleted = next.PatternSet.GetPattern("IP", "NR-[行为]");   // which no stored calibration names
                 list.Items.Cast<ListViewItem>().Single(i => i.Tag == deleted).Selected = true;
                 SemanticNetworkTests.Find<ToolStrip>(patterns, "toolStrip1").Items["toolStripButtonDelete"].PerformClick();
                 patterns.Close();
