@@ -2,7 +2,9 @@ using System;
 using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using Semantics.Base.Config;
 using KnowledgeBase;
 using KnowledgeBase.Storage;
@@ -78,7 +80,46 @@ namespace Pyramid.Tests
             Assert.Same(back.Ontology.ResolveNode("狗"), back.Dictionary.GetWords("狗")[0].Node);
             Assert.Same(back.Ontology.ResolveNode("狗"), ((Node)back.Corpus.CorpusSemanticNodes[sentence]).Ego);
         }
-    
+
+        [Fact]
+        public void AStartFromTheSnapshotOfASetWithNoPatternsShowsTheChartOfItsWordsAsTheSetDid()
+        {
+            KnowledgeBase.Reference.OntologyPool.Reload();
+            KnowledgeSet ks = KnowledgeBase.Reference.KnowledgeSet = new KnowledgeSet(MainFrame.MainKnowledgeSetName);
+            ks.PatternSet = new Telvenex.Mind.Pattern.SemanticPatternSet(ks, "语义模式");   // no patterns, as on a fresh database
+            int[] views = new int[2];
+            string cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                HierarchyTests.OnUiThread(() =>
+                {
+                    for (int i = 0; i < 2; i++)
+                    {
+                        MainFrame main = new MainFrame();
+                        if (i == 1)
+                            main.LoadKnowledgeSet();   // the new start, from the snapshot
+                        ToolStripMenuItem parse = (ToolStripMenuItem)main.MainMenuStrip.Items["toolStripMenuItemParse"];
+                        parse.DropDownItems["toolStripTextBoxSentence"].Text = "什么人";
+                        parse.DropDownItems["toolStripMenuItemTELRARA"].PerformClick();
+                        Form chart = main.OwnedForms.OfType<TELRARA.TELRARAForm>().Single();
+                        views[i] = chart.Controls.OfType<TELRARA.SemanticTreeUserControl>().Count();
+                        chart.Close();
+                        if (i == 0)
+                            ((ToolStripMenuItem)main.MainMenuStrip.Items["toolStripMenuItemFile"]).DropDownItems["toolStripMenuItemSaveSnapshot"].PerformClick();
+                        main.Dispose();
+                    }
+                });
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+            }
+            Assert.NotSame(ks, KnowledgeBase.Reference.KnowledgeSet);
+            Assert.Equal("语义模式", KnowledgeBase.Reference.KnowledgeSet.PatternSet.PatternType);
+            Assert.Equal(new[] { 3 + 1, 3 + 1 }, views);
+        }
+
         [Fact]
         public void AnUnreachableDatabaseGivesAnErrorNotAHang()
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Data;
@@ -103,7 +104,7 @@ namespace Pyramid.Tests
             return (T)parent.Controls.Find(name, true)[0];
         }
 
-        static IEnumerable<Control> All(Control parent)
+        internal static IEnumerable<Control> All(Control parent)
         {
             return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }
@@ -283,6 +284,47 @@ namespace Pyramid.Tests
             DataSet patterns = new DataSet();
             new CoBase().FillDataSet("[Pattern].[SNPattern]", patterns);
             Assert.Equal("狗的知识", ((string)patterns.Tables[0].Rows[patterns.Tables[0].Rows.Count - 1]["Label"]).Trim());
+        }
+
+        [Fact]
+        public void AnEdgeMadeAndDeletedInTheMenusNetworkIsGoneFromTheWindowAndAfterARestartFromTheSetsOntology()
+        {
+            KnowledgeBase.Reference.OntologyPool.Reload();
+            KnowledgeSet ks = KnowledgeBase.Reference.KnowledgeSet = new KnowledgeSet(MainFrame.MainKnowledgeSetName);
+            Node what = ks.Ontology.ResolveNode("什么");
+            int edgesOfWhat = what.OutEdges.Count + what.InEdges.Count, listed = 0, shown = 0;
+            Edge added = null;
+            SemanticNetworkTests.RunWindow(() =>
+            {
+                MainFrame main = new MainFrame();
+                ((ToolStripMenuItem)main.MainMenuStrip.Items["toolStripMenuItemKnowledge"]).DropDownItems["toolStripMenuItemSemanticNetwork"].PerformClick();
+                return main.OwnedForms.OfType<SemanticNetworkForm>().Single();
+            }, new Queue<string[]>(new[] { new[] { "属性" } }), form =>
+            {
+                ListView nodes = SemanticNetworkTests.Find<ListView>(form, "listViewConceptions");
+                ListView edges = SemanticNetworkTests.Find<ListView>(form, "listViewEdges");
+                listed = edges.Items.Count;
+                foreach (ListViewItem item in nodes.Items)
+                    item.Selected = item.Tag == what || ((Node)item.Tag).Value == "人";
+                SemanticNetworkTests.Find<ToolStrip>(form, "toolStrip1").Items["toolStripButtonNewEdge"].PerformClick();
+                foreach (ListViewItem item in nodes.Items)
+                    item.Selected = item.Tag == what;   // the node panel shows 什么 with the new edge
+                added = (Edge)edges.Items[edges.Items.Count - 1].Tag;
+                edges.Items[edges.Items.Count - 1].Selected = true;
+                // as a right click on the list does (Mono's Control, on WM_CONTEXTMENU)
+                typeof(ContextMenuStrip).GetMethod("SetSourceControl", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(edges.ContextMenuStrip, new object[] { edges });
+                edges.ContextMenuStrip.Items["toolStripMenuItemDeleteEdge"].PerformClick();
+                listed -= edges.Items.Count;
+                shown = SemanticNetworkTests.All(SemanticNetworkTests.Find<Control>(form, "nodeControl1")).OfType<ListView>().Single().Items.Count;
+            });
+
+            Assert.Same(what, added.Outgoing);
+            Assert.Equal(0, listed);
+            Assert.Equal(new[] { edgesOfWhat, edgesOfWhat }, new[] { shown, what.OutEdges.Count + what.InEdges.Count });
+            Assert.Null(new CoBase().GetDataRow("[Cilin].[Edges]", "EdgeId=" + added.Id));
+            KnowledgeBase.Reference.OntologyPool.Reload();
+            what = ks.Ontology.ResolveNode("什么");
+            Assert.Equal(edgesOfWhat, what.OutEdges.Count + what.InEdges.Count);
         }
     }
 }

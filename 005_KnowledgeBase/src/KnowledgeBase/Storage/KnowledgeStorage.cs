@@ -20,6 +20,7 @@ namespace KnowledgeBase.Storage
     {
         private List<CharWords> CharWords;
         private List<SemanticPattern> SemanticPatterns;
+        private string PatternType;
         private List<GTreeNode> Nodes;
 
         private List<EdgeDump> Edges;
@@ -66,6 +67,7 @@ namespace KnowledgeBase.Storage
             }
             // Dump Semantic Patterns
             SemanticPatterns = new List<SemanticPattern>();
+            PatternType = ks.PatternSet.PatternType;
             foreach (DictionaryEntry de in ks.PatternSet.PatternIdHashtable)
             {
                 SemanticPattern sp = (SemanticPattern)de.Value;
@@ -149,6 +151,9 @@ namespace KnowledgeBase.Storage
             }
 
             Reference.KnowledgeSet.PatternSet = Reference.KnowledgeSet.PatternManager.GetDefaultPatternSet();
+            // A set with no patterns parses by an empty set of its type.
+            if (Reference.KnowledgeSet.PatternSet == null)
+                Reference.KnowledgeSet.PatternSet = new Telvenex.Mind.Pattern.SemanticPatternSet(Reference.KnowledgeSet, PatternType);
             Reference.KnowledgeSet.PatternManager.Analyze();
 
             for (int i = 0; i < CorpusSemanticNodes.Count; i++)

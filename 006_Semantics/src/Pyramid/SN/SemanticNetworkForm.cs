@@ -215,8 +215,8 @@ namespace Pyramid.SN
         Hashtable EdgeItemsHashtable = new Hashtable();
 		private void ShowConnection( Pyramid.Edge connection )
 		{
-            // Edges with id 0 are neither listed nor entered in EdgeItemsHashtable, so an unsaved
-            // edge added without a Memory stays in the graph but never appears here.
+            // Edges with id 0 are neither listed nor entered in EdgeItemsHashtable; the graph gives
+            // an unsaved edge a negative id when it is enrolled.
             if (connection.Id == 0)
                 return;
 
@@ -289,11 +289,8 @@ namespace Pyramid.SN
 
 				if( Memory!=null )
                     ((Pyramid.Node)form.Edge).Id = Memory.StoreRelation(form.Edge,1);
-				Pyramid.Edge connection= Pyramid.Edge.ConnectNode(
-					form.Edge.Outgoing, 
-					((Pyramid.Node)form.Edge).Ego,
-					form.Edge.Incoming);
-				Graph.EnrollEdge( connection );
+				form.Edge.Connect();
+				Graph.EnrollEdge( form.Edge );
                 ShowConnection(form.Edge);
 			}
 		}
@@ -466,6 +463,7 @@ namespace Pyramid.SN
             {
                 Pyramid.Edge edge = (Pyramid.Edge)view.SelectedItems[0].Tag;
                 DeleteEdge(edge);
+                ShowCurrentConception();
             }
             catch (System.Exception ex)
             {
@@ -477,8 +475,9 @@ namespace Pyramid.SN
         private void DeleteEdge(Pyramid.Edge edge)
         {
             if (Memory != null)
-                Memory.ExecuteSql("DELETE FROM [Knowledge].[Edges] WHERE EdgeId=" + edge.Id);
+                Memory.RemoveEdge(edge.Id);
             Graph.RemoveEdge(edge as Pyramid.Edge);
+            edge.Disconnect();
 
             // The list item is found by edge id, because delete requests from nodeControl1 carry
             // only the edge.
