@@ -47,7 +47,7 @@ namespace Pyramid.Tests
             TcpChannel channel = MainFrame.RegisterRemoting(port);
             try
             {
-                RemotableMentor mentor = (RemotableMentor)Activator.GetObject(typeof(RemotableMentor), "tcp://127.0.0.1:" + port + "/RemotableMentor");
+                RemotableMentor mentor = Mentor(port);
 
                 Assert.Contains(new DictionaryEntry(id, "猫叫"), mentor.GetCorpusSentences().ToArray());
                 string xml = mentor.GetSemanticNode(id);
