@@ -137,7 +137,8 @@ namespace Pyramid.Tests
             // the next start has the learnt words with their nodes, the patterns as they were left,
             // their priority and the names; a pattern (of no instance now) is deleted
             KnowledgeBase.Reference.OntologyPool.Reload();
-            ((System.Collections.Hashtable)typeof(KnowledgeBase.Reference).GetField("m_KnowledgeSetPool", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Remove("Treebank");
+            System.Collections.Hashtable pool = (System.Collections.Hashtable)typeof(KnowledgeBase.Reference).GetField("m_KnowledgeSetPool", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            pool.Remove("Treebank");
             KnowledgeSet next = null;
             SemanticPattern deleted = null;
             PatternTests.RunUi(() =>
@@ -153,7 +154,7 @@ namespace Pyramid.Tests
                 SemanticNetworkTests.Find<TabControl>(patterns, "tabControl1").SelectedIndex = 1;
                 prior = SemanticNetworkTests.Find<ListView>(patterns, "listViewUnderPatterns").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
                 list.SelectedItems.Clear();
-                deleted = next.PatternSet.GetPattern("IP", "NR-[行为]");   // which no stored calibration names
+                deleted = next.PatternSet.GetPattern("[行为]", "[行为]-[事物]");   // the winner of a stored calibration
                 list.Items.Cast<ListViewItem>().Single(i => i.Tag == deleted).Selected = true;
                 SemanticNetworkTests.Find<ToolStrip>(patterns, "toolStrip1").Items["toolStripButtonDelete"].PerformClick();
                 patterns.Close();
@@ -167,6 +168,20 @@ namespace Pyramid.Tests
             Assert.Equal(new[] { "张三" }, found);
             Assert.Null(next.PatternSet.GetPatternById(deleted.PatternId));
             Assert.Null(new CoBase().GetDataRow("[ChineseTreebank].[SemanticPattern]", "PatternId=" + deleted.PatternId));
+
+            // the next start passes over the calibration of the deleted pattern and applies the other one
+            pool.Remove("Treebank");
+            KnowledgeSet last = null;
+            PatternTests.RunUi(() =>
+            {
+                MainFrame main = new MainFrame();
+                CorpusTests.OpenTreebank(main).Close();
+                last = KnowledgeBase.Reference.KnowledgeSet;
+                main.Dispose();
+            }, f => f is SemanticCorpusWindow);
+            Assert.Equal(4, last.PatternSet.PatternIdHashtable.Count);
+            Semantics.Base.SemanticRole role = last.PatternSet.GetPatternById(edited.PatternId).Roles[0];
+            Assert.NotNull(role.GetEdge(Context.SpecialNodes.RelationNodeRestrain, Pyramid.Edge.EdgeDirection.Outgoing, role));
         }
 
         // A message box with the title is answered.

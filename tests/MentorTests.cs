@@ -107,7 +107,7 @@ namespace Pyramid.Tests
         }
 
         [Fact]
-        public void TheAnnotationServiceRefusesABadTreeAndAnUnknownSentenceAndStoresNothing()
+        public void TheAnnotationServiceRefusesABadTreeAndASentenceNotInTheCorpusAndStoresNothing()
         {
             CoSentence sentences = new CoSentence();
             int id = sentences.InsertSentence("狗叫", 10);
@@ -115,6 +115,7 @@ namespace Pyramid.Tests
             leaf.Value = "狗叫";
             string tree = new XmlSemanticNode(leaf).ToXml();
             sentences.SaveSemanticTree(id, tree);
+            int other = sentences.InsertSentence("狗睡了", 9);   // a sentence of the QA log, in no loaded corpus
             KnowledgeBase.Reference.KnowledgeSet = new KnowledgeSet(MainFrame.MainKnowledgeSetName);
             int port = FreePort();
             TcpChannel channel = MainFrame.RegisterRemoting(port);
@@ -122,6 +123,7 @@ namespace Pyramid.Tests
             {
                 Assert.ThrowsAny<Exception>(() => Mentor(port).SaveSemanticNode(id, "不是树"));
                 Assert.ThrowsAny<Exception>(() => Mentor(port).SaveSemanticNode(int.MaxValue, tree));
+                Assert.ThrowsAny<Exception>(() => Mentor(port).SaveSemanticNode(other, tree));
                 Assert.Null(Mentor(port).GetSemanticNode(int.MaxValue));
             }
             finally
@@ -129,6 +131,7 @@ namespace Pyramid.Tests
                 ChannelServices.UnregisterChannel(channel);
             }
             Assert.True(new CoBase().GetDataRow("Sentence", "SentenceId=" + id).IsNull("RevisedTree"));
+            Assert.True(new CoBase().GetDataRow("Sentence", "SentenceId=" + other).IsNull("RevisedTree"));
             Assert.Equal("狗叫", new KnowledgeSet(MainFrame.MainKnowledgeSetName).Corpus.CorpusSemanticNodes[id].Value);
         }
     }

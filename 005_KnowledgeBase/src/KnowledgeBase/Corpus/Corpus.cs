@@ -139,6 +139,8 @@ namespace KnowledgeBase.Corpus
                             long instanceid = System.Convert.ToInt64(node.Attributes["InstanceId"].Value);
                             int patternid = System.Convert.ToInt32(node.Attributes["PatternId"].Value);
                             Telvenex.Mind.SemanticPattern winnerpattern = this.KnowledgeSet.PatternSet.GetPatternById(patternid);
+                            if (winnerpattern == null)
+                                continue;   // a pattern deleted since the calibration
 
                             for (int k = 0; k < node.ChildNodes.Count; k++) 
                             {
@@ -155,13 +157,16 @@ namespace KnowledgeBase.Corpus
                                         {
                                             int loserpatternid = System.Convert.ToInt32(node_connectioncomplement.Attributes["PatternId"].Value);
                                             Telvenex.Mind.SemanticPattern loserpattern = this.KnowledgeSet.PatternSet.GetPatternById(loserpatternid);
+                                            if (loserpattern == null)
+                                                continue;
 
                                             int loserroleindex = System.Convert.ToInt32(node_connectioncomplement.Attributes["Role"].Value);
                             
                                             // Each loser role under a winner connection is
-                                            // calibrated against that winner role; pattern ids,
-                                            // role indexes and attributes must exist, since
-                                            // missing ones throw.
+                                            // calibrated against that winner role; a winner or
+                                            // loser whose pattern is no longer in the set is
+                                            // passed over, while role indexes and attributes
+                                            // must exist, since missing ones throw.
                                             this.KnowledgeSet.PatternSet.ApplyCaliberation(winnerrole, loserpattern.Roles[loserroleindex], null);
                                         }
                                     }

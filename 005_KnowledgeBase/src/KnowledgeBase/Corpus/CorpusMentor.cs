@@ -25,13 +25,13 @@ namespace KnowledgeBase.Corpus
 
         /// <summary>
         /// Stores the corrected tree of the sentence and puts it in the corpus in place of the old
-        /// one; an unknown sentence or a tree that does not parse is refused and nothing is stored.
+        /// one; a sentence that is not in the corpus or a tree that does not parse is refused and nothing is stored.
         /// </summary>
         public void SaveSemanticNode(int sentenceid, string xmlsemanticnode)
         {
-            if (cosentence.GetSentenceViewRow(sentenceid) == null)
-                throw new Exception("Sentence " + sentenceid + " is not in the corpus!");
             Corpus corpus = KnowledgeSet.Corpus;
+            if (!corpus.CorpusSentencehashtable.ContainsKey(sentenceid))
+                throw new Exception("Sentence " + sentenceid + " is not in the corpus!");
             SemanticNode node = corpus.LoadSemanticNodeFromXml(xmlsemanticnode);
             cosentence.SaveRevisedTree(sentenceid, xmlsemanticnode);
             if (corpus.CorpusSemanticNodes.ContainsKey(sentenceid))
