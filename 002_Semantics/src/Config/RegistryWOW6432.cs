@@ -45,8 +45,8 @@ namespace Semantics.Config
         public static extern uint RegCloseKey(
                 uint hKey);
 
-        // advapi32.dll unicode version: RegQueryValueExW
-        [DllImport(@"advapi32.dll", ExactSpelling = true)]
+        // advapi32.dll ANSI version: RegQueryValueExA
+        [DllImport(@"advapi32.dll", EntryPoint = "RegQueryValueExA", ExactSpelling = true)]
         public static extern int RegQueryValueEx(
                 uint hKey,
                 string lpValueName,
@@ -104,6 +104,14 @@ namespace Semantics.Config
         {
         }
 
+        private static int AnsiByteCount(IntPtr p)
+        {
+            int n = 0;
+            while (Marshal.ReadByte(p, n) != 0)
+                n++;
+            return n + 1;
+        }
+
 
         public static bool SetNamedValue( String registryPath, String valName, Object value, RegistryValueKind type)
         {
@@ -126,8 +134,8 @@ namespace Semantics.Config
                     switch (type)
                     {
                         case RegistryValueKind.String:
-                            iSize = ((string)value).Length;
                             pValue = Marshal.StringToHGlobalAnsi((string)value);
+                            iSize = AnsiByteCount(pValue);
                             break;
                         case RegistryValueKind.DWord:
                             iSize = Marshal.SizeOf(typeof(Int32)); //4; // sizeof( DWORD );
