@@ -173,6 +173,7 @@ namespace Semantics.Config
 						for(int j=i;j<n;j++)
 						{
 							ret+=line[j];
+							i=j;
 							if(line[j]=='>')
 							{
 								i=j;
