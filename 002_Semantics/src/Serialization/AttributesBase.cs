@@ -242,7 +242,7 @@ namespace Semantics.Serialization
                         break;
                         // derived types
                     default:
-                        if (propInfo.PropertyType.BaseType.Name == "Enum")
+                        if (propInfo.PropertyType.BaseType != null && propInfo.PropertyType.BaseType.Name == "Enum")
                         {
                             att.Value = o.ToString();
                             break;
@@ -489,6 +489,21 @@ namespace Semantics.Serialization
                     }
                     return default(Size);
                 }
+                case "PointF":
+                {
+                    float[] fv = StringToFloats(s, "X", "Y");
+                    return new PointF(fv[0], fv[1]);
+                }
+                case "SizeF":
+                {
+                    float[] fv = StringToFloats(s, "Width", "Height");
+                    return new SizeF(fv[0], fv[1]);
+                }
+                case "RectangleF":
+                {
+                    float[] fv = StringToFloats(s, "X", "Y", "Width", "Height");
+                    return new RectangleF(fv[0], fv[1], fv[2], fv[3]);
+                }
                 case "List`1":
                 {
                     Assembly as1 = Assembly.Load(element.Attributes["Assembly"].Value);
@@ -508,9 +523,10 @@ namespace Semantics.Serialization
                 }
                 default:
                 {
-                    if (type != null && type.BaseType.Name == "Enum")
+                    Type enumType = type ?? expected;
+                    if (enumType != null && enumType.BaseType != null && enumType.BaseType.Name == "Enum")
                     {
-                        return Enum.Parse(type, s);
+                        return Enum.Parse(enumType, s);
                     }
 
                     Assembly asm = Assembly.Load(element.Attributes["Assembly"].Value);
@@ -755,12 +771,39 @@ namespace Semantics.Serialization
                         }
                         break;
                     }
+                    case "UInt16":
+                        pi.SetValue(this, Convert.ToUInt16(att.Value), null);
+                        break;
+                    case "UInt32":
+                        pi.SetValue(this, Convert.ToUInt32(att.Value), null);
+                        break;
+                    case "UInt64":
+                        pi.SetValue(this, Convert.ToUInt64(att.Value), null);
+                        break;
+                    case "PointF":
+                    {
+                        float[] fv = StringToFloats(att.Value, "X", "Y");
+                        pi.SetValue(this, new PointF(fv[0], fv[1]), null);
+                        break;
+                    }
+                    case "SizeF":
+                    {
+                        float[] fv = StringToFloats(att.Value, "Width", "Height");
+                        pi.SetValue(this, new SizeF(fv[0], fv[1]), null);
+                        break;
+                    }
+                    case "RectangleF":
+                    {
+                        float[] fv = StringToFloats(att.Value, "X", "Y", "Width", "Height");
+                        pi.SetValue(this, new RectangleF(fv[0], fv[1], fv[2], fv[3]), null);
+                        break;
+                    }
                     case "Size":
                         break;
                         // derived types
                     default:
                     {
-                        if (pi.PropertyType.BaseType.Name == "Enum")
+                        if (pi.PropertyType.BaseType != null && pi.PropertyType.BaseType.Name == "Enum")
                         {
                             try
                             {
@@ -829,6 +872,17 @@ namespace Semantics.Serialization
 
 			return rect;
 		}
+        private static float[] StringToFloats(string s, params string[] names)
+        {
+            float[] values = new float[names.Length];
+            for (int i = 0; i < names.Length; i++)
+            {
+                int start = s.IndexOf(names[i] + "=") + names[i].Length + 1;
+                int end = i + 1 < names.Length ? s.IndexOf(names[i + 1] + "=", start) : s.LastIndexOf('}');
+                values[i] = Convert.ToSingle(s.Substring(start, end - start).Trim().TrimEnd(',', ' '));
+            }
+            return values;
+        }
         public static XmlNode GetChildXmlNode(XmlNode parent, string childname)
         {
             XmlNode child = null;
