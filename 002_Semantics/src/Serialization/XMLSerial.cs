@@ -40,6 +40,8 @@ namespace Semantics.Serialization
 
         public string ToXML(object o)
         {
+            this.RemoveAll();
+            SerializedObjects.Clear();
             this.AppendChild(ToXmlElement(o));
 
             StringWriter stringwriter = new StringWriter();
@@ -110,7 +112,7 @@ namespace Semantics.Serialization
                 }
                 else
                 {
-                    XmlElement pelement1 = CreateObjectElement(pi.PropertyType, pi.Name );
+                    XmlElement pelement1 = CreateObjectElement(o.GetType(), pi.Name );
                     
                     ToXmlElement(o, pelement1, depth + 1 );
                     pelement.AppendChild(pelement1);
@@ -146,7 +148,7 @@ namespace Semantics.Serialization
                 }
                 else
                 {
-                    XmlElement felement1 = CreateObjectElement(fi.FieldType, fi.Name );
+                    XmlElement felement1 = CreateObjectElement(o.GetType(), fi.Name );
 
                     ToXmlElement(o, felement1, depth + 1);
                     felement.AppendChild(felement1);
@@ -168,7 +170,14 @@ namespace Semantics.Serialization
                     object item = list[i];
                     if (item == null) continue;
 
-                    XmlElement itemE = ToXmlElement(item);
+                    XmlElement itemE;
+                    string itemText;
+                    if (SetValue(item.GetType(), item, out itemText))
+                    {
+                        itemE = CreateObjectElement(item.GetType(), item.GetType().Name);
+                        itemE.InnerText = itemText;
+                    }
+                    else itemE = ToXmlElement(item);
                     csElement.AppendChild(itemE);
                 }
             }
@@ -209,7 +218,7 @@ namespace Semantics.Serialization
                     text = ((TimeSpan)o).Ticks.ToString();
                     break;
                 default:
-                    if (type.BaseType.Name == "Enum")
+                    if (type.BaseType != null && type.BaseType.Name == "Enum")
                         text = o.ToString();
                     else
                     {
@@ -254,6 +263,8 @@ namespace Semantics.Serialization
 
         public void SaveObjectToFile(object o, string filename)
         {
+            this.RemoveAll();
+            SerializedObjects.Clear();
             this.AppendChild(ToXmlElement(o));
 
             StringWriter stringwriter = new StringWriter();
@@ -390,6 +401,12 @@ namespace Semantics.Serialization
 
             }
 
+            if (type.Name == "List`1")
+            {
+                IList read = (IList)FromXmlElement(type, element);
+                for (int i = 0; i < read.Count; i++)
+                    ((IList)obj).Add(read[i]);
+            }
         }
 
         public bool GetValue(Type type, string text, out object o)
@@ -468,6 +485,30 @@ namespace Semantics.Serialization
                     }
                     else throw new Exception("Wrong");
                     break;
+                case "RectangleF":
+                    text = text.Substring(1, text.Length - 2);
+                    txts = text.Split(',');
+                    if (txts.Length == 4)
+                    {
+                        o = new RectangleF(
+                            Convert.ToSingle(txts[0].Split('=')[1]),
+                            Convert.ToSingle(txts[1].Split('=')[1]),
+                            Convert.ToSingle(txts[2].Split('=')[1]),
+                            Convert.ToSingle(txts[3].Split('=')[1]));
+                    }
+                    else throw new Exception("Wrong");
+                    break;
+                case "SizeF":
+                    text = text.Substring(1, text.Length - 2);
+                    txts = text.Split(',');
+                    if (txts.Length == 2)
+                    {
+                        o = new SizeF(
+                            Convert.ToSingle(txts[0].Split('=')[1]),
+                            Convert.ToSingle(txts[1].Split('=')[1]));
+                    }
+                    else throw new Exception("Wrong");
+                    break;
                 case "Color":
                     {
                         int left = text.IndexOf('[');
@@ -475,7 +516,18 @@ namespace Semantics.Serialization
                         {
                             left++;
                             string name = text.Substring(left, text.IndexOf(']') - left);
-                            Color v = Color.FromName(name);
+                            Color v;
+                            if (name.Contains("="))
+                            {
+                                string[] argb = name.Split(',');
+                                v = Color.FromArgb(
+                                    Convert.ToInt32(argb[0].Split('=')[1]),
+                                    Convert.ToInt32(argb[1].Split('=')[1]),
+                                    Convert.ToInt32(argb[2].Split('=')[1]),
+                                    Convert.ToInt32(argb[3].Split('=')[1]));
+                            }
+                            else
+                                v = Color.FromName(name);
                             o = v;
                         }
                     }
@@ -567,8 +619,11 @@ namespace Semantics.Serialization
                             else
                             {
                                 object item = CreateObjectFromXmlElement(child);
+                                object itemValue;
                                 if (item is string)
                                     item = child.InnerText;
+                                else if (child.FirstChild is XmlText && GetValue(item.GetType(), child.InnerText, out itemValue))
+                                    item = itemValue;
                                 else
                                     FromXmlElement(item, child);
 
