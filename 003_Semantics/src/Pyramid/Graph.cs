@@ -311,7 +311,7 @@ namespace Pyramid
 			edgesHash[e.Id]=e;
 		}
 		/// <summary>
-		/// Only removes edges from neighbours' OutEdges lists; the edge hash and the relation
+		/// Only removes edges from neighbours' edge lists; the edge hash and the relation
 		/// indexes are left unchanged.
 		/// </summary>
 		public void CutNode(Node c)//表示图中删除节点
@@ -323,7 +323,7 @@ namespace Pyramid
 			}
 			for(i=0;i<c.OutEdges.Count;i++)//表示removed掉所有与指出节点所连的边，即所去掉一点的入度与出度.
 			{
-				c.OutEdges[i].Incoming.OutEdges.Remove(c.OutEdges[i]);
+				c.OutEdges[i].Incoming.InEdges.Remove(c.OutEdges[i]);
 			}
             if(Nodes.Contains(c))
 			    Nodes.Remove(c);
@@ -360,12 +360,12 @@ namespace Pyramid
 			list.AddRange(n.Parents);
 			for(i=n.Parents.Count-1;i>=0;i--)
 			{
-				n.Parents[i].Outgoing.InEdges.Remove(n.Parents[i]);
+				n.Parents[i].Incoming.Children.Remove(n.Parents[i]);
 				n.Parents.RemoveAt(i);
 			}
 			for(i=n.Children.Count-1;i>=0;i--)
 			{
-				n.Children[i].Outgoing.InEdges.Remove(n.Children[i]);
+				n.Children[i].Outgoing.Parents.Remove(n.Children[i]);
 				n.Children.RemoveAt(i);
 			}
 			return list;
