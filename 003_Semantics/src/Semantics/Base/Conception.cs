@@ -115,10 +115,17 @@ namespace Semantics.Base
             for (int i = 0; i < current.SuperConceptions.Count; i++)
             {
                 Conception conception = current.SuperConceptions[i];
-                if (visited[conception.Value] == null)
+                if (visited[conception.Value] != null)
+                {
+                    Conception sharedCopy = (Conception)visited[conception.Value];
+                    currentCopy.Parent = sharedCopy;
+                    currentCopy.SuperConceptions.Add(sharedCopy);
+                    sharedCopy.SubConceptions.Add(currentCopy);
+                }
+                else
                 {
                     Conception superCopy = conception.LocalCopy();
-                    // Parent ends up as the last super copy made, so with several supers only the
+                    // Parent ends up as the last super copy linked, so with several supers only the
                     // final one is reachable through Parent.
                     currentCopy.Parent = superCopy;
                     currentCopy.SuperConceptions.Add(superCopy);
@@ -126,7 +133,7 @@ namespace Semantics.Base
                     CopySuperConceptions(conception, superCopy, visited);
                     // Recorded only after recursing, so a cycle back to a conception still being
                     // copied is not caught and recurses again.
-                    visited.Add(conception.Value, conception);
+                    visited.Add(conception.Value, superCopy);
                 }
             }
         }
@@ -209,12 +216,6 @@ namespace Semantics.Base
                 if (!attribute.Value.IsEqual(this.Attributes[i].Value))
                     return false;
             }
-            // When both have no Parent the set member comparison below is skipped.
-            if (Parent == null && target.Parent == null)
-                return true;
-            if ((Parent == null && target.Parent != null) ||
-                (Parent != null && target.Parent == null))
-                return false;
             if (this is ConceptionSet)
             {
                 if (!(target is ConceptionSet))
@@ -222,6 +223,11 @@ namespace Semantics.Base
                 else if (!((ConceptionSet)this).IsEqual((ConceptionSet)target))
                     return false;
             }
+            if (Parent == null && target.Parent == null)
+                return true;
+            if ((Parent == null && target.Parent != null) ||
+                (Parent != null && target.Parent == null))
+                return false;
             // Equality recurses up the Parent chain, so two conceptions are equal only if their
             // whole ancestries match.
             return Parent.IsEqual(target.Parent);
