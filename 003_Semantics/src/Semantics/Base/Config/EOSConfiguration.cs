@@ -112,7 +112,7 @@ namespace Semantics.Base.Config
 		{		
 			GetSQLConfig("Mind").Refresh();
 
-			RefreshConfigInt("EnableSingleSignOn", ref iEnableSingleSignOn, 0);
+			RefreshConfigInt("EnableSingleSignOn", ref iEnableSingleSignOn, 1);
 			RefreshConfigInt("EnableSSL", ref iEnableSSL, 0);
 		}
 
