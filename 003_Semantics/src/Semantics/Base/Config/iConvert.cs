@@ -158,6 +158,7 @@ namespace Semantics.Base.Config
 						for(int m=i;m<length;m++)
 						{
 							fill += line[m] ;
+							i=m ;
 							if(line[m] =='>') 
 							{
 								i=m ;
