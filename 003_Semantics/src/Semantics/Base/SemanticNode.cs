@@ -81,7 +81,7 @@ namespace Semantics.Base
                 if (LanguageNode == null)
                     return (short)LeafHead.AbsolutePos;
                 else
-                    return (short)LeafHead.LanguageNode.LeafHead.AbsolutePos;
+                    return (short)LanguageNode.LeafHead.AbsolutePos;
             }
         }
 

@@ -98,7 +98,7 @@ namespace Telvenex.Mind
                 if (LanguageNode == null)
                     return (short)this.LeafHead.AbsolutePos;
                 else
-                    return (short)this.LeafHead.LanguageNode.LeafHead.AbsolutePos;
+                    return (short)this.LanguageNode.LeafHead.AbsolutePos;
             }
         }
         public short Length
