@@ -111,7 +111,7 @@ namespace Semantics.Base
 			MemoryStream strm=new MemoryStream();
 			SoapFormatter fm=new SoapFormatter();
 			fm.Serialize(strm, this);
-			return Convert.ToBase64String(strm.GetBuffer());
+			return Convert.ToBase64String(strm.ToArray());
 		}
 
 		public static SemanticRole FromSoapString(string s)
@@ -135,6 +135,10 @@ namespace Semantics.Base
 			pm.AttributeNameNode = this.AttributeNameNode;
 			pm.AttributeValueRoleIndex = this.AttributeValueRoleIndex;
 			pm.Morphology = this.Morphology;
+			pm.RoleType = this.RoleType;
+			pm.Words = this.Words;
+			pm.WordsOrConception = this.WordsOrConception;
+			pm.Anchor = this.Anchor;
 			return pm;
 		}
 	}
