@@ -91,6 +91,7 @@ namespace Semantics.Base
 			WriteNode(doc,root,this.Nodes[0],0) ;
 			System.Xml.XmlTextWriter writer = new XmlTextWriter (outstream, Encoding.UTF8) ;
 			doc.WriteTo(writer) ;
+			writer.Flush() ;
 		}
 
 		public string WriteToXmlString()
