@@ -19,6 +19,8 @@ namespace Semantics.Base
         //这个遍历的顺序应该是：自上而下，从左到右沿着孩子的方向深入到maximum；再自右而左沿着父亲的方向向上返回，直到当前node的parent为root或null，也就是Structure；再向左进入parent的兄弟中，继续深入。
         public bool MoveNext()
         {
+            if (current == null)
+                return false;
             if (current.ChildNodes.Count > 0)
             {
                 current = current.ChildNodes[0];
