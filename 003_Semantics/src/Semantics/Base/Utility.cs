@@ -189,7 +189,7 @@ namespace Semantics.Base
 
             for (int i = 1; i < s.Length; i++)
             {
-                SliceType charaterType = GetCharType(s[i]);
+                SliceType charaterType = s[i] == '~' ? SliceType.Interpunction : GetCharType(s[i]);
                 if (bit_digit && charaterType != SliceType.Digit)
                 {
                     bit_digit = false;
@@ -202,9 +202,8 @@ namespace Semantics.Base
                 if (bit_range && s[i] != '~')
                     bit_range = false;
 
-                // Loop exit ignores bit_numconverter, so a mixed Chinese-number string can still
-                // end early.
-                if (!bit_digit && !bit_range)
+                // The loop ends once no classification can still hold.
+                if (!bit_digit && !bit_range && !bit_numconverter)
                     break;
             }
 
