@@ -158,6 +158,8 @@ namespace Semantics.UI
             {
                 Edge connection = (Edge)listView.SelectedItems[0].Tag;
                 this.graph.RemoveEdge(connection);
+                this.EdgeItemsHashtable.Remove(connection.Id);
+                listView.Items.RemoveAt(listView.SelectedIndices[0]);
             }
             catch (Exception ex)
             {
