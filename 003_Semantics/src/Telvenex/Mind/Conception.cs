@@ -106,15 +106,16 @@ namespace Telvenex.Mind
 			for(int i = 0; i < current.SuperConceptions.Count; i ++)
 			{
 				Conception superCon = current.SuperConceptions[i];
-				if (visited[superCon.Value] == null)
+				Conception copiedSuper = (Conception)visited[superCon.Value];
+				if (copiedSuper == null)
 				{
-					Conception copiedSuper = superCon.LocalCopy();
-					currentCopy.Parent = copiedSuper;
-					currentCopy.SuperConceptions.Add(copiedSuper);
-					copiedSuper.SubConceptions.Add(currentCopy);
+					copiedSuper = superCon.LocalCopy();
+					visited.Add(superCon.Value, copiedSuper);
 					CopySuperConceptions(superCon, copiedSuper, visited);
-					visited.Add(superCon.Value, superCon);
 				}
+				currentCopy.Parent = copiedSuper;
+				currentCopy.SuperConceptions.Add(copiedSuper);
+				copiedSuper.SubConceptions.Add(currentCopy);
 			}
 		}
 
@@ -191,11 +192,6 @@ namespace Telvenex.Mind
 				if (!att.Value.IsEqual(Attributes[i].Value))
 					return false;
 			}
-			if (Parent == null && target.Parent == null)
-					return true;
-			if ((Parent == null && target.Parent != null) || (Parent != null && target.Parent == null))
-				return false;
-
 			if (this is ConceptionSet )
 			{
 				if (!(target is ConceptionSet ))
@@ -203,6 +199,11 @@ namespace Telvenex.Mind
 				if (!((ConceptionSet)this).IsEqual((ConceptionSet)target))
 					return false;
 			}
+			if (Parent == null && target.Parent == null)
+					return true;
+			if ((Parent == null && target.Parent != null) || (Parent != null && target.Parent == null))
+				return false;
+
 			return Parent.IsEqual(target.Parent);
 		}
 
