@@ -118,6 +118,7 @@ namespace Telvenex.Mind
 				(_innerList[index] as ConceptionAttribute).OwnerConception = null;
 				value.OwnerConception = _owner;
 				_innerList[index] = value;
+				LinkAt(index);
 			}
 		}
 		/// <summary>
@@ -238,9 +239,22 @@ namespace Telvenex.Mind
 			if(value == null)
 				throw new ArgumentNullException();
 			value.OwnerConception = _owner;
-			// Unlike Add, inserting sets the owner but leaves sibling links untouched, so the
-			// chain no longer matches list order.
+			// Inserting sets the owner and links the value between its neighbours in list order.
 			this._innerList.Insert(index,value);
+			LinkAt(index);
+		}
+		/// <summary>
+		/// 将指定位置的属性与列表中相邻的属性链接
+		/// </summary>
+		private void LinkAt(int index)
+		{
+			ConceptionAttribute attr = this[index];
+			attr.PrevSibling = index > 0 ? this[index-1] : null;
+			attr.NextSibling = index < _innerList.Count-1 ? this[index+1] : null;
+			if(attr.PrevSibling != null)
+				attr.PrevSibling.NextSibling = attr;
+			if(attr.NextSibling != null)
+				attr.NextSibling.PrevSibling = attr;
 		}
 		/// <summary>
 		/// insert value at the index position
@@ -253,7 +267,7 @@ namespace Telvenex.Mind
 				throw new ArgumentNullException();
 			value.OwnerConception = _owner;
 			this._innerList.Insert(index,value);
-
+			LinkAt(index);
 		}
 		/// <summary>
 		/// 移除一个属性
@@ -287,7 +301,12 @@ namespace Telvenex.Mind
 			{
 				// ReleaseRef runs before removal, and any exception, including an out-of-range
 				// index, is swallowed silently.
-				this[index].ReleaseRef();
+				ConceptionAttribute attr = this[index];
+				if(attr.PrevSibling != null)
+					attr.PrevSibling.NextSibling = attr.NextSibling;
+				if(attr.NextSibling != null)
+					attr.NextSibling.PrevSibling = attr.PrevSibling;
+				attr.ReleaseRef();
 				this._innerList.RemoveAt(index);
 			}
 			catch
