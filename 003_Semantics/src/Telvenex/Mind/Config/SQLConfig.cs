@@ -49,10 +49,12 @@ namespace Telvenex.Mind.Config
             get
             {
                 // When nothing is cached, the registry value is loaded, falling back to the
-                // encrypted default; the result stays as stored, so it is not decrypted here as
-                // Refresh does.
+                // encrypted default; the result is decrypted here as Refresh does.
                 if (server == null)
+                {
                     EOSConfiguration.RefreshConfigString(appname, "ParamS1", ref server, Crypt.Encrypt("localhost"));
+                    server = Crypt.Decrypto(server);
+                }
                 return server;
             }
             set
@@ -68,7 +70,10 @@ namespace Telvenex.Mind.Config
             get
             {
                 if (database == null)
+                {
                     EOSConfiguration.RefreshConfigString(appname, "ParamS2", ref database, Crypt.Encrypt("Mind"));
+                    database = Crypt.Decrypto(database);
+                }
                 return database;
             }
             set
@@ -82,7 +87,10 @@ namespace Telvenex.Mind.Config
             get
             {
                 if (user == null)
+                {
                     EOSConfiguration.RefreshConfigString(appname, "ParamS3", ref user, Crypt.Encrypt("iEngineer"));
+                    user = Crypt.Decrypto(user);
+                }
                 return user;
             }
             set
@@ -96,7 +104,10 @@ namespace Telvenex.Mind.Config
             get
             {
                 if (password == null)
+                {
                     EOSConfiguration.RefreshConfigString(appname, "ParamS4", ref password, Crypt.Encrypt(""));
+                    password = Crypt.Decrypto(password);
+                }
                 return password;
             }
             set
@@ -109,11 +120,12 @@ namespace Telvenex.Mind.Config
         {
         }
         /// <summary>
-        /// Copies only the connection fields; appname is left null, so later property reads on the
-        /// copy go to the registry with a null application name.
+        /// Copies the application name and the connection fields, so later property reads on the
+        /// copy go to the registry of the same application.
         /// </summary>
         public SQLConfig(SQLConfig src)
         {
+            this.appname = src.appname;
             this.server = src.Server;
             this.database = src.database;
             this.integratedAuthentication = src.IntegratedAuthentication;
