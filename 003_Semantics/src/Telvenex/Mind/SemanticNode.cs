@@ -925,7 +925,7 @@ namespace Telvenex.Mind
         {
             if (value == null)
                 throw new System.ArgumentNullException();
-            _innerList.IndexOf(value, index);
+            _innerList.Insert(index, value);
         }
         public void InsertAt(int index, SemanticNode value)
         {
