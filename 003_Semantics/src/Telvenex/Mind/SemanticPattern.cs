@@ -230,6 +230,7 @@ namespace Telvenex.Mind
 						semanticRole.Words = roleAndConception[1].ToString();
 					}
 				}
+				semanticRole.Conception = roleAndConception[1];
 				switch(semanticRole.Attribute) {
 					case "[概念]":
 						semanticRole.RoleType = SemanticRole.SemanticRoleType.CoreConception;
@@ -371,7 +372,7 @@ namespace Telvenex.Mind
 
 				formatter.Serialize(stream, this);
 
-				return Convert.ToBase64String(stream.GetBuffer());
+				return Convert.ToBase64String(stream.ToArray());
 			}
 
 
