@@ -259,7 +259,7 @@ namespace Telvenex.Mind.DataAccess
 		{
 			string sql = "UPDATE " + tablename + " SET " + fieldname + "=" + "@" + fieldname  + " WHERE " + condition;
 			SqlCommand cmd = new SqlCommand(sql, Connection);
-			SqlParameter parm = cmd.Parameters.Add("@"+fieldname, SqlDbType.Xml);
+			SqlParameter parm = cmd.Parameters.Add("@"+fieldname, SqlDbType.NVarChar);
 			parm.Value = value;
 			try
 			{
