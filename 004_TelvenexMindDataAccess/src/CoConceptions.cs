@@ -67,6 +67,7 @@ namespace Telvenex.Mind.DataAccess
             catch (Exception ex)
             {
                 string msg = ex.ToString();
+                throw;
             }
             finally
             {
@@ -87,7 +88,7 @@ namespace Telvenex.Mind.DataAccess
 		{
 			SqlCommand command=new SqlCommand();
             command.Connection=Connection;
-            SqlParameter p=command.Parameters.Add(new SqlParameter("@Parent",SqlDbType.NChar,10));
+            SqlParameter p=command.Parameters.Add(new SqlParameter("@Parent",SqlDbType.NChar,20));
 			p.Direction=ParameterDirection.Output ;
             SqlParameter c=command.Parameters.AddWithValue("@Conception","");
 	
@@ -168,9 +169,17 @@ namespace Telvenex.Mind.DataAccess
             command.Parameters.AddWithValue("@Parent", parent ?? "");
             command.Parameters.AddWithValue("@Conception", conception ?? "");
 			
-			command.Connection .Open() ;
-			command.ExecuteNonQuery() ;
-			command.Connection .Close();
+			try
+			{
+				command.Connection .Open() ;
+				command.ExecuteNonQuery() ;
+				command.Connection .Close();
+			}
+			finally
+			{
+				if(command.Connection.State==ConnectionState.Open)
+					command.Connection.Close();
+			}
 		}
 
 		public bool AddConception(string conception,string parent)
@@ -211,13 +220,15 @@ namespace Telvenex.Mind.DataAccess
         public string[]GetConceptionHierarchy(string endconception)
         {
             ArrayList res = new ArrayList() ;
-            // This loop stops only when GetParentConception returns null. It has no depth cap,
-            // unlike GetRootConception.
+            // This loop stops when GetParentConception returns null, and throws if a parent
+            // repeats. It has no depth cap, unlike GetRootConception.
             while(true)
             {
                 string parent=GetParentConception(endconception) ;
                 if(parent==null)
                    break;
+                if(res.Contains(parent.Trim()))
+                   throw new Exception("Cycle in Parent links of Conceptions");
                 res.Add(parent.Trim()) ;
                 endconception=parent ;
             }
