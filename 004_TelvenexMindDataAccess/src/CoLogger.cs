@@ -446,7 +446,7 @@ namespace Telvenex.Mind.DataAccess
 		{
 			// tutorid is an int, so the condition built here holds only digits and an optional
 			// sign.
-			return UpdateField("QATutorLg", "Learned=1", "TutoringId="+tutorid);
+			return UpdateField("QATutorLog", "Learned=1", "TutoringId="+tutorid);
 		}
 
 		/// <summary>
