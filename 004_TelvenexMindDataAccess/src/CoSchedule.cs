@@ -23,10 +23,10 @@ namespace Telvenex.Mind.DataAccess
             // A null customer is sent as DBNull.Value, so the Customer column is written as SQL
             // NULL.
             myCommand.Parameters.AddWithValue("@Customer", (object)customer ?? DBNull.Value);
-            myCommand.Parameters.AddWithValue("@StartTime", starttime.ToString());
+            myCommand.Parameters.AddWithValue("@StartTime", starttime);
             // The end time is the start plus the duration, for example 09:00 plus 1:30 gives
             // 10:30.
-            myCommand.Parameters.AddWithValue("@EndTime", (starttime + duration).ToString());
+            myCommand.Parameters.AddWithValue("@EndTime", starttime + duration);
 
             int aantal;
             try
