@@ -201,7 +201,8 @@ namespace Telvenex.Mind.DataAccess
 				param.Direction = ParameterDirection.Output;
 			}
 
-			sqlInsertPattern.Connection = this.sqlConnection1;
+			sqlInsertPattern.Connection = (transaction != null) ? transaction.Connection : this.sqlConnection1;
+			sqlInsertPattern.Transaction = transaction;
 			sqlInsertPattern.Parameters["@Conception"].Value = pattern.Conception;
 			sqlInsertPattern.Parameters["@Pattern"].Value = pattern.Pattern;
 
@@ -238,7 +239,7 @@ namespace Telvenex.Mind.DataAccess
 
 			try
 			{
-				   sqlInsertPattern.Connection.Open();  
+				   if (transaction == null) sqlInsertPattern.Connection.Open();  
 				   sqlInsertPattern.ExecuteNonQuery();
 				   int id = (int)sqlInsertPattern.Parameters["@PatternId"].Value;
 				   return id;
@@ -250,7 +251,7 @@ namespace Telvenex.Mind.DataAccess
 			}
 			finally
 			{
-				if (sqlInsertPattern.Connection.State == System.Data.ConnectionState.Open)
+				if (transaction == null && sqlInsertPattern.Connection.State == System.Data.ConnectionState.Open)
 					sqlInsertPattern.Connection.Close();
 			}
 		}
@@ -264,7 +265,7 @@ namespace Telvenex.Mind.DataAccess
 			{
 				// This must run before sqlConnection1.Open below. GetPatternId opens and closes
 				// the same connection itself, and opening an already open connection throws.
-				patternid = GetPatternId(conception); 
+				patternid = GetPatternId(pattern); 
 
 				sqlConnection1.Open();
 				transaction = sqlConnection1.BeginTransaction();
