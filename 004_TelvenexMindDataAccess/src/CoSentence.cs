@@ -337,6 +337,7 @@ namespace Telvenex.Mind.DataAccess
 		#endregion
 
 		public int FillSentence(DsSentence dsSentence) {
+			this.sqlAdapterSentence.SelectCommand = this.sqlSelectCommand1;
 			return this.sqlAdapterSentence.Fill(dsSentence);
 		}
 
@@ -545,11 +546,13 @@ namespace Telvenex.Mind.DataAccess
 		public bool InsertSentence(String sentence, String wordsegmentation, String xmltreestructure) {
 			SqlCommand cmd = new SqlCommand();
 			cmd.Connection = this.sqlConnection1;
-			cmd.CommandText = "INSERT INTO Sentence (Sentence, SemanticTree) VALUES (@Sentence, @SemanticTree)";
+			cmd.CommandText = "INSERT INTO Sentence (Sentence, WordsSegment, SemanticTree) VALUES (@Sentence, @WordsSegment, @SemanticTree)";
 			cmd.Parameters.AddRange(new SqlParameter[] {
 														   new SqlParameter("@Sentence", SqlDbType.NChar, 0),
+														   new SqlParameter("@WordsSegment", SqlDbType.Text, 0),
 														   new SqlParameter("@SemanticTree", SqlDbType.Text, 0)});
 			cmd.Parameters["@Sentence"].Value = sentence;
+			cmd.Parameters["@WordsSegment"].Value = wordsegmentation==null ? DBNull.Value:(Object)wordsegmentation;
 			cmd.Parameters["@SemanticTree"].Value = xmltreestructure;
 			try {
 				this.sqlConnection1.Open();
