@@ -121,7 +121,7 @@ namespace KnowledgeBase.ConceptionLattice
 			CyclicInherenceEventArgs args = null;
 			while(pconception != null) 
 			{
-				if(pconception.Parent != null && pconception.Parent == conception) 
+				if(pconception == conception || (pconception.Parent != null && pconception.Parent == conception)) 
 				{
 					args = new CyclicInherenceEventArgs();
 					args.Ancestor = pconception;
