@@ -101,8 +101,14 @@ namespace KnowledgeBase.ConceptionLattice
                 thisCommand.Parameters.AddWithValue("@Value", SqlText(conception.Parent.Value));
 
             thisCommand.Connection.Open();
-            thisCommand.ExecuteNonQuery();
-            thisCommand.Connection.Close ();
+            try
+            {
+                thisCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                thisCommand.Connection.Close ();
+            }
         }
 
         /// <summary>
@@ -121,8 +127,14 @@ namespace KnowledgeBase.ConceptionLattice
             thisCommand.Parameters.AddWithValue("@Where", SqlText(past));
 
             thisCommand.Connection.Open();
-            thisCommand.ExecuteNonQuery();
-            thisCommand.Connection.Close ();
+            try
+            {
+                thisCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                thisCommand.Connection.Close ();
+            }
 
         }
 
@@ -134,8 +146,14 @@ namespace KnowledgeBase.ConceptionLattice
             thisCommand.Parameters.AddWithValue("@Attribute", SqlText(attribute.Name));
 
             thisCommand.Connection.Open();
-            thisCommand.ExecuteNonQuery();
-            thisCommand.Connection.Close ();
+            try
+            {
+                thisCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                thisCommand.Connection.Close ();
+            }
         }
 
         public void DeleteConceptionAttribute(ConceptionAttribute attribute,Conception conception)
@@ -146,8 +164,14 @@ namespace KnowledgeBase.ConceptionLattice
             thisCommand.Parameters.AddWithValue("@Attribute", SqlText(attribute.Name));
 
             thisCommand.Connection.Open();
-            thisCommand.ExecuteNonQuery();
-            thisCommand.Connection.Close ();
+            try
+            {
+                thisCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                thisCommand.Connection.Close ();
+            }
         }
 
         public void AddConceptionAttribute(Conception conception)
@@ -180,8 +204,14 @@ namespace KnowledgeBase.ConceptionLattice
                 thisCommand.Parameters.AddWithValue("@Parent", SqlText(conception.Parent.Value));
 
             thisCommand.Connection.Open();
-            thisCommand.ExecuteNonQuery();
-            thisCommand.Connection.Close ();
+            try
+            {
+                thisCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                thisCommand.Connection.Close ();
+            }
 
             // Attributes are inserted after the concept row, so their row exists first if the
             // database links them.
@@ -202,8 +232,14 @@ namespace KnowledgeBase.ConceptionLattice
             thisCommand.Parameters.AddWithValue("@Conception", SqlText(conception.Value));
 
             thisCommand.Connection.Open();
-            thisCommand.ExecuteNonQuery();
-            thisCommand.Connection.Close ();
+            try
+            {
+                thisCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                thisCommand.Connection.Close ();
+            }
         }
     }
 }
