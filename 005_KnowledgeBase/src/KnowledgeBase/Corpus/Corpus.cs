@@ -341,13 +341,14 @@ namespace KnowledgeBase.Corpus
             new Telvenex.Mind.DataAccess.CoBase().FillDataSet("ChineseTreebank.SemanticPatternSource", DataSet);
 
             // The first pass enrolls every row as an instance; rows whose PatternId resolves to no
-            // pattern make RetrieveSemanticNode return null, which this loop passes on unchecked.
+            // pattern make RetrieveSemanticNode return null, and such rows are skipped.
             for (int i = 0; i < DataSet.Tables[0].Rows.Count; i++)
             {
                 DataRow row = DataSet.Tables[0].Rows[i];
 
                 Telvenex.Mind.SemanticNode semanticnode = RetrieveSemanticNode(row);
-                EnrollSemanticInstance(semanticnode, true);
+                if (semanticnode != null)
+                    EnrollSemanticInstance(semanticnode, true);
             }
 
             // A second pass is needed because a row's parent may come later in the table; every
@@ -357,9 +358,11 @@ namespace KnowledgeBase.Corpus
             {
                 DataRow row = DataSet.Tables[0].Rows[i];
 
-                Telvenex.Mind.SemanticNode instance = SemanticNodesHashtable[(long)row["InstanceId"]];
+                Telvenex.Mind.SemanticNode instance;
+                if (!SemanticNodesHashtable.TryGetValue((long)row["InstanceId"], out instance))
+                    continue;
 
-                if (!(row["ParentId"] is DBNull))
+                if (!(row["ParentId"] is DBNull) && SemanticNodesHashtable.ContainsKey((long)row["ParentId"]))
                 {
                     Telvenex.Mind.SemanticConnection edge = new Telvenex.Mind.SemanticConnection();
                     edge.Role = (int)row["Role"];
