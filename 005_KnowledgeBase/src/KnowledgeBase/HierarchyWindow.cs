@@ -970,6 +970,12 @@ namespace KnowledgeBase
 			OpenSelectedNode();
 		}
 
+		private void treeViewOntology_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
+		{
+			if (e.Button == MouseButtons.Right && e.Node != null)
+				treeViewOntology.SelectedNode = e.Node;
+		}
+
 		/// <summary>
 		/// 清理所有正在使用的资源。
 		/// </summary>
@@ -1174,6 +1180,7 @@ namespace KnowledgeBase
 			this.treeViewOntology.TabIndex = 0;
 			this.treeViewOntology.AfterLabelEdit += new System.Windows.Forms.NodeLabelEditEventHandler(this.treeView1_AfterLabelEdit);
 			this.treeViewOntology.DoubleClick += new System.EventHandler(this.treeViewOntology_DoubleClick);
+			this.treeViewOntology.NodeMouseClick += new System.Windows.Forms.TreeNodeMouseClickEventHandler(this.treeViewOntology_NodeMouseClick);
 			this.treeViewOntology.DragDrop += new System.Windows.Forms.DragEventHandler(this.treeView1_DragDrop);
 			this.treeViewOntology.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.treeView1_AfterSelect);
 			this.treeViewOntology.DragEnter += new System.Windows.Forms.DragEventHandler(this.treeView1_DragEnter);
