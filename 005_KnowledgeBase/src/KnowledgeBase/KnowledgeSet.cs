@@ -61,8 +61,8 @@ namespace KnowledgeBase
   public void Clear()
   {
    NamedEntities.Clear();
-   Ontology.Clear();
-   PatternSet.Clear();
+   if (Ontology != null) Ontology.Clear();
+   if (PatternSet != null) PatternSet.Clear();
   }
 
   public SemanticPatternSet GetPatternSet(string setname)
@@ -74,7 +74,7 @@ namespace KnowledgeBase
   {
    // Reload clears only the ontology. NamedEntities and the pattern set are kept or replaced by
    // Load.
-   Ontology.Clear();
+   if (Ontology != null) Ontology.Clear();
    Load();
   }
 
@@ -89,8 +89,7 @@ namespace KnowledgeBase
   public virtual void Load()
   {
    // The set name chooses what is loaded. An unknown name falls to default, which looks up an
-   // ontology named after the set. "语段分析" loads no ontology, so Clear and Reload would meet a null
-   // Ontology.
+   // ontology named after the set. "语段分析" loads no ontology, so Ontology may stay null.
    switch (SetName)
    {
     case "订餐小秘书":
