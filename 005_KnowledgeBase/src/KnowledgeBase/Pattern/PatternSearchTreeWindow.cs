@@ -428,6 +428,8 @@ namespace KnowledgeBase.Pattern
                 // on the first set.
                 PatternSet = Reference.PatternManager.GetPatternSet(patternType);
                 patternTreeControl1.PatternSet = PatternSet;
+                listViewSemanticPatterns.Items.Clear();
+                semanticPatternControl1.Pattern = null;
             }
             catch (Exception ex)
             {
@@ -709,10 +711,11 @@ namespace KnowledgeBase.Pattern
                     break;
                 case PatternEventArgs.SemanticPatternEventType.PatternChanged:
                     PatternSet.coSemanticPattern.SavePattern(e.Pattern);
-                    // Relies on a row being selected. The row's Tag is the pattern that was
+                    // The row is refreshed only when one is selected. The row's Tag is the pattern that was
                     // edited. Sub-items follow ShowPattern's order: 0 id, 1 conception, 2 pattern,
                     // 3 type, 4 instance count, 5 example. Only 1 to 3 are refreshed here, so the
                     // id, count and example keep their earlier text.
+                    if (listViewSemanticPatterns.SelectedItems.Count <= 0) break;
                     ListViewItem lvitem = listViewSemanticPatterns.SelectedItems[0];
                     SemanticPattern item = (SemanticPattern)lvitem.Tag;
                     lvitem.SubItems[1].Text = item.Conception;

@@ -586,6 +586,7 @@ namespace KnowledgeBase.Pattern
                 this.PatternSet = knowledgeset.GetPatternSet(patternsetname);
                 this.semanticPatternControl1.PatternSet = this.PatternSet;
                 this.ShowAllPattern(this.PatternSet);
+                this.semanticPatternControl1.Pattern = null;
             }
             catch (Exception exp)
             {
@@ -606,7 +607,8 @@ namespace KnowledgeBase.Pattern
                     break;
                 case PatternEventArgs.SemanticPatternEventType.PatternChanged:
                     this.PatternSet.coSemanticPattern.SavePattern(e.Pattern);
-                    // A selected row is assumed; with none, SelectedItems[0] throws.
+                    // The row is refreshed only when one is selected.
+                    if (this.listViewSemanticPatterns.SelectedItems.Count == 0) break;
                     ListViewItem item = this.listViewSemanticPatterns.SelectedItems[0];
                     SemanticPattern pattern = (SemanticPattern)item.Tag;
                     item.SubItems[1].Text = pattern.Conception;
