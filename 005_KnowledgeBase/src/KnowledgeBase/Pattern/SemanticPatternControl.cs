@@ -179,7 +179,7 @@ namespace KnowledgeBase.Pattern
                 this.InProgram = true;
                 SemanticRole role = (SemanticRole)listViewLanguageNodesSequence.SelectedItems[0].Tag;
                 
-                textBoxRoleNode.Text = role.Node.ToString("H");
+                textBoxRoleNode.Text = role.Node == null ? "" : role.Node.ToString("H");
                 comboBoxRoleType.SelectedItem = role.RoleType;
                     // Shows the role as "RoleIndex:Attribute"; for example, role index 2 with
                     // attribute [主体] gives "2:[主体]".
@@ -934,6 +934,7 @@ namespace KnowledgeBase.Pattern
             attribute.IncomingRole = new Element();
             // The new edge is appended to AttributePatterns and to the end of the list, so its
             // index column equals its position.
+            if (this.Pattern.AttributePatterns == null) this.Pattern.AttributePatterns = new List<SemanticPattern.AttributePattern>();
             this.Pattern.AttributePatterns .Add(attribute);
             ShowEdgePattern(attribute);
         }
@@ -1065,11 +1066,17 @@ namespace KnowledgeBase.Pattern
             if (InProgram) return;
             this.comboBoxSequence.Enabled = true;
             buttonSelectImplicitNode.Enabled = false;
+            if (!radioButtonSubsuming.Checked || listViewStarEdge.SelectedItems.Count == 0) return;
+            ListViewItem item = listViewStarEdge.SelectedItems[0];
+            Element element = (Element)item.Tag;
+            element.Type = Element.ElementType.Variable;
+            item.SubItems[2].Text = element.Type.ToString();
         }
 
         private void radioButtonExplicit_CheckedChanged(object sender, EventArgs e)
         {
             if (InProgram) return;
+            if (!radioButtonExplicit.Checked) return;
             if (listViewStarEdge.SelectedItems.Count == 0) return;
             ListViewItem item = listViewStarEdge.SelectedItems[0];
             Element element = (Element)item.Tag;
