@@ -53,8 +53,8 @@ namespace KnowledgeBase.UI
         private void GetLatticeRoot(List<Pyramid.Node> rootnodes, Pyramid.Node latticetype, Pyramid.Node anchor,
             System.Collections.Hashtable visitedNodes, int depth)
         {
-            // The visited table is shared across every branch, so any ancestor reached twice
-            // throws, whether by a true loop or by two parents sharing an ancestor.
+            // The visited table holds only the nodes on the current upward path, so only a true
+            // loop throws; two parents sharing an ancestor do not.
             if (visitedNodes[anchor.Id] != null)
                  throw new Exception("Cylic");
             visitedNodes.Add(anchor.Id, anchor);
@@ -63,17 +63,22 @@ namespace KnowledgeBase.UI
             if (depth > 32) 
                 throw new Exception("Iterating too deep!");
 
-            // We're given the relationship type to walk -- either concept or specialization.
-            List<Pyramid.Edge> parentEdges = anchor.GetEdges(latticetype, Pyramid.Edge.EdgeDirection.Incoming, false);
+            // We're given the relationship type to walk -- either concept or specialization. A
+            // lattice edge goes from the child (Outgoing) to the parent (Incoming).
+            List<Pyramid.Edge> parentEdges = anchor.GetEdges(latticetype, Pyramid.Edge.EdgeDirection.Outgoing, false);
             // Only a null list marks a root. An empty list adds nothing, so that branch
             // contributes no root.
             if (parentEdges == null)
-                rootnodes.Add(anchor);
+            {
+                if (!rootnodes.Contains(anchor))
+                    rootnodes.Add(anchor);
+            }
             else
             {
                 for (int i = 0; i < parentEdges.Count; i++)
                     GetLatticeRoot(rootnodes, latticetype, parentEdges[i].Incoming, visitedNodes, depth + 1);
             }
+            visitedNodes.Remove(anchor.Id);
         }
 
         /// <summary>
@@ -87,8 +92,8 @@ namespace KnowledgeBase.UI
             // to the node.
             tn.Tag = node;
 
-            // Get the outgoing edges with the specific edge type.
-            List<Pyramid.Edge> edges = node.GetEdges(latticetype, Pyramid.Edge.EdgeDirection.Outgoing, false);
+            // Get the edges of the specific type that come in from the children.
+            List<Pyramid.Edge> edges = node.GetEdges(latticetype, Pyramid.Edge.EdgeDirection.Incoming, false);
             if (edges == null)
                 return;
             for (int i = 0; i < edges.Count; i++)
