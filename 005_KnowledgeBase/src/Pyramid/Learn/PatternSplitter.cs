@@ -177,6 +177,7 @@ namespace Pyramid.Learn
                 if (original.Pattern.Roles.Length <= 2) return;
                 // SplitMap is only filled by LoadSplitMap; the splits run in stored order, each
                 // rewriting original.Pattern for the next.
+                if (SplitMap == null) this.LoadSplitMap();
                 System.Collections.Generic.List<Telvenex.Mind.PatternCollocation> splits = (System.Collections.Generic.List<Telvenex.Mind.PatternCollocation>)SplitMap[original.Pattern.PatternId];
                 if (splits == null) return;
                 if (splits.Count == 0) return;
