@@ -29,7 +29,7 @@ namespace Pyramid
         }
 
         /// <summary>
-        /// Follows same-type outgoing edges from the candidate's far end until otherend is reached,
+        /// Follows same-type edges in the given direction from the candidate's far end until otherend is reached,
         /// giving up after 20 hops.
         /// </summary>
         public bool MatchTransitive(Edge candidateEdge, Node edgetype, Node otherend, Edge.EdgeDirection direction)
@@ -45,7 +45,8 @@ namespace Pyramid
         /// </summary>
         private bool MatchTransitive(Edge candidateEdge, Node edgetype, Node otherend, Edge.EdgeDirection direction, Hashtable visitedNodes, int distance, int MaxDistance)
         {
-            if (candidateEdge.Incoming == otherend)
+            Node farEnd = direction == Edge.EdgeDirection.Incoming ? candidateEdge.Outgoing : candidateEdge.Incoming;
+            if (farEnd == otherend)
                 return true;
 
             // The limit is checked after the target test, so reaching the target at exactly 20
@@ -53,11 +54,11 @@ namespace Pyramid
             if (distance >= MaxDistance)
                 throw new Exception("Exceed maximum distance!");
 
-            if (visitedNodes[candidateEdge.Incoming.Id] != null)
+            if (visitedNodes[farEnd.Id] != null)
                 throw new Exception("Cyclic transitive!");
-            visitedNodes.Add(candidateEdge.Incoming.Id, candidateEdge.Incoming);
+            visitedNodes.Add(farEnd.Id, farEnd);
 
-            List<Edge> found = candidateEdge.Incoming.GetEdges(edgetype, Edge.EdgeDirection.Outgoing, false);
+            List<Edge> found = farEnd.GetEdges(edgetype, direction == Edge.EdgeDirection.Incoming ? Edge.EdgeDirection.Incoming : Edge.EdgeDirection.Outgoing, false);
             if (found != null)
             {
                 for (int i = 0; i < found.Count; i++)
@@ -67,7 +68,7 @@ namespace Pyramid
                 }
             }
 
-            visitedNodes.Remove(candidateEdge.Incoming.Id);
+            visitedNodes.Remove(farEnd.Id);
             return false;
         }
 
@@ -129,16 +130,15 @@ namespace Pyramid
             if (conns == null)
                 return edges;
 
-            // For a transitive type a chain of edges counts as a match. The direction argument is
-            // not used in the chain walk, which always follows outgoing edges. A null peer is
-            // never equal to a node, so the walk then runs to the hop limit and throws.
+            // For a transitive type a chain of edges counts as a match. The chain walk follows
+            // edges in the queried direction. A null peer accepts every edge, as for other types.
             bool transitive = Graph.IsTransitive(patternedgetype);
             for (int i = 0; i < conns.Count; i++)
             {
                 Edge conn = conns[i];
                 if (transitive)
                 {
-                    if (MatchTransitive(conn, patternedgetype, peer, direction))
+                    if (peer == null || MatchTransitive(conn, patternedgetype, peer, direction))
                         edges.Add(conn);
                 }
                 else
