@@ -39,14 +39,14 @@ namespace Pyramid.Brain
 
         /// <summary>
         /// Walks a snapshot so that moving connections out of it leaves srcSN untouched; the
-        /// recursion starts from the caller's root, not from the node resolved in the snapshot.
+        /// recursion starts from the node resolved in the snapshot.
         /// </summary>
         public String GenerateSNText(SemanticNetwork srcSN, Conception root)
         {
             Conception net = new Conception(root.Value);
             SemanticNetwork newsn = srcSN.Snapshot();
             Conception newroot = newsn.ResolveNode(root);
-            GenerateConception(newsn, net, root);
+            GenerateConception(newsn, net, newroot);
 
             return GenerateConceptionText(net);
         }
@@ -63,8 +63,8 @@ namespace Pyramid.Brain
                 Connection con = (Connection)cons[i];
                 // An incoming connection is named by its mirror relation, which at present is the
                 // same name.
-                String conName = con.IsIncoming(newconception) ? GetMirrorRelation(con.Value): con.Value;
-                Conception o = con.GetOtherEnd(newconception);
+                String conName = con.IsIncoming(originalConception) ? GetMirrorRelation(con.Value): con.Value;
+                Conception o = con.GetOtherEnd(originalConception);
                 Conception newo = new Conception(o.Value);
                 newconception.Attributes.Add(conName, newo);
 
@@ -132,7 +132,8 @@ namespace Pyramid.Brain
                 Hashtable clonenodes = new Hashtable();
                 SemanticNode rootNode = MakeMaxStarNode(baseNode, conception, handled, clonenodes, deepth);
                 Conception restConception = Drop(conception, handled);
-                rootconceptions.Add(restConception);
+                if (handled.Count > 0)
+                    rootconceptions.Add(restConception);
 
                 for (int i = 0; i < handled.Count; i++)
                 {
@@ -141,7 +142,7 @@ namespace Pyramid.Brain
                     // connection was recorded for that id.
                     SemanticConnection child = (SemanticConnection)clonenodes[attValue.Node.Id];
 
-                    if (attValue.Attributes.Count > 1)
+                    if (child != null && attValue.Attributes.Count > 1)
                     {
                         child.Child = this.MakeConceptionNode(attValue, rootconceptions, deepth+1);
                     }
@@ -650,10 +651,9 @@ namespace Pyramid.Brain
                         ConceptionAttribute att = (ConceptionAttribute)conception.Attributes[role.Attribute];
                         if (att == null) throw new Exception("Conception ''" + conception + "' has no attribute '" + role.Attribute + "' for pattern '" + pattern + "'!");
 
-                        // Without a root list the value is rendered afresh from depth 0, which
-                        // also makes sentence-only filtering apply to it.
+                        // Without a root list the value is rendered afresh one level deeper.
                         if (rootConceptions == null)
-                            child.Child = this.MakeConceptionNode(att.Value, 0);
+                            child.Child = this.MakeConceptionNode(att.Value, deepth + 1);
                         else
                             child.Child = this.MakeConceptionNode(att.Value, rootConceptions, deepth + 1);
                         break;
