@@ -293,6 +293,7 @@ namespace Pyramid.FENSALIX
 									rslt.Add(element);
 									break;
 								}
+								break;
 							}
 						}
 						if(indexrslt == rslt.Count) // not finded

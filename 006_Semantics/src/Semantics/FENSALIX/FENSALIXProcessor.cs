@@ -354,10 +354,11 @@ namespace Semantics.FENSALIX
 								result.Add(childelement);
 								break;
 							}
+							break;
 						}
 					}
-					// Only reached when the loop ran to the end without a break; it also adds the
-					// child when an equal or more probable element of that type is already there.
+					// Only reached when the loop ran to the end without a break, that is when no
+					// element of that type is there yet.
 					if(l==result.Count)
 					{
 						result.Add(childelement);
