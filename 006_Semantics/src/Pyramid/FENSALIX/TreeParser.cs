@@ -159,8 +159,8 @@ namespace Pyramid.FENSALIX
 					newelement.Children.Add(copyelement);
 					resultarray.Add(newelement);
 				}
-				// The resultarray and the index 1 passed here are not read by BuildResultTree,
-				// which builds its own Cartesian product from subpositions.
+				// The wrapped parents in resultarray seed the Cartesian product that
+				// BuildResultTree forms with the remaining subpositions.
 				return BuildResultTree((Position[])subpositions.ToArray(typeof(Position)),1, resultarray);
 			}
 		}
@@ -218,7 +218,8 @@ namespace Pyramid.FENSALIX
 
 		public Position BuildResultTree(Position[] subtreearray, int pos, ArrayList resultarray)
 		{
-			Position descarteseposition = subtreearray[0];
+			Position descarteseposition = new Position();
+			descarteseposition.Elements.AddRange(resultarray);
 			// Folding left to right gives one element for each choice per subtree; with 3, 2 and 2
 			// candidates that makes 12 combinations.
 			for ( int index = 1; index < subtreearray.Length; index ++)
@@ -358,13 +359,18 @@ namespace Pyramid.FENSALIX
 				for ( ; index2 < position.Elements.Count; index2++)
 				{
 					Element e = (Element)position.Elements[index2];
-					// A type already present in the position is overwritten with the later
-					// probability and rule rather than added a second time, which also stops
+					// A type already present in the position is replaced only by a more probable
+					// derivation rather than added a second time, which also stops
 					// cycles.
 					if(e.Type == rule.Left)
 					{
-						e.Possibility = dpossilibity;
-						e.Rule = rule;
+						if(dpossilibity > e.Possibility)
+						{
+							e.Possibility = dpossilibity;
+							e.Rule = rule;
+							e.Children.Clear();
+							e.Children.Add(baseelement);
+						}
 						break;
 					}
 				}
