@@ -143,7 +143,7 @@ namespace Pyramid.Graphs
             parentState.Children.Add(state);
 
             // Only the first binding for a pattern node counts; RevokeState later removes the
-            // entry by key even if this call did not set it.
+            // entry only if no earlier step bound it.
             if (PatternCorrespondents[step.NextNode.Id] == null)
                 PatternCorrespondents[step.NextNode.Id] = state.Node;
             return state;
@@ -283,6 +283,9 @@ namespace Pyramid.Graphs
 
                 Edge targetEdge = StepEdges[k];
 
+                Node boundNode = (Node)PatternCorrespondents[step.NextNode.Id];
+                if (boundNode != null && !boundNode.Id.Equals(targetEdge.GetOtherEnd(stepBeginNode).Id)) continue;
+
                 #region 实例化模式匹配状态
                 SearchState childState = InstantiateState(parentBranch, stepBeginNode, step, targetEdge);
                 #endregion
@@ -300,6 +303,7 @@ namespace Pyramid.Graphs
                     if (MatchOneOrAll == MatchOneOrAllType.One)
                     {
                         areAnyMatched = true;
+                        RevokeState(childState);
                         break;
                     }
                 }
@@ -313,9 +317,9 @@ namespace Pyramid.Graphs
 
                    
                     if (areAnyNextMatched) areAnyMatched = true;
-                    // Breaking here skips RevokeState, so the binding from this step stays in
-                    // PatternCorrespondents.
-                    if (MatchOneOrAll == MatchOneOrAllType.One && areAnyMatched) break;
+                    // The binding from this step is revoked before breaking here, so it does not
+                    // stay in PatternCorrespondents.
+                    if (MatchOneOrAll == MatchOneOrAllType.One && areAnyMatched) { RevokeState(childState); break; }
                 }
                 #endregion
 
@@ -354,8 +358,8 @@ namespace Pyramid.Graphs
             // edge per pattern edge.
             while (gs.Edge != null)
             {
-                // Hashtable.Add throws if the same target edge appears twice in one chain.
-                mgraph.Subgraph.edgesHash.Add(gs.Edge.Id, gs.Edge);
+                // The same target edge may appear twice in one chain, so it is stored by key.
+                mgraph.Subgraph.edgesHash[gs.Edge.Id] = gs.Edge;
                 mgraph.MatchedEdges.Add(gs.Step.StepEdge.Id, gs.Edge);
                 gs = gs.Parent;
             }
@@ -369,6 +373,10 @@ namespace Pyramid.Graphs
         private void RevokeState(SearchState state)
         {
             System.Diagnostics.Debug.Assert(state.Step.NextNode != null);
+            // Keep a binding made by an earlier step or belonging to this step's begin node.
+            if (state.Step.StepNode.Id.Equals(state.Step.NextNode.Id)) return;
+            for (SearchState p = state.Parent; p != null && p.Step != null; p = p.Parent)
+                if (p.Step.NextNode.Id.Equals(state.Step.NextNode.Id) || p.Step.StepNode.Id.Equals(state.Step.NextNode.Id)) return;
             PatternCorrespondents.Remove(state.Step.NextNode.Id);
         }
     }
