@@ -272,7 +272,7 @@ namespace Pyramid.Pattern
 							conn2.Child = childnode;
 							conn2.Parent = newnode;
 							newnode.Children.Add( conn2 );
-							nodes[i].Parents.Add( conn2 );
+							childnode.Parents.Add( conn2 );
 							// The number node stays reachable as the first child of the quantity
 							// node that replaces it.
 							nodes.RemoveAt( i );
