@@ -95,6 +95,8 @@ namespace Pyramid.Semantic
 		private void ScanLetterNumber( LangNode head )
 		{
 			//更细的按照类别分类，数字、字母（英文等）
+			if( head == null )
+				return;
 			head.Type = Utility.GetCharType( head.Value[0] );
 			LangNode prevnode = head;
 			LangNode curnode = head.Next;
@@ -123,6 +125,7 @@ namespace Pyramid.Semantic
 				}
 				else
 				{
+					curnode.Type = type;
 					prevnode = curnode;
 				}
 				curnode = nextnode;
