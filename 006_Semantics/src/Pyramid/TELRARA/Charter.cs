@@ -151,8 +151,8 @@ namespace Pyramid.TELRARA
 				return;
 
 			//2) 递归派生垂直位置语义图节点
-			int col4row = currentPos.Row + 1;
-			int row4col = currentPos.Row + 1;
+			int col4row = currentPos.Column + 1;
+			int row4col = currentPos.Column + 1;
 			for(int i = row4col ; i < currentPos.Pyramid.Dimension  ; ++i)
 			{
 				SemanticPosition nextPos = currentPos.Pyramid[col4row, i];
