@@ -488,7 +488,7 @@ namespace Pyramid.TELRARA
             if (radioButtonComposite.Checked)
             {
                 textBoxConception.Text = textBoxConception.Text.Trim();
-                if (textBoxConception.Text.Length == 0)
+                if (textBoxConception.Text.Length == 0 || textBoxConception.Tag == null)
                 {
                     MessageBox.Show("请设置组合概念类型");
                     return;
