@@ -71,13 +71,21 @@ namespace Pyramid.TELRARA
 				{
 					if( semanticnode.Type == SliceType.LinkWord || semanticnode.Type == SliceType.NominalVerb )
 					{
-						foreach( SemanticConnection parent in semanticnode.Parents )
+						try
 						{
-							// A link word or nominal verb is not expanded by itself; only its
-							// Chaos parents that hold it in the Ego role are added, so the word
-							// enters the chart through its dictionary slot.
-							if( parent.Role == ConceptionRole.Ego && parent.Parent.Type == SliceType.Chaos )
-								this.OnSemanticNodeAdded( parent.Parent );
+							foreach( SemanticConnection parent in semanticnode.Parents )
+							{
+								// A link word or nominal verb is not expanded by itself; only its
+								// Chaos parents that hold it in the Ego role are added, so the word
+								// enters the chart through its dictionary slot.
+								if( parent.Role == ConceptionRole.Ego && parent.Parent.Type == SliceType.Chaos )
+									this.OnSemanticNodeAdded( parent.Parent );
+							}
+						}
+						catch( TreeCutException ex )
+						{
+							column -= ex.Cut;
+							break;
 						}
 					}
 					else
