@@ -37,6 +37,7 @@ namespace Pyramid.TELRARA
 		public TELRARAProcessor(int level)
 		{
 			Level =level;
+			Combinator = new Combinator();
 		}
 		
 		#region TELRARAAnalyze
