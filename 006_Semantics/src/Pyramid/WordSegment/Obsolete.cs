@@ -77,7 +77,7 @@ namespace Pyramid.WordSegment
 				{// 前后字符不是一类, 检查是不是时间表达的分隔符                    
 					bool delimit = false;
 					// Delimiters without a matching pattern, such as '日', or a '年' that appears
-					// twice, end in the exception below rather than in a break.
+					// twice, end the time expression below, just as a non-delimiter does.
 					char[] delimitChar = new char[]{'年', '月', '日', '时', '点', '分', '秒'};
 					for(int j = 0; j < delimitChar.Length; j++)
 						if(currentChar == delimitChar[j])
@@ -105,7 +105,7 @@ namespace Pyramid.WordSegment
 					}
 					if(i == patterns.Length)
 					{
-						throw new Exception("无效的时间表达'" + words.Substring(pos, current - pos + 1) + "'");
+						break;
 					}
 				}
 			}

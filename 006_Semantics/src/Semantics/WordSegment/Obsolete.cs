@@ -45,7 +45,7 @@ namespace Semantics.WordSegment
 
 		/// <summary>
 		/// Extends a number slice across further digits and date characters. Only 年 after a number
-		/// and then 月 after a number lead anywhere; any other date character throws. Returns null
+		/// and then 月 after a number lead anywhere; any other date character ends the date. Returns null
 		/// when no 年 was reached.
 		/// </summary>
 		private Slice ScanDateTime(DateTimeType currentDateTimeType,Slice previousSlice,string words,int pos)
@@ -105,7 +105,7 @@ namespace Semantics.WordSegment
 					}
 					if(trasitionPos==trasitions.Length)
 					{
-						throw new Exception("无效的时间表达'"+words.Substring(pos,i-pos+1)+"'");
+						break;
 					}
 				}
 			}
