@@ -130,6 +130,7 @@ namespace Pyramid.WordSegment
 				trees.Insert(0, tree);
 
 				nodes.RemoveAt(i);
+				treeStartIndex = i - 1;
 			}
 			// The leading remainder is always added, even when the text begins with a separator
 			// and the remainder is empty.
@@ -257,6 +258,14 @@ namespace Pyramid.WordSegment
 			{
 				if(symbols[i] == '[')
 				{//可能是 specialConcept, 也可能是word
+					if(currentType != SliceType.None)
+					{
+						SemanticNode pnode = new SemanticNode();
+						pnode.Value = symbols.Substring(beginIndex, i-beginIndex);
+						pnode.Conception = MakeNodeConception(currentType, pnode);
+						pnode.Conception.Text = pnode.Value;
+						nodes.Add(pnode);
+					}
 					int j;
 					// The search starts at i+2, so a closing bracket right after '[' is not
 					// accepted and "[]" never forms a concept.
@@ -276,19 +285,20 @@ namespace Pyramid.WordSegment
 							break;
 						}
 					}
-					// A '[' with no ']' after it throws; a concept at the very end stops the scan,
-					// since the final node is built after the loop.
+					// A '[' with no ']' after it throws; a concept at the very end ends the scan,
+					// since no text follows it to be built after the loop.
 					if(j>=symbols.Length)
 						throw new Exception("'['没有对应的']'");
 					else if(j == symbols.Length-1)
 					{
-						break;
+						return nodes;
 					}
 					else
 					{
 						// Scanning goes on from the character after ']' so that it opens a new
 						// run.
-						i=j+1;
+						i=j;
+						continue;
 					}
 
 				}
