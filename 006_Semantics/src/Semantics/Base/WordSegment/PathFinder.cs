@@ -16,6 +16,10 @@ namespace Semantics.Base.WordSegment
 				if(node != null && node.Parents.Count == 0) {
 					Path path = new Path();
 					path.Children.Add(node);
+					if(node.Column == matrix.Dimension - 1) {
+						pathes.Add(path);
+						continue;
+					}
 					ArrayList t = FindPathes(matrix, node.Word.Length, path);					
 					pathes.AddRange(t);					
 				}
