@@ -202,7 +202,8 @@ namespace Semantics.Brain
         {
             Graph missing=GetMissingInfo(node, currentExpection);
             System.Collections.IEnumerator en=missing.edgesHash.GetEnumerator();
-            en.MoveNext();
+            if (!en.MoveNext())
+                return String.Empty;
             Edge edge=(Edge)((System.Collections.DictionaryEntry)(en.Current)).Value;
             String res=AskInfo(edge);
             return res;
