@@ -35,7 +35,7 @@ namespace Semantics.Brain
 			Conception newconception = new Conception( root.Value );
 			SemanticNetwork sn = srcSN.Snapshot();
 			Conception c = sn.ResolveNode( root );
-			this.GenerateConception( sn, newconception, root );
+			this.GenerateConception( sn, newconception, c );
 
 			return this.GenerateConceptionText( newconception );
 		}
@@ -47,8 +47,8 @@ namespace Semantics.Brain
 			for ( int i=0; i<cons.Count; i++ )
 			{
 				Connection con = (Connection)cons[i];
-				string relation = con.IsIncoming( newconception ) ? GetMirrorRelation( con.Value ) : con.Value;
-				Conception otherEnd = con.GetOtherEnd( newconception );
+				string relation = con.IsIncoming( originalConception ) ? GetMirrorRelation( con.Value ) : con.Value;
+				Conception otherEnd = con.GetOtherEnd( originalConception );
 				Conception c = new Conception( otherEnd.Value );
 				newconception.Attributes.Add( relation, c );
 				GenerateConception( sn, c, otherEnd );
@@ -117,7 +117,8 @@ namespace Semantics.Brain
 				SemanticNode node = this.MakeMaxStarNode(baseNode, conception, path, leafs, deepth);
 
 				Conception rest = this.Drop(conception, path);
-				rootconceptions.Add(rest);
+				if (path.Count > 0)
+					rootconceptions.Add(rest);
 
 				for (int i=0; i<path.Count; i++)
 				{
@@ -125,7 +126,7 @@ namespace Semantics.Brain
 					// leafs is indexed by Node.Id, and MakeMaxStarNode never adds to it, so con
 					// here is whatever the table already holds for that key.
 					SemanticConnection con = (SemanticConnection)leafs[c.Node.Id];
-					if (c.Attributes.Count > 1)
+					if (con != null && c.Attributes.Count > 1)
 					{
 						con.Child = this.MakeConceptionNode(c, rootconceptions, deepth + 1);
 					}
@@ -581,10 +582,9 @@ namespace Semantics.Brain
 						ConceptionAttribute att = conception.Attributes[role.Attribute];
 						if (att == null)
 							throw new Exception("Conception ''" + conception + "' has no attribute '" + role.Attribute + "' for pattern '" + pattern + "'!");
-						// Without a rootConceptions list, an expanded value restarts at depth 0.
-						// This also puts it back under the sentence-only filter.
+						// Without a rootConceptions list, an expanded value is built one level deeper.
 						if (rootConceptions==null)
-							con.Child = this.MakeConceptionNode(att.Value, 0);
+							con.Child = this.MakeConceptionNode(att.Value, deepth + 1);
 						else
 							con.Child = this.MakeConceptionNode(att.Value, rootConceptions, deepth + 1);
 						break;
