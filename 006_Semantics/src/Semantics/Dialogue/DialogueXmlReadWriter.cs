@@ -11,9 +11,9 @@ namespace Semantics.Dialogue
         {
             Dialogue dialogue = new Dialogue();
 
-            // Only the first child of the document is read as the root; each of its children is
+            // The document element is read as the root; each of its children is
             // one party's block.
-            XmlNode root = xml.ChildNodes[0];
+            XmlNode root = xml.DocumentElement;
             foreach (XmlNode node in root.ChildNodes)
             {
                 // Missing party or id attributes throw a NullReferenceException.
