@@ -46,9 +46,11 @@ namespace Pyramid.Learn
 
 		void InportLine(string line)
 		{
+			if (line.Length == 0)
+				return;
+
 			char blank = ' ';
 			string[] strs = line.Split(blank);
-			// An empty line gives an empty code and throws in GetCategory.
 			Node category = GetCategory(strs[0]);
 			// Store Words
 			for (int i = 1; i < strs.Length; ++i)

@@ -53,6 +53,9 @@ namespace Semantics.Learn
 		/// </summary>
 		private void InportLine(string line)
 		{
+			if (line.Length == 0)
+				return;
+
 			char delimiter = ' ';
 			string[] subs = line.Split(delimiter);
 			
