@@ -130,6 +130,15 @@ namespace Semantics.Omni
 					previousPos = i;
 				}
 			}
+			if (previousType==SliceType.NUMBER || previousType== SliceType.ENGLISH)
+			{
+				slices[0].Type = previousType;
+				slices[0].Value = attach;
+				for(int j=previousPos;j>0;j--)
+				{
+					slices.RemoveAt(j);
+				}
+			}
 		}
 
 		/// <summary>
@@ -168,6 +177,10 @@ namespace Semantics.Omni
 					attach = "" + c;
 					previousPos = i;
 				}
+			}
+			if (previousType == SliceType.NUMBER || previousType == SliceType.ENGLISH)
+			{
+				this.MarkWord(tree, previousPos, tree.Dimension - 1, attach, previousType);
 			}
 		}
 
