@@ -214,7 +214,7 @@ namespace Pyramid.Pattern
 						nodes[i+1].Value = nodes[i].Value + nodes[i+1].Value;
 						nodes.RemoveAt( i );
 					}
-					if( i > 0 && Utility.GetCharType( nodes[i-1].Value[0] ) == SliceType.VALUE )
+					else if( i > 0 && Utility.GetCharType( nodes[i-1].Value[0] ) == SliceType.VALUE )
 					{
 						nodes[i-1].Value = nodes[i-1].Value + nodes[i].Value;
 						nodes.RemoveAt( i );

@@ -237,9 +237,8 @@ namespace Semantics.Pattern
 						// that node is not examined.
 						nodes.RemoveAt(i);
 					}
-					// This runs even after the removal above, so it looks at whatever node now
-					// sits at i.
-					if(i > 0 && Utility.GetCharType(nodes[i-1].Value[0]) == SliceType.Text)
+					// This runs only when the digit was not joined to the next text above.
+					else if(i > 0 && Utility.GetCharType(nodes[i-1].Value[0]) == SliceType.Text)
 					{
 						nodes[i-1].Value+= nodes[i].Value;
 						nodes.RemoveAt(i);
