@@ -72,8 +72,8 @@ namespace Pyramid.SN
 		private System.Windows.Forms.Label label4;
 
 		/// <summary>
-		/// The network is drawn only on the first visit to the third tab and is not redrawn after
-		/// that.
+		/// The network is drawn on the first visit to the third tab, and again after another
+		/// ontology is chosen.
 		/// </summary>
 		bool Visaulized =false;
 
@@ -497,6 +497,7 @@ namespace Pyramid.SN
 
         private void ToolStripMenuItemAcceptEdge_Click(object sender, EventArgs e)
         {
+            if (Memory == null) return;
             foreach (ListViewItem item in listViewEdges.SelectedItems)
             {
                 Memory.AcceptEdge((Pyramid.Edge)item.Tag, true);
@@ -507,6 +508,7 @@ namespace Pyramid.SN
 
         private void ToolStripMenuItemAcceptNode_Click(object sender, EventArgs e)
         {
+            if (Memory == null) return;
             foreach (ListViewItem item in listViewConceptions.SelectedItems)
             {
                 Memory.AcceptNode((Pyramid.Node)item.Tag, true);
@@ -537,6 +539,7 @@ namespace Pyramid.SN
             try
             {
                 Graph = KnowledgeBase.Reference.OntologyPool.GetOntology((string)toolStripComboBoxOntologys.SelectedItem);
+                Visaulized = false;
                 ShowGraph();
             }
             catch (System.Exception ex)

@@ -123,8 +123,8 @@ namespace Semantics.SN
         {
             try
             {
-                // The network is drawn only on the first selection of tab index 2. Later visits
-                // reuse that drawing.
+                // The network is drawn on the first selection of tab index 2 after Graph is set.
+                // Later visits reuse that drawing.
                 if (tabControl1.SelectedIndex == 2 && !Visaulized)
                 {
                     semanticWebVisualControl1.ShowSemanticNetwork(Graph);
@@ -229,12 +229,13 @@ namespace Semantics.SN
                 if (Memory != null)
                     ((Node)sNEdgeForm.Edge).Id = Memory.StoreRelation(sNEdgeForm.Edge , 1);
 
-                // The graph gets a new edge built by ConnectNode, while the list row carries the
-                // dialog's edge. The stored Id is set only on the dialog's edge.
+                // The graph gets a new edge built by ConnectNode. It takes the stored Id and is the
+                // edge the list row carries.
                 Edge edge = Semantics.Edge.ConnectNode(sNEdgeForm.Edge.Outgoing, ((Node)sNEdgeForm.Edge).Class, sNEdgeForm.Edge.Incoming);
+                ((Node)edge).Id = ((Node)sNEdgeForm.Edge).Id;
                 this.Graph.EnrollEdge(edge);
 
-                ShowConnection(sNEdgeForm.Edge);
+                ShowConnection(edge);
             }
 
         }
@@ -437,6 +438,7 @@ namespace Semantics.SN
 
         private void ToolStripMenuItemAcceptEdge_Click(object sender, EventArgs e)
         {
+            if (Memory == null) return;
             foreach (ListViewItem item in listViewEdges.SelectedItems)
             {
                 Memory.AcceptEdge((Edge)item.Tag, true);
@@ -449,6 +451,7 @@ namespace Semantics.SN
         {
 
 
+            if (Memory == null) return;
             foreach (ListViewItem item in listViewConceptions.SelectedItems)
             {
                 Memory.AcceptNode((Node)item.Tag, true);
@@ -480,6 +483,7 @@ namespace Semantics.SN
             {
                 // Graph is replaced. Later adds, deletes and saves act on the chosen ontology.
                 Graph = KnowledgeBase.Reference.OntologyPool.GetOntology((string)toolStripComboBoxOntologys.SelectedItem );
+                Visaulized = false;
                 ShowGraph();
             }
             catch ( Exception err)
