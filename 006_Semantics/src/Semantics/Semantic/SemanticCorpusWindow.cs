@@ -845,7 +845,7 @@ namespace Semantics.Semantic {
             // The XML is rebuilt only when this tab becomes active. Changing the sentence while
             // the tab is already open does not refresh it.
             if ( tabControl2.SelectedTab == tabPageXML ) {
-                if ( tabControl2 != null ) {
+                if ( tabControl2.Tag != null ) {
                     SemanticNode root = ( SemanticNode ) tabControl2.Tag;
                     textBoxXML.Text = new XmlSemanticNode( root ).ToXml();
                 }
