@@ -269,6 +269,7 @@ namespace Pyramid.TELRARA
 		
 				//把新生的节点插入同一位置的语义节点集合中
 				int j = 0;
+				int insertAt = -1;
 				// Keeps the collection sorted by descending possibility. The new node goes in
 				// front of the first weaker node, and when two nodes have the same conception, the
 				// weaker one is defeated. Equal possibilities defeat neither.
@@ -284,11 +285,13 @@ namespace Pyramid.TELRARA
 								DefeatNode(node, newnode, SemanticNode.DefeatedReasonType.WeekerConception); //WeekerConception
 					}
 
-					if (node.Possibility < newnode.Possibility) 
+					if (insertAt == -1 && node.Possibility < newnode.Possibility) 
 					{
-						break;
+						insertAt = j;
 					} // if (node.Possibility < newnode.Possibility) 
 				} // for (; j < position.SemanticNodes.Count; j++)
+				if (insertAt != -1)
+					j = insertAt;
 
 				position.SemanticNodes.InsertAt(j, newnode);
 				newnode.Position = position;

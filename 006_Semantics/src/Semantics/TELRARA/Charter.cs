@@ -133,8 +133,8 @@ namespace Semantics.TELRARA
                 return;
 
             // The next constituent must start right after this span ends.
-            int col = currentPos.Row + 1;
-            for (int i = currentPos.Row + 1; i < currentPos.Pyramid.Dimension; i++)
+            int col = currentPos.Column + 1;
+            for (int i = currentPos.Column + 1; i < currentPos.Pyramid.Dimension; i++)
             {
                 SemanticPosition nextpos = currentPos.Pyramid[col, i];
                 ChartNextPosition(newparentchartnodes, nextpos);
@@ -235,6 +235,7 @@ namespace Semantics.TELRARA
                 //加入语义节点的位置很重要，影响着PK
 
                 int j = 0;
+                int insertAt = -1;
                 // pos.SemanticNodes is kept in descending Possibility order, so index 0 holds the
                 // strongest node; PCFG pruning relies on that.
                 for (; j < pos.SemanticNodes.Count; j++)
@@ -251,11 +252,13 @@ namespace Semantics.TELRARA
                     }
                     // Insertion goes before the first weaker node, so equal scores keep earlier
                     // nodes ahead.
-                    if (ptitem.Possibility < sn.Possibility)
+                    if (insertAt == -1 && ptitem.Possibility < sn.Possibility)
                     {
-                        break;
+                        insertAt = j;
                     }
                 }
+                if (insertAt != -1)
+                    j = insertAt;
                 pos.SemanticNodes.InsertAt(j, sn);
                 sn.Position = pos;
                 // Every inserted node counts toward the cap, even if it is defeated right after.
