@@ -376,6 +376,10 @@ namespace Pyramid.TELRARA
             ListViewItem listViewItem = listViewChildNodes.SelectedItems[0];
             SemanticNode node = (SemanticNode)listViewItem.SubItems[(int)ListViewColumn.SemanticNode].Tag;
             textBoxChildNode.Text = node.Value;
+            InProgram = true;
+            comboBoxRole.SelectedIndex = -1;
+            comboBoxRole.Text = listViewItem.SubItems[(int)ListViewColumn.NodeRole].Text;
+            InProgram = false;
             comboBoxChildConception.Items.Clear();
 
             IEnumerator<Node> enumNode = new NodeHieararchyEnumerator(node.GrammarNode);
@@ -690,6 +694,9 @@ namespace Pyramid.TELRARA
         /// </summary>
         private void comboBoxRole_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (InProgram)
+                return;
+
             if (listViewChildNodes.SelectedItems.Count == 0)
                 return;
 

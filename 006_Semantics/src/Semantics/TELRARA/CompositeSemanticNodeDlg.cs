@@ -386,6 +386,10 @@ namespace Semantics.TELRARA
             ListViewItem lvi = this.listViewChildNodes.SelectedItems[0];
             SemanticNode sn = (SemanticNode)lvi.SubItems[1].Tag;
             this.textBoxChildNode.Text = sn.Value;
+            this.InProgram = true;
+            this.comboBoxRole.SelectedIndex = -1;
+            this.comboBoxRole.Text = lvi.SubItems[2].Text;
+            this.InProgram = false;
             this.comboBoxChildConception.Items.Clear();
             NodeHieararchyEnumerator nhe = new NodeHieararchyEnumerator(sn.GrammarNode);
             int index;
@@ -451,7 +455,7 @@ namespace Semantics.TELRARA
             if (this.radioButtonComposite.Checked)
             {
                 this.textBoxConception.Text = this.textBoxConception.Text.Trim();
-                if (this.textBoxConception.Text.Length == 0)
+                if (this.textBoxConception.Text.Length == 0 || this.textBoxConception.Tag == null)
                 {
                     System.Windows.Forms.MessageBox.Show("请设置组合节点的概念类型");
                     return;
@@ -659,6 +663,7 @@ namespace Semantics.TELRARA
 
         private void comboBoxRole_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (InProgram) return;
             if (this.listViewChildNodes.SelectedItems.Count == 0) return;
             ListViewItem lvi = this.listViewChildNodes.SelectedItems[0];
             // Writes the combo's current text, so typed roles are accepted as well as listed ones.
