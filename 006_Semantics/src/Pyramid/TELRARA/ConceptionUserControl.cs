@@ -48,7 +48,11 @@ namespace Pyramid.TELRARA
 				attrnode.Tag = attrnode;
 				attrnode.ImageIndex = 2;
 				for (Conception vc = ca.Value; vc != null; vc = vc.Parent)
-					ShowConception(vc, attrnode.Nodes);
+				{
+					// A concept already shown on the path to this node is not expanded again.
+					if (!IsOnPath(treenode, vc))
+						ShowConception(vc, attrnode.Nodes);
+				}
 			}
 			if (c is ConceptionSet)
 			{
@@ -65,6 +69,16 @@ namespace Pyramid.TELRARA
 			}
 			// This runs after all children are added, so the whole subtree opens expanded.
 			treenode.ExpandAll();
+		}
+
+		private static bool IsOnPath(TreeNode node, Conception c)
+		{
+			for (TreeNode n = node; n != null; n = n.Parent)
+			{
+				if (object.ReferenceEquals(n.Tag, c))
+					return true;
+			}
+			return false;
 		}
 
 		#endregion

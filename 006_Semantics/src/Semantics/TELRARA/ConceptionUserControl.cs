@@ -77,11 +77,14 @@ namespace Semantics.TELRARA
                 // Attribute nodes store the node itself in Tag rather than the attribute.
                 childnode.Tag = childnode;
                 childnode.ImageIndex = 2;
-                // An attribute value and every ancestor of it are expanded recursively, so a cycle
-                // in attribute values never terminates.
+                // An attribute value and every ancestor of it are expanded recursively, except a
+                // concept already shown on the path to this node.
                 for (Conception c1 = attribute.Value; c1 != null; c1 = c1.Parent)
                 {
-                    this.ShowConception(c1, childnode.Nodes);
+                    if (!IsOnPath(treenode, c1))
+                    {
+                        this.ShowConception(c1, childnode.Nodes);
+                    }
                 }
             }
 
@@ -101,6 +104,18 @@ namespace Semantics.TELRARA
 
             // Every node is expanded as it is added, so the whole tree is open once it is shown.
             treenode.ExpandAll();
+        }
+
+        private static bool IsOnPath(TreeNode node, Conception c)
+        {
+            for (TreeNode n = node; n != null; n = n.Parent)
+            {
+                if (object.ReferenceEquals(n.Tag, c))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
     }
 }
