@@ -76,11 +76,17 @@ namespace Semantics.TELRARA
 								SemanticPosition position = hccctree[row, row];
 								foreach(SemanticNode node in position.SemanticNodes) {
 										if(node.Type == SliceType.ConceptionList || node.Type == SliceType.ConceptionListWithVariable) {												
+												try {
 												foreach(SemanticConnection connection in node.Parents) {
 														if(connection.Role == SemanticPattern.SemanticRoleType.Default &&
 															 connection.Parent.Type == SliceType.ImpliedConceptionList)
 																OnSemanticNodeAdded(connection.Parent);															
 												}																						
+												}
+												catch(TreeCutException e) {
+														row -= e.Cut;
+														break;
+												}
 										}
 										else {
 												try {
