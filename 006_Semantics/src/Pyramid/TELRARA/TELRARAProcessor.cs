@@ -373,6 +373,7 @@ namespace Pyramid.TELRARA
 							}
 							else if((shortwin && oldlength < newlength) || (!shortwin && oldlength > newlength))
 							{
+								RestoreLosers(defeatedNodes);
 								newnode.DefeatedBy = leafrole.Parent;
 								return false;
 							}
@@ -390,6 +391,7 @@ namespace Pyramid.TELRARA
 							continue;
 						case (SemanticRule.RulePKResult.Lost):
 							//rule的结果不合理，丢弃。
+							RestoreLosers(defeatedNodes);
 							newnode.DefeatedBy = leafrole.Parent;
 							return false;
 						default:
@@ -419,6 +421,7 @@ namespace Pyramid.TELRARA
 										continue;
 									case (SemanticRule.RulePKResult.Lost):
 										//rule的结果不合理，丢弃。
+										RestoreLosers(defeatedNodes);
 										newnode.DefeatedBy = LeafConnection.Parent;
 										return false;
 									default:
@@ -434,6 +437,14 @@ namespace Pyramid.TELRARA
 				DefeatNode((SemanticNode)role.Parent,newnode);
 			}
 			return true;
+		}
+		/// <summary>
+		/// The losers marked so far were valid, so a new node that loses leaves them valid again.
+		/// </summary>
+		private void RestoreLosers(SemanticConnectionCollection losers)
+		{
+			foreach(SemanticConnection role in losers)
+				role.Parent.DefeatedBy = null;
 		}
 		/// <summary>
 		/// Win when peer is a strict ancestor of conception, Lost when the reverse holds; unrelated

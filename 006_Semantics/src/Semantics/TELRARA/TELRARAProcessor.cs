@@ -46,6 +46,7 @@ namespace Semantics.TELRARA
         public TELRARAProcessor(int level)
         {
             this.Level = level;
+            this.Combinator = new Combinator();
         }
 
         //分析词组序列
@@ -337,6 +338,7 @@ namespace Semantics.TELRARA
         private bool PK(SemanticNode newnode, SemanticRule rule)
         {
             SemanticConnectionCollection loserConnectionCollection = new SemanticConnectionCollection();
+            ArrayList loserPrevious = new ArrayList();
             //遍历新节点的所有直接子节点的父节点集合，找到其他兄弟节点
             foreach (SemanticConnection connection in newnode.Children)
             {
@@ -368,12 +370,14 @@ namespace Semantics.TELRARA
                                 if ((conn.Parent.Value.Length > newnode.Value.Length  && bShortWin) ||
                                     (conn.Parent.Value.Length < newnode.Value.Length && !bShortWin))
                                 {
+                                    loserPrevious.Add(conn.Parent.DefeatedBy);
                                     loserConnectionCollection.Add(conn);
                                     conn.Parent.DefeatedBy = newnode;
                                 }
                                 else if ((conn.Parent.Value.Length < newnode.Value.Length  && bShortWin) ||
                                         (conn.Parent.Value.Length > newnode.Value.Length && !bShortWin))
                                 {
+                                    this.RestoreLosers(loserConnectionCollection, loserPrevious);
                                     newnode.DefeatedBy = conn.Parent;
                                     return false;
                                 }
@@ -392,10 +396,12 @@ namespace Semantics.TELRARA
                         case SemanticRule.RulePKResult.Undetermined:
                             break;
                         case SemanticRule.RulePKResult.Win:
+                            loserPrevious.Add(conn.Parent.DefeatedBy);
                             loserConnectionCollection.Add(conn);
                             conn.Parent.DefeatedBy = newnode;
                             break;
                         case SemanticRule.RulePKResult.Lost:
+                            this.RestoreLosers(loserConnectionCollection, loserPrevious);
                             newnode.DefeatedBy = conn.Parent;
                             return false;
                         default:
@@ -425,10 +431,12 @@ namespace Semantics.TELRARA
                                     case SemanticRule.RulePKResult.Undetermined:
                                         break;
                                     case SemanticRule.RulePKResult.Win:
+                                        loserPrevious.Add(conn.Parent.DefeatedBy);
                                         loserConnectionCollection.Add(conn);
                                         conn.Parent.DefeatedBy = newnode;
                                         break;
                                     case SemanticRule.RulePKResult.Lost:
+                                        this.RestoreLosers(loserConnectionCollection, loserPrevious);
                                         newnode.DefeatedBy = conn.Parent;
                                         return false;
                                     default:
@@ -452,6 +460,12 @@ namespace Semantics.TELRARA
             }
 
             return true;
+        }
+
+        private void RestoreLosers(SemanticConnectionCollection losers, ArrayList previous)
+        {
+            for (int n = previous.Count - 1; n >= 0; n--)
+                losers[n].Parent.DefeatedBy = (SemanticNode)previous[n];
         }
        
         private SemanticRule.RulePKResult PK(Conception conception, Conception peer)
