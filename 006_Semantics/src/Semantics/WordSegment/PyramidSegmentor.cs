@@ -279,6 +279,13 @@ namespace Semantics.WordSegment {
 
 			for (int i = 0; i < symbols.Length; i++) {
 				if (symbols[i] == '[') {
+					if (i > nPosStart) {
+						SemanticNode runNode = new SemanticNode();
+						runNode.Value = symbols.Substring(nPosStart, i - nPosStart);
+						runNode.Conception = MakeNodeConception(currentType, runNode);
+						runNode.Conception.Text = runNode.Value;
+						nodes.Add(runNode);
+					}
 					// The closing bracket is searched from i + 2, so a concept holds at least one
 					// character. For example, "[人名]" becomes the concept "人名".
 					int nEnd = i + 2;
@@ -306,8 +313,9 @@ namespace Semantics.WordSegment {
 						break;
 					}
 					// Scanning continues at the character after ']', which starts a new run; the
-					// type of that character is read below.
-					i = nEnd + 1;
+					// type of that character is read on the next pass.
+					i = nEnd;
+					continue;
 
 				}
 				SliceType typeNew = Semantics.Base.Utility.GetCharType(symbols[i]);
