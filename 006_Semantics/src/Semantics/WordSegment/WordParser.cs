@@ -447,6 +447,7 @@ namespace Semantics.WordSegment
                         {
                             continue;
                         }
+                        break;
                     }
                     else
                     {
