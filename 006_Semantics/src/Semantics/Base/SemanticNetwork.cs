@@ -75,6 +75,10 @@ namespace Semantics.Base
 			{
 				this.Connections.Remove(e.Value);
 			}
+			for (int i = 0; i < minus.Connections.Count; i++)
+			{
+				this.Connections.Remove(minus.Connections[i]);
+			}
 		}
 		/// <summary>
 		/// Duplicate Hash values are refused and return false. AddConception would throw on a

@@ -70,6 +70,10 @@ namespace Telvenex.Mind
 			{
 				this.Connections.Remove(ide.Value);
 			}
+			for(int i=0;i<minus.Connections.Count;i++)
+			{
+				this.Connections.Remove(minus.Connections[i]);
+			}
 		}
 
 		/// <summary>
