@@ -53,6 +53,13 @@ namespace Telvenex.Mind.WordSegment
 					Path path = new Path();
 					path.Children.Add(first);
 
+					// A word that already reaches the last character completes the path by itself.
+					if(first.Column == matrix.Dimension - 1)
+					{
+						result.Add(path);
+						continue;
+					}
+
 					// The next word must start at the row just after this word, so the search
 					// resumes at row first.Word.Length.
 					ArrayList pathes = FindPathes(matrix, first.Word.Length, path);
