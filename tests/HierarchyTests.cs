@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -83,8 +84,11 @@ namespace Pyramid.Tests
                 TreeView tree = (TreeView)window.Controls.Find("treeViewOntology", true)[0];
                 Texts(window.TreeNodes[g.RootNode.Id]);
                 Texts(window.TreeNodes[g.ResolveNode("动物").Id]);
-                tree.SelectedNode = window.TreeNodes[dog.Id];
-                ContextMenuStrip menu = tree.SelectedNode.ContextMenuStrip;
+                // with 动物 selected, a right click on 狗 opens its menu on 狗
+                tree.SelectedNode = window.TreeNodes[g.ResolveNode("动物").Id];
+                typeof(TreeView).GetMethod("OnNodeMouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree,
+                    new object[] { new TreeNodeMouseClickEventArgs(window.TreeNodes[dog.Id], MouseButtons.Right, 1, 0, 0) });
+                ContextMenuStrip menu = window.TreeNodes[dog.Id].ContextMenuStrip;
                 menu.Items["AddParentConception"].PerformClick();
                 tree.SelectedNode = window.TreeNodes[dog.Id];
                 menu.Items["UpdateConceptionAttribute"].PerformClick();
@@ -136,7 +140,7 @@ namespace Pyramid.Tests
             Ontology(cilin, new[] { "[概念]", "[关系]", "相反", "等同", "对称", "是一种" }, "相反", "[关系]", "等同", "[关系]", "对称", "[关系]");
             KnowledgeBase.Reference.OntologyPool.Reload();
             string file = Path.GetTempFileName();
-            File.WriteAllBytes(file, Encoding.GetEncoding("gb2312").GetBytes("Aa01A01= 男人 士\r\nAa01A02= 人类\r\n"));
+            File.WriteAllBytes(file, Encoding.GetEncoding("gb2312").GetBytes("Aa01A01= 男人 士\r\n\r\nAa01A02= 人类\r\n"));
             Graph shown = null;
             KnowledgeBase.Reference.KnowledgeSet = new KnowledgeSet(-1) { Ontology = new Graph() };
             OnUiThread(() =>

@@ -40,6 +40,7 @@ namespace Pyramid.Tests
             public int Count;
             public bool Flag { get; set; }
             public List<string> Tags = new List<string>();
+            public List<int> Counts = new List<int>();
         }
 
         [Fact]
@@ -47,6 +48,7 @@ namespace Pyramid.Tests
         {
             Sample s = new Sample { Name = "甲", Count = 3, Flag = true };
             s.Tags.Add("乙");
+            s.Counts.AddRange(new[] { 5, 5, 7 });
             XMLSerial writer = new XMLSerial();
             string xml = writer.ToXML(s);
             XMLSerial reader = new XMLSerial();
@@ -56,6 +58,7 @@ namespace Pyramid.Tests
             Assert.Equal(3, back.Count);
             Assert.True(back.Flag);
             Assert.Equal(new[] { "乙" }, back.Tags);
+            Assert.Equal(new[] { 5, 5, 7 }, back.Counts);
         }
 
         [Fact]

@@ -214,6 +214,23 @@ namespace Pyramid.Tests
             Assert.Equal(refined.Pattern, ((string)new CoBase().GetDataRow("[SemanticPattern]", "PatternId=" + refined.PatternId)["Pattern"]).Trim());
             Assert.NotNull(new CoBase().GetDataRow("[ChineseTreebank].[SemanticPatternRefine]", "RefinedPatternLeft='动物跑动' AND RefinedPatternRight='" + refined.ConceptionSequence + "'"));
             Assert.Contains(refined.PatternId.ToString(), (string)new CoBase().GetDataRow("Sentence", "SentenceId=" + ids[0])["RevisedTree"]);
+
+            // the set's lattice, as a start from the snapshot analyses it: the hierarchy tab shows a
+            // pattern over finer roles under the general one
+            SemanticPattern dogs = Store(ks, "动物跑动", "Ab01", "Bc");
+            ks.PatternSet.Analyze();
+            object[] hierarchy = null;
+            RunUi(() =>
+            {
+                PatternWindow window = new PatternWindow(ks.PatternSet);
+                window.Show();
+                Application.DoEvents();
+                Find<ListView>(window, "listViewSemanticPatterns").Items.Cast<ListViewItem>().Single(i => i.Tag == dogs).Selected = true;
+                Find<TabControl>(window, "tabControl1").SelectedIndex = 3;
+                hierarchy = All(Find<GraphLatticeTreeControl>(window, "graphLatticeTreeControl1").Nodes).Select(n => n.Tag).ToArray();
+                window.Close();
+            }, f => f is PatternWindow);
+            Assert.Equal(new object[] { run, dogs }, hierarchy);
         }
 
         static TreeNode[] All(TreeNodeCollection nodes)

@@ -12,6 +12,8 @@ namespace Pyramid.Tests
         [InlineData("研究生命", "研究生|命")]
         // a date's units must get finer: 3月 and 2008年 are two words
         [InlineData("3月2008年", "3月|2008年")]
+        // a number that opens the sentence is one word
+        [InlineData("12我在北京", "12|我|在|北京")]
         public void TheSegmentorCutsTheSentenceIntoWords(string sentence, string words)
         {
             TestKnowledge.Make(new[] { "人", "城市" }, new[] { "我:人", "北京:城市", "研究:人", "研究生:人", "生命:人" });
