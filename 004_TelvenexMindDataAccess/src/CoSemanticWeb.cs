@@ -19,7 +19,7 @@ namespace Telvenex.Mind.DataAccess
 				private System.Data.SqlClient.SqlDataAdapter sqlAdapterSemanticWeb;
 		private System.Data.SqlClient.SqlCommand sqlSelectCommand2;
 		private System.Data.SqlClient.SqlCommand sqlInsertCommand2;
-		private System.Data.SqlClient.SqlDataAdapter zzz;
+		private System.Data.SqlClient.SqlDataAdapter sqlAdapterConceptions;
 		/// <summary>
 		/// Required designer variable.
 		/// </summary>
@@ -129,7 +129,7 @@ namespace Telvenex.Mind.DataAccess
 			this.sqlAdapterSemanticWeb = new System.Data.SqlClient.SqlDataAdapter();
 			this.sqlSelectCommand2 = new System.Data.SqlClient.SqlCommand();
 			this.sqlInsertCommand2 = new System.Data.SqlClient.SqlCommand();
-			this.zzz = new System.Data.SqlClient.SqlDataAdapter();
+			this.sqlAdapterConceptions = new System.Data.SqlClient.SqlDataAdapter();
 			// 
 			// sqlSelectCommand1
 			// 
@@ -174,11 +174,11 @@ namespace Telvenex.Mind.DataAccess
 			this.sqlInsertCommand2.Parameters.AddRange(new System.Data.SqlClient.SqlParameter[] {
 																									 new System.Data.SqlClient.SqlParameter("@Conception", System.Data.SqlDbType.NChar, 0, "Conception")});
 			// 
-			// zzz
+			// sqlAdapterConceptions
 			// 
-			this.zzz.InsertCommand = this.sqlInsertCommand2;
-			this.zzz.SelectCommand = this.sqlSelectCommand2;
-			this.zzz.TableMappings.AddRange(new System.Data.Common.DataTableMapping[] {
+			this.sqlAdapterConceptions.InsertCommand = this.sqlInsertCommand2;
+			this.sqlAdapterConceptions.SelectCommand = this.sqlSelectCommand2;
+			this.sqlAdapterConceptions.TableMappings.AddRange(new System.Data.Common.DataTableMapping[] {
 																						  new System.Data.Common.DataTableMapping("Table", "Conceptions", new System.Data.Common.DataColumnMapping[] {
 																																																	 new System.Data.Common.DataColumnMapping("Conception", "Conception")})});
 		}
