@@ -7,13 +7,13 @@ using Microsoft.Data.Sqlite;
 
 namespace SqlServerStandIn;
 
-enum K { Word, Name, Str, Num, Var, Sym }
+enum TokKind { Word, Name, Str, Num, Var, Sym }
 
-record Tok(K Kind, string Text)
+record Tok(TokKind Kind, string Text)
 {
-    public string Up => Kind == K.Word ? Text.ToUpperInvariant() : null;
-    public bool Is(params string[] words) => Kind == K.Word && words.Contains(Up);
-    public bool IsSym(string s) => Kind == K.Sym && Text == s;
+    public string Up => Kind == TokKind.Word ? Text.ToUpperInvariant() : null;
+    public bool Is(params string[] words) => Kind == TokKind.Word && words.Contains(Up);
+    public bool IsSym(string s) => Kind == TokKind.Sym && Text == s;
 }
 
 /// <summary>A T-SQL error to report with its SQL Server number.</summary>
@@ -51,7 +51,7 @@ static class Lexer
                     if (s[i] == close) { if (At(s, i + 1) == close) { sb.Append(close); i++; continue; } i++; break; }
                     sb.Append(s[i]);
                 }
-                list.Add(new Tok(c == '\'' ? K.Str : K.Name, sb.ToString()));
+                list.Add(new Tok(c == '\'' ? TokKind.Str : TokKind.Name, sb.ToString()));
                 continue;
             }
             int st = i;
@@ -61,19 +61,19 @@ static class Lexer
                 if (At(s, i) == '@') i++;
                 while (i < s.Length && IsIdent(s[i])) i++;
                 string v = s.Substring(st, i - st);
-                list.Add(v.StartsWith("@@") ? new Tok(K.Word, v) : new Tok(K.Var, v.ToLowerInvariant()));
+                list.Add(v.StartsWith("@@") ? new Tok(TokKind.Word, v) : new Tok(TokKind.Var, v.ToLowerInvariant()));
                 continue;
             }
             if (char.IsDigit(c) || c == '.' && char.IsDigit(At(s, i + 1)))
             {
                 while (i < s.Length && (char.IsDigit(s[i]) || s[i] == '.')) i++;
-                list.Add(new Tok(K.Num, s.Substring(st, i - st)));
+                list.Add(new Tok(TokKind.Num, s.Substring(st, i - st)));
                 continue;
             }
-            if (IsIdent(c)) { while (i < s.Length && IsIdent(s[i])) i++; list.Add(new Tok(K.Word, s.Substring(st, i - st))); continue; }
+            if (IsIdent(c)) { while (i < s.Length && IsIdent(s[i])) i++; list.Add(new Tok(TokKind.Word, s.Substring(st, i - st))); continue; }
             string two = i + 1 < s.Length ? s.Substring(i, 2) : "";
-            if (two is "<>" or ">=" or "<=" or "!=" or "||") { list.Add(new Tok(K.Sym, two)); i += 2; continue; }
-            list.Add(new Tok(K.Sym, c.ToString()));
+            if (two is "<>" or ">=" or "<=" or "!=" or "||") { list.Add(new Tok(TokKind.Sym, two)); i += 2; continue; }
+            list.Add(new Tok(TokKind.Sym, c.ToString()));
             i++;
         }
         return list;
@@ -146,7 +146,7 @@ class Parser
             else if (x.Is("CASE")) cases++;
             else if (x.Is("END") && cases > 0) cases--;
             else if (x.Is("VALUES")) values = true;
-            else if (cases == 0 && x.Kind == K.Word && Starts.Contains(x.Up))
+            else if (cases == 0 && x.Kind == TokKind.Word && Starts.Contains(x.Up))
             {
                 var prev = t[i - 1];
                 bool part = x.Is("SELECT") && (prev.Is("UNION", "ALL", "AS", "EXCEPT", "INTERSECT") || head == "INSERT" && !values)
@@ -200,7 +200,7 @@ class Session : IDisposable
         var cmd = Db.CreateCommand();
         cmd.CommandText = sql;
         if (vars != null)
-            foreach (var v in Lexer.Tokenize(sql).Where(x => x.Kind == K.Var).Select(x => x.Text).Distinct())
+            foreach (var v in Lexer.Tokenize(sql).Where(x => x.Kind == TokKind.Var).Select(x => x.Text).Distinct())
             {
                 if (!vars.TryGetValue(v, out var value)) throw new SqlError(137, "Must declare the scalar variable \"" + v + "\".", 15);
                 cmd.Parameters.AddWithValue(v, ToDb(value));
@@ -236,7 +236,7 @@ class Session : IDisposable
         ProcKey(t, 2, out int i);
         if (i < t.Count && t[i].IsSym("(")) i++;
         int position = 0;
-        while (i < t.Count && t[i].Kind == K.Var)
+        while (i < t.Count && t[i].Kind == TokKind.Var)
         {
             string p = t[i++].Text;
             object value = null;
@@ -263,8 +263,8 @@ class Session : IDisposable
 
     static object Literal(Tok x) => x.Kind switch
     {
-        K.Str => x.Text,
-        K.Num => x.Text.Contains('.') ? double.Parse(x.Text, CultureInfo.InvariantCulture) : long.Parse(x.Text),
+        TokKind.Str => x.Text,
+        TokKind.Num => x.Text.Contains('.') ? double.Parse(x.Text, CultureInfo.InvariantCulture) : long.Parse(x.Text),
         _ => null
     };
 
@@ -306,7 +306,7 @@ class Session : IDisposable
         }
         else if (head.Is("SET"))
         {
-            if (t.Count > 2 && t[1].Kind == K.Var && t[2].IsSym("=")) vars[t[1].Text] = Eval(t.GetRange(3, t.Count - 3), vars);
+            if (t.Count > 2 && t[1].Kind == TokKind.Var && t[2].IsSym("=")) vars[t[1].Text] = Eval(t.GetRange(3, t.Count - 3), vars);
             // other SET statements (NOCOUNT, FMTONLY, ...) are session options SQLite has no use for
         }
         else if (head.Is("RETURN"))
@@ -324,7 +324,7 @@ class Session : IDisposable
             var text = string.Join(" ", t.Select(Emit));
             Run("INSERT INTO _procs (name, body) VALUES (@n, @b)", new() { ["@n"] = ProcKey(t, 2, out _), ["@b"] = text });
         }
-        else if (head.Is("SELECT") && t.Count > 2 && t[1].Kind == K.Var && t[2].IsSym("=")) AssignSelect(t, vars);
+        else if (head.Is("SELECT") && t.Count > 2 && t[1].Kind == TokKind.Var && t[2].IsSym("=")) AssignSelect(t, vars);
         else if (head.Is("SELECT")) Select(t, vars);
         else
         {
@@ -356,7 +356,7 @@ class Session : IDisposable
     }
 
     bool Truth(List<Tok> cond, Dictionary<string, object> vars) =>
-        Convert.ToInt64(Eval(new[] { new Tok(K.Word, "CASE"), new Tok(K.Word, "WHEN") }.Concat(cond)
+        Convert.ToInt64(Eval(new[] { new Tok(TokKind.Word, "CASE"), new Tok(TokKind.Word, "WHEN") }.Concat(cond)
             .Concat(Lexer.Tokenize("THEN 1 ELSE 0 END")).ToList(), vars)) == 1;
 
     /// <summary>SELECT @a=x, @b=y FROM ...: the variables take the last row's values, and keep theirs when there is no row.</summary>
@@ -372,7 +372,7 @@ class Session : IDisposable
         var sql = new List<Tok> { t[0] };
         foreach (var item in items)
         {
-            if (sql.Count > 1) sql.Add(new Tok(K.Sym, ","));
+            if (sql.Count > 1) sql.Add(new Tok(TokKind.Sym, ","));
             sql.AddRange(item.Skip(2));
         }
         sql.AddRange(t.Skip(from));
@@ -441,7 +441,7 @@ class Session : IDisposable
     string Table(List<Tok> t, ref int i)
     {
         var x = t[i - 1];
-        if (x.Kind is not (K.Word or K.Name) || i + 1 >= t.Count || !t[i].IsSym(".") || t[i + 1].Kind is not (K.Word or K.Name)) return x.Text;
+        if (x.Kind is not (TokKind.Word or TokKind.Name) || i + 1 >= t.Count || !t[i].IsSym(".") || t[i + 1].Kind is not (TokKind.Word or TokKind.Name)) return x.Text;
         if (x.Text.Equals("dbo", StringComparison.OrdinalIgnoreCase)) { i += 2; return t[i - 1].Text; }
         if (!schemas.Contains(x.Text)) return x.Text;
         i += 2;
@@ -450,8 +450,8 @@ class Session : IDisposable
 
     static string Emit(Tok x) => x.Kind switch
     {
-        K.Str => "'" + x.Text.Replace("'", "''") + "'",
-        K.Name => "\"" + x.Text.Replace("\"", "\"\"") + "\"",
+        TokKind.Str => "'" + x.Text.Replace("'", "''") + "'",
+        TokKind.Name => "\"" + x.Text.Replace("\"", "\"\"") + "\"",
         _ => x.Text
     };
 
@@ -467,11 +467,11 @@ class Session : IDisposable
             if (x.Is("GETDATE") && call) { s = "(strftime('%Y-%m-%d %H:%M:%f','now','localtime'))"; i += 2; }
             else if (x.Is("@@IDENTITY")) s = "last_insert_rowid()";
             else if (x.Is("SCOPE_IDENTITY") && call) { s = "last_insert_rowid()"; i += 2; }
-            else if (x.Kind is K.Word or K.Name && i + 1 < t.Count && t[i + 1].IsSym("."))
+            else if (x.Kind is TokKind.Word or TokKind.Name && i + 1 < t.Count && t[i + 1].IsSym("."))
             {
                 int next = i + 1;
                 string name = Table(t, ref next);
-                s = next > i + 1 ? Emit(new Tok(K.Name, name)) : Emit(x);
+                s = next > i + 1 ? Emit(new Tok(TokKind.Name, name)) : Emit(x);
                 i = next - 1;
             }
             else if (x.Is("INT") && i + 1 < t.Count && t[i + 1].Is("IDENTITY"))
