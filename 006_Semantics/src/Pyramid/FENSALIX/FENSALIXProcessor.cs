@@ -56,7 +56,7 @@ namespace Pyramid.FENSALIX
 				for ( int index = treedepth - 2; index >= 0 ; index -- )
 				{
 					// Every split of a span is tried, with at most 4 parts.
-					System.Collections.ArrayList[] SegPatterns = Segmentor.SegmentElement(index, treedepth, 4);
+					System.Collections.ArrayList[] SegPatterns = Segmentor.SegmentElement(index, treedepth, RuleManager.MaxRightNodes);
 					CombineAndCategorize(CCTree[index, treedepth], SegPatterns);
 				}
 			}
@@ -108,7 +108,7 @@ namespace Pyramid.FENSALIX
 			{
 				Seg seg = (Seg)segpattern[0];
 				//是否超过词数
-				if(seg.End - seg.Begin + 1 > 4) //大于最大右侧节点数
+				if(seg.End - seg.Begin + 1 > RuleManager.MaxRightNodes) //大于最大右侧节点数
 					return null;
 
 				for ( int index = seg.Begin; index <= seg.End; index ++)
@@ -129,8 +129,8 @@ namespace Pyramid.FENSALIX
         
 		private Element[] CombineAndCategorize(Position[] positions)
 		{
-			if(positions.Length > 4)
-				throw new Exception("节点数目" + positions.Length + "超过最多右侧节点数MaxRightNodes" + 4);
+			if(positions.Length > RuleManager.MaxRightNodes)
+				throw new Exception("节点数目" + positions.Length + "超过最多右侧节点数MaxRightNodes" + RuleManager.MaxRightNodes);
 			ArrayList result = new System.Collections.ArrayList();
 
 			Position tempPosition;

@@ -83,8 +83,8 @@ namespace Pyramid.TELRARA
             // At most 4 right-hand positions are accepted. The number of combinations is the
             // product of the candidate counts per position, so it grows fast with each extra
             // position.
-            if (positions.Length > 4)
-                throw new Exception("节点数目" + positions.Length + "超过最多右侧节点数MaxRightNodes" + 4);
+            if (positions.Length > Semantics.Rule.RuleManager.MaxRightNodes)
+                throw new Exception("节点数目" + positions.Length + "超过最多右侧节点数MaxRightNodes" + Semantics.Rule.RuleManager.MaxRightNodes);
             ArrayList sequences = MakeSemanticNodeSequences(positions);
             SemanticNodeCollection allResults = new SemanticNodeCollection();
 
