@@ -173,7 +173,6 @@ namespace Telvenex.Mind.DataAccess
 			{
 				command.Connection .Open() ;
 				command.ExecuteNonQuery() ;
-				command.Connection .Close();
 			}
 			finally
 			{

@@ -58,7 +58,7 @@ namespace Pyramid
                 throw new Exception("Cyclic transitive!");
             visitedNodes.Add(farEnd.Id, farEnd);
 
-            List<Edge> found = farEnd.GetEdges(edgetype, direction == Edge.EdgeDirection.Incoming ? Edge.EdgeDirection.Incoming : Edge.EdgeDirection.Outgoing, false);
+            List<Edge> found = farEnd.GetEdges(edgetype, direction, false);
             if (found != null)
             {
                 for (int i = 0; i < found.Count; i++)
