@@ -295,7 +295,7 @@ namespace Semantics.Serialization
         {
             XmlNode element = xmldoc.ChildNodes[0];
 
-            object obj = CreateObjectFromXmlElement(element);
+            object obj = CreateObjectFromXmlElement(element, null);
 
             FromXmlElement(obj, element);
 
@@ -602,9 +602,11 @@ namespace Semantics.Serialization
                 case "List`1":
                     {
                         string aname = element.Attributes["__Assembly__"].Value;
-                        Assembly assembly = Assembly.Load(aname);
+                        Assembly assembly = type.Assembly;
                         string cname = element.Attributes["__Class__"].Value;
                            cname = SwapListAssembly(cname);
+                        if (cname != type.FullName)
+                            throw new InvalidOperationException("Class '" + cname + "' is not a '" + type.FullName + "'!");
                         object obj = assembly.CreateInstance(cname);
                         if (obj == null)
                             throw new Exception("Can not create object '" + cname + "' from assembly'" + aname + "'");
@@ -618,7 +620,7 @@ namespace Semantics.Serialization
                                 list.Add(child.InnerText);
                             else
                             {
-                                object item = CreateObjectFromXmlElement(child);
+                                object item = CreateObjectFromXmlElement(child, type.GetGenericArguments()[0]);
                                 object itemValue;
                                 if (item is string)
                                     item = child.InnerText;
@@ -635,7 +637,7 @@ namespace Semantics.Serialization
             }
 
 
-            object obj1 = CreateObjectFromXmlElement(element);
+            object obj1 = CreateObjectFromXmlElement(element, type);
 
             FromXmlElement(obj1, element);
 
@@ -663,7 +665,11 @@ namespace Semantics.Serialization
             return listclassname;
         }
 
-        private object CreateObjectFromXmlElement(XmlNode element)
+        /// <summary>
+        /// Creates a registered class, or else a class of the expected type's assembly that is a kind
+        /// of it; the document names no assembly to load.
+        /// </summary>
+        private object CreateObjectFromXmlElement(XmlNode element, Type expected)
         {
             string cname = element.Attributes["__Class__"].Value;
             XmlAttribute aCSname = element.Attributes["__Assembly__"];
@@ -679,9 +685,11 @@ namespace Semantics.Serialization
             }
             else
             {
-                assembly = Assembly.Load(aname);
-                if (assembly == null)
-                    throw new InvalidOperationException("Cat not load assembly '" + aCSname.Value + "'!");
+                if (expected != null)
+                    t = expected.Assembly.GetType(cname);
+                if (t == null || !expected.IsAssignableFrom(t))
+                    throw new InvalidOperationException("Class '" + cname + "' from assembly '" + aCSname.Value + "' is not registered!");
+                assembly = t.Assembly;
             }
 
             object obj = null;
