@@ -72,12 +72,12 @@ namespace Pyramid
                     ListsEnumerator = Graph.GetEdgeListsEnumerator(Node, Edge.EdgeDirection.Ego_Incoming);
                     if (ListsEnumerator!=null)
                     {
-                        // A first Ego_Incoming list is accepted even when empty; MoveNext then skips
-                        // it on the following call.
-                        if (ListsEnumerator.MoveNext())
+                        // A first Ego_Incoming list is taken when it holds an edge; else the loop
+                        // below goes on to the next list.
+                        CurrentDirection = Edge.EdgeDirection.Ego_Incoming;
+                        if (ListsEnumerator.MoveNext() && ListsEnumerator.Current.Value.Count > 0)
                         {
                             CurrentIndex = 0;
-                            CurrentDirection = Edge.EdgeDirection.Ego_Incoming;
                             return true;
                         }
                     }
@@ -87,21 +87,25 @@ namespace Pyramid
                         if (ListsEnumerator != null)
                         {
                             CurrentDirection  = Edge.EdgeDirection.Outgoing_Ego;
-                            if (ListsEnumerator.MoveNext())
+                            if (ListsEnumerator.MoveNext() && ListsEnumerator.Current.Value.Count > 0)
                             {
                                 CurrentDirection = Edge.EdgeDirection.Outgoing_Ego;
                                 CurrentIndex = 0;
                                 return true;
                             }
                         }
-                        return false;
+                        else
+                            return false;
                     }
+                    else
+                        return false;
                 }
                 else if (!SingleDirection || Direction == Edge.EdgeDirection.Outgoing_Ego)
                 {
-                    // GetEdgeListsEnumerator may return null here, and the loop below dereferences
-                    // it unguarded.
+                    // GetEdgeListsEnumerator returns null for a node with no such edges.
                     ListsEnumerator = Graph.GetEdgeListsEnumerator(Node, Edge.EdgeDirection.Outgoing_Ego);
+                    if (ListsEnumerator == null)
+                        return false;
                     CurrentDirection = Edge.EdgeDirection.Outgoing_Ego;
                 }
                 else
