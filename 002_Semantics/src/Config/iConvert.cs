@@ -45,11 +45,11 @@ namespace Semantics.Config
 		}
 
 		/// <summary>
-		/// The 512-char buffer limits length to 256 bytes.
+		/// Two hex characters for each byte.
 		/// </summary>
 		static public string bytesToString(byte[] bytes,int length)
 		{
-			char[] cc=new char[512];
+			char[] cc=new char[length*2];
 			int i=0;
 			for(;i<length;i++)
 			{

@@ -38,8 +38,8 @@ namespace Semantics.Base.Config
 		
 		public static string bytesToString(byte[] bytes,int length)
 		{
-			// The buffer holds 512 chars, so length may be at most 256 bytes.
-			char []chars =new char[512];
+			// Two chars for each byte.
+			char []chars =new char[length*2];
 			int i=0;
 			byte b;
 			ushort c2 ;
