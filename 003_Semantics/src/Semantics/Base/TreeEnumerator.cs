@@ -8,6 +8,8 @@ namespace Semantics.Base
     {
         private SemanticTree Structure;
         private SemanticTreeNode current;
+        // The first MoveNext stands on the first root node.
+        private bool started = false;
 
         public TreeEnumerator(SemanticTree tree)
         {
@@ -19,6 +21,11 @@ namespace Semantics.Base
         //这个遍历的顺序应该是：自上而下，从左到右沿着孩子的方向深入到maximum；再自右而左沿着父亲的方向向上返回，直到当前node的parent为root或null，也就是Structure；再向左进入parent的兄弟中，继续深入。
         public bool MoveNext()
         {
+            if (!started)
+            {
+                started = true;
+                return current != null;
+            }
             if (current == null)
                 return false;
             if (current.ChildNodes.Count > 0)
@@ -82,6 +89,7 @@ namespace Semantics.Base
 
         public void Reset()
         {
+            started = false;
             if (Structure.Nodes.Count > 0)
                 current = Structure.Nodes[0];
             else
