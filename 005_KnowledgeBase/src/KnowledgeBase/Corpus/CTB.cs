@@ -183,9 +183,9 @@ namespace KnowledgeBase.Corpus
         {
             get
             {
-                // Built on first access and then reused, so ontology changes made later are not
-                // reflected.
-                if (posconceptionhashtable == null) posconceptionhashtable = new CTB().GetPOSConceptionHashtable();
+                // Built on first access, over the loaded knowledge set, and then reused, so ontology
+                // changes made later are not reflected.
+                if (posconceptionhashtable == null) posconceptionhashtable = new CTB(Reference.KnowledgeSet).GetPOSConceptionHashtable();
                 return posconceptionhashtable;
             }
         }
