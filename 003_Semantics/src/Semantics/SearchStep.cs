@@ -13,6 +13,7 @@ namespace Semantics
 		public Node NextNode;	//下一个节点
 		public int StepIndex;	//步骤顺序
 		public SearchStep NextStep;	//下一步骤
+		public SearchStep ParentStep;	//上一步骤
 
 		public override string ToString()
 		{

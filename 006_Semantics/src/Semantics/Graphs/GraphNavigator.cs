@@ -88,6 +88,7 @@ namespace Semantics.Graphs {
                 if (curstep.StepEdge==edge) {
                     return curstep;
                 }
+                curstep=curstep.ParentStep;
             }
 
             return null;
