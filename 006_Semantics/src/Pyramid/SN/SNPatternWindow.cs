@@ -429,7 +429,7 @@ namespace Pyramid.SN
 				return;
 
 			// Builds the first-column ids comma-separated, e.g. "3,7,12"; it stays null when
-			// nothing is selected.
+			// nothing is selected, and nothing is deleted.
 			string list = null;
 
 			foreach (ListViewItem item in this.listViewTexts.SelectedItems)
@@ -438,6 +438,8 @@ namespace Pyramid.SN
 					list += ",";
 				list += item.Text;
 			}
+			if (list == null)
+				return;
 
 			try
 			{

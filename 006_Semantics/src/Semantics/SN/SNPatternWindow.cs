@@ -229,12 +229,13 @@ namespace Semantics.SN
                 if (ids != null) ids += ",";
                 ids += itm.Text;
             }
+            if (ids == null)
+                return;
 
 
             try
             {
-                CoLogger colog = new CoLogger();
-                colog.DeleteQALogs(ids);
+                coSNPatern.DeleteSNPatterns(ids);
             }
             catch (System.Data.SqlClient.SqlException exp)
             {
