@@ -46,10 +46,13 @@ namespace Semantics.Base.WordSegment
                             {
                                 Node cnode = (Node)p.Children[j];
                                 // The Connection object is never stored; the links come only from
-                                // Parents and Children.
+                                // Parents and Children, each made once for a node that several
+                                // chains share.
                                 Connection connection = new Connection();
                                 connection.Child = cnode;
                                 connection.Parent = node;
+                                if (node.Children.Contains(cnode))
+                                    continue;
                                 cnode.Parents.Add(node);
                                 node.Children.Add(cnode);
                             }
