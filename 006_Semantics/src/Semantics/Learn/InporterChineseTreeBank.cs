@@ -48,6 +48,7 @@ namespace Semantics.Learn{
             fs.Close();
             string content = Encoding.GetEncoding("gb2312").GetString(bytes);
             //maintaint the SourceArticleId
+            this.SemanticNodeParsedEvent -= new SemanticNodeParsedEventHandler(InporterChineseTreeBank_SemanticNodeParsedEvent);
             this.SemanticNodeParsedEvent += new SemanticNodeParsedEventHandler(InporterChineseTreeBank_SemanticNodeParsedEvent);
             this.InportFromText(content);
         }
@@ -75,6 +76,7 @@ namespace Semantics.Learn{
                 //redundant sentence encountered
                 if (e.Number == 2627)
                     return;
+                throw;
             }
         }
 
