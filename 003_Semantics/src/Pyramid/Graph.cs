@@ -148,8 +148,7 @@ namespace Pyramid
             WildNode = this.ResolveNode("什么");
 		}
 		/// <summary>
-		/// This overload sets only the label and no Ego, so the index lookup in EnrollEdge(Edge)
-		/// gets a null relation and throws ArgumentNullException.
+		/// The relation is the node of the label's word, which the edge's index needs.
 		/// </summary>
 		public Edge EnrollEdge(int outid,string label,int inid)
 		{
@@ -157,6 +156,9 @@ namespace Pyramid
 			edge.Value=label;
 			edge.Outgoing=(Node)NodesHash[outid];
 			edge.Incoming=(Node)NodesHash[inid];
+			edge.Ego=ResolveNode(label);
+			if(edge.Ego==null)
+				throw new Exception("Found no node of relation="+label);
 			EnrollEdge(edge);
 			return edge;
 		}
@@ -271,7 +273,8 @@ namespace Pyramid
 			edge.Outgoing=outNode;
 			edge.Incoming=inNode;
 			edge.Value=relation;
-			if(EnrollEdge(edge))
+			edge.Ego=ResolveNode(relation);
+			if(edge.Ego!=null&&EnrollEdge(edge))
 				return edge;
 			else
 				return null;
