@@ -327,7 +327,7 @@ namespace Telvenex.Mind
 		public static SemanticPattern FromText(string text) {
 			char[] seperator = {'|'};
 			string[] parts = text.Split(seperator);
-			SemanticPattern pattern = new SemanticPattern(Convert.ToInt32(parts[0]), parts[1], null, true);
+			SemanticPattern pattern = new SemanticPattern(Convert.ToInt32(parts[0]), parts[1], parts[2], true);
 			return pattern;
 		}
 
