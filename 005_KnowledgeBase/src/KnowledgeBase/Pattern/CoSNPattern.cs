@@ -109,8 +109,9 @@ namespace KnowledgeBase.Pattern
 			for (int i = 0; i < arrWords.Length; i ++)
 			{
 				Conception con = new Conception (arrWords [i].Conception);
-				KnowledgeSet.MakeConceptionHierarchy (con);
-				Conception ortho = null;
+				Reference.KnowledgeSet.MakeConceptionHierarchy (con);
+				// Words whose conception shares no ancestor with the category are passed over.
+				Conception ortho = Reference.ConceptionHierarchy.FindCommonAncestor (new Conception (category), con);
 				if (ortho == null)
 					continue;
 
