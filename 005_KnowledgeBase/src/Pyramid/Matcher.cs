@@ -40,8 +40,8 @@ namespace Pyramid
 
         /// <summary>
         /// The visited set holds only the current path; entries are removed when backtracking, so a
-        /// node on two branches is not taken as a cycle. A revisit on the path throws instead of
-        /// returning false.
+        /// node on two branches is not taken as a cycle. A revisit on the path is a cycle without
+        /// the target, and that branch does not match.
         /// </summary>
         private bool MatchTransitive(Edge candidateEdge, Node edgetype, Node otherend, Edge.EdgeDirection direction, Hashtable visitedNodes, int distance, int MaxDistance)
         {
@@ -55,7 +55,7 @@ namespace Pyramid
                 throw new Exception("Exceed maximum distance!");
 
             if (visitedNodes[farEnd.Id] != null)
-                throw new Exception("Cyclic transitive!");
+                return false;
             visitedNodes.Add(farEnd.Id, farEnd);
 
             List<Edge> found = farEnd.GetEdges(edgetype, direction, false);
@@ -91,7 +91,7 @@ namespace Pyramid
                 throw new Exception("Exceed maximum distance!");
 
             if (visitedNodes[candidateEdge.Incoming.Id] != null)
-                throw new Exception("Cyclic transitive!");
+                return false;
             visitedNodes.Add(candidateEdge.Incoming.Id, candidateEdge.Incoming);
 
             List<Edge> found = candidateEdge.Incoming.GetEdges(((Node)patternEdge).Ego, Edge.EdgeDirection.Outgoing, false);
