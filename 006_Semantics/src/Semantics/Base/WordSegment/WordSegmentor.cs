@@ -270,7 +270,7 @@ namespace Semantics.Base.WordSegment
                         lastNode = null;
                     }
                     scopes.Add(new Seg(i, i,false));
-                    begin++;
+                    begin = i + 1;
                 }
                 else if (node.Parents.Count == 1)
                 {
