@@ -673,7 +673,7 @@ namespace Telvenex.Mind.Pattern
 		}
 		/// <summary>
 		/// A tree node is pruned only when it holds no patterns and has no children. In
-		/// non-ambiguous mode its Pattern field is left as it is.
+		/// non-ambiguous mode its Pattern field is cleared.
 		/// </summary>
 		private void RevovePatternFromPatternTree(SemanticPattern pattern)
 		{
@@ -688,6 +688,7 @@ namespace Telvenex.Mind.Pattern
 				}
 				else
 				{
+					patterntreenode.Pattern = null;
 					if (patterntreenode.Children.Count == 0)
 						RemovePatternTreeNode(patterntreenode);
 				}
@@ -696,8 +697,8 @@ namespace Telvenex.Mind.Pattern
 		public event PatternTreeNode.PatternTreeNodeEventHandler PatternTreeNodeEvent;
 
 		/// <summary>
-		/// After removing a node, empty ancestors are removed one by one up to the root entry in
-		/// PatternTree.
+		/// After removing a node, empty ancestors (no children, no patterns) are removed one by one
+		/// up to the root entry in PatternTree.
 		/// </summary>
 		private void RemovePatternTreeNode(PatternTreeNode treenode)
 		{
@@ -711,7 +712,7 @@ namespace Telvenex.Mind.Pattern
 			treenode.Parent.Children.Remove(treenode.Node.Id);
 			if (PatternTreeNodeEvent != null && !InProgram)
 				PatternTreeNodeEvent(this, treenode, PatternTreeNode.PatternTreeNodeEventType.Remove);
-			if (treenode.Parent.Children.Count == 0)
+			if (treenode.Parent.Children.Count == 0 && treenode.Parent.Pattern == null && treenode.Parent.AmbiguousPatterns.Count == 0)
 				RemovePatternTreeNode(treenode.Parent);
 		}
 		/// <summary>
@@ -1448,7 +1449,7 @@ namespace Telvenex.Mind.Pattern
 			FileStream fs = new FileStream(filename, FileMode.Open);
 			byte[] bytes = new byte[fs.Length];
 			fs.Read(bytes, 0, (int)fs.Length);
-			string patternstring = System.Text.Encoding.Unicode.GetString(bytes);
+			string patternstring = Encoding.GetEncoding("gb2312").GetString(bytes);
 			int cur = 0;
 			while (cur < patternstring.Length)
 			{
