@@ -48,5 +48,56 @@ namespace Pyramid.Tests
             Assert.Throws<DictionaryException>(() => dict.InsertWord("猫", "动物"));
             Assert.Throws<DictionaryException>(() => dict.InsertWord("鱼", "植物"));
         }
+
+        static List<Edge> Enumerate(IEnumerator<Edge> edges)
+        {
+            List<Edge> all = new List<Edge>();
+            while (edges.MoveNext())
+                all.Add(edges.Current);
+            return all;
+        }
+
+        [Fact]
+        public void ANodesEdgesAreEnumeratedAndAddedByTheirRelationsName()
+        {
+            Node dog, animal, meat, eat;
+            Graph g = MakeOntology(out dog, out animal, out meat, out eat);
+            // a node with no edges of a direction, and one whose first list is empty
+            Assert.Empty(Enumerate(new GraphNodeEdgesEnumerator(g, meat, Edge.EdgeDirection.Ego_Incoming)));
+            Assert.Empty(Enumerate(new GraphNodeEdgesEnumerator(g, dog, Edge.EdgeDirection.Outgoing_Ego)));
+            g.GetEdges(meat, eat, Edge.EdgeDirection.Outgoing, true);
+            Assert.Equal(new[] { "吃" }, Enumerate(new GraphNodeEdgesEnumerator(g, meat)).ConvertAll(e => e.Value));
+
+            Edge edge = g.AddEdge(animal, "吃", meat);
+            Assert.Same(eat, edge.Ego);
+            Assert.Contains(edge, g.GetEdges(animal, eat, Edge.EdgeDirection.Outgoing));
+        }
+
+        [Fact]
+        public void ATransitiveRelationMatchesAlongItsChainAndNotRoundACycleWithoutTheTarget()
+        {
+            Node dog, animal, meat, eat;
+            Graph g = MakeOntology(out dog, out animal, out meat, out eat);
+            Node attribute = g.EnrollNode(new Node("属性")), transitive = g.EnrollNode(new Node("传递性")), part = g.EnrollNode(new Node("部分"));
+            Node a = g.EnrollNode(new Node("甲")), b = g.EnrollNode(new Node("乙")), c = g.EnrollNode(new Node("丙"));
+            g.EnrollEdge(Edge.ConnectNode(part, attribute, transitive));
+            g.EnrollEdge(Edge.ConnectNode(a, part, b));
+            g.EnrollEdge(Edge.ConnectNode(b, part, c));
+            g.EnrollEdge(Edge.ConnectNode(c, part, a));
+            Node oldAttribute = Semantics.Context.SpecialNodes.RelationNodeAttribute, oldTransitive = Semantics.Context.SpecialNodes.SpecialNodeTransitive;
+            Semantics.Context.SpecialNodes.RelationNodeAttribute = attribute;
+            Semantics.Context.SpecialNodes.SpecialNodeTransitive = transitive;
+            try
+            {
+                Matcher matcher = new Matcher(g);
+                Assert.Single(matcher.FindMatchedEdges(a, part, Edge.EdgeDirection.Outgoing, c, false));
+                Assert.Empty(matcher.FindMatchedEdges(a, part, Edge.EdgeDirection.Outgoing, meat, false));
+            }
+            finally
+            {
+                Semantics.Context.SpecialNodes.RelationNodeAttribute = oldAttribute;
+                Semantics.Context.SpecialNodes.SpecialNodeTransitive = oldTransitive;
+            }
+        }
     }
 }

@@ -117,6 +117,19 @@ namespace Pyramid.Tests
         }
 
         [Fact]
+        public void StoringAnInstanceUnderACategoryFilesItAndPointsItsWordAtIt()
+        {
+            KnowledgeSet ks = TestKnowledge.Make(new[] { "家畜", "牛:家畜" }, new[] { "老黄:牛" });
+            new CoConceptions().AddConception("家畜", "[概念]");
+            new CoConceptions().AddConception("牛", "家畜");
+            Node instance = new Node("老黄");
+            instance.Text = "老黄";
+            new KnowledgeBase.Pattern.CoSNPattern().StoreConceptionHierarchy(instance, ks.Ontology.ResolveNode("家畜"));
+            Assert.Equal("家畜", ((string)new CoConceptions().GetConception("老黄")["Parent"]).TrimEnd());
+            Assert.Equal("老黄", ks.Dictionary.GetWords("老黄")[0].Conception);
+        }
+
+        [Fact]
         public void MovingAConceptChangesTheOntologyAndTheDatabase()
         {
             Memory memory = new Memory("Knowledge");

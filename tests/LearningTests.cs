@@ -43,6 +43,7 @@ namespace Pyramid.Tests
                 MainFrame main = new MainFrame();
                 SemanticCorpusWindow window = CorpusTests.OpenTreebank(main);
                 ks = KnowledgeBase.Reference.KnowledgeSet;
+                Assert.Same(ks.Ontology.ResolveNode("[事物]"), KnowledgeBase.Corpus.CTB.POSConceptionHashtable["NN"]);
                 window.InportChineseTreeBank(file);
                 ListView list = CorpusTests.Field<ListView>(window, "listViewCorpus");
                 ListViewItem[] rows = new[] { "妈妈购买蔬菜", "张三购买水果", "爸爸购买蔬菜", "你购买水果", "张三购买蔬菜" }.Select(t => CorpusTests.Row(window, t)).ToArray();

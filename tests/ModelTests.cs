@@ -59,6 +59,34 @@ namespace Pyramid.Tests
             Assert.True(back.Flag);
             Assert.Equal(new[] { "乙" }, back.Tags);
             Assert.Equal(new[] { 5, 5, 7 }, back.Counts);
+            // a document of a class that the reader has not registered is refused
+            Assert.Throws<InvalidOperationException>(() => new XMLSerial().FromXML(xml));
+        }
+
+        [Fact]
+        public void HexTextAPatternsTextAndATreesNodesKeepWhatTheyHold()
+        {
+            byte[] bytes = new byte[300];
+            bytes[299] = 0x3C;
+            Assert.EndsWith("003C", Semantics.Config.iConvert.BytesToString(bytes));
+            Assert.Equal(600, Semantics.Base.Config.iConvert.BytesToString(bytes).Length);
+
+            SemanticPattern relation = SemanticPattern.FromText(new SemanticPattern(7, "[A]:猫-[关系]:颜色-[B]:白色", "[关系]", true).ToText());
+            Assert.Equal("[关系]", relation.Conception);
+            Assert.Equal(SemanticPattern.PatternType.Relational, relation.Type);
+
+            SemanticTreeNode root = new SemanticTreeNode("IP");
+            root.Value = "甲";
+            SemanticTreeNode child = new SemanticTreeNode("NN");
+            child.Value = "乙";
+            root.ChildNodes.Add(child);
+            Telvenex.Mind.SemanticWeb.Proposition proposition = new Telvenex.Mind.SemanticWeb.Proposition();
+            proposition.Structure = new SemanticTree();
+            proposition.Structure.Nodes.Add(root);
+            List<string> values = new List<string>();
+            foreach (SemanticTreeNode node in proposition)
+                values.Add(node.Value);
+            Assert.Equal(new[] { "甲", "乙" }, values);
         }
 
         [Fact]

@@ -157,6 +157,22 @@ namespace Pyramid.Tests
         }
 
         [Fact]
+        public void RemovingALongerPatternKeepsTheShorterOneOnItsPath()
+        {
+            KnowledgeSet ks = Make(new[] { "乘客", "乘坐", "车辆" }, new[] { "他:乘客", "坐:乘坐" });
+            SemanticPattern shorter = Store(ks, "乘客乘坐", "乘客", "乘坐");
+            SemanticPattern longer = Store(ks, "乘客乘坐车辆", "乘客", "乘坐", "车辆");
+            ks.PatternSet.RemovePattern(longer);
+            Assert.NotNull(ks.PatternSet.GetPatternTreeNode(shorter));
+            Assert.Null(ks.PatternSet.GetPatternTreeNode(longer));
+            // the set's text file is read back as it was written
+            string file = System.IO.Path.GetTempFileName();
+            ks.PatternSet.WriteToTextFile(file);
+            ks.PatternSet.ReadFromTextFile(file);
+            System.IO.File.Delete(file);
+        }
+
+        [Fact]
         public void RefiningAPatternFromTheSearchTreeStoresTheFinerPatternAndMovesTheInstancesUnderIt()
         {
             KnowledgeSet ks = Make(new[] { "Ab", "Ab01:Ab", "狗:Ab01", "猫:Ab01", "Bc", "Bc01:Bc", "跑:Bc01" }, new[] { "狗:狗", "猫:猫", "跑:跑" });

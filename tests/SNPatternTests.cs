@@ -51,6 +51,8 @@ namespace Pyramid.Tests
 
                     ListView list = SemanticNetworkTests.Find<ListView>(window, "listViewTexts");
                     tools.Items["toolStripButtonLoadFromDatabase"].PerformClick();
+                    list.SelectedItems.Clear();
+                    list.ContextMenuStrip.Items["ToolStripMenuItemDelete"].PerformClick();   // nothing selected: nothing goes
                     list.Items.Cast<ListViewItem>().Single(item => item.Text == pattern.PatternId.ToString()).Selected = true;
                     list.ContextMenuStrip.Items["ToolStripMenuItemDelete"].PerformClick();
                     set.LoadFromDatabase();

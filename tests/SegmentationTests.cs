@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Pyramid.Tests
@@ -18,6 +19,23 @@ namespace Pyramid.Tests
         {
             TestKnowledge.Make(new[] { "人", "城市" }, new[] { "我:人", "北京:城市", "研究:人", "研究生:人", "生命:人" });
             Assert.Equal(words, string.Join("|", MainFrame.SegmentWords(sentence).ToArray()));
+        }
+
+        [Fact]
+        public void AWordIsLinkedOnceToEachWordOfTheChainsThatCoverIt()
+        {
+            // 中, 国, 人, 中国 and 中国人: 中国人 is covered by 中|国|人 and by 中国|人
+            Semantics.Base.WordSegment.DynamicMatrix matrix = new Semantics.Base.WordSegment.DynamicMatrix(3);
+            foreach (int[] span in new[] { new[] { 0, 0 }, new[] { 1, 1 }, new[] { 2, 2 }, new[] { 0, 1 }, new[] { 0, 2 } })
+            {
+                Semantics.Base.WordSegment.Node node = new Semantics.Base.WordSegment.Node();
+                node.Row = span[0];
+                node.Column = span[1];
+                node.Word = "中国人".Substring(span[0], span[1] - span[0] + 1);
+                matrix[span[0], span[1]] = node;
+            }
+            new Semantics.Base.WordSegment.WordPathSeeker().SeekPath(matrix);
+            Assert.Equal(new[] { "人", "国", "中", "中国" }, matrix[0, 2].Children.Cast<Semantics.Base.WordSegment.Node>().Select(n => n.Word));
         }
     }
 }
