@@ -45,14 +45,14 @@ namespace Semantics.Base.WordSegment
                             for (int j = 0; j < p.Children.Count; j++)
                             {
                                 Node cnode = (Node)p.Children[j];
+                                // A node that several chains share is linked once.
+                                if (node.Children.Contains(cnode))
+                                    continue;
                                 // The Connection object is never stored; the links come only from
-                                // Parents and Children, each made once for a node that several
-                                // chains share.
+                                // Parents and Children.
                                 Connection connection = new Connection();
                                 connection.Child = cnode;
                                 connection.Parent = node;
-                                if (node.Children.Contains(cnode))
-                                    continue;
                                 cnode.Parents.Add(node);
                                 node.Children.Add(cnode);
                             }
