@@ -520,13 +520,14 @@ namespace Telvenex.Mind.DataAccess
 			if (sqlSaveSemanticPatternSource == null)
 			{
 				sqlSaveSemanticPatternSource = new System.Data.SqlClient.SqlCommand();
-				sqlSaveSemanticPatternSource.CommandText = "INSERT INTO [ChineseTreebank].[SemanticPatternSource] ([InstanceId], [SentenceId], [Start], [Length], [PatternId], [Label], [TreePath], [ParentId], [Role]) VALUES(@InstanceId, @SentenceId, @Start, @Length, @PatternId, @Label, @TreePath, @ParentId, @Role)";
+				sqlSaveSemanticPatternSource.CommandText = "INSERT INTO [ChineseTreebank].[SemanticPatternSource] ([InstanceId], [SentenceId], [Start], [Length], [PatternId], [Label], [Text], [TreePath], [ParentId], [Role]) VALUES(@InstanceId, @SentenceId, @Start, @Length, @PatternId, @Label, @Text, @TreePath, @ParentId, @Role)";
 				sqlSaveSemanticPatternSource.Parameters.Add(new System.Data.SqlClient.SqlParameter("@InstanceId", System.Data.SqlDbType.BigInt));
 				sqlSaveSemanticPatternSource.Parameters.Add(new System.Data.SqlClient.SqlParameter("@SentenceId", System.Data.SqlDbType.Int));
 				sqlSaveSemanticPatternSource.Parameters.Add(new System.Data.SqlClient.SqlParameter("@Length", System.Data.SqlDbType.SmallInt));
 				sqlSaveSemanticPatternSource.Parameters.Add(new System.Data.SqlClient.SqlParameter("@Start", System.Data.SqlDbType.SmallInt));
 				sqlSaveSemanticPatternSource.Parameters.Add(new System.Data.SqlClient.SqlParameter("@PatternId", System.Data.SqlDbType.Int));
 				sqlSaveSemanticPatternSource.Parameters.Add(new System.Data.SqlClient.SqlParameter("@Label", System.Data.SqlDbType.NChar));
+				sqlSaveSemanticPatternSource.Parameters.Add(new System.Data.SqlClient.SqlParameter("@Text", System.Data.SqlDbType.Text));
 				sqlSaveSemanticPatternSource.Parameters.Add(new System.Data.SqlClient.SqlParameter("@TreePath", System.Data.SqlDbType.NChar));
 				sqlSaveSemanticPatternSource.Parameters.Add(new System.Data.SqlClient.SqlParameter("@ParentId", System.Data.SqlDbType.BigInt));
 				sqlSaveSemanticPatternSource.Parameters.Add(new System.Data.SqlClient.SqlParameter("@Role", System.Data.SqlDbType.Int));
@@ -545,6 +546,7 @@ namespace Telvenex.Mind.DataAccess
 			// Pattern.
 			sqlSaveSemanticPatternSource.Parameters["@PatternId"].Value = (semanticnode.Pattern != null && semanticnode.Pattern.PatternId != 0) ? (object)semanticnode.Pattern.PatternId : System.DBNull.Value;
 			sqlSaveSemanticPatternSource.Parameters["@Label"].Value = semanticnode.Conception.Value;
+			sqlSaveSemanticPatternSource.Parameters["@Text"].Value = semanticnode.Value;
 			sqlSaveSemanticPatternSource.Parameters["@TreePath"].Value = semanticnode.Address;
 			sqlSaveSemanticPatternSource.Parameters["@ParentId"].Value = (parentid == -1) ? System.DBNull.Value : (object)parentid;
 			sqlSaveSemanticPatternSource.Parameters["@Role"].Value = (parentrole == -1) ? System.DBNull.Value : (object)parentrole;
