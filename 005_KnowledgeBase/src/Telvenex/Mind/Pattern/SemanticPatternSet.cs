@@ -131,6 +131,8 @@ namespace Telvenex.Mind.Pattern
 		public SemanticPatternSet(string architecture, string patterntype, string language)
 		{
 			ClusterLattice = new PatternClusterLattice(this);
+			PatternSequenceLattice.WarnEvent += new MindObject.WarningEventHandler(PatternSequenceLattice_WarnEvent);
+			this.PatternType = patterntype;
 			this.Language = language;
 			switch (language)
 			{
@@ -1449,6 +1451,7 @@ namespace Telvenex.Mind.Pattern
 			FileStream fs = new FileStream(filename, FileMode.Open);
 			byte[] bytes = new byte[fs.Length];
 			fs.Read(bytes, 0, (int)fs.Length);
+			fs.Close();
 			string patternstring = Encoding.GetEncoding("gb2312").GetString(bytes);
 			int cur = 0;
 			while (cur < patternstring.Length)
@@ -1478,8 +1481,9 @@ namespace Telvenex.Mind.Pattern
 			spsxmlwrapper.Patterns = this.Patterns;
 			XmlSerializer formatter = new XmlSerializer(typeof(SemanticPatternSetXMLWrapper));
 			XmlTextWriter writer = new XmlTextWriter(filename, System.Text.Encoding.UTF8);
-			// The list is serialized directly, not the wrapper, and the writer is not closed here.
+			// The list is serialized directly, not the wrapper.
 			formatter.Serialize(writer, Patterns);
+			writer.Close();
 		}
 		public List<SemanticPattern> FromXmlFile(string filename)
 		{
@@ -1491,6 +1495,7 @@ namespace Telvenex.Mind.Pattern
 			settings.DtdProcessing = DtdProcessing.Prohibit;
 			settings.XmlResolver = null;
 			Object CATObject = formatter.Deserialize(XmlReader.Create(stream, settings));
+			stream.Close();
 			return (List<SemanticPattern>)CATObject;
 		}
 
