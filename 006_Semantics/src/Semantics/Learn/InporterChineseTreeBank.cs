@@ -40,9 +40,9 @@ namespace Semantics.Learn{
         {
             FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
             byte[] bytes =  new byte[fs.Length];
-            int dotindex = filename.LastIndexOf('_');
-            int exindex = filename.LastIndexOf('.');
-            string tempsourceid = filename.Substring(dotindex + 1, exindex - dotindex - 1);
+            string name = Path.GetFileNameWithoutExtension(filename);
+            int dotindex = name.LastIndexOf('_');
+            string tempsourceid = name.Substring(dotindex + 1);
             SourceArticleId=Convert.ToInt32(tempsourceid);
             fs.Read(bytes, 0, (int)fs.Length);
             fs.Close();
