@@ -25,7 +25,7 @@ namespace Pyramid.Tests
         // A file of the Chinese Treebank (GB2312) holding the trees, named with its article number.
         internal static string CtbFile(string name, params string[] trees)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "pyramid-ctb-" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "pyramid.ctb-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             string file = Path.Combine(dir, name);
             File.WriteAllBytes(file, Encoding.GetEncoding("gb2312").GetBytes(string.Concat(trees.Select((t, i) => "<S ID=" + (i + 1) + ">\n" + t + "\n</S>\n"))));

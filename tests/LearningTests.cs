@@ -30,7 +30,8 @@ namespace Pyramid.Tests
         [Fact]
         public void TreesImportedInTheTreebankSetTeachWordsPatternsAndANameThatParseCalibrateAndArePrioritised()
         {
-            string file = CorpusTests.CtbFile("chtb_0303.fid", "( (IP (NP-SBJ (NN 妈妈)) (VP (VV 购买) (NP-OBJ (NN 蔬菜)))) )",
+            string file = CorpusTests.CtbFile("chtb_0303",   // no extension, in a folder whose name has a dot
+                "( (IP (NP-SBJ (NN 妈妈)) (VP (VV 购买) (NP-OBJ (NN 蔬菜)))) )",
                 "( (IP (NP-SBJ (NR 张三)) (VP (VV 购买) (NP-OBJ (NN 水果)))) )", "( (FRAG (NP (NN 爸爸)) (VP (VV 购买) (NP (NN 蔬菜)))) )",
                 "( (IP (NP-SBJ (PN 你)) (VP (VV 购买) (NP-OBJ (NN 水果)))) )", "( (IP (NP-SBJ (NR 张三)) (VP (VV 购买) (NP-OBJ (NN 蔬菜)))) )");
             KnowledgeSet ks = null;
@@ -54,6 +55,8 @@ namespace Pyramid.Tests
                     row.Selected = true;
                     CorpusTests.Field<ToolStripMenuItem>(window, "learnVocabularyToolStripMenuItem").PerformClick();
                 }
+                // the last learnt tree, stored as its pattern's instance (as the refiner's learner does), keeps its text
+                new CoSemanticPattern().SaveSemanticPatternSource(CorpusTests.Field<TELRARA.SemanticTreeUserControl>(window, "semanticTreeUserControlGenerated").RootNode);
                 // punctuation that the ontology does not hold stops the learning
                 Exception error = Assert.Throws<Exception>(() => window.LearnVocabulary(Treebank("((IP (PN 她) (PU 。)))")));
                 Assert.Contains("标点'。'没有有效的本体节点", error.Message);
@@ -132,6 +135,7 @@ namespace Pyramid.Tests
             Assert.NotEqual(0, new CoBase().FillDataSetWithCondition("SemanticRuleSource", "SentenceId=" + ids[4], new System.Data.DataSet()));
             new CoBase().ExecuteSql("DELETE FROM SemanticRuleSource; DELETE FROM SemanticRule");   // FENSALIXTests counts its own rules
             Assert.Equal(new[] { ids[0] + "/0/6" }, instances);
+            Assert.Equal("张三购买蔬菜", (string)new CoBase().GetDataRow("[ChineseTreebank].[SemanticPatternSource]", "SentenceId=" + ids[4])["Text"]);
             Assert.NotNull(new CoBase().GetDataRow("SemanticPatternPK", "PatternHigh=" + fragment.PatternId + " AND PatternLow=" + sentence.PatternId));
             Assert.Contains(fragment.PatternId.ToString(), prior);
 

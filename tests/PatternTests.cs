@@ -169,7 +169,10 @@ namespace Pyramid.Tests
             string file = System.IO.Path.GetTempFileName();
             ks.PatternSet.WriteToTextFile(file);
             ks.PatternSet.ReadFromTextFile(file);
+            ks.PatternSet.WriteToTextFile(file);   // and written again: the reading let the file go
             System.IO.File.Delete(file);
+            // a set made for the Treebank reads its pattern collocations as it loads
+            Assert.NotNull(new Telvenex.Mind.Pattern.SemanticPatternSet("Mind", "Treebank", "cn").CollocationSet);
         }
 
         [Fact]
